@@ -1,0 +1,7 @@
+namespace Creatures
+{
+    public class RaidInfoEndState : UIBaseObject
+    {
+        
+    }
+}

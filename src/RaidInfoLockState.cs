@@ -1,0 +1,7 @@
+namespace Creatures
+{
+    public class RaidInfoLockState : UIBaseObject
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace TriangleNet.Smoothing
+{
+    public interface ISmoother
+    {
+        /// <summary>
+        /// Smooths in place; takes no arguments and returns nothing.
+        /// </summary>
+        void Smooth();
+    }
+}
