@@ -98,7 +98,6 @@ namespace creatures
 namespace creatures
 {
   //===response Data Structure===
-  [System.Serializable]
   public partial class Response
   {
     [System.Serializable]
@@ -448,7 +447,6 @@ namespace creatures
 namespace creatures
 {
   //===response Data Structure===
-  [System.Serializable]
   public partial class Response
   {
     [System.Serializable]
@@ -720,7 +718,6 @@ namespace creatures
 namespace creatures
 {
   //===response Data Structure===
-  [System.Serializable]
   public partial class Response
   {
     [System.Serializable]

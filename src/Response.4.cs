@@ -5,10 +5,8 @@ using SilentOrbit.ProtocolBuffers;
 
 namespace creatures;
 
-[Serializable]
 public partial class Response
 {
-	[Serializable]
 	public partial class ContentsControl
 	{
 		public bool advent { get; set; }
