@@ -151,6 +151,8 @@ namespace creatures
 		public const int lucky_ruby_start_timeFieldID = 129;
 		public const int lucky_ruby_end_timeFieldID = 130;
 		public const int lucky_ruby_log_listFieldID = 131;
+		public const int creature_listFieldID = 132;
+		public const int item_listFieldID = 133;
 		/// <summary>
 		/// Fields 16 (the guild search list) and 32 (the changed deck) are sent by the server but
 		/// read by no part of this client; their ids are kept so that no other field takes them.
@@ -416,6 +418,10 @@ namespace creatures
 
 		public List<ChatMessage> lucky_ruby_log_list { get; set; }
 
+		public List<Creature> creature_list { get; set; }
+
+		public List<Item> item_list { get; set; }
+
 		public Response()
 		{
 			server_notice = new List<ServerNotice>();
@@ -455,6 +461,8 @@ namespace creatures
 			challenge_tower_info_list = new List<ChallengeTowerInfo>();
 			mix_recipe_list = new List<MixRecipeInfo>();
 			lucky_ruby_log_list = new List<ChatMessage>();
+			creature_list = new List<Creature>();
+			item_list = new List<Item>();
 		}
 
 		public static Response Deserialize(Stream stream)
@@ -915,6 +923,12 @@ namespace creatures
 						continue;
 					case lucky_ruby_log_listFieldID:
 						instance.lucky_ruby_log_list.Add(ChatMessage.DeserializeLengthDelimited(stream));
+						continue;
+					case creature_listFieldID:
+						instance.creature_list.Add(Creature.DeserializeLengthDelimited(stream));
+						continue;
+					case item_listFieldID:
+						instance.item_list.Add(Item.DeserializeLengthDelimited(stream));
 						continue;
 
 					default:
@@ -1492,6 +1506,22 @@ namespace creatures
 				{
 					ProtocolParser.WriteKey(stream, new Key(lucky_ruby_log_listFieldID, Wire.LengthDelimited));
 					ChatMessage.SerializeLengthDelimited(stream, item);
+				}
+			}
+			if (instance.creature_list != null)
+			{
+				foreach (Creature item in instance.creature_list)
+				{
+					ProtocolParser.WriteKey(stream, new Key(creature_listFieldID, Wire.LengthDelimited));
+					Creature.SerializeLengthDelimited(stream, item);
+				}
+			}
+			if (instance.item_list != null)
+			{
+				foreach (Item item in instance.item_list)
+				{
+					ProtocolParser.WriteKey(stream, new Key(item_listFieldID, Wire.LengthDelimited));
+					Item.SerializeLengthDelimited(stream, item);
 				}
 			}
 		}
