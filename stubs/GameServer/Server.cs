@@ -64,12 +64,9 @@ namespace GameServer
                 {
                     client = _listener.AcceptTcpClient();
                 }
-                catch (SocketException)
+                catch (Exception)
                 {
-                    return;
-                }
-                catch (ObjectDisposedException)
-                {
+                    // Stop closed the listener.
                     return;
                 }
 

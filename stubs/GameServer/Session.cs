@@ -73,9 +73,13 @@ namespace GameServer
                 {
                 }
             }
-            catch (Exception)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
             {
                 // The client closed the connection, or Close was called.
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("GameServer: " + e);
             }
             Close();
         }
