@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (SerializeField, Tooltip, ExecuteInEditMode): marks with no effect headless, except that Instantiate copies SerializeField fields.
+// Stand-in for Unity's script attributes (SerializeField, Space, Tooltip, ExecuteInEditMode): marks with no effect headless, except that Instantiate copies SerializeField fields.
 using System;
 
 namespace UnityEngine
@@ -19,5 +19,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class SpaceAttribute : Attribute
+    {
+        public SpaceAttribute(float height)
+        {
+        }
     }
 }

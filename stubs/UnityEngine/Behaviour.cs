@@ -3,18 +3,18 @@ namespace UnityEngine
 {
     public abstract class Behaviour : Component
     {
-        bool _enabled = true;
+        internal bool enabledSelf = true;
         /// <summary>OnEnable has been called and OnDisable not since.</summary>
         internal bool live;
 
         public bool enabled
         {
-            get { return _enabled; }
+            get { return enabledSelf; }
             set
             {
-                if (_enabled == value)
+                if (enabledSelf == value)
                     return;
-                _enabled = value;
+                enabledSelf = value;
                 if (value)
                     Player.Wake(this);
                 else
@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public bool isActiveAndEnabled
         {
-            get { return _enabled && gameObject.activeInHierarchy; }
+            get { return enabledSelf && gameObject.activeInHierarchy; }
         }
     }
 }

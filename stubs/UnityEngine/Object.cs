@@ -153,28 +153,48 @@ namespace UnityEngine
             if (parent != null)
                 transform.Attach(parent);
             foreach (Component component in source.components)
-                if (!(component is Transform))
-                    map[component] = copy.Attach(component.GetType());
+            {
+                if (component is Transform)
+                    continue;
+                Component copyComponent = copy.Attach(component.GetType());
+                if (component is Behaviour behaviour)
+                    ((Behaviour)copyComponent).enabledSelf = behaviour.enabledSelf;
+                map[component] = copyComponent;
+            }
             foreach (Transform child in source.transform.children)
                 CopyHierarchy(child.gameObject, transform, map);
             return copy;
         }
 
-        static void CopyFields(Component source, Component copy, Dictionary<Object, Object> map)
+        /// <summary>Copies the fields Unity would serialise: public or [SerializeField], of a serialisable type.</summary>
+        static void CopyFields(object source, object copy, Dictionary<Object, Object> map)
         {
-            for (Type type = source.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+            for (Type type = source.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                    if (serialized && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false))
+                    if (serialized && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(field.FieldType))
                         field.SetValue(copy, CopyValue(field.GetValue(source), map));
                 }
             }
         }
 
+        static bool Serializable(Type type)
+        {
+            if (type.IsArray)
+                return Serializable(type.GetElementType());
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Serializable(type.GetGenericArguments()[0]);
+            return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
+        }
+
+        /// <summary>A value for the copy: references into the copied hierarchy re-pointed, lists, arrays and serialisable classes copied.</summary>
         static object CopyValue(object value, Dictionary<Object, Object> map)
         {
+            if (value == null || value is string || value.GetType().IsValueType)
+                return value;
             if (value is Object obj)
                 return map.TryGetValue(obj, out Object mapped) ? mapped : obj;
             if (value is Array array)
@@ -184,14 +204,16 @@ namespace UnityEngine
                     copy.SetValue(CopyValue(copy.GetValue(i), map), i);
                 return copy;
             }
-            if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            if (value is IList list)
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list)
                     copy.Add(CopyValue(item, map));
                 return copy;
             }
-            return value;
+            object clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+            CopyFields(value, clone, map);
+            return clone;
         }
     }
 }

@@ -91,6 +91,7 @@ namespace UnityEngine
             Time.now = 0;
             Time.unscaledNow = 0;
             Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f;
             frameCount = 0;
             pendingLevel = null;
             Application.loadedLevelName = "";
@@ -335,14 +336,15 @@ namespace UnityEngine
                 Subtree(child.gameObject, found);
         }
 
+        /// <summary>Destroys at once: OnDisable, then OnDestroy for what was awake, over the object's whole hierarchy.</summary>
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed)
                 return;
+            List<GameObject> tree = new List<GameObject>();
             List<Component> components = new List<Component>();
             if (obj is GameObject gameObject)
             {
-                List<GameObject> tree = new List<GameObject>();
                 Subtree(gameObject, tree);
                 foreach (GameObject member in tree)
                     components.AddRange(member.components);
@@ -368,13 +370,13 @@ namespace UnityEngine
                 }
             }
             obj.destroyed = true;
-            if (obj is GameObject root)
+            foreach (GameObject member in tree)
             {
-                root.transform.Attach(null);
-                foreach (Component component in components)
-                    if (component is Transform transform)
-                        objects.Remove(transform.gameObject);
+                member.destroyed = true;
+                objects.Remove(member);
             }
+            if (obj is GameObject root)
+                root.transform.Attach(null);
             else if (obj is Component component)
                 component.gameObject.components.Remove(component);
         }

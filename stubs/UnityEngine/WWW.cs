@@ -66,7 +66,7 @@ namespace UnityEngine
 
         public string text
         {
-            get { return Encoding.UTF8.GetString(bytes); }
+            get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); }
         }
 
         /// <summary>A blank texture: images are not decoded headless.</summary>
