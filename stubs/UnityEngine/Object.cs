@@ -134,7 +134,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component source && !(source is Transform))
                     CopyFields(source, (Component)pair.Value, map);
-            Player.Activate(root);
+            Player.Sync(root);
             return map[original];
         }
 

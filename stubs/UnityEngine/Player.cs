@@ -324,11 +324,6 @@ namespace UnityEngine
                     Sync(child.gameObject);
         }
 
-        internal static void Activate(GameObject gameObject)
-        {
-            Sync(gameObject);
-        }
-
         static void Subtree(GameObject gameObject, List<GameObject> found)
         {
             found.Add(gameObject);
@@ -385,16 +380,11 @@ namespace UnityEngine
         {
             string levelName = pendingLevel;
             pendingLevel = null;
-            foreach (GameObject root in RootObjectsAll())
+            foreach (GameObject root in objects.FindAll(gameObject => gameObject.transform.parent == null))
                 if (!root.keepOnLoad)
                     DestroyNow(root);
             Application.loadedLevelName = levelName;
             SceneLoader?.Invoke(levelName);
-        }
-
-        static List<GameObject> RootObjectsAll()
-        {
-            return objects.FindAll(gameObject => gameObject.transform.parent == null);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
