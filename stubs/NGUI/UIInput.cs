@@ -1,0 +1,35 @@
+// Stand-in for NGUI's UIInput: a text field whose value the screen's type command sets; every change runs onChange.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public List<EventDelegate> onSubmit = new List<EventDelegate>();
+    /// <summary>
+    /// The hint shown while the value is empty.
+    /// </summary>
+    public string defaultText;
+
+    [SerializeField]
+    string _value = string.Empty;
+
+    public string value
+    {
+        get { return _value; }
+        set
+        {
+            if (_value == value)
+                return;
+            _value = value;
+            EventDelegate.Execute(onChange);
+        }
+    }
+
+    /// <summary>
+    /// Nothing is saved for an input here, so there is no value to load.
+    /// </summary>
+    public void LoadValue()
+    {
+    }
+}

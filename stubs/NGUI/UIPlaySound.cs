@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UIPlaySound: plays a sound; audio does nothing.
+using UnityEngine;
+
+public class UIPlaySound : MonoBehaviour
+{
+    public void Play()
+    {
+    }
+}
