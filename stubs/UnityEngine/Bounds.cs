@@ -1,4 +1,4 @@
-// Temporary stand-in for Unity's UnityEngine.Bounds (UIScrollView.bounds), until stubs/UnityEngine has it.
+// Stand-in for UnityEngine.Bounds: only min and max, as NGUI stand-in callers use them.
 namespace UnityEngine
 {
     public struct Bounds
