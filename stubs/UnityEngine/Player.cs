@@ -91,6 +91,7 @@ namespace UnityEngine
             Time.now = 0;
             Time.unscaledNow = 0;
             Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f;
             frameCount = 0;
             pendingLevel = null;
             Application.loadedLevelName = "";
@@ -323,11 +324,6 @@ namespace UnityEngine
                     Sync(child.gameObject);
         }
 
-        internal static void Activate(GameObject gameObject)
-        {
-            Sync(gameObject);
-        }
-
         static void Subtree(GameObject gameObject, List<GameObject> found)
         {
             found.Add(gameObject);
@@ -335,14 +331,15 @@ namespace UnityEngine
                 Subtree(child.gameObject, found);
         }
 
+        /// <summary>Destroys at once: OnDisable, then OnDestroy for what was awake, over the object's whole hierarchy.</summary>
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed)
                 return;
+            List<GameObject> tree = new List<GameObject>();
             List<Component> components = new List<Component>();
             if (obj is GameObject gameObject)
             {
-                List<GameObject> tree = new List<GameObject>();
                 Subtree(gameObject, tree);
                 foreach (GameObject member in tree)
                     components.AddRange(member.components);
@@ -368,13 +365,13 @@ namespace UnityEngine
                 }
             }
             obj.destroyed = true;
-            if (obj is GameObject root)
+            foreach (GameObject member in tree)
             {
-                root.transform.Attach(null);
-                foreach (Component component in components)
-                    if (component is Transform transform)
-                        objects.Remove(transform.gameObject);
+                member.destroyed = true;
+                objects.Remove(member);
             }
+            if (obj is GameObject root)
+                root.transform.Attach(null);
             else if (obj is Component component)
                 component.gameObject.components.Remove(component);
         }
@@ -383,16 +380,11 @@ namespace UnityEngine
         {
             string levelName = pendingLevel;
             pendingLevel = null;
-            foreach (GameObject root in RootObjectsAll())
+            foreach (GameObject root in objects.FindAll(gameObject => gameObject.transform.parent == null))
                 if (!root.keepOnLoad)
                     DestroyNow(root);
             Application.loadedLevelName = levelName;
             SceneLoader?.Invoke(levelName);
-        }
-
-        static List<GameObject> RootObjectsAll()
-        {
-            return objects.FindAll(gameObject => gameObject.transform.parent == null);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
