@@ -1,0 +1,27 @@
+namespace Creatures
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Root of the contents scene's layout: it holds the frame parts that every view shares and,
+    /// once the scene has woken, builds the shared-part pool and the view registry, which opens
+    /// view 1.
+    /// </summary>
+    public class LayoutRoot : MonoBehaviour
+    {
+        public BackButtonController backbuttonController;
+        public ChattingView chatView;
+        public ContentsFrame contentsFrame;
+        public ContentsTabView tabView;
+        public TopUserInfoView topUserView;
+        public CreatureFormationView creatureFormationView;
+        public GameObject contentsViewParent;
+        public GameObject attachUIParent;
+
+        void Start()
+        {
+            ContentsViewBase.InitializeAttachUI(attachUIParent);
+            ContentsViewBase.InitializeViewBase(this);
+        }
+    }
+}

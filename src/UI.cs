@@ -1,0 +1,79 @@
+namespace Creatures
+{
+    using System.Collections.Generic;
+    using System.Globalization;
+    using UnityEngine;
+
+    /// <summary>
+    /// NGUI helpers. A prefab's parts are its direct children whose names begin with a number and
+    /// an underscore: "03_DoneButton" is part 3.
+    /// </summary>
+    public static class UI
+    {
+        /// <summary>
+        /// The parts of parent by number: the child GameObjects when T is GameObject, otherwise
+        /// each part's T component (parts without one are left out).
+        /// </summary>
+        public static Dictionary<int, T> GetUIChildList<T>(this GameObject parent) where T : Object
+        {
+            Dictionary<int, T> childList = new Dictionary<int, T>();
+            GetUIChildList(childList, parent);
+            return childList;
+        }
+
+        /// <summary>
+        /// Adds the parts of parent to childList, as the one-argument form returns them.
+        /// </summary>
+        public static void GetUIChildList<T>(Dictionary<int, T> childList, GameObject parent) where T : Object
+        {
+            foreach (Transform child in parent.transform)
+            {
+                int number;
+                if (false == int.TryParse(child.name.Split('_')[0], out number))
+                {
+                    continue;
+                }
+
+                T part = typeof(T) == typeof(GameObject) ? child.gameObject as T : child.GetComponent(typeof(T)) as T;
+                if (null != part)
+                {
+                    childList[number] = part;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 1234567 gives "1,234,567".
+        /// </summary>
+        public static string AddThousandComma(long value)
+        {
+            return value.ToString("#,##0", CultureInfo.InvariantCulture);
+        }
+
+        public static string AddThousandComma(float value)
+        {
+            return value.ToString("#,##0", CultureInfo.InvariantCulture);
+        }
+
+        public static void RemoveAllChildObject(GameObject parent)
+        {
+            RemoveAllChildObject(parent.transform);
+        }
+
+        public static void RemoveAllChildObject(Transform parent)
+        {
+            foreach (Transform child in parent)
+            {
+                Object.Destroy(child.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// An enum value, a number or a numeric string as an int.
+        /// </summary>
+        public static int ToInt(object value)
+        {
+            return System.Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+    }
+}

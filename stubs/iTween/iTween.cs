@@ -1,0 +1,137 @@
+// Stand-in for the iTween tween library: a tween ends on the first frame after the call, setting its end value, then calling its onupdate and oncomplete methods by name.
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+    public enum EaseType
+    {
+        easeInQuad,
+        easeOutQuad,
+        easeInQuart,
+        easeOutQuart,
+        easeOutBack,
+        easeInOutBounce,
+        linear,
+    }
+
+    string _method;
+    Hashtable _args;
+
+    /// <summary>Arguments as name, value pairs; names are matched without regard to case.</summary>
+    public static Hashtable Hash(params object[] args)
+    {
+        Hashtable table = new Hashtable(StringComparer.OrdinalIgnoreCase);
+        for (int i = 0; i + 1 < args.Length; i += 2)
+            table[args[i]] = args[i + 1];
+        return table;
+    }
+
+    /// <summary>Moves to "position", local when "islocal" is true.</summary>
+    public static void MoveTo(GameObject target, Hashtable args)
+    {
+        Launch(target, "MoveTo", args);
+    }
+
+    /// <summary>Moves from "position" back to where the object is, so it ends where it started.</summary>
+    public static void MoveFrom(GameObject target, Hashtable args)
+    {
+        Launch(target, "MoveFrom", args);
+    }
+
+    public static void ScaleTo(GameObject target, Hashtable args)
+    {
+        Launch(target, "ScaleTo", args);
+    }
+
+    /// <summary>Runs "from" to "to" through the onupdate method, which is called with "to".</summary>
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        Launch(target, "ValueTo", args);
+    }
+
+    /// <summary>Shakes about the object's place and ends there.</summary>
+    public static void ShakePosition(GameObject target, Hashtable args)
+    {
+        Launch(target, "ShakePosition", args);
+    }
+
+    /// <summary>Swells the scale and ends at the scale it had.</summary>
+    public static void PunchScale(GameObject target, Vector3 amount, float time)
+    {
+        Launch(target, "PunchScale", Hash("amount", amount, "time", time));
+    }
+
+    public static void Stop(GameObject target)
+    {
+        StopWhere(target, tween => true);
+    }
+
+    /// <summary>Stops the tweens of one kind, named by the method that made them ("shakeposition").</summary>
+    public static void Stop(GameObject target, string type)
+    {
+        StopWhere(target, tween => string.Equals(tween._method, type, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public static void StopByName(GameObject target, string name)
+    {
+        StopWhere(target, tween => Equals(tween._args["name"], name));
+    }
+
+    public static void Pause(GameObject target)
+    {
+        foreach (iTween tween in Tweens(target))
+            tween.enabled = false;
+    }
+
+    public static void Resume(GameObject target)
+    {
+        foreach (iTween tween in Tweens(target))
+            tween.enabled = true;
+    }
+
+    static void Launch(GameObject target, string method, Hashtable args)
+    {
+        iTween tween = target.AddComponent<iTween>();
+        tween._method = method;
+        tween._args = args;
+    }
+
+    static void StopWhere(GameObject target, Predicate<iTween> match)
+    {
+        foreach (iTween tween in Tweens(target))
+            if (match(tween))
+                Destroy(tween);
+    }
+
+    void Update()
+    {
+        Destroy(this);
+        Transform transform = gameObject.transform;
+        bool isLocal = _args["islocal"] is bool local && local;
+        if (_method == "MoveTo" && isLocal)
+            transform.localPosition = (Vector3)_args["position"];
+        else if (_method == "MoveTo")
+            transform.position = (Vector3)_args["position"];
+        else if (_method == "ScaleTo")
+            transform.localScale = (Vector3)_args["scale"];
+
+        if (_args["onupdate"] is string onUpdate)
+            Send(_args["onupdatetarget"] as GameObject ?? gameObject, onUpdate, _method == "ValueTo" ? new object[] { _args["to"] } : new object[0]);
+        if (_args["oncomplete"] is string onComplete)
+            Send(_args["oncompletetarget"] as GameObject ?? gameObject, onComplete, _args.ContainsKey("oncompleteparams") ? new object[] { _args["oncompleteparams"] } : new object[0]);
+    }
+
+    static System.Collections.Generic.List<iTween> Tweens(GameObject target)
+    {
+        return target.components.FindAll(component => component is iTween && !component.destroyed).ConvertAll(component => (iTween)component);
+    }
+
+    static void Send(GameObject target, string method, object[] args)
+    {
+        foreach (Component component in target.components.ToArray())
+            if (component is MonoBehaviour && !(component is iTween))
+                Player.Call(component, method, args);
+    }
+}
