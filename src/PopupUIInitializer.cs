@@ -1,6 +1,5 @@
 using Creatures;
 using UnityEngine;
-using Util;
 
 namespace Creatures
 {

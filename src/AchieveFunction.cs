@@ -1,0 +1,9 @@
+namespace Creatures
+{
+    /// <summary>
+    /// What a quest or achievement counts (table and server value); no value is named in the game's code.
+    /// </summary>
+    public enum AchieveFunction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Creatures
+{
+    /// <summary>
+    /// A creature's mix type (table column value); no value is named in the game's code.
+    /// </summary>
+    public enum CreatureMixType
+    {
+    }
+}
