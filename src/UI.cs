@@ -45,6 +45,11 @@ namespace Creatures
         /// <summary>
         /// 1234567 gives "1,234,567".
         /// </summary>
+        public static string AddThousandComma(this int value)
+        {
+            return AddThousandComma((long)value);
+        }
+
         public static string AddThousandComma(long value)
         {
             return value.ToString("#,##0", CultureInfo.InvariantCulture);
@@ -69,9 +74,20 @@ namespace Creatures
         }
 
         /// <summary>
+        /// A parameter of an EventDelegate that hands value to the method; type is the type the
+        /// method takes.
+        /// </summary>
+        public static EventDelegate.Parameter MakeParameter(Object value, System.Type type)
+        {
+            EventDelegate.Parameter parameter = new EventDelegate.Parameter();
+            parameter.value = value;
+            return parameter;
+        }
+
+        /// <summary>
         /// An enum value, a number or a numeric string as an int.
         /// </summary>
-        public static int ToInt(object value)
+        public static int ToInt(this object value)
         {
             return System.Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
