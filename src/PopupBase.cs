@@ -75,12 +75,12 @@ namespace Creatures
         }
 
         /// <summary>
-        /// Closes the open popups and forgets the registry, when the scene that holds it goes.
+        /// Forgets the registry and the open popups when the scene that holds them goes.
         /// </summary>
         public static void DestroyAllView()
         {
-            CloseAllPopup();
             _popupList.Clear();
+            _openPopupList.Clear();
             _current = null;
         }
 
