@@ -1,7 +1,8 @@
 namespace Creatures
 {
     /// <summary>
-    /// What a quest or achievement counts (table and server value); no value is named in the game's code.
+    /// What a quest or achievement counts (table and server value).
+    /// No value is named in the game's code.
     /// </summary>
     public enum AchieveFunction
     {

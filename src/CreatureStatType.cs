@@ -1,7 +1,8 @@
 namespace Creatures
 {
     /// <summary>
-    /// A creature's stat type (table column value); no value is named in the game's code.
+    /// A creature's stat type (table column value).
+    /// No value is named in the game's code.
     /// </summary>
     public enum CreatureStatType
     {
