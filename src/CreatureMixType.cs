@@ -1,0 +1,10 @@
+namespace Creatures
+{
+    /// <summary>
+    /// A creature's mix type (table column value).
+    /// No value is named in the game's code.
+    /// </summary>
+    public enum CreatureMixType
+    {
+    }
+}
