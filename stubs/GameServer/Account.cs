@@ -16,7 +16,6 @@ namespace GameServer
         public const int StartingGold = 5000;
         public const int StartingGem = 50;
         public const int StartingActionPoint = 30;
-        public const int StartingInventorySize = 50;
 
         public readonly int userId;
         public readonly string snsId;
@@ -59,20 +58,6 @@ namespace GameServer
             creature.skill_level = 1;
             creatures.Add(creature);
             return creature;
-        }
-
-        /// <summary>
-        /// The selected deck's creatures in slot order.
-        /// </summary>
-        public List<Creature> SelectedDeckCreatures()
-        {
-            Response.Deck deck = decks.Find(each => each.deck_id == selectedDeckId);
-            var list = new List<Creature>();
-            foreach (int creatureId in new[] { deck.creature1_id, deck.creature2_id, deck.creature3_id, deck.creature4_id })
-            {
-                list.Add(creatures.Find(each => each.creature_id == creatureId));
-            }
-            return list;
         }
 
         /// <summary>

@@ -156,14 +156,8 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
-            info.inventory_size = Account.StartingInventorySize;
-            info.item_inventory_size_weapon = Account.StartingInventorySize;
-            info.item_inventory_size_protection = Account.StartingInventorySize;
-            info.item_inventory_size_accessory = Account.StartingInventorySize;
-            info.item_inventory_size_rune = Account.StartingInventorySize;
             info.guild_id = account.guildId;
             info.selected_deck_id = account.selectedDeckId;
-            info.creature_list = account.SelectedDeckCreatures();
             info.decks = account.decks;
             response.my_info = info;
         }
