@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Creatures;
+
+/// <summary>
+/// The guild quests: what to do (questFunction, functionValue times) and the reward.
+/// </summary>
+class TableGuildQuest : GSingleton<TableGuildQuest>
+{
+	private Language _localize;
+	private Dictionary<int, TableGuildQuestData> _sheet = new Dictionary<int, TableGuildQuestData>();
+
+	public TableGuildQuest()
+	{
+		TextAsset textAsset = (TextAsset)ResourceLoader.LoadResource("TableData/194_GuildQuest", typeof(TextAsset));
+		string[] lines = textAsset.text.Split('\n');
+		for (int i = 1; i < lines.Length; ++i)
+		{
+			string[] splitData = lines[i].Split('\r')[0].Split('\t');
+			if (splitData.Length <= 1)
+			{
+				continue;
+			}
+			TableGuildQuestData data = new TableGuildQuestData(splitData);
+			_sheet.Add(data.no, data);
+		}
+		ReloadStringSheet(StringTableLoader.instance.curLanguage);
+	}
+
+	public static TableGuildQuestData GetData(int tableNo)
+	{
+		return GetRow(tableNo);
+	}
+
+	public static string GetDescription(int tableNo)
+	{
+		return GetRow(tableNo).description;
+	}
+
+	public static int GetFunctionValue(int tableNo)
+	{
+		return GetRow(tableNo).functionValue;
+	}
+
+	public static ContentsType GetContentsView(int tableNo)
+	{
+		return GetRow(tableNo).contentsView;
+	}
+
+	private static TableGuildQuestData GetRow(int tableNo)
+	{
+		if (!instance._sheet.ContainsKey(tableNo))
+		{
+			Debug.LogError("The key is not valid : " + tableNo);
+		}
+		instance.ReloadStringSheet(StringTableLoader.instance.curLanguage);
+		return instance._sheet[tableNo];
+	}
+
+	/// <summary>
+	/// Swaps in the texts of TableDataLocalize/194_GuildQuest_Korean, _English... when the language changes.
+	/// </summary>
+	public void ReloadStringSheet(Language nation)
+	{
+		if (nation == Language.None || nation == _localize)
+		{
+			return;
+		}
+		_localize = nation;
+		TextAsset textAsset = (TextAsset)ResourceLoader.LoadResource("TableDataLocalize/194_GuildQuest_" + nation.ToString(), typeof(TextAsset));
+		string[] lines = textAsset.text.Split('\n');
+		for (int i = 1; i < lines.Length; ++i)
+		{
+			string[] splitData = lines[i].Split('\r')[0].Split('\t');
+			if (splitData.Length <= 1)
+			{
+				continue;
+			}
+			List<string> localizeString = new List<string>(splitData);
+			localizeString.RemoveAt(0);
+			_sheet[Convert.ToInt32(splitData[0])].ChangeLocalizeData(localizeString);
+		}
+	}
+}
