@@ -1,0 +1,40 @@
+using System;
+
+/// <summary>
+/// One row of TableBattleAssist (TableData/121_BattleAssist).
+/// </summary>
+public class TableBattleAssistData
+{
+	protected int _no;
+	protected float _vsFire;
+	protected float _vsWater;
+	protected float _vsForest;
+	protected float _vsLight;
+	protected float _vsDark;
+	protected float _vsNeutral;
+	protected float _comboRate;
+	protected float _comboEnergyCharge;
+
+	public TableBattleAssistData(string[] splitData)
+	{
+		_no = Convert.ToInt32(splitData[0]);
+		_vsFire = Convert.ToSingle(splitData[1]);
+		_vsWater = Convert.ToSingle(splitData[2]);
+		_vsForest = Convert.ToSingle(splitData[3]);
+		_vsLight = Convert.ToSingle(splitData[4]);
+		_vsDark = Convert.ToSingle(splitData[5]);
+		_vsNeutral = Convert.ToSingle(splitData[6]);
+		_comboRate = Convert.ToSingle(splitData[7]);
+		_comboEnergyCharge = Convert.ToSingle(splitData[8]);
+	}
+
+	public int no { get { return _no; } }
+	public float vsFire { get { return _vsFire; } }
+	public float vsWater { get { return _vsWater; } }
+	public float vsForest { get { return _vsForest; } }
+	public float vsLight { get { return _vsLight; } }
+	public float vsDark { get { return _vsDark; } }
+	public float vsNeutral { get { return _vsNeutral; } }
+	public float comboRate { get { return _comboRate; } }
+	public float comboEnergyCharge { get { return _comboEnergyCharge; } }
+}
