@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Creatures;
+
+/// <summary>
+/// The daily quests: what to do (questFunction, functionValue times) and the reward. The
+/// DailyQuestCount rows are the rewards for finishing that many daily quests.
+/// </summary>
+class TableDailyQuest : GSingleton<TableDailyQuest>
+{
+	private Language _localize;
+	private Dictionary<int, TableDailyQuestData> _sheet = new Dictionary<int, TableDailyQuestData>();
+
+	public TableDailyQuest()
+	{
+		TextAsset textAsset = (TextAsset)ResourceLoader.LoadResource("TableData/192_DailyQuest", typeof(TextAsset));
+		string[] lines = textAsset.text.Split('\n');
+		for (int i = 1; i < lines.Length; ++i)
+		{
+			string[] splitData = lines[i].Split('\r')[0].Split('\t');
+			if (splitData.Length <= 1)
+			{
+				continue;
+			}
+			TableDailyQuestData data = new TableDailyQuestData(splitData);
+			_sheet.Add(data.no, data);
+		}
+		ReloadStringSheet(StringTableLoader.instance.curLanguage);
+	}
+
+	public static TableDailyQuestData GetData(int tableNo)
+	{
+		return GetRow(tableNo);
+	}
+
+	public static Dictionary<int, TableDailyQuestData> GetSheet()
+	{
+		instance.ReloadStringSheet(StringTableLoader.instance.curLanguage);
+		return instance._sheet;
+	}
+
+	public static string GetDescription(int tableNo)
+	{
+		return GetRow(tableNo).description;
+	}
+
+	public static DailyQuestFunction GetQuestFunction(int tableNo)
+	{
+		return GetRow(tableNo).questFunction;
+	}
+
+	public static int GetFunctionValue(int tableNo)
+	{
+		return GetRow(tableNo).functionValue;
+	}
+
+	public static ContentsType GetContentsView(int tableNo)
+	{
+		return GetRow(tableNo).contentsView;
+	}
+
+	private static TableDailyQuestData GetRow(int tableNo)
+	{
+		if (!instance._sheet.ContainsKey(tableNo))
+		{
+			Debug.LogError("The key is not valid : " + tableNo);
+		}
+		instance.ReloadStringSheet(StringTableLoader.instance.curLanguage);
+		return instance._sheet[tableNo];
+	}
+
+	/// <summary>
+	/// Swaps in the texts of TableDataLocalize/192_DailyQuest_Korean, _English... when the language changes.
+	/// </summary>
+	public void ReloadStringSheet(Language nation)
+	{
+		if (nation == Language.None || nation == _localize)
+		{
+			return;
+		}
+		_localize = nation;
+		TextAsset textAsset = (TextAsset)ResourceLoader.LoadResource("TableDataLocalize/192_DailyQuest_" + nation.ToString(), typeof(TextAsset));
+		string[] lines = textAsset.text.Split('\n');
+		for (int i = 1; i < lines.Length; ++i)
+		{
+			string[] splitData = lines[i].Split('\r')[0].Split('\t');
+			if (splitData.Length <= 1)
+			{
+				continue;
+			}
+			List<string> localizeString = new List<string>(splitData);
+			localizeString.RemoveAt(0);
+			_sheet[Convert.ToInt32(splitData[0])].ChangeLocalizeData(localizeString);
+		}
+	}
+}
