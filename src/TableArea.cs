@@ -26,19 +26,13 @@ class TableArea : GSingleton<TableArea>
 	}
 
 	public static AreaType GetType(int tableNo)
-	{
-		return GetRow(tableNo).type;
-	}
+	{ return GetRow(tableNo).type; }
 
 	public static List<int> GetCreatureNoList(int tableNo)
-	{
-		return GetRow(tableNo).creatureNoList;
-	}
+	{ return GetRow(tableNo).creatureNoList; }
 
 	public static int GetCreatureDropNoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).creatureDropList[order];
-	}
+	{ return GetRow(tableNo).creatureDropList[order]; }
 
 	private static TableAreaData GetRow(int tableNo)
 	{

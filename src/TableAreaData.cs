@@ -18,17 +18,11 @@ public class TableAreaData
 		_type = (AreaType)Convert.ToInt32(splitData[1]);
 		for (int i = 2; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _creatureNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 7; i < 10; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureDropList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _creatureDropList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -27,44 +27,28 @@ class TableBattleAssist : GSingleton<TableBattleAssist>
 	}
 
 	public static float GetvsFire(int tableNo)
-	{
-		return GetRow(tableNo).vsFire;
-	}
+	{ return GetRow(tableNo).vsFire; }
 
 	public static float GetvsWater(int tableNo)
-	{
-		return GetRow(tableNo).vsWater;
-	}
+	{ return GetRow(tableNo).vsWater; }
 
 	public static float GetvsForest(int tableNo)
-	{
-		return GetRow(tableNo).vsForest;
-	}
+	{ return GetRow(tableNo).vsForest; }
 
 	public static float GetvsLight(int tableNo)
-	{
-		return GetRow(tableNo).vsLight;
-	}
+	{ return GetRow(tableNo).vsLight; }
 
 	public static float GetvsDark(int tableNo)
-	{
-		return GetRow(tableNo).vsDark;
-	}
+	{ return GetRow(tableNo).vsDark; }
 
 	public static float GetvsNeutral(int tableNo)
-	{
-		return GetRow(tableNo).vsNeutral;
-	}
+	{ return GetRow(tableNo).vsNeutral; }
 
 	public static float GetComboRate(int tableNo)
-	{
-		return GetRow(tableNo).comboRate;
-	}
+	{ return GetRow(tableNo).comboRate; }
 
 	public static float GetComboEnergyCharge(int tableNo)
-	{
-		return GetRow(tableNo).comboEnergyCharge;
-	}
+	{ return GetRow(tableNo).comboEnergyCharge; }
 
 	private static TableBattleAssistData GetRow(int tableNo)
 	{

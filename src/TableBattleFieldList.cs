@@ -26,9 +26,7 @@ class TableBattleFieldList : GSingleton<TableBattleFieldList>
 	}
 
 	public static int GetBattleFieldNo(int tableNo)
-	{
-		return GetRow(tableNo).battleFieldNo;
-	}
+	{ return GetRow(tableNo).battleFieldNo; }
 
 	private static TableBattleFieldListData GetRow(int tableNo)
 	{

@@ -26,9 +26,7 @@ class TableChallengeArenaWaveSetting : GSingleton<TableChallengeArenaWaveSetting
 	}
 
 	public static int GetWaveClearRewardGold(int tableNo)
-	{
-		return GetRow(tableNo).waveClearRewardGold;
-	}
+	{ return GetRow(tableNo).waveClearRewardGold; }
 
 	private static TableChallengeArenaWaveSettingData GetRow(int tableNo)
 	{

@@ -26,34 +26,22 @@ class TableChallengeReward : GSingleton<TableChallengeReward>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static RakingType GetArenaRankType(int tableNo)
-	{
-		return GetRow(tableNo).arenaRankType;
-	}
+	{ return GetRow(tableNo).arenaRankType; }
 
 	public static int GetArenaRankValue(int tableNo)
-	{
-		return GetRow(tableNo).arenaRankValue;
-	}
+	{ return GetRow(tableNo).arenaRankValue; }
 
 	public static List<ItemType> GetChallengeArenaRewardTypeList(int tableNo)
-	{
-		return GetRow(tableNo).challengeArenaRewardTypeList;
-	}
+	{ return GetRow(tableNo).challengeArenaRewardTypeList; }
 
 	public static List<int> GetChallengeArenaRewardNoList(int tableNo)
-	{
-		return GetRow(tableNo).challengeArenaRewardNoList;
-	}
+	{ return GetRow(tableNo).challengeArenaRewardNoList; }
 
 	public static List<int> GetChallengeArenaRewardAmountList(int tableNo)
-	{
-		return GetRow(tableNo).challengeArenaRewardAmountList;
-	}
+	{ return GetRow(tableNo).challengeArenaRewardAmountList; }
 
 	private static TableChallengeRewardData GetRow(int tableNo)
 	{

@@ -21,24 +21,15 @@ public class TableChallengeRewardData
 		_arenaRankValue = Convert.ToInt32(splitData[2]);
 		for (int i = 3; i < 6; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 6; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 9; i < 12; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -26,19 +26,13 @@ class TableChallengeTowerRewardSet : GSingleton<TableChallengeTowerRewardSet>
 	}
 
 	public static ItemType GetChTwItemTypeByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).chTwItemTypeList[order];
-	}
+	{ return GetRow(tableNo).chTwItemTypeList[order]; }
 
 	public static int GetChTwItemNoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).chTwItemNoList[order];
-	}
+	{ return GetRow(tableNo).chTwItemNoList[order]; }
 
 	public static int GetChTwItemAmountByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).chTwItemAmountList[order];
-	}
+	{ return GetRow(tableNo).chTwItemAmountList[order]; }
 
 	private static TableChallengeTowerRewardSetData GetRow(int tableNo)
 	{

@@ -17,24 +17,15 @@ public class TableChallengeTowerRewardSetData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 6; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_chTwItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _chTwItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 6; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_chTwItemNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _chTwItemNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 11; i < 16; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_chTwItemAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _chTwItemAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -23,24 +23,15 @@ public class TableChallengeWaveRewardData
 		_waveRewardDescription = splitData[3];
 		for (int i = 4; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 7; i < 10; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 10; i < 13; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_challengeArenaRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _challengeArenaRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

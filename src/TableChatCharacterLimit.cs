@@ -26,14 +26,10 @@ class TableChatCharacterLimit : GSingleton<TableChatCharacterLimit>
 	}
 
 	public static int GetInputCharacterMax(int tableNo)
-	{
-		return GetRow(tableNo).inputCharacterMax;
-	}
+	{ return GetRow(tableNo).inputCharacterMax; }
 
 	public static int GetInputCharacterMin(int tableNo)
-	{
-		return GetRow(tableNo).inputCharacterMin;
-	}
+	{ return GetRow(tableNo).inputCharacterMin; }
 
 	private static TableChatCharacterLimitData GetRow(int tableNo)
 	{

@@ -27,44 +27,28 @@ class TableCollectionList : GSingleton<TableCollectionList>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static int GetCollectionCreatureNo(int tableNo)
-	{
-		return GetRow(tableNo).collectionCreatureNo;
-	}
+	{ return GetRow(tableNo).collectionCreatureNo; }
 
 	public static int GetCollectionSort(int tableNo)
-	{
-		return GetRow(tableNo).collectionSort;
-	}
+	{ return GetRow(tableNo).collectionSort; }
 
 	public static int GetCollectionOnFunction(int tableNo)
-	{
-		return GetRow(tableNo).collectionOnFunction;
-	}
+	{ return GetRow(tableNo).collectionOnFunction; }
 
 	public static ElementalType GetSortFilterElemental(int tableNo)
-	{
-		return GetRow(tableNo).sortFilterElemental;
-	}
+	{ return GetRow(tableNo).sortFilterElemental; }
 
 	public static int GetSortFilterRarity(int tableNo)
-	{
-		return GetRow(tableNo).sortFilterRarity;
-	}
+	{ return GetRow(tableNo).sortFilterRarity; }
 
 	public static CreatureGrade GetSortFilterGrade(int tableNo)
-	{
-		return GetRow(tableNo).sortFilterGrade;
-	}
+	{ return GetRow(tableNo).sortFilterGrade; }
 
 	public static SortRace GetSortFilterRace(int tableNo)
-	{
-		return GetRow(tableNo).sortFilterRace;
-	}
+	{ return GetRow(tableNo).sortFilterRace; }
 
 	private static TableCollectionListData GetRow(int tableNo)
 	{

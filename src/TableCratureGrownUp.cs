@@ -29,19 +29,13 @@ class TableCratureGrownUp : GSingleton<TableCratureGrownUp>
 	}
 
 	public static string GetDescription(int tableNo)
-	{
-		return GetRow(tableNo).description;
-	}
+	{ return GetRow(tableNo).description; }
 
 	public static string GetGrownUpType(int tableNo)
-	{
-		return GetRow(tableNo).grownUpType;
-	}
+	{ return GetRow(tableNo).grownUpType; }
 
 	public static string GetStatDistributionType(int tableNo)
-	{
-		return GetRow(tableNo).statDistributionType;
-	}
+	{ return GetRow(tableNo).statDistributionType; }
 
 	private static TableCratureGrownUpData GetRow(int tableNo)
 	{

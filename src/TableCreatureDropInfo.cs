@@ -26,14 +26,10 @@ class TableCreatureDropInfo : GSingleton<TableCreatureDropInfo>
 	}
 
 	public static List<int> GetDropWorldList(int tableNo)
-	{
-		return GetRow(tableNo).dropWorldList;
-	}
+	{ return GetRow(tableNo).dropWorldList; }
 
 	public static List<int> GetDropRegionList(int tableNo)
-	{
-		return GetRow(tableNo).dropRegionList;
-	}
+	{ return GetRow(tableNo).dropRegionList; }
 
 	private static TableCreatureDropInfoData GetRow(int tableNo)
 	{

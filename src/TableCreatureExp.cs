@@ -26,9 +26,7 @@ class TableCreatureExp : GSingleton<TableCreatureExp>
 	}
 
 	public static int GetNextLevelExpByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).nextLevelExpList[order];
-	}
+	{ return GetRow(tableNo).nextLevelExpList[order]; }
 
 	private static TableCreatureExpData GetRow(int tableNo)
 	{

@@ -14,10 +14,7 @@ public class TableCreatureExpData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 101; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_nextLevelExpList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _nextLevelExpList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -27,69 +27,43 @@ class TableCreatureGain : GSingleton<TableCreatureGain>
 	}
 
 	public static int GetGainGacha(int tableNo)
-	{
-		return GetRow(tableNo).gainGacha;
-	}
+	{ return GetRow(tableNo).gainGacha; }
 
 	public static int GetGainCpGacha(int tableNo)
-	{
-		return GetRow(tableNo).gainCpGacha;
-	}
+	{ return GetRow(tableNo).gainCpGacha; }
 
 	public static int GetGainEventGacha(int tableNo)
-	{
-		return GetRow(tableNo).gainEventGacha;
-	}
+	{ return GetRow(tableNo).gainEventGacha; }
 
 	public static int GetGainBuyInVipShop(int tableNo)
-	{
-		return GetRow(tableNo).gainBuyInVipShop;
-	}
+	{ return GetRow(tableNo).gainBuyInVipShop; }
 
 	public static int GetGainBuyInGuildShop(int tableNo)
-	{
-		return GetRow(tableNo).gainBuyInGuildShop;
-	}
+	{ return GetRow(tableNo).gainBuyInGuildShop; }
 
 	public static int GetGainBuyInEventShop(int tableNo)
-	{
-		return GetRow(tableNo).gainBuyInEventShop;
-	}
+	{ return GetRow(tableNo).gainBuyInEventShop; }
 
 	public static int GetGainEvolve(int tableNo)
-	{
-		return GetRow(tableNo).gainEvolve;
-	}
+	{ return GetRow(tableNo).gainEvolve; }
 
 	public static int GetGainTowerReward(int tableNo)
-	{
-		return GetRow(tableNo).gainTowerReward;
-	}
+	{ return GetRow(tableNo).gainTowerReward; }
 
 	public static int GetGainFusion(int tableNo)
-	{
-		return GetRow(tableNo).gainFusion;
-	}
+	{ return GetRow(tableNo).gainFusion; }
 
 	public static int GetGainRaidReward(int tableNo)
-	{
-		return GetRow(tableNo).gainRaidReward;
-	}
+	{ return GetRow(tableNo).gainRaidReward; }
 
 	public static int GetGainBuyInHardShop(int tableNo)
-	{
-		return GetRow(tableNo).gainBuyInHardShop;
-	}
+	{ return GetRow(tableNo).gainBuyInHardShop; }
 
 	public static int GetGainSpecialRoulette(int tableNo)
-	{
-		return GetRow(tableNo).gainSpecialRoulette;
-	}
+	{ return GetRow(tableNo).gainSpecialRoulette; }
 
 	public static int GetGainMixRecipe(int tableNo)
-	{
-		return GetRow(tableNo).gainMixRecipe;
-	}
+	{ return GetRow(tableNo).gainMixRecipe; }
 
 	private static TableCreatureGainData GetRow(int tableNo)
 	{

@@ -30,229 +30,139 @@ class TableCreatureSkill : GSingleton<TableCreatureSkill>
 	}
 
 	public static int GetActiveCombo(int tableNo)
-	{
-		return GetRow(tableNo).activeCombo;
-	}
+	{ return GetRow(tableNo).activeCombo; }
 
 	public static string GetActiveEffect(int tableNo)
-	{
-		return GetRow(tableNo).activeEffect;
-	}
+	{ return GetRow(tableNo).activeEffect; }
 
 	public static EffectActionType GetActiveEffectAction(int tableNo)
-	{
-		return GetRow(tableNo).activeEffectAction;
-	}
+	{ return GetRow(tableNo).activeEffectAction; }
 
 	public static float GetActiveEffectDestroyTime(int tableNo)
-	{
-		return GetRow(tableNo).activeEffectDestroyTime;
-	}
+	{ return GetRow(tableNo).activeEffectDestroyTime; }
 
 	public static EffectSprayType GetActiveEffectSpray(int tableNo)
-	{
-		return GetRow(tableNo).activeEffectSpray;
-	}
+	{ return GetRow(tableNo).activeEffectSpray; }
 
 	public static EffectTargetType GetActiveEffectTarget(int tableNo)
-	{
-		return GetRow(tableNo).activeEffectTarget;
-	}
+	{ return GetRow(tableNo).activeEffectTarget; }
 
 	public static float GetActiveEffectTime(int tableNo)
-	{
-		return GetRow(tableNo).activeEffectTime;
-	}
+	{ return GetRow(tableNo).activeEffectTime; }
 
 	public static ActiveType GetActivePoint(int tableNo)
-	{
-		return GetRow(tableNo).activePoint;
-	}
+	{ return GetRow(tableNo).activePoint; }
 
 	public static string GetAddEffectName(int tableNo)
-	{
-		return GetRow(tableNo).addEffectName;
-	}
+	{ return GetRow(tableNo).addEffectName; }
 
 	public static float GetAddEffectTime(int tableNo)
-	{
-		return GetRow(tableNo).addEffectTime;
-	}
+	{ return GetRow(tableNo).addEffectTime; }
 
 	public static string GetAfterEffect(int tableNo)
-	{
-		return GetRow(tableNo).afterEffect;
-	}
+	{ return GetRow(tableNo).afterEffect; }
 
 	public static float GetAfterEffectDestroyTime(int tableNo)
-	{
-		return GetRow(tableNo).afterEffectDestroyTime;
-	}
+	{ return GetRow(tableNo).afterEffectDestroyTime; }
 
 	public static EffectTargetType GetAfterEffectTarget(int tableNo)
-	{
-		return GetRow(tableNo).afterEffectTarget;
-	}
+	{ return GetRow(tableNo).afterEffectTarget; }
 
 	public static float GetAfterEffectTime(int tableNo)
-	{
-		return GetRow(tableNo).afterEffectTime;
-	}
+	{ return GetRow(tableNo).afterEffectTime; }
 
 	public static SkillCasterType GetCaster(int tableNo)
-	{
-		return GetRow(tableNo).caster;
-	}
+	{ return GetRow(tableNo).caster; }
 
 	public static int GetChainedSkillNo(int tableNo)
-	{
-		return GetRow(tableNo).chainedSkillNo;
-	}
+	{ return GetRow(tableNo).chainedSkillNo; }
 
 	public static GradeType GetCreatureAbilityGrade(int tableNo)
-	{
-		return GetRow(tableNo).creatureAbilityGrade;
-	}
+	{ return GetRow(tableNo).creatureAbilityGrade; }
 
 	public static string GetDescription(int tableNo)
-	{
-		return GetRow(tableNo).description;
-	}
+	{ return GetRow(tableNo).description; }
 
 	public static int GetDuelSkillEffNo(int tableNo)
-	{
-		return GetRow(tableNo).duelSkillEffNo;
-	}
+	{ return GetRow(tableNo).duelSkillEffNo; }
 
 	public static int GetDuration(int tableNo)
-	{
-		return GetRow(tableNo).duration;
-	}
+	{ return GetRow(tableNo).duration; }
 
 	public static string GetDurationEffect(int tableNo)
-	{
-		return GetRow(tableNo).durationEffect;
-	}
+	{ return GetRow(tableNo).durationEffect; }
 
 	public static string GetDurationIconName(int tableNo)
-	{
-		return GetRow(tableNo).durationIconName;
-	}
+	{ return GetRow(tableNo).durationIconName; }
 
 	public static ElementalType GetElemental(int tableNo)
-	{
-		return GetRow(tableNo).elemental;
-	}
+	{ return GetRow(tableNo).elemental; }
 
 	public static float GetIncreaseMulti(int tableNo)
-	{
-		return GetRow(tableNo).increaseMulti;
-	}
+	{ return GetRow(tableNo).increaseMulti; }
 
 	public static float GetIncreaseRatio(int tableNo)
-	{
-		return GetRow(tableNo).increaseRatio;
-	}
+	{ return GetRow(tableNo).increaseRatio; }
 
 	public static int GetIncreaseValue(int tableNo)
-	{
-		return GetRow(tableNo).increaseValue;
-	}
+	{ return GetRow(tableNo).increaseValue; }
 
 	public static int GetInterval(int tableNo)
-	{
-		return GetRow(tableNo).interval;
-	}
+	{ return GetRow(tableNo).interval; }
 
 	public static int GetMaxEnergy(int tableNo)
-	{
-		return GetRow(tableNo).maxEnergy;
-	}
+	{ return GetRow(tableNo).maxEnergy; }
 
 	public static int GetMaxEnergyStackCount(int tableNo)
-	{
-		return GetRow(tableNo).maxEnergyStackCount;
-	}
+	{ return GetRow(tableNo).maxEnergyStackCount; }
 
 	public static int GetMaxSkillLevel(int tableNo)
-	{
-		return GetRow(tableNo).maxSkillLevel;
-	}
+	{ return GetRow(tableNo).maxSkillLevel; }
 
 	public static float GetMulti(int tableNo)
-	{
-		return GetRow(tableNo).multi;
-	}
+	{ return GetRow(tableNo).multi; }
 
 	public static string GetName(int tableNo)
-	{
-		return GetRow(tableNo).name;
-	}
+	{ return GetRow(tableNo).name; }
 
 	public static string GetPreturnEffect(int tableNo)
-	{
-		return GetRow(tableNo).preturnEffect;
-	}
+	{ return GetRow(tableNo).preturnEffect; }
 
 	public static SkillPrimaryType GetPrimaryType(int tableNo)
-	{
-		return GetRow(tableNo).primaryType;
-	}
+	{ return GetRow(tableNo).primaryType; }
 
 	public static int GetRange(int tableNo)
-	{
-		return GetRow(tableNo).range;
-	}
+	{ return GetRow(tableNo).range; }
 
 	public static float GetRatio(int tableNo)
-	{
-		return GetRow(tableNo).ratio;
-	}
+	{ return GetRow(tableNo).ratio; }
 
 	public static SkillSecondaryType GetSecondaryType(int tableNo)
-	{
-		return GetRow(tableNo).secondaryType;
-	}
+	{ return GetRow(tableNo).secondaryType; }
 
 	public static ElementalType GetTargetElemental(int tableNo)
-	{
-		return GetRow(tableNo).targetElemental;
-	}
+	{ return GetRow(tableNo).targetElemental; }
 
 	public static float GetTargetHpRatioAbove(int tableNo)
-	{
-		return GetRow(tableNo).targetHpRatioAbove;
-	}
+	{ return GetRow(tableNo).targetHpRatioAbove; }
 
 	public static float GetTargetHpRatioBelow(int tableNo)
-	{
-		return GetRow(tableNo).targetHpRatioBelow;
-	}
+	{ return GetRow(tableNo).targetHpRatioBelow; }
 
 	public static RaceType GetTargetRace(int tableNo)
-	{
-		return GetRow(tableNo).targetRace;
-	}
+	{ return GetRow(tableNo).targetRace; }
 
 	public static float GetUpgradeMulti(int tableNo)
-	{
-		return GetRow(tableNo).upgradeMulti;
-	}
+	{ return GetRow(tableNo).upgradeMulti; }
 
 	public static float GetUpgradeRatio(int tableNo)
-	{
-		return GetRow(tableNo).upgradeRatio;
-	}
+	{ return GetRow(tableNo).upgradeRatio; }
 
 	public static int GetUpgradeValue(int tableNo)
-	{
-		return GetRow(tableNo).upgradeValue;
-	}
+	{ return GetRow(tableNo).upgradeValue; }
 
 	public static int GetValue(int tableNo)
-	{
-		return GetRow(tableNo).value;
-	}
+	{ return GetRow(tableNo).value; }
 
 	public static float GetResultByValue(int tableNo)
 	{

@@ -28,19 +28,13 @@ class TableCreatureUpgrade : GSingleton<TableCreatureUpgrade>
 	}
 
 	public static int GetMaxUpgradeTier(int tableNo)
-	{
-		return GetRow(tableNo).maxUpgradeTier;
-	}
+	{ return GetRow(tableNo).maxUpgradeTier; }
 
 	public static int GetUpgradeRateByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).upgradeRateList[order];
-	}
+	{ return GetRow(tableNo).upgradeRateList[order]; }
 
 	public static int GetUpgradeCostGoldByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).upgradeCostGoldList[order];
-	}
+	{ return GetRow(tableNo).upgradeCostGoldList[order]; }
 
 	private static TableCreatureUpgradeData GetRow(int tableNo)
 	{

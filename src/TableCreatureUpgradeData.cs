@@ -17,17 +17,11 @@ public class TableCreatureUpgradeData
 		_maxUpgradeTier = Convert.ToInt32(splitData[1]);
 		for (int i = 2; i < 8; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_upgradeRateList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _upgradeRateList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 8; i < 13; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_upgradeCostGoldList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _upgradeCostGoldList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

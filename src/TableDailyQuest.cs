@@ -30,9 +30,7 @@ class TableDailyQuest : GSingleton<TableDailyQuest>
 	}
 
 	public static TableDailyQuestData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static Dictionary<int, TableDailyQuestData> GetSheet()
 	{
@@ -41,24 +39,16 @@ class TableDailyQuest : GSingleton<TableDailyQuest>
 	}
 
 	public static string GetDescription(int tableNo)
-	{
-		return GetRow(tableNo).description;
-	}
+	{ return GetRow(tableNo).description; }
 
 	public static DailyQuestFunction GetQuestFunction(int tableNo)
-	{
-		return GetRow(tableNo).questFunction;
-	}
+	{ return GetRow(tableNo).questFunction; }
 
 	public static int GetFunctionValue(int tableNo)
-	{
-		return GetRow(tableNo).functionValue;
-	}
+	{ return GetRow(tableNo).functionValue; }
 
 	public static ContentsType GetContentsView(int tableNo)
-	{
-		return GetRow(tableNo).contentsView;
-	}
+	{ return GetRow(tableNo).contentsView; }
 
 	private static TableDailyQuestData GetRow(int tableNo)
 	{

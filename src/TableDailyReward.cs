@@ -26,14 +26,10 @@ class TableDailyReward : GSingleton<TableDailyReward>
 	}
 
 	public static TableDailyRewardData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static int GetRetentionDay(int tableNo)
-	{
-		return GetRow(tableNo).retentionDay;
-	}
+	{ return GetRow(tableNo).retentionDay; }
 
 	private static TableDailyRewardData GetRow(int tableNo)
 	{

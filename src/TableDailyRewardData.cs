@@ -19,24 +19,15 @@ public class TableDailyRewardData
 		_retentionDay = Convert.ToInt32(splitData[1]);
 		for (int i = 2; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dailyRewardList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dailyRewardList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 9; i < 16; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dailyRewardIndexList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dailyRewardIndexList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 16; i < 23; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dailyRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dailyRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -14,10 +14,7 @@ public class TableDirectionData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_attackDirectionCountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _attackDirectionCountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

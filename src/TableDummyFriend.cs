@@ -27,7 +27,5 @@ class TableDummyFriend : GSingleton<TableDummyFriend>
 	}
 
 	public static Dictionary<int, TableDummyFriendData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 }

@@ -30,9 +30,7 @@ class TableDungeon : GSingleton<TableDungeon>
 	}
 
 	public static TableDungeonData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static Dictionary<int, TableDungeonData> GetSheet()
 	{
@@ -41,104 +39,64 @@ class TableDungeon : GSingleton<TableDungeon>
 	}
 
 	public static string GetDungeonName(int tableNo)
-	{
-		return GetRow(tableNo).dungeonName;
-	}
+	{ return GetRow(tableNo).dungeonName; }
 
 	public static string GetDungeonDescription(int tableNo)
-	{
-		return GetRow(tableNo).dungeonDescription;
-	}
+	{ return GetRow(tableNo).dungeonDescription; }
 
 	public static int GetLinkedDungeonNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedDungeonNo;
-	}
+	{ return GetRow(tableNo).linkedDungeonNo; }
 
 	public static ElementalType GetElemental(int tableNo)
-	{
-		return GetRow(tableNo).elemental;
-	}
+	{ return GetRow(tableNo).elemental; }
 
 	public static int GetDungeonLevel(int tableNo)
-	{
-		return GetRow(tableNo).dungeonLevel;
-	}
+	{ return GetRow(tableNo).dungeonLevel; }
 
 	public static int GetDungeonCreatureSkillLv(int tableNo)
-	{
-		return GetRow(tableNo).dungeonCreatureSkillLv;
-	}
+	{ return GetRow(tableNo).dungeonCreatureSkillLv; }
 
 	public static int GetDungeonCreatureReinforce(int tableNo)
-	{
-		return GetRow(tableNo).dungeonCreatureReinforce;
-	}
+	{ return GetRow(tableNo).dungeonCreatureReinforce; }
 
 	public static int GetDungeonOpenRank(int tableNo)
-	{
-		return GetRow(tableNo).dungeonOpenRank;
-	}
+	{ return GetRow(tableNo).dungeonOpenRank; }
 
 	public static int GetReqAp(int tableNo)
-	{
-		return GetRow(tableNo).reqAp;
-	}
+	{ return GetRow(tableNo).reqAp; }
 
 	public static TutorialNo GetGameTutorialNo(int tableNo)
-	{
-		return GetRow(tableNo).gameTutorialNo;
-	}
+	{ return GetRow(tableNo).gameTutorialNo; }
 
 	public static int GetAreaCount(int tableNo)
-	{
-		return GetRow(tableNo).areaCount;
-	}
+	{ return GetRow(tableNo).areaCount; }
 
 	public static int GetAreaNoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).areaNoList[order];
-	}
+	{ return GetRow(tableNo).areaNoList[order]; }
 
 	public static int GetLastAreaNoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).lastAreaNoList[order];
-	}
+	{ return GetRow(tableNo).lastAreaNoList[order]; }
 
 	public static List<int> GetDungeonBuffList(int tableNo)
-	{
-		return GetRow(tableNo).dungeonBuffList;
-	}
+	{ return GetRow(tableNo).dungeonBuffList; }
 
 	public static string GetDungeonBgmName(int tableNo)
-	{
-		return GetRow(tableNo).dungeonBgmName;
-	}
+	{ return GetRow(tableNo).dungeonBgmName; }
 
 	public static string GetFieldIllustImg(int tableNo)
-	{
-		return GetRow(tableNo).fieldIllustImg;
-	}
+	{ return GetRow(tableNo).fieldIllustImg; }
 
 	public static string GetPreDungeonDialogue(int tableNo)
-	{
-		return GetRow(tableNo).preDungeonDialogue;
-	}
+	{ return GetRow(tableNo).preDungeonDialogue; }
 
 	public static string GetPostDungeonDialogue(int tableNo)
-	{
-		return GetRow(tableNo).postDungeonDialogue;
-	}
+	{ return GetRow(tableNo).postDungeonDialogue; }
 
 	public static string GetPreBossDialogue(int tableNo)
-	{
-		return GetRow(tableNo).preBossDialogue;
-	}
+	{ return GetRow(tableNo).preBossDialogue; }
 
 	public static string GetPostBossDialogue(int tableNo)
-	{
-		return GetRow(tableNo).postBossDialogue;
-	}
+	{ return GetRow(tableNo).postBossDialogue; }
 
 	/// <summary>
 	/// Draws the areas of one run of the dungeon: areaCount - 1 normal areas, then one boss area.

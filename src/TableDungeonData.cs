@@ -51,24 +51,15 @@ public class TableDungeonData
 		_areaCount = Convert.ToInt32(splitData[11]);
 		for (int i = 12; i < 17; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_areaNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _areaNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 17; i < 20; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_lastAreaNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _lastAreaNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 20; i < 23; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dungeonBuffList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dungeonBuffList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		_goldGradeGold = Convert.ToInt32(splitData[23]);
 		_silverGradeGold = Convert.ToInt32(splitData[24]);

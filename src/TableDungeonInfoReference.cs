@@ -27,19 +27,13 @@ class TableDungeonInfoReference : GSingleton<TableDungeonInfoReference>
 	}
 
 	public static List<int> GetDungeonAppearList(int tableNo)
-	{
-		return GetRow(tableNo).dungeonAppearList;
-	}
+	{ return GetRow(tableNo).dungeonAppearList; }
 
 	public static List<int> GetDungeonDropList(int tableNo)
-	{
-		return GetRow(tableNo).dungeonDropList;
-	}
+	{ return GetRow(tableNo).dungeonDropList; }
 
 	public static List<int> GetDungeonDropTypeList(int tableNo)
-	{
-		return GetRow(tableNo).dungeonDropTypeList;
-	}
+	{ return GetRow(tableNo).dungeonDropTypeList; }
 
 	private static TableDungeonInfoReferenceData GetRow(int tableNo)
 	{

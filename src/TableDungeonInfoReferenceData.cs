@@ -16,24 +16,15 @@ public class TableDungeonInfoReferenceData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 6; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dungeonAppearList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dungeonAppearList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 6; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dungeonDropList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dungeonDropList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 11; i < 16; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dungeonDropTypeList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dungeonDropTypeList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

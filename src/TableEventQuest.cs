@@ -29,14 +29,10 @@ class TableEventQuest : GSingleton<TableEventQuest>
 	}
 
 	public static string GetDescription(int tableNo)
-	{
-		return GetRow(tableNo).description;
-	}
+	{ return GetRow(tableNo).description; }
 
 	public static int GetFunctionValue(int tableNo)
-	{
-		return GetRow(tableNo).functionValue;
-	}
+	{ return GetRow(tableNo).functionValue; }
 
 	private static TableEventQuestData GetRow(int tableNo)
 	{

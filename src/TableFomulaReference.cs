@@ -27,14 +27,10 @@ class TableFomulaReference : GSingleton<TableFomulaReference>
 	}
 
 	public static int GetUpgradeMaterialNo(int tableNo)
-	{
-		return GetRow(tableNo).upgradeMaterialNo;
-	}
+	{ return GetRow(tableNo).upgradeMaterialNo; }
 
 	public static int GetUpgradeMulti(int tableNo)
-	{
-		return GetRow(tableNo).upgradeMulti;
-	}
+	{ return GetRow(tableNo).upgradeMulti; }
 
 	private static TableFomulaReferenceData GetRow(int tableNo)
 	{

@@ -29,19 +29,13 @@ class TableGameContentsViewSetting : GSingleton<TableGameContentsViewSetting>
 	}
 
 	public static int GetGuideBtnActivate(int tableNo)
-	{
-		return GetRow(tableNo).guideBtnActivate;
-	}
+	{ return GetRow(tableNo).guideBtnActivate; }
 
 	public static string GetGameGuideTitle(int tableNo)
-	{
-		return GetRow(tableNo).gameGuideTitle;
-	}
+	{ return GetRow(tableNo).gameGuideTitle; }
 
 	public static string GetGameGuideDescription(int tableNo)
-	{
-		return GetRow(tableNo).gameGuideDescription;
-	}
+	{ return GetRow(tableNo).gameGuideDescription; }
 
 	private static TableGameContentsViewSettingData GetRow(int tableNo)
 	{

@@ -29,14 +29,10 @@ class TableGamePlayTip : GSingleton<TableGamePlayTip>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static string GetGameTipDescription(int tableNo)
-	{
-		return GetRow(tableNo).gameTipDescription;
-	}
+	{ return GetRow(tableNo).gameTipDescription; }
 
 	private static TableGamePlayTipData GetRow(int tableNo)
 	{

@@ -27,29 +27,19 @@ class TableGuildAbility : GSingleton<TableGuildAbility>
 	}
 
 	public static Dictionary<int, TableGuildAbilityData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 
 	public static GuildAbilityType GetAbilityType(int tableNo)
-	{
-		return GetRow(tableNo).abilityType;
-	}
+	{ return GetRow(tableNo).abilityType; }
 
 	public static int GetGuildAbilityIndex(int tableNo)
-	{
-		return GetRow(tableNo).guildAbilityIndex;
-	}
+	{ return GetRow(tableNo).guildAbilityIndex; }
 
 	public static string GetAbilityicon(int tableNo)
-	{
-		return GetRow(tableNo).abilityicon;
-	}
+	{ return GetRow(tableNo).abilityicon; }
 
 	public static int GetOpenAbilityLevel(int tableNo)
-	{
-		return GetRow(tableNo).openAbilityLevel;
-	}
+	{ return GetRow(tableNo).openAbilityLevel; }
 
 	private static TableGuildAbilityData GetRow(int tableNo)
 	{

@@ -27,19 +27,13 @@ class TableGuildAssistAbility : GSingleton<TableGuildAssistAbility>
 	}
 
 	public static SubAbilityType GetSkillSecondaryType(int tableNo)
-	{
-		return GetRow(tableNo).skillSecondaryType;
-	}
+	{ return GetRow(tableNo).skillSecondaryType; }
 
 	public static int GetRatio(int tableNo)
-	{
-		return GetRow(tableNo).ratio;
-	}
+	{ return GetRow(tableNo).ratio; }
 
 	public static int GetIncreaseRatio(int tableNo)
-	{
-		return GetRow(tableNo).increaseRatio;
-	}
+	{ return GetRow(tableNo).increaseRatio; }
 
 	private static TableGuildAssistAbilityData GetRow(int tableNo)
 	{

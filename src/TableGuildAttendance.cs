@@ -26,29 +26,19 @@ class TableGuildAttendance : GSingleton<TableGuildAttendance>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static int GetAttendanceCount(int tableNo)
-	{
-		return GetRow(tableNo).attendanceCount;
-	}
+	{ return GetRow(tableNo).attendanceCount; }
 
 	public static List<ItemType> GetRewardTypeList(int tableNo)
-	{
-		return GetRow(tableNo).rewardTypeList;
-	}
+	{ return GetRow(tableNo).rewardTypeList; }
 
 	public static List<int> GetRewardAmountList(int tableNo)
-	{
-		return GetRow(tableNo).rewardAmountList;
-	}
+	{ return GetRow(tableNo).rewardAmountList; }
 
 	public static List<int> GetRewardIncreaseList(int tableNo)
-	{
-		return GetRow(tableNo).rewardIncreaseList;
-	}
+	{ return GetRow(tableNo).rewardIncreaseList; }
 
 	private static TableGuildAttendanceData GetRow(int tableNo)
 	{

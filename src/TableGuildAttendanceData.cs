@@ -19,24 +19,15 @@ public class TableGuildAttendanceData
 		_attendanceCount = Convert.ToInt32(splitData[1]);
 		for (int i = 2; i < 5; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 5; i < 8; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 8; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardIncreaseList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardIncreaseList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

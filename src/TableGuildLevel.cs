@@ -26,14 +26,10 @@ class TableGuildLevel : GSingleton<TableGuildLevel>
 	}
 
 	public static int GetMemberMaxCount(int tableNo)
-	{
-		return GetRow(tableNo).memberMaxCount;
-	}
+	{ return GetRow(tableNo).memberMaxCount; }
 
 	public static int GetGuildAbilityChangeGold(int tableNo)
-	{
-		return GetRow(tableNo).guildAbilityChangeGold;
-	}
+	{ return GetRow(tableNo).guildAbilityChangeGold; }
 
 	private static TableGuildLevelData GetRow(int tableNo)
 	{

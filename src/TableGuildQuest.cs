@@ -29,24 +29,16 @@ class TableGuildQuest : GSingleton<TableGuildQuest>
 	}
 
 	public static TableGuildQuestData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static string GetDescription(int tableNo)
-	{
-		return GetRow(tableNo).description;
-	}
+	{ return GetRow(tableNo).description; }
 
 	public static int GetFunctionValue(int tableNo)
-	{
-		return GetRow(tableNo).functionValue;
-	}
+	{ return GetRow(tableNo).functionValue; }
 
 	public static ContentsType GetContentsView(int tableNo)
-	{
-		return GetRow(tableNo).contentsView;
-	}
+	{ return GetRow(tableNo).contentsView; }
 
 	private static TableGuildQuestData GetRow(int tableNo)
 	{

@@ -27,39 +27,25 @@ class TableGuildRaidRankingReward : GSingleton<TableGuildRaidRankingReward>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static int GetLinkedRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedRewardNo;
-	}
+	{ return GetRow(tableNo).linkedRewardNo; }
 
 	public static RakingType GetRaidRankType(int tableNo)
-	{
-		return GetRow(tableNo).raidRankType;
-	}
+	{ return GetRow(tableNo).raidRankType; }
 
 	public static int GetRaidRankValue(int tableNo)
-	{
-		return GetRow(tableNo).raidRankValue;
-	}
+	{ return GetRow(tableNo).raidRankValue; }
 
 	public static List<ItemType> GetItemTypeList(int tableNo)
-	{
-		return GetRow(tableNo).itemTypeList;
-	}
+	{ return GetRow(tableNo).itemTypeList; }
 
 	public static List<int> GetRaidRankRewardNoList(int tableNo)
-	{
-		return GetRow(tableNo).raidRankRewardNoList;
-	}
+	{ return GetRow(tableNo).raidRankRewardNoList; }
 
 	public static List<int> GetRaidRewardAmountList(int tableNo)
-	{
-		return GetRow(tableNo).raidRewardAmountList;
-	}
+	{ return GetRow(tableNo).raidRewardAmountList; }
 
 	private static TableGuildRaidRankingRewardData GetRow(int tableNo)
 	{

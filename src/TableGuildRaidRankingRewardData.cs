@@ -23,24 +23,15 @@ public class TableGuildRaidRankingRewardData
 		_raidRankValue = Convert.ToInt32(splitData[3]);
 		for (int i = 4; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_itemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _itemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 7; i < 10; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_raidRankRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _raidRankRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 10; i < 13; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_raidRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _raidRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

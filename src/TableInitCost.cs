@@ -28,159 +28,97 @@ class TableInitCost : GSingleton<TableInitCost>
 	}
 
 	public static int GetBattleCostBp(int tableNo)
-	{
-		return GetRow(tableNo).battleCostBp;
-	}
+	{ return GetRow(tableNo).battleCostBp; }
 
 	public static int GetChTwTryCountRecharge(int tableNo)
-	{
-		return GetRow(tableNo).chTwTryCountRecharge;
-	}
+	{ return GetRow(tableNo).chTwTryCountRecharge; }
 
 	public static int GetContinueGachaGem(int tableNo)
-	{
-		return GetRow(tableNo).continueGachaGem;
-	}
+	{ return GetRow(tableNo).continueGachaGem; }
 
 	public static int GetContinueItemGachaGem(int tableNo)
-	{
-		return GetRow(tableNo).continueItemGachaGem;
-	}
+	{ return GetRow(tableNo).continueItemGachaGem; }
 
 	public static int GetContinuePlayGem(int tableNo)
-	{
-		return GetRow(tableNo).continuePlayGem;
-	}
+	{ return GetRow(tableNo).continuePlayGem; }
 
 	public static int GetCooldownBaseTime(int tableNo)
-	{
-		return GetRow(tableNo).cooldownBaseTime;
-	}
+	{ return GetRow(tableNo).cooldownBaseTime; }
 
 	public static int GetCpStreakCreatureGachaItemNo(int tableNo)
-	{
-		return GetRow(tableNo).cpStreakCreatureGachaItemNo;
-	}
+	{ return GetRow(tableNo).cpStreakCreatureGachaItemNo; }
 
 	public static int GetCpStreakGachaItemNo(int tableNo)
-	{
-		return GetRow(tableNo).cpStreakGachaItemNo;
-	}
+	{ return GetRow(tableNo).cpStreakGachaItemNo; }
 
 	public static int GetDummyFriendJoinGold(int tableNo)
-	{
-		return GetRow(tableNo).dummyFriendJoinGold;
-	}
+	{ return GetRow(tableNo).dummyFriendJoinGold; }
 
 	public static int GetFriendJoinCoolTimeReset(int tableNo)
-	{
-		return GetRow(tableNo).friendJoinCoolTimeReset;
-	}
+	{ return GetRow(tableNo).friendJoinCoolTimeReset; }
 
 	public static int GetGlobalAdventurePackageNo(int tableNo)
-	{
-		return GetRow(tableNo).globalAdventurePackageNo;
-	}
+	{ return GetRow(tableNo).globalAdventurePackageNo; }
 
 	public static int GetGlobalGrownUpPackageNo(int tableNo)
-	{
-		return GetRow(tableNo).globalGrownUpPackageNo;
-	}
+	{ return GetRow(tableNo).globalGrownUpPackageNo; }
 
 	public static int GetGlobalMonthlyTicketItemNo(int tableNo)
-	{
-		return GetRow(tableNo).globalMonthlyTicketItemNo;
-	}
+	{ return GetRow(tableNo).globalMonthlyTicketItemNo; }
 
 	public static int GetGuildNameChangeGem(int tableNo)
-	{
-		return GetRow(tableNo).guildNameChangeGem;
-	}
+	{ return GetRow(tableNo).guildNameChangeGem; }
 
 	public static int GetKorGoogleAdventurePackageNo(int tableNo)
-	{
-		return GetRow(tableNo).korGoogleAdventurePackageNo;
-	}
+	{ return GetRow(tableNo).korGoogleAdventurePackageNo; }
 
 	public static int GetKorGoogleGrownUpPackageNo(int tableNo)
-	{
-		return GetRow(tableNo).korGoogleGrownUpPackageNo;
-	}
+	{ return GetRow(tableNo).korGoogleGrownUpPackageNo; }
 
 	public static int GetKorGoogleMonthlyTicketItemNo(int tableNo)
-	{
-		return GetRow(tableNo).korGoogleMonthlyTicketItemNo;
-	}
+	{ return GetRow(tableNo).korGoogleMonthlyTicketItemNo; }
 
 	public static int GetKorIOSMonthlyTicketItemNo(int tableNo)
-	{
-		return GetRow(tableNo).korIOSMonthlyTicketItemNo;
-	}
+	{ return GetRow(tableNo).korIOSMonthlyTicketItemNo; }
 
 	public static int GetLuckyRubyFestivalItemFirstIndex(int tableNo)
-	{
-		return GetRow(tableNo).luckyRubyFestivalItemFirstIndex;
-	}
+	{ return GetRow(tableNo).luckyRubyFestivalItemFirstIndex; }
 
 	public static int GetOneStoreAdventurePackageNo(int tableNo)
-	{
-		return GetRow(tableNo).oneStoreAdventurePackageNo;
-	}
+	{ return GetRow(tableNo).oneStoreAdventurePackageNo; }
 
 	public static int GetOneStoreGrownupPackageNo(int tableNo)
-	{
-		return GetRow(tableNo).oneStoreGrownupPackageNo;
-	}
+	{ return GetRow(tableNo).oneStoreGrownupPackageNo; }
 
 	public static int GetOneStoreMonthlyTicketItemNo(int tableNo)
-	{
-		return GetRow(tableNo).oneStoreMonthlyTicketItemNo;
-	}
+	{ return GetRow(tableNo).oneStoreMonthlyTicketItemNo; }
 
 	public static int GetPgAdventurePackageNo(int tableNo)
-	{
-		return GetRow(tableNo).pgAdventurePackageNo;
-	}
+	{ return GetRow(tableNo).pgAdventurePackageNo; }
 
 	public static int GetPgGrownUpPackageNo(int tableNo)
-	{
-		return GetRow(tableNo).pgGrownUpPackageNo;
-	}
+	{ return GetRow(tableNo).pgGrownUpPackageNo; }
 
 	public static int GetRaidLastAttackGem(int tableNo)
-	{
-		return GetRow(tableNo).raidLastAttackGem;
-	}
+	{ return GetRow(tableNo).raidLastAttackGem; }
 
 	public static int GetRetrySpecialRoulette(int tableNo)
-	{
-		return GetRow(tableNo).retrySpecialRoulette;
-	}
+	{ return GetRow(tableNo).retrySpecialRoulette; }
 
 	public static int GetSmsPurchaseItemNo(int tableNo)
-	{
-		return GetRow(tableNo).smsPurchaseItemNo;
-	}
+	{ return GetRow(tableNo).smsPurchaseItemNo; }
 
 	public static int GetUseRouletteFree(int tableNo)
-	{
-		return GetRow(tableNo).useRouletteFree;
-	}
+	{ return GetRow(tableNo).useRouletteFree; }
 
 	public static int GetUseRouletteGem(int tableNo)
-	{
-		return GetRow(tableNo).useRouletteGem;
-	}
+	{ return GetRow(tableNo).useRouletteGem; }
 
 	public static int GetUseSpecialRouletteGem(int tableNo)
-	{
-		return GetRow(tableNo).useSpecialRouletteGem;
-	}
+	{ return GetRow(tableNo).useSpecialRouletteGem; }
 
 	public static int GetVipRefreshGem(int tableNo)
-	{
-		return GetRow(tableNo).vipRefreshGem;
-	}
+	{ return GetRow(tableNo).vipRefreshGem; }
 
 	private static TableInitCostData GetRow(int tableNo)
 	{

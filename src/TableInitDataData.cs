@@ -80,19 +80,13 @@ public class TableInitDataData
 		_comeBackRewardNo = Convert.ToInt32(splitData[5]);
 		for (int i = 6; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_connectSNSPopupActivateList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _connectSNSPopupActivateList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		_creatureBookFilterRarityMax = Convert.ToInt32(splitData[9]);
 		_creatureBookMaxSlotCount = Convert.ToInt32(splitData[10]);
 		for (int i = 11; i < 15; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_dealingForGradeList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _dealingForGradeList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		_defaultCriticalRate = Convert.ToSingle(splitData[15]);
 		_defaultEnergyChargeAmount = Convert.ToSingle(splitData[16]);

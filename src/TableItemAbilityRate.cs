@@ -30,24 +30,16 @@ class TableItemAbilityRate : GSingleton<TableItemAbilityRate>
 	}
 
 	public static List<int> GetCreatureItemOptionList(int tableNo)
-	{
-		return GetRow(tableNo).creatureItemOptionList;
-	}
+	{ return GetRow(tableNo).creatureItemOptionList; }
 
 	public static string GetCreatureItemIconInfoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).creatureItemIconInfoList[order];
-	}
+	{ return GetRow(tableNo).creatureItemIconInfoList[order]; }
 
 	public static string GetCreatureItemOptionToolTipByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).creatureItemOptionToolTipList[order];
-	}
+	{ return GetRow(tableNo).creatureItemOptionToolTipList[order]; }
 
 	public static GradeType GetCreatureItemOptionGradeByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).creatureItemOptionGradeList[order];
-	}
+	{ return GetRow(tableNo).creatureItemOptionGradeList[order]; }
 
 	private static TableItemAbilityRateData GetRow(int tableNo)
 	{

@@ -18,31 +18,19 @@ public class TableItemAbilityRateData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 4; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureItemOptionList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _creatureItemOptionList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 4; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureItemIconInfoList.Add(splitData[i]);
-			}
+			if (splitData[i] != "-1") { _creatureItemIconInfoList.Add(splitData[i]); }
 		}
 		for (int i = 7; i < 10; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureItemOptionToolTipList.Add(splitData[i]);
-			}
+			if (splitData[i] != "-1") { _creatureItemOptionToolTipList.Add(splitData[i]); }
 		}
 		for (int i = 10; i < 13; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_creatureItemOptionGradeList.Add((GradeType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _creatureItemOptionGradeList.Add((GradeType)Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -27,9 +27,7 @@ class TableItemDropRate : GSingleton<TableItemDropRate>
 	}
 
 	public static TableItemDropRateData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	private static TableItemDropRateData GetRow(int tableNo)
 	{

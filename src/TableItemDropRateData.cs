@@ -16,17 +16,11 @@ public class TableItemDropRateData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_getItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _getItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 11; i < 21; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_getItemAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _getItemAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -26,9 +26,7 @@ class TableItemGachaRate : GSingleton<TableItemGachaRate>
 	}
 
 	public static List<int> GetGetItemNoList(int tableNo)
-	{
-		return GetRow(tableNo).getItemNoList;
-	}
+	{ return GetRow(tableNo).getItemNoList; }
 
 	private static TableItemGachaRateData GetRow(int tableNo)
 	{

@@ -14,10 +14,7 @@ public class TableItemGachaRateData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 6; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_getItemNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _getItemNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -27,54 +27,34 @@ class TableLeague : GSingleton<TableLeague>
 	}
 
 	public static string GetIconName(int tableNo)
-	{
-		return GetRow(tableNo).iconName;
-	}
+	{ return GetRow(tableNo).iconName; }
 
 	public static string GetIconTierName(int tableNo)
-	{
-		return GetRow(tableNo).iconTierName;
-	}
+	{ return GetRow(tableNo).iconTierName; }
 
 	public static string GetImgLeagueText(int tableNo)
-	{
-		return GetRow(tableNo).imgLeagueText;
-	}
+	{ return GetRow(tableNo).imgLeagueText; }
 
 	public static int GetLadderPointForPromotion(int tableNo)
-	{
-		return GetRow(tableNo).ladderPointForPromotion;
-	}
+	{ return GetRow(tableNo).ladderPointForPromotion; }
 
 	public static int GetBonusRewardGold(int tableNo)
-	{
-		return GetRow(tableNo).bonusRewardGold;
-	}
+	{ return GetRow(tableNo).bonusRewardGold; }
 
 	public static int GetBonusRewardCp(int tableNo)
-	{
-		return GetRow(tableNo).bonusRewardCp;
-	}
+	{ return GetRow(tableNo).bonusRewardCp; }
 
 	public static int GetBattleFieldSkillLevel(int tableNo)
-	{
-		return GetRow(tableNo).battleFieldSkillLevel;
-	}
+	{ return GetRow(tableNo).battleFieldSkillLevel; }
 
 	public static ItemType GetSeasonCloseRewardTypeByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).seasonCloseRewardTypeList[order];
-	}
+	{ return GetRow(tableNo).seasonCloseRewardTypeList[order]; }
 
 	public static int GetSeasonCloseRewardNoByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).seasonCloseRewardNoList[order];
-	}
+	{ return GetRow(tableNo).seasonCloseRewardNoList[order]; }
 
 	public static int GetSeasonCloseRewardAmountByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).seasonCloseRewardAmountList[order];
-	}
+	{ return GetRow(tableNo).seasonCloseRewardAmountList[order]; }
 
 	private static TableLeagueData GetRow(int tableNo)
 	{

@@ -26,14 +26,10 @@ class TableLeagueDailyReward : GSingleton<TableLeagueDailyReward>
 	}
 
 	public static Dictionary<int, TableLeagueDailyRewardData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 
 	public static int GetFunctionValue(int tableNo)
-	{
-		return GetRow(tableNo).functionValue;
-	}
+	{ return GetRow(tableNo).functionValue; }
 
 	private static TableLeagueDailyRewardData GetRow(int tableNo)
 	{

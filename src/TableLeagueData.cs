@@ -31,24 +31,15 @@ public class TableLeagueData
 		_battleFieldSkillLevel = Convert.ToInt32(splitData[7]);
 		for (int i = 8; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_seasonCloseRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _seasonCloseRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 11; i < 14; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_seasonCloseRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _seasonCloseRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 14; i < 17; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_seasonCloseRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _seasonCloseRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -26,9 +26,7 @@ class TableLuckyRubyFestival : GSingleton<TableLuckyRubyFestival>
 	}
 
 	public static int GetAcquriedMaxRubyValue(int tableNo)
-	{
-		return GetRow(tableNo).acquriedMaxRubyValue;
-	}
+	{ return GetRow(tableNo).acquriedMaxRubyValue; }
 
 	private static TableLuckyRubyFestivalData GetRow(int tableNo)
 	{

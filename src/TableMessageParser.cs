@@ -30,29 +30,19 @@ class TableMessageParser : GSingleton<TableMessageParser>
 	}
 
 	public static ChatMessageType GetChatMessageType(int tableNo)
-	{
-		return GetRow(tableNo).chatMessageType;
-	}
+	{ return GetRow(tableNo).chatMessageType; }
 
 	public static string GetFromNickName(int tableNo)
-	{
-		return GetRow(tableNo).fromNickName;
-	}
+	{ return GetRow(tableNo).fromNickName; }
 
 	public static string GetTitle(int tableNo)
-	{
-		return GetRow(tableNo).title;
-	}
+	{ return GetRow(tableNo).title; }
 
 	public static string GetContents(int tableNo)
-	{
-		return GetRow(tableNo).contents;
-	}
+	{ return GetRow(tableNo).contents; }
 
 	public static List<WordParsingType> GetValueList(int tableNo)
-	{
-		return GetRow(tableNo).valueList;
-	}
+	{ return GetRow(tableNo).valueList; }
 
 	/// <summary>
 	/// The message text with the words of parsingString (tab-separated) put in for its {_Word_} marks.

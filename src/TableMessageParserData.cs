@@ -23,10 +23,7 @@ public class TableMessageParserData
 		_contents = splitData[4];
 		for (int i = 5; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_valueList.Add((WordParsingType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _valueList.Add((WordParsingType)Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -24,24 +24,15 @@ public class TableMixRecipeData
 		_mixResultName = splitData[3];
 		for (int i = 4; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_mixMaterialList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _mixMaterialList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 9; i < 14; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_requireCreatureLevelList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _requireCreatureLevelList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 14; i < 19; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_requireUpgradeTierList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _requireUpgradeTierList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		_neededMixCost = Convert.ToInt32(splitData[19]);
 	}

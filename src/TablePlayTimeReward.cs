@@ -26,34 +26,22 @@ class TablePlayTimeReward : GSingleton<TablePlayTimeReward>
 	}
 
 	public static Dictionary<int, TablePlayTimeRewardData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 
 	public static int GetNeedPlayTime(int tableNo)
-	{
-		return GetRow(tableNo).needPlayTime;
-	}
+	{ return GetRow(tableNo).needPlayTime; }
 
 	public static ItemType GetPlayTimeRewardType(int tableNo)
-	{
-		return GetRow(tableNo).playTimeRewardType;
-	}
+	{ return GetRow(tableNo).playTimeRewardType; }
 
 	public static int GetPlayTimeRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).playTimeRewardNo;
-	}
+	{ return GetRow(tableNo).playTimeRewardNo; }
 
 	public static int GetPlayTimeRewardAmount(int tableNo)
-	{
-		return GetRow(tableNo).playTimeRewardAmount;
-	}
+	{ return GetRow(tableNo).playTimeRewardAmount; }
 
 	public static string GetRewardImage(int tableNo)
-	{
-		return GetRow(tableNo).rewardImage;
-	}
+	{ return GetRow(tableNo).rewardImage; }
 
 	private static TablePlayTimeRewardData GetRow(int tableNo)
 	{

@@ -30,19 +30,13 @@ class TablePvpChatMacro : GSingleton<TablePvpChatMacro>
 	}
 
 	public static PvpMacroType GetPvpMacroType(int tableNo)
-	{
-		return GetRow(tableNo).pvpMacroType;
-	}
+	{ return GetRow(tableNo).pvpMacroType; }
 
 	public static string GetChatMacroDescription(int tableNo)
-	{
-		return GetRow(tableNo).chatMacroDescription;
-	}
+	{ return GetRow(tableNo).chatMacroDescription; }
 
 	public static string GetChatMacroInfo(int tableNo)
-	{
-		return GetRow(tableNo).chatMacroInfo;
-	}
+	{ return GetRow(tableNo).chatMacroInfo; }
 
 	private static TablePvpChatMacroData GetRow(int tableNo)
 	{

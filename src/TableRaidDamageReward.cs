@@ -29,34 +29,22 @@ class TableRaidDamageReward : GSingleton<TableRaidDamageReward>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static int GetLinkedRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedRewardNo;
-	}
+	{ return GetRow(tableNo).linkedRewardNo; }
 
 	public static string GetRaidRankRewardDescription(int tableNo)
-	{
-		return GetRow(tableNo).raidRankRewardDescription;
-	}
+	{ return GetRow(tableNo).raidRankRewardDescription; }
 
 	public static List<ItemType> GetItemTypeList(int tableNo)
-	{
-		return GetRow(tableNo).itemTypeList;
-	}
+	{ return GetRow(tableNo).itemTypeList; }
 
 	public static List<int> GetDamageRankRewardNoList(int tableNo)
-	{
-		return GetRow(tableNo).damageRankRewardNoList;
-	}
+	{ return GetRow(tableNo).damageRankRewardNoList; }
 
 	public static List<int> GetDamageRankRewardAmountList(int tableNo)
-	{
-		return GetRow(tableNo).damageRankRewardAmountList;
-	}
+	{ return GetRow(tableNo).damageRankRewardAmountList; }
 
 	private static TableRaidDamageRewardData GetRow(int tableNo)
 	{

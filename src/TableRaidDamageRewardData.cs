@@ -21,24 +21,15 @@ public class TableRaidDamageRewardData
 		_raidRankRewardDescription = splitData[2];
 		for (int i = 3; i < 6; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_itemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _itemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 6; i < 9; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_damageRankRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _damageRankRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 9; i < 12; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_damageRankRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _damageRankRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

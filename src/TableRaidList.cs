@@ -27,74 +27,46 @@ class TableRaidList : GSingleton<TableRaidList>
 	}
 
 	public static RaidType GetType(int tableNo)
-	{
-		return GetRow(tableNo).type;
-	}
+	{ return GetRow(tableNo).type; }
 
 	public static int GetRaidRegionNo(int tableNo)
-	{
-		return GetRow(tableNo).raidRegionNo;
-	}
+	{ return GetRow(tableNo).raidRegionNo; }
 
 	public static int GetRequireBp(int tableNo)
-	{
-		return GetRow(tableNo).requireBp;
-	}
+	{ return GetRow(tableNo).requireBp; }
 
 	public static int GetKeyCreatureNo(int tableNo)
-	{
-		return GetRow(tableNo).keyCreatureNo;
-	}
+	{ return GetRow(tableNo).keyCreatureNo; }
 
 	public static string GetKeyCreatureSlotIconName(int tableNo)
-	{
-		return GetRow(tableNo).keyCreatureSlotIconName;
-	}
+	{ return GetRow(tableNo).keyCreatureSlotIconName; }
 
 	public static int GetPointExchangeCreatureNo(int tableNo)
-	{
-		return GetRow(tableNo).pointExchangeCreatureNo;
-	}
+	{ return GetRow(tableNo).pointExchangeCreatureNo; }
 
 	public static float GetRaidTimeLimit(int tableNo)
-	{
-		return GetRow(tableNo).raidTimeLimit;
-	}
+	{ return GetRow(tableNo).raidTimeLimit; }
 
 	public static string GetRaidStonePrefabName(int tableNo)
-	{
-		return GetRow(tableNo).raidStonePrefabName;
-	}
+	{ return GetRow(tableNo).raidStonePrefabName; }
 
 	public static string GetRaidBackgroundPrefabName(int tableNo)
-	{
-		return GetRow(tableNo).raidBackgroundPrefabName;
-	}
+	{ return GetRow(tableNo).raidBackgroundPrefabName; }
 
 	public static int GetGemAttackActiveRate(int tableNo)
-	{
-		return GetRow(tableNo).gemAttackActiveRate;
-	}
+	{ return GetRow(tableNo).gemAttackActiveRate; }
 
 	public static int GetGemAttackIndex(int tableNo)
-	{
-		return GetRow(tableNo).gemAttackIndex;
-	}
+	{ return GetRow(tableNo).gemAttackIndex; }
 
 	public static List<BossMove> GetBossMovePatternSlotList(int tableNo)
-	{
-		return GetRow(tableNo).bossMovePatternSlotList;
-	}
+	{ return GetRow(tableNo).bossMovePatternSlotList; }
 
 	public static List<int> GetRewardBaseGpList(int tableNo)
-	{
-		return GetRow(tableNo).rewardBaseGpList;
-	}
+	{ return GetRow(tableNo).rewardBaseGpList; }
 
 	public static List<int> GetRewardPointCountList(int tableNo)
-	{
-		return GetRow(tableNo).rewardPointCountList;
-	}
+	{ return GetRow(tableNo).rewardPointCountList; }
 
 	private static TableRaidListData GetRow(int tableNo)
 	{

@@ -39,24 +39,15 @@ public class TableRaidListData
 		_gemAttackIndex = Convert.ToInt32(splitData[11]);
 		for (int i = 12; i < 16; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_bossMovePatternSlotList.Add((BossMove)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _bossMovePatternSlotList.Add((BossMove)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 16; i < 20; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardBaseGpList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardBaseGpList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 20; i < 24; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardPointCountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardPointCountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

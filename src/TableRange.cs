@@ -26,49 +26,31 @@ class TableRange : GSingleton<TableRange>
 	}
 
 	public static int GetWhole(int tableNo)
-	{
-		return GetRow(tableNo).whole;
-	}
+	{ return GetRow(tableNo).whole; }
 
 	public static int GetTileLT(int tableNo)
-	{
-		return GetRow(tableNo).tileLT;
-	}
+	{ return GetRow(tableNo).tileLT; }
 
 	public static int GetTileT(int tableNo)
-	{
-		return GetRow(tableNo).tileT;
-	}
+	{ return GetRow(tableNo).tileT; }
 
 	public static int GetTileRT(int tableNo)
-	{
-		return GetRow(tableNo).tileRT;
-	}
+	{ return GetRow(tableNo).tileRT; }
 
 	public static int GetTileL(int tableNo)
-	{
-		return GetRow(tableNo).tileL;
-	}
+	{ return GetRow(tableNo).tileL; }
 
 	public static int GetTileR(int tableNo)
-	{
-		return GetRow(tableNo).tileR;
-	}
+	{ return GetRow(tableNo).tileR; }
 
 	public static int GetTileLB(int tableNo)
-	{
-		return GetRow(tableNo).tileLB;
-	}
+	{ return GetRow(tableNo).tileLB; }
 
 	public static int GetTileB(int tableNo)
-	{
-		return GetRow(tableNo).tileB;
-	}
+	{ return GetRow(tableNo).tileB; }
 
 	public static int GetTileRB(int tableNo)
-	{
-		return GetRow(tableNo).tileRB;
-	}
+	{ return GetRow(tableNo).tileRB; }
 
 	private static TableRangeData GetRow(int tableNo)
 	{

@@ -30,9 +30,7 @@ class TableRegion : GSingleton<TableRegion>
 	}
 
 	public static TableRegionData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static Dictionary<int, TableRegionData> GetSheet()
 	{
@@ -41,44 +39,28 @@ class TableRegion : GSingleton<TableRegion>
 	}
 
 	public static string GetRegionName(int tableNo)
-	{
-		return GetRow(tableNo).regionName;
-	}
+	{ return GetRow(tableNo).regionName; }
 
 	public static RegionType GetType(int tableNo)
-	{
-		return GetRow(tableNo).type;
-	}
+	{ return GetRow(tableNo).type; }
 
 	public static int GetStartDungeonNo(int tableNo)
-	{
-		return GetRow(tableNo).startDungeonNo;
-	}
+	{ return GetRow(tableNo).startDungeonNo; }
 
 	public static int GetDungeonCount(int tableNo)
-	{
-		return GetRow(tableNo).dungeonCount;
-	}
+	{ return GetRow(tableNo).dungeonCount; }
 
 	public static int GetLinkedRegionNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedRegionNo;
-	}
+	{ return GetRow(tableNo).linkedRegionNo; }
 
 	public static ElementalType GetElemental(int tableNo)
-	{
-		return GetRow(tableNo).elemental;
-	}
+	{ return GetRow(tableNo).elemental; }
 
 	public static int GetClearRewardGem(int tableNo)
-	{
-		return GetRow(tableNo).clearRewardGem;
-	}
+	{ return GetRow(tableNo).clearRewardGem; }
 
 	public static string GetBannerImg(int tableNo)
-	{
-		return GetRow(tableNo).bannerImg;
-	}
+	{ return GetRow(tableNo).bannerImg; }
 
 	private static TableRegionData GetRow(int tableNo)
 	{

@@ -30,14 +30,10 @@ class TableRetentionItem : GSingleton<TableRetentionItem>
 	}
 
 	public static string GetName(int tableNo)
-	{
-		return GetRow(tableNo).name;
-	}
+	{ return GetRow(tableNo).name; }
 
 	public static int GetRetentionDay(int tableNo)
-	{
-		return GetRow(tableNo).retentionDay;
-	}
+	{ return GetRow(tableNo).retentionDay; }
 
 	private static TableRetentionItemData GetRow(int tableNo)
 	{

@@ -31,79 +31,49 @@ namespace Creatures
 		}
 
 		public static TableShopData GetData(int tableNo)
-		{
-			return GetRow(tableNo);
-		}
+		{ return GetRow(tableNo); }
 
 		public static int GetNo(int tableNo)
-		{
-			return GetRow(tableNo).no;
-		}
+		{ return GetRow(tableNo).no; }
 
 		public static ItemType GetItem(int tableNo)
-		{
-			return GetRow(tableNo).item;
-		}
+		{ return GetRow(tableNo).item; }
 
 		public static int GetItemIndex(int tableNo)
-		{
-			return GetRow(tableNo).itemIndex;
-		}
+		{ return GetRow(tableNo).itemIndex; }
 
 		public static int GetItemValue(int tableNo)
-		{
-			return GetRow(tableNo).itemValue;
-		}
+		{ return GetRow(tableNo).itemValue; }
 
 		public static ItemType GetBuyCostType(int tableNo)
-		{
-			return GetRow(tableNo).buyCostType;
-		}
+		{ return GetRow(tableNo).buyCostType; }
 
 		public static int GetBuyCostAmount(int tableNo)
-		{
-			return GetRow(tableNo).buyCostAmount;
-		}
+		{ return GetRow(tableNo).buyCostAmount; }
 
 		public static string GetProductName(int tableNo)
-		{
-			return GetRow(tableNo).productName;
-		}
+		{ return GetRow(tableNo).productName; }
 
 		public static string GetProductToolTip(int tableNo)
-		{
-			return GetRow(tableNo).productToolTip;
-		}
+		{ return GetRow(tableNo).productToolTip; }
 
 		public static string GetProductImage(int tableNo)
-		{
-			return GetRow(tableNo).productImage;
-		}
+		{ return GetRow(tableNo).productImage; }
 
 		public static string GetSaleType(int tableNo)
-		{
-			return GetRow(tableNo).saleType;
-		}
+		{ return GetRow(tableNo).saleType; }
 
 		public static ShopCategory GetLinkedShop(int tableNo)
-		{
-			return GetRow(tableNo).linkedShop;
-		}
+		{ return GetRow(tableNo).linkedShop; }
 
 		public static ProductType GetShopEventGroup(int tableNo)
-		{
-			return GetRow(tableNo).shopEventGroup;
-		}
+		{ return GetRow(tableNo).shopEventGroup; }
 
 		public static int GetProductChainIndex(int tableNo)
-		{
-			return GetRow(tableNo).productChainIndex;
-		}
+		{ return GetRow(tableNo).productChainIndex; }
 
 		public static int GetStoreTableId(int tableNo)
-		{
-			return GetRow(tableNo).storeTableId;
-		}
+		{ return GetRow(tableNo).storeTableId; }
 
 		private static TableShopData GetRow(int tableNo)
 		{

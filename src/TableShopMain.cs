@@ -30,9 +30,7 @@ namespace Creatures
 		}
 
 		public static string GetShopDescription(int tableNo)
-		{
-			return GetRow(tableNo).shopDescription;
-		}
+		{ return GetRow(tableNo).shopDescription; }
 
 		/// <summary>
 		/// A new list of the category's products, so a caller may change it.

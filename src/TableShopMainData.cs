@@ -15,10 +15,7 @@ public class TableShopMainData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_productNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _productNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		_shopDescription = splitData[7];
 	}

@@ -27,14 +27,10 @@ class TableSpecialRouletteReward : GSingleton<TableSpecialRouletteReward>
 	}
 
 	public static TableSpecialRouletteRewardData GetData(int tableNo)
-	{
-		return GetRow(tableNo);
-	}
+	{ return GetRow(tableNo); }
 
 	public static int GetBuyPoint(int tableNo)
-	{
-		return GetRow(tableNo).buyPoint;
-	}
+	{ return GetRow(tableNo).buyPoint; }
 
 	private static TableSpecialRouletteRewardData GetRow(int tableNo)
 	{

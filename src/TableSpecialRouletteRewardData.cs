@@ -24,31 +24,19 @@ public class TableSpecialRouletteRewardData
 		_rewardItemNo = Convert.ToInt32(splitData[3]);
 		for (int i = 4; i < 14; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rouletteItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rouletteItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 14; i < 24; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rouletteItemNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rouletteItemNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 24; i < 34; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rouletteItemAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rouletteItemAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 34; i < 44; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rouletteItemPointList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rouletteItemPointList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

@@ -27,29 +27,19 @@ class TableStarReward : GSingleton<TableStarReward>
 	}
 
 	public static StarRewardFunction GetQuestFunction(int tableNo)
-	{
-		return GetRow(tableNo).questFunction;
-	}
+	{ return GetRow(tableNo).questFunction; }
 
 	public static int GetFunctionValue(int tableNo)
-	{
-		return GetRow(tableNo).functionValue;
-	}
+	{ return GetRow(tableNo).functionValue; }
 
 	public static int GetLinkedRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedRewardNo;
-	}
+	{ return GetRow(tableNo).linkedRewardNo; }
 
 	public static ItemType GetRewardType(int tableNo)
-	{
-		return GetRow(tableNo).rewardType;
-	}
+	{ return GetRow(tableNo).rewardType; }
 
 	public static int GetRewardAmount(int tableNo)
-	{
-		return GetRow(tableNo).rewardAmount;
-	}
+	{ return GetRow(tableNo).rewardAmount; }
 
 	private static TableStarRewardData GetRow(int tableNo)
 	{

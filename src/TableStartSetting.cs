@@ -27,9 +27,7 @@ class TableStartSetting : GSingleton<TableStartSetting>
 	}
 
 	public static List<int> GetEnforceCreatureNoList(int tableNo)
-	{
-		return GetRow(tableNo).enforceCreatureNoList;
-	}
+	{ return GetRow(tableNo).enforceCreatureNoList; }
 
 	/// <summary>
 	/// A new list of the starter creatures, so a caller may add to it.

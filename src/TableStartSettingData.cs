@@ -15,17 +15,11 @@ public class TableStartSettingData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 4; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_selectCreatureNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _selectCreatureNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 4; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_enforceCreatureNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _enforceCreatureNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

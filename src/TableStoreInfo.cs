@@ -26,24 +26,16 @@ class TableStoreInfo : GSingleton<TableStoreInfo>
 	}
 
 	public static Dictionary<int, TableStoreInfoData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 
 	public static string GetPriceTier(int tableNo)
-	{
-		return GetRow(tableNo).priceTier;
-	}
+	{ return GetRow(tableNo).priceTier; }
 
 	public static int GetPriceTierNo(int tableNo)
-	{
-		return GetRow(tableNo).priceTierNo;
-	}
+	{ return GetRow(tableNo).priceTierNo; }
 
 	public static string GetProductIdForIOS(int tableNo)
-	{
-		return GetRow(tableNo).productIdForIOS;
-	}
+	{ return GetRow(tableNo).productIdForIOS; }
 
 	private static TableStoreInfoData GetRow(int tableNo)
 	{

@@ -26,24 +26,16 @@ class TableTierPrice : GSingleton<TableTierPrice>
 	}
 
 	public static float GetCurrencyKRW(int tableNo)
-	{
-		return GetRow(tableNo).currencyKRW;
-	}
+	{ return GetRow(tableNo).currencyKRW; }
 
 	public static float GetCurrencyUSD(int tableNo)
-	{
-		return GetRow(tableNo).currencyUSD;
-	}
+	{ return GetRow(tableNo).currencyUSD; }
 
 	public static float GetCurrencyTWD(int tableNo)
-	{
-		return GetRow(tableNo).currencyTWD;
-	}
+	{ return GetRow(tableNo).currencyTWD; }
 
 	public static float GetCurrencyVND(int tableNo)
-	{
-		return GetRow(tableNo).currencyVND;
-	}
+	{ return GetRow(tableNo).currencyVND; }
 
 	private static TableTierPriceData GetRow(int tableNo)
 	{

@@ -26,9 +26,7 @@ class TableTranscendenceExp : GSingleton<TableTranscendenceExp>
 	}
 
 	public static long GetNextTranscendenceLevelExpByOrder(int tableNo, int order)
-	{
-		return GetRow(tableNo).nextTranscendenceLevelExpList[order];
-	}
+	{ return GetRow(tableNo).nextTranscendenceLevelExpList[order]; }
 
 	private static TableTranscendenceExpData GetRow(int tableNo)
 	{

@@ -14,10 +14,7 @@ public class TableTranscendenceExpData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_nextTranscendenceLevelExpList.Add(Convert.ToInt64(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _nextTranscendenceLevelExpList.Add(Convert.ToInt64(splitData[i])); }
 		}
 	}
 

@@ -26,9 +26,7 @@ class TableTutorialReward : GSingleton<TableTutorialReward>
 	}
 
 	public static List<int> GetRewardNoList(int tableNo)
-	{
-		return GetRow(tableNo).rewardNoList;
-	}
+	{ return GetRow(tableNo).rewardNoList; }
 
 	private static TableTutorialRewardData GetRow(int tableNo)
 	{

@@ -14,10 +14,7 @@ public class TableTutorialRewardData
 		_no = Convert.ToInt32(splitData[0]);
 		for (int i = 1; i < 4; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_rewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _rewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

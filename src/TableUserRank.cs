@@ -27,34 +27,22 @@ class TableUserRank : GSingleton<TableUserRank>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static int GetNextExp(int tableNo)
-	{
-		return GetRow(tableNo).nextExp;
-	}
+	{ return GetRow(tableNo).nextExp; }
 
 	public static int GetMaxAp(int tableNo)
-	{
-		return GetRow(tableNo).maxAp;
-	}
+	{ return GetRow(tableNo).maxAp; }
 
 	public static int GetMaxBp(int tableNo)
-	{
-		return GetRow(tableNo).maxBp;
-	}
+	{ return GetRow(tableNo).maxBp; }
 
 	public static GameTutorial GetStartTutorial(int tableNo)
-	{
-		return GetRow(tableNo).startTutorial;
-	}
+	{ return GetRow(tableNo).startTutorial; }
 
 	public static GameContents GetUnlockContents(int tableNo)
-	{
-		return GetRow(tableNo).unlockContents;
-	}
+	{ return GetRow(tableNo).unlockContents; }
 
 	private static TableUserRankData GetRow(int tableNo)
 	{

@@ -29,74 +29,46 @@ class TableVipBenefit : GSingleton<TableVipBenefit>
 	}
 
 	public static int GetTableCount()
-	{
-		return instance._sheet.Count;
-	}
+	{ return instance._sheet.Count; }
 
 	public static float GetVipRequirePoint(int tableNo)
-	{
-		return GetRow(tableNo).vipRequirePoint;
-	}
+	{ return GetRow(tableNo).vipRequirePoint; }
 
 	public static float GetVipDungeonGoldBonus(int tableNo)
-	{
-		return GetRow(tableNo).vipDungeonGoldBonus;
-	}
+	{ return GetRow(tableNo).vipDungeonGoldBonus; }
 
 	public static float GetVipAutoSpeedRate(int tableNo)
-	{
-		return GetRow(tableNo).vipAutoSpeedRate;
-	}
+	{ return GetRow(tableNo).vipAutoSpeedRate; }
 
 	public static string GetVipSpeedDisplay(int tableNo)
-	{
-		return GetRow(tableNo).vipSpeedDisplay;
-	}
+	{ return GetRow(tableNo).vipSpeedDisplay; }
 
 	public static int GetVipGemAttackChance(int tableNo)
-	{
-		return GetRow(tableNo).vipGemAttackChance;
-	}
+	{ return GetRow(tableNo).vipGemAttackChance; }
 
 	public static int GetVipAttendDoubleBonus(int tableNo)
-	{
-		return GetRow(tableNo).vipAttendDoubleBonus;
-	}
+	{ return GetRow(tableNo).vipAttendDoubleBonus; }
 
 	public static int GetVipMarketEnable(int tableNo)
-	{
-		return GetRow(tableNo).vipMarketEnable;
-	}
+	{ return GetRow(tableNo).vipMarketEnable; }
 
 	public static int GetVipChTwCountAdd(int tableNo)
-	{
-		return GetRow(tableNo).vipChTwCountAdd;
-	}
+	{ return GetRow(tableNo).vipChTwCountAdd; }
 
 	public static int GetVipChTwCountRecharge(int tableNo)
-	{
-		return GetRow(tableNo).vipChTwCountRecharge;
-	}
+	{ return GetRow(tableNo).vipChTwCountRecharge; }
 
 	public static int GetVipLuckyRubyFestivalChallengeMaxCount(int tableNo)
-	{
-		return GetRow(tableNo).vipLuckyRubyFestivalChallengeMaxCount;
-	}
+	{ return GetRow(tableNo).vipLuckyRubyFestivalChallengeMaxCount; }
 
 	public static int GetVipSweepTicketConsumeMaxCount(int tableNo)
-	{
-		return GetRow(tableNo).vipSweepTicketConsumeMaxCount;
-	}
+	{ return GetRow(tableNo).vipSweepTicketConsumeMaxCount; }
 
 	public static int GetVipAchieveRewardCreature(int tableNo)
-	{
-		return GetRow(tableNo).vipAchieveRewardCreature;
-	}
+	{ return GetRow(tableNo).vipAchieveRewardCreature; }
 
 	public static List<string> GetVipGradeBonusScriptList(int tableNo)
-	{
-		return GetRow(tableNo).vipGradeBonusScriptList;
-	}
+	{ return GetRow(tableNo).vipGradeBonusScriptList; }
 
 	private static TableVipBenefitData GetRow(int tableNo)
 	{

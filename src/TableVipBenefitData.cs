@@ -38,10 +38,7 @@ public class TableVipBenefitData
 		_vipAchieveRewardCreature = Convert.ToInt32(splitData[12]);
 		for (int i = 13; i < 16; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_vipGradeBonusScriptList.Add(splitData[i]);
-			}
+			if (splitData[i] != "-1") { _vipGradeBonusScriptList.Add(splitData[i]); }
 		}
 	}
 

@@ -26,24 +26,16 @@ class TableWeeklyEventDungeonList : GSingleton<TableWeeklyEventDungeonList>
 	}
 
 	public static Dictionary<int, TableWeeklyEventDungeonListData> GetSheet()
-	{
-		return instance._sheet;
-	}
+	{ return instance._sheet; }
 
 	public static ItemType GetArenaClearRewardType(int tableNo)
-	{
-		return GetRow(tableNo).arenaClearRewardType;
-	}
+	{ return GetRow(tableNo).arenaClearRewardType; }
 
 	public static int GetArenaClearRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).arenaClearRewardNo;
-	}
+	{ return GetRow(tableNo).arenaClearRewardNo; }
 
 	public static int GetArenaClearRewardAmount(int tableNo)
-	{
-		return GetRow(tableNo).arenaClearRewardAmount;
-	}
+	{ return GetRow(tableNo).arenaClearRewardAmount; }
 
 	private static TableWeeklyEventDungeonListData GetRow(int tableNo)
 	{

@@ -21,24 +21,15 @@ public class TableWelcomeRewardData
 		_welcomeRewardName = splitData[2];
 		for (int i = 3; i < 7; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_welcomeItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _welcomeItemTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 7; i < 11; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_welcomeRewardNoList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _welcomeRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
 		for (int i = 11; i < 15; ++i)
 		{
-			if (splitData[i] != "-1")
-			{
-				_welcomeRewardAmountList.Add(Convert.ToInt32(splitData[i]));
-			}
+			if (splitData[i] != "-1") { _welcomeRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}
 	}
 

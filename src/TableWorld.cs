@@ -35,44 +35,28 @@ class TableWorld : GSingleton<TableWorld>
 	}
 
 	public static string GetWorldName(int tableNo)
-	{
-		return GetRow(tableNo).worldName;
-	}
+	{ return GetRow(tableNo).worldName; }
 
 	public static WorldType GetType(int tableNo)
-	{
-		return GetRow(tableNo).type;
-	}
+	{ return GetRow(tableNo).type; }
 
 	public static int GetStartRegionNo(int tableNo)
-	{
-		return GetRow(tableNo).startRegionNo;
-	}
+	{ return GetRow(tableNo).startRegionNo; }
 
 	public static int GetRegionCount(int tableNo)
-	{
-		return GetRow(tableNo).regionCount;
-	}
+	{ return GetRow(tableNo).regionCount; }
 
 	public static int GetLinkedWorldNo(int tableNo)
-	{
-		return GetRow(tableNo).linkedWorldNo;
-	}
+	{ return GetRow(tableNo).linkedWorldNo; }
 
 	public static int GetLinkedToggleWorld(int tableNo)
-	{
-		return GetRow(tableNo).linkedToggleWorld;
-	}
+	{ return GetRow(tableNo).linkedToggleWorld; }
 
 	public static int GetGainStarRewardNo(int tableNo)
-	{
-		return GetRow(tableNo).gainStarRewardNo;
-	}
+	{ return GetRow(tableNo).gainStarRewardNo; }
 
 	public static string GetWorldPrefabFolderName(int tableNo)
-	{
-		return GetRow(tableNo).worldPrefabFolderName;
-	}
+	{ return GetRow(tableNo).worldPrefabFolderName; }
 
 	private static TableWorldData GetRow(int tableNo)
 	{
