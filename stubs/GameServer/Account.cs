@@ -10,7 +10,7 @@ namespace GameServer
     /// A player as the servers keep it. A new account starts with StartingGold, StartingGem,
     /// StartingActionPoint and one deck of the StartingCreatureDataIds creatures, at level 1.
     /// </summary>
-    public class Account
+    public partial class Account
     {
         public static readonly int[] StartingCreatureDataIds = { 1, 2, 3, 4 };
         public const int StartingGold = 5000;

@@ -2,16 +2,32 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Reflection;
 
 using creatures;
 
 namespace GameServer
 {
     /// <summary>
-    /// Answers each C2S_Command from its request and the session's account. To add a command, add
-    /// its method and its line in the table of the constructor.
+    /// Marks a method of Commands as the handler of a command.
     /// </summary>
-    public class Commands
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public class CommandAttribute : Attribute
+    {
+        public readonly C2S_Command command;
+
+        public CommandAttribute(C2S_Command command)
+        {
+            this.command = command;
+        }
+    }
+
+    /// <summary>
+    /// Answers each C2S_Command from its request and the session's account. To add a command, add
+    /// its method and its line in the table of the constructor, or, in another part of this class,
+    /// a method marked [Command(C2S_Command.X)].
+    /// </summary>
+    public partial class Commands
     {
         delegate void Handler(Session session, Request request, Response response);
 
@@ -38,6 +54,9 @@ namespace GameServer
                 { C2S_Command.GET_MY_GUILD_INFO, GetMyGuildInfo },
                 { C2S_Command.GET_ACHIEVE_PACKAGE, GetAchievePackage },
             };
+            foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
+                foreach (CommandAttribute attribute in method.GetCustomAttributes(typeof(CommandAttribute), false))
+                    _handlers[attribute.command] = (Handler)method.CreateDelegate(typeof(Handler), this);
         }
 
         /// <summary>
