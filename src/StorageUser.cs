@@ -131,9 +131,12 @@ namespace Creatures
         public Dictionary<int, FormationDeck> formationDeckList = new Dictionary<int, FormationDeck>();
         public FormationDeck customFormationDeck = new FormationDeck();
         public int maxDeckCost;
+        private List<Response.Deck> _decks = new List<Response.Deck>();
+        private int _selectedDeckId;
         #endregion
 
         #region story progress
+        // The progress index of each mode (the furthest dungeon open to play).
         public int lastNormalDungeonNo;
         public int lastHardDungeonNo;
         public int lastHellDungeonNo;
@@ -341,9 +344,9 @@ namespace Creatures
             lastNormalDungeonNo = info.dungeon_progress_index;
             lastHardDungeonNo = info.hard_progress_index;
             lastHellDungeonNo = info.hell_progress_index;
-            lastNormalRegionNo = GetProgressRegionNo(lastNormalDungeonNo, TableInitData.GetStartRegion(1));
-            lastHardRegionNo = GetProgressRegionNo(lastHardDungeonNo, TableInitData.GetStartHardModeRegionNo(1));
-            lastHellRegionNo = GetProgressRegionNo(lastHellDungeonNo, TableInitData.GetStartHellModeRegionNo(1));
+            lastNormalRegionNo = GetProgressRegionNo(TableInitData.GetStartRegion(1), lastNormalDungeonNo);
+            lastHardRegionNo = GetProgressRegionNo(TableInitData.GetStartHardModeRegionNo(1), lastHardDungeonNo);
+            lastHellRegionNo = GetProgressRegionNo(TableInitData.GetStartHellModeRegionNo(1), lastHellDungeonNo);
             clearRegionRewardList = new List<int>(info.region_reward);
             starRewardInfoList = new List<Response.Achievement>(info.star_progress);
             starCountList.Clear();
@@ -359,24 +362,13 @@ namespace Creatures
             }
             creatureMaxLevelData.SetCreatureBookData(maxLevelBits);
 
+            // The decks name creatures by id, so they are built once the creatures are in (here when
+            // my_info carries them, else on GET_CREATURE_LIST).
+            _decks = info.decks;
+            _selectedDeckId = info.selected_deck_id;
             if (0 < info.creature_list.Count)
             {
                 SetCreatures(info.creature_list);
-            }
-            formationDeckList.Clear();
-            foreach (Response.Deck deck in info.decks)
-            {
-                FormationDeck formationDeck = new FormationDeck(deck.deck_id);
-                int[] ids = new int[] { deck.creature1_id, deck.creature2_id, deck.creature3_id, deck.creature4_id };
-                for (Formation form = Formation.Leader; (int)form < 4; form++)
-                {
-                    formationDeck.SetFormationDeck(GetCreatureDataAsNo(ids[(int)form]), form);
-                }
-                formationDeckList[deck.deck_id] = formationDeck;
-                if (deck.deck_id == info.selected_deck_id)
-                {
-                    FormationDeck.ChangeCurrentDeck(formationDeck);
-                }
             }
 
             foreach (int tutorialNo in info.clear_tutorial)
@@ -731,6 +723,22 @@ namespace Creatures
                 invenCreatures[data.creatureId] = data;
                 creatureSort.Add(data);
             }
+
+            formationDeckList.Clear();
+            foreach (Response.Deck deck in _decks)
+            {
+                FormationDeck formationDeck = new FormationDeck(deck.deck_id);
+                int[] ids = new int[] { deck.creature1_id, deck.creature2_id, deck.creature3_id, deck.creature4_id };
+                for (Formation form = Formation.Leader; (int)form < 4; form++)
+                {
+                    formationDeck.SetFormationDeck(GetCreatureDataAsNo(ids[(int)form]), form);
+                }
+                formationDeckList[deck.deck_id] = formationDeck;
+                if (deck.deck_id == _selectedDeckId)
+                {
+                    formationDeck.ChangeDefaultDeck();
+                }
+            }
         }
 
         private IEnumerable<Dictionary<int, ItemData>> ItemInventories()
@@ -776,15 +784,16 @@ namespace Creatures
         #endregion
 
         #region story progress
-        // The progress indexes are the last cleared dungeon of each difficulty.
+        // The progress index of each mode is the furthest dungeon open to play; every dungeon
+        // before it is cleared, and it passes the mode's end dungeon once that is cleared.
         public bool IsClearNormalDungeon()
         {
-            return 0 < lastNormalDungeonNo && lastNormalDungeonNo >= TableInitData.GetEndDungeonNo(1);
+            return lastNormalDungeonNo > TableInitData.GetEndDungeonNo(1);
         }
 
         public bool IsClearHardDungeon()
         {
-            return 0 < lastHardDungeonNo && lastHardDungeonNo >= TableInitData.GetEndHardDungeonNo(1);
+            return lastHardDungeonNo > TableInitData.GetEndHardDungeonNo(1);
         }
 
         public bool IsClearNormalRegion(int regionNo)
@@ -855,9 +864,9 @@ namespace Creatures
 
         private DungeonState GetDungeonState(int dungeonNo, int progressDungeonNo)
         {
-            if (dungeonNo <= progressDungeonNo)
+            if (dungeonNo < progressDungeonNo)
                 return DungeonState.Cleared;
-            if (dungeonNo == progressDungeonNo + 1 || (0 >= progressDungeonNo && dungeonNo == TableRegion.GetStartDungeonNo(TableInitData.GetStartRegion(1))))
+            if (dungeonNo == progressDungeonNo)
                 return DungeonState.New;
             return DungeonState.Lock;
         }
@@ -865,29 +874,20 @@ namespace Creatures
         private bool IsClearRegion(int regionNo, int progressDungeonNo)
         {
             int lastDungeonNo = TableRegion.GetStartDungeonNo(regionNo) + TableRegion.GetDungeonCount(regionNo) - 1;
-            return 0 < progressDungeonNo && lastDungeonNo <= progressDungeonNo;
+            return lastDungeonNo < progressDungeonNo;
         }
 
         /// <summary>
-        /// The region that holds the dungeon after the last cleared one (the start region before
-        /// any clear).
+        /// The furthest region opened in a mode: following the linked regions from the mode's start
+        /// region, the last one whose start dungeon the progress has reached.
         /// </summary>
-        private int GetProgressRegionNo(int progressDungeonNo, int startRegionNo)
+        private int GetProgressRegionNo(int regionNo, int progressDungeonNo)
         {
-            if (0 >= progressDungeonNo)
-                return startRegionNo;
-
-            int lastRegionNo = startRegionNo;
-            foreach (TableRegionData region in TableRegion.GetSheet().Values)
+            for (int next = TableRegion.GetLinkedRegionNo(regionNo); 0 < next && TableRegion.GetStartDungeonNo(next) <= progressDungeonNo; next = TableRegion.GetLinkedRegionNo(next))
             {
-                int startDungeonNo = TableRegion.GetStartDungeonNo(region.no);
-                int lastDungeonNo = startDungeonNo + TableRegion.GetDungeonCount(region.no) - 1;
-                if (startDungeonNo <= progressDungeonNo + 1 && progressDungeonNo + 1 <= lastDungeonNo)
-                    return region.no;
-                if (startDungeonNo <= progressDungeonNo && progressDungeonNo <= lastDungeonNo)
-                    lastRegionNo = region.no;
+                regionNo = next;
             }
-            return lastRegionNo;
+            return regionNo;
         }
         #endregion
     }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Creatures;
 
 /// <summary>
-/// The player's local notes kept between runs: the gacha inducement popups already shown, the last
+/// The player's local notes kept between runs, one file per user: the gacha inducement popups already shown, the last
 /// played world and regions, the local push ids, and the advent dungeons and story region already
 /// announced as new.
 /// </summary>
@@ -29,8 +29,12 @@ public class UserSaveGameData : GAMEDATA_FILE
     {
     }
 
+    /// <summary>
+    /// Loads the file of the signed-in user (userId is known from the login reply).
+    /// </summary>
     public void Load()
     {
+        _fileFullPath = string.Empty;
         LoadFile();
     }
 
@@ -43,7 +47,7 @@ public class UserSaveGameData : GAMEDATA_FILE
     {
         if (string.IsNullOrEmpty(_fileFullPath))
         {
-            _fileFullPath = Application.persistentDataPath + "/user.dat";
+            _fileFullPath = Application.persistentDataPath + "/user_" + GSingleton<StorageUser>.instance.userId + ".dat";
         }
         return _fileFullPath;
     }
