@@ -4,9 +4,9 @@ using UnityEngine;
 using Creatures;
 
 /// <summary>
-/// The player's local notes kept between runs, one file per user: the gacha inducement popups already shown, the last
-/// played world and regions, the local push ids, and the advent dungeons and story region already
-/// announced as new.
+/// The player's local notes kept between runs, one file per user: the gacha inducement popups
+/// already shown, the last played world and regions, the local push ids, and the advent dungeons
+/// and story region already announced as new.
 /// </summary>
 public class UserSaveGameData : GAMEDATA_FILE
 {
