@@ -1,6 +1,5 @@
 using creatures;
 using UnityEngine;
-using Util;
 
 namespace Creatures
 {
