@@ -1,10 +1,13 @@
-/// <summary>
-/// The servers a build connects to, named by the first line of the connect info file.
-/// </summary>
-public enum ConnectTarget
+namespace Creatures
 {
-    None = -1,
-    develope,
-    qc,
-    live,
+    /// <summary>
+    /// Which servers a build connects to; the connect-info file names it by the member's name.
+    /// </summary>
+    public enum ConnectTarget
+    {
+        None,
+        develope,
+        qc,
+        live,
+    }
 }
