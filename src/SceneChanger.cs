@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Creatures
 {
     /// <summary>
-    /// Moves between the scenes of SceneList, loading each by its member's name.
+    /// Moves between the scenes of SceneList, loading each by its member's name. preScene is the
+    /// scene before the last change, not counting the loading scene.
     /// </summary>
     public static class SceneChanger
     {
@@ -25,7 +26,10 @@ namespace Creatures
 
         public static void ChangeSceneDirect(SceneList scene)
         {
-            preScene = curScene;
+            if (curScene != SceneList.Loading)
+            {
+                preScene = curScene;
+            }
             curScene = scene;
             Application.LoadLevel(scene.ToString());
         }
