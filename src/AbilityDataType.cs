@@ -1,0 +1,8 @@
+/// <summary>
+/// Where an ability comes from.
+/// </summary>
+public enum AbilityDataType
+{
+    None = 0,
+    Item,
+}
