@@ -15,6 +15,7 @@ namespace Creatures
         public ContentsTabView tabView;
         public TopUserInfoView topUserView;
         public CreatureFormationView creatureFormationView;
+        public WorldMap worldMap;
         public GameObject contentsViewParent;
         public GameObject attachUIParent;
 

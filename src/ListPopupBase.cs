@@ -27,6 +27,8 @@ namespace Creatures
             GuildRankingSimpleInfo,
             HotTimeEventSimpleInfo,
             PurchaseEventRewardSimpleInfo,
+            PvPLeagueInfoSimpleInfo,
+            PvPSeasonRewardSimpleInfo,
             RegionSimpleInfo,
             ShopGembleSimpleInfo,
             ShopItemSimpleInfo,
