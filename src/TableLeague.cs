@@ -26,6 +26,9 @@ class TableLeague : GSingleton<TableLeague>
 		}
 	}
 
+	public static Dictionary<int, TableLeagueData> GetSheet()
+	{ return instance._sheet; }
+
 	public static string GetIconName(int tableNo)
 	{ return GetRow(tableNo).iconName; }
 
