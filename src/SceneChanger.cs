@@ -3,16 +3,21 @@ using UnityEngine;
 namespace Creatures
 {
     /// <summary>
-    /// Scene changes. ChangeScene goes through the Loading scene, whose SceneLoader loads the
-    /// player's data and then goes on to nextScene; ChangeSceneDirect goes straight to the scene.
-    /// preScene is the scene before the last change, not counting the Loading scene.
+    /// Moves between the scenes of SceneList, loading each by its member's name. preScene is the
+    /// scene before the last change, not counting the loading scene.
     /// </summary>
     public static class SceneChanger
     {
-        public static SceneList curScene = SceneList.None;
+        public static SceneList curScene = SceneList.Logo;
         public static SceneList preScene = SceneList.None;
+        /// <summary>
+        /// Where the loading scene goes once the player's data is in.
+        /// </summary>
         public static SceneList nextScene = SceneList.None;
 
+        /// <summary>
+        /// Goes through the loading scene, which moves on to nextScene.
+        /// </summary>
         public static void ChangeScene(SceneList scene)
         {
             nextScene = scene;
