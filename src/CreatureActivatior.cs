@@ -110,7 +110,7 @@ namespace Creatures
 
 		public void SetCreatureHP(int hp)
 		{
-			GetCreatureGameData().SetHp(Mathf.Clamp(hp, 0, GetCreatureGameData().maxHP));
+			GetCreatureGameData().SetHp(System.Math.Max(0, System.Math.Min(hp, GetCreatureGameData().maxHP)));
 		}
 
 		public void DecreaseHP(int damage)
@@ -141,9 +141,21 @@ namespace Creatures
 		/// </summary>
 		public void DecreaseHPGauge(int damage)
 		{
-			int gaugeHp = Mathf.Max(0, GetGaugeHp() - damage);
+			int gaugeHp = System.Math.Max(0, GetGaugeHp() - damage);
 			GetCreatureHPGauge().UpdateHPGauge(gaugeHp);
 			if (gaugeHp <= 0 && GetCreatureHp() <= 0)
+			{
+				Die();
+			}
+		}
+
+		/// <summary>
+		/// Hit by a skill: the creature charges its skill energy, and a killing skill ends it.
+		/// </summary>
+		public void UnderAttackBySkill(int skillId)
+		{
+			GetCreatureskill().ChargingEnergyBySkillUnderAttack();
+			if (GetCreatureHp() <= 0)
 			{
 				Die();
 			}

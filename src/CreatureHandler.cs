@@ -121,7 +121,7 @@ namespace Creatures
 			{
 				for (int i = 0; i < creatureNos.Count; i++)
 				{
-					CreateCreature(0, creatureNos[i], GetEnemyTileId(i), 1, 1, 0, 0, CreatureType.NormalNPC, (Formation)Mathf.Min(i, (int)Formation.Joker), GameHandler.data.enemyTeam);
+					CreateCreature(0, creatureNos[i], GetEnemyTileId(i), 1, 1, 0, 0, CreatureType.NormalNPC, (Formation)System.Math.Min(i, (int)Formation.Joker), GameHandler.data.enemyTeam);
 				}
 			}
 			GameHandler.data.isLoadedArea = true;
@@ -146,7 +146,7 @@ namespace Creatures
 			}
 			for (int i = 0; i < _preLoadedWaveCreatures.Count; i++)
 			{
-				CreateCreature(0, _preLoadedWaveCreatures[i], GetEnemyTileId(i), 1, 1, 0, 0, CreatureType.NormalNPC, (Formation)Mathf.Min(i, (int)Formation.Joker), GameHandler.data.enemyTeam);
+				CreateCreature(0, _preLoadedWaveCreatures[i], GetEnemyTileId(i), 1, 1, 0, 0, CreatureType.NormalNPC, (Formation)System.Math.Min(i, (int)Formation.Joker), GameHandler.data.enemyTeam);
 			}
 			_preLoadedWaveCreatures.Clear();
 		}

@@ -2,7 +2,8 @@ using UnityEngine;
 using Creatures;
 
 /// <summary>
-/// The big boss's portrait on the battle HUD with its HP gauge (a slider of the HP share).
+/// The big boss's portrait on the battle HUD with its HP gauge (a slider of the HP share) and,
+/// in a raid, the grade of the damage dealt so far.
 /// </summary>
 public class InGamePortraitBigBoss : MonoBehaviour
 {
@@ -10,8 +11,17 @@ public class InGamePortraitBigBoss : MonoBehaviour
 
 	public void SetPortrait(CreatureGameData creatureGameData)
 	{
-		_maxHp = Mathf.Max(1, creatureGameData.maxHP);
+		_maxHp = System.Math.Max(1, creatureGameData.maxHP);
 		UpdateBossPortraitGauge(creatureGameData.GetHp());
+	}
+
+	/// <summary>
+	/// The raid grade label shows how many tenths of the boss's HP are gone.
+	/// </summary>
+	public void UpdateRaidDamageGrade()
+	{
+		int hp = GameHandler.data.redTeamCreatures.Count > 0 ? GameHandler.data.redTeamCreatures[0].GetCreatureHp() : 0;
+		GetComponentInChildren<UILabel>().text = ((_maxHp - hp) * 10 / _maxHp).ToString();
 	}
 
 	public void UpdateBossPortraitGauge(int hp)

@@ -29,7 +29,7 @@ public static class NgMath
 
 	static float Linear(float start, float end, float value)
 	{
-		return Mathf.Lerp(start, end, value);
+		return start + (end - start) * value;
 	}
 
 	static float EaseInQuart(float start, float end, float value)

@@ -5,7 +5,7 @@ public static class POD
 {
     public static class PackageStandardType
     {
-        public const global::PackageStandardType AcquiredStarStandard = global::PackageStandardType.AcquiredStarStandard;
-        public const global::PackageStandardType UserRankStandard = global::PackageStandardType.UserRankStandard;
+        public const global::Creatures.PackageStandardType AcquiredStarStandard = global::Creatures.PackageStandardType.AcquiredStarStandard;
+        public const global::Creatures.PackageStandardType UserRankStandard = global::Creatures.PackageStandardType.UserRankStandard;
     }
 }
