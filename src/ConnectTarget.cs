@@ -1,10 +1,12 @@
 /// <summary>
-/// The servers a build connects to, named by the first line of the connect info file.
+/// The server set the client connects to (CreaturesConfig._connectTarget); the lower-case names are
+/// also the words of the patch file that selects them.
 /// </summary>
 public enum ConnectTarget
 {
-    None = -1,
-    develope,
-    qc,
-    live,
+    None = 0,
+    Local = 1,
+    develope = 2,
+    qc = 3,
+    live = 4,
 }
