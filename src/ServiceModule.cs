@@ -1,15 +1,24 @@
 using System.Collections.Generic;
+
 using UnityEngine;
+
 using creatures;
 
 namespace Creatures
 {
     /// <summary>
-    /// The service's device-side helpers: the native log, the local reminders, and the package
-    /// popups the game server announced at login (by popup type: main, shop and fail).
+    /// The game's bridge to the device: native log lines, local reminders, and the package popups
+    /// the server offers at login.
     /// </summary>
     public class ServiceModule : GSingleton<ServiceModule>
     {
+        public class PackagePopupReward
+        {
+            public long seq;
+            public int shopIndex;
+            public List<Response.EventReward> rewardList;
+        }
+
         public class PackagePopup
         {
             public int popupId;
@@ -21,44 +30,34 @@ namespace Creatures
             public List<PackagePopupReward> packageList;
         }
 
-        public class PackagePopupReward
-        {
-            public long seq;
-            public int shopIndex;
-            public List<Response.EventReward> rewardList;
-        }
-
         public List<PackagePopup> packagePopupMainOpenList = new List<PackagePopup>();
         public List<PackagePopup> packagePopupShopOpenList = new List<PackagePopup>();
         public List<PackagePopup> packagePopupFailOpenList = new List<PackagePopup>();
 
-        public static void NativeLog(string message)
+        public static void NativeLog(string log)
         {
-            Debug.Log(message);
+            Debug.Log(log);
         }
 
-        public static void NativeLogError(string message)
+        public static void NativeLogError(string log)
         {
-            Debug.LogError(message);
+            Debug.LogError(log);
         }
 
         /// <summary>
-        /// Local reminders are shown by the device's notification service; headless there is none,
-        /// so reserving and cancelling them is only logged.
+        /// Local reminders are the device's; headless none is reserved, so there is no id to keep
+        /// or to cancel.
         /// </summary>
         public static void AddLocalPushRetention24h()
         {
-            NativeLog(" Log> Local push: come-back reminder in 24 hours");
         }
 
         public static void AddLocalPushRetention7day()
         {
-            NativeLog(" Log> Local push: come-back reminder in 7 days");
         }
 
         public static void CancelReservedNotification(int notificationId)
         {
-            NativeLog(" Log> Local push cancelled: " + notificationId);
         }
     }
 }
