@@ -28,16 +28,16 @@ public class ItemLevelUpDirectionPopup : PopupBase
         EventDelegate.Add(GetPart<UIButton>(Parts.Done).onClick, ClosePopup);
     }
 
-    public void OpenDirection(ItemData target, UpgradeType type, int gainExp)
+    public void OpenDirection(ItemData target, Response.UpgradeType type, int gainExp)
     {
         OpenPopup(false);
 
         float gainRate = 1f;
-        if (UpgradeType.GREAT_UPGRADE == type)
+        if (Response.UpgradeType.GREAT_UPGRADE == type)
         {
             gainRate = 1.5f;
         }
-        else if (UpgradeType.SUPER_UPGRADE == type)
+        else if (Response.UpgradeType.SUPER_UPGRADE == type)
         {
             gainRate = 2f;
         }
