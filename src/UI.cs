@@ -60,7 +60,7 @@ namespace Creatures
             return value.ToString("#,##0", CultureInfo.InvariantCulture);
         }
 
-        public static void RemoveAllChildObject(GameObject parent)
+        public static void RemoveAllChildObject(this GameObject parent)
         {
             RemoveAllChildObject(parent.transform);
         }
