@@ -1,4 +1,4 @@
-using Util;
+using static Util;
 using UnityEngine;
 
 namespace Creatures

@@ -305,9 +305,9 @@ namespace Creatures
 			
 			for(int i=0; i<msg.rewards.Count; i++)
 			{
-				// SpecialBoxES rewards get no slot and are not added here; the special box button
+				// AchievePackageItem rewards get no slot and are not added here; the special box button
 				// is refreshed at the end instead.
-				if(msg.rewards[i].type == (int)ItemType.SpecialBoxES)
+				if(msg.rewards[i].type == (int)ItemType.AchievePackageItem)
 				{
 					continue;
 				}
@@ -365,23 +365,23 @@ namespace Creatures
 						}
 					}
 					
-					if(msg.rewards[i].type == (int)ItemType.CreatureSlot)
+					if(msg.rewards[i].type == (int)ItemType.InventoryExpansion)
 					{
 						GSingleton<StorageUser>.instance.AddCreatureSlot(msg.rewards[i].value);
 					}
-					else if(msg.rewards[i].type == (int)ItemType.ItemWeaponSlot)
+					else if(msg.rewards[i].type == (int)ItemType.WeaponInventoryExpansion)
 					{
 						GSingleton<StorageUser>.instance.AddItemWeaponSlot(msg.rewards[i].value);
 					}
-					else if(msg.rewards[i].type == (int)ItemType.ItemProtectionSlot)
+					else if(msg.rewards[i].type == (int)ItemType.ProtectionInventoryExpansion)
 					{
 						GSingleton<StorageUser>.instance.AddItemProtectionSlot(msg.rewards[i].value);
 					}
-					else if(msg.rewards[i].type == (int)ItemType.ItemAccessorySlot)
+					else if(msg.rewards[i].type == (int)ItemType.AccessoryInventoryExpansion)
 					{
 						GSingleton<StorageUser>.instance.AddItemAccessorySlot(msg.rewards[i].value);
 					}
-					else if(msg.rewards[i].type == (int)ItemType.ItemRuneSlot)
+					else if(msg.rewards[i].type == (int)ItemType.RuneInventoryExpansion)
 					{
 						GSingleton<StorageUser>.instance.AddItemRuneSlot(msg.rewards[i].value);
 					}

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using creatures.Response;
+using static creatures.Response;
 using System;
 
 namespace Creatures

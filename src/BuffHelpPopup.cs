@@ -41,7 +41,7 @@ namespace Creatures
             EventDelegate.Add(_doneButton.onClick, ClosePopup);
         }
 
-        public override void OpenPopup(bool isIndependent)
+        public override void OpenPopup(bool isIndependent = false)
         {
             base.OpenPopup(isIndependent);
             // This popup closes only through the done button, so the base cancel button is hidden

@@ -85,7 +85,7 @@ namespace Creatures{
 				uiStar.gameObject.SetActive(false);
 				uiMaxStar.gameObject.SetActive(false);
 
-				if(data.rewardType[i] == ItemType.NONE)
+				if(data.rewardType[i] == ItemType.None)
 				{
 					uiCreatureIcon.gameObject.SetActive(false);
 					uiItemIcon.gameObject.SetActive(false);
@@ -100,7 +100,7 @@ namespace Creatures{
 
 					Util.ATLAS.ChangeAtlasWithSprite(uiCreatureIcon,TableCreature.GetPotraitAtlasName(data.rewardNoList[i]),TableCreature.GetPortraitName(data.rewardNoList[i]));
 
-					uiStar.spriteName = Util.GameContents.GetFixedStarImgNameForPortrait((GradeType)TableCreature.GetGradeType(data.rewardNoList[i]), TableCreature.GetRarity(data.rewardNoList[i]));
+					uiStar.spriteName = Util.GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType(data.rewardNoList[i]), TableCreature.GetRarity(data.rewardNoList[i]));
 					uiMaxStar.spriteName = string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreature.GetMaxRarity(data.rewardNoList[i]));
 
 					uiStar.gameObject.SetActive(true);
@@ -113,7 +113,7 @@ namespace Creatures{
 
 					Util.ATLAS.ChangeAtlasWithSprite(uiCreatureIcon, TableCreatureItem.GetItemPotraitAtlasName(data.rewardNoList[i]), TableCreatureItem.GetPortraitName(data.rewardNoList[i]));
 
-					uiStar.spriteName = Util.GameContents.GetFixedStarImgNameForPortrait((GradeType)TableCreatureItem.GetItemGradeType(data.rewardNoList[i]), TableCreatureItem.GetItemRarity(data.rewardNoList[i]));
+					uiStar.spriteName = Util.GameContents.GetFixedStarImgNameForPortrait(TableCreatureItem.GetItemGradeType(data.rewardNoList[i]), TableCreatureItem.GetItemRarity(data.rewardNoList[i]));
 					uiMaxStar.spriteName = string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreatureItem.GetMaxRarity(data.rewardNoList[i]));
 
 					uiStar.gameObject.SetActive(true);

@@ -334,9 +334,9 @@ namespace Creatures
 			// request.
 			if (GSingleton<StorageUser>.instance.sweepTowerCount > 0)
 			{
-				this.GlobalSystemPopup.OpenPopup();
-				this.GlobalSystemPopup.SetPopup("Title_Caution", "Cont_NotEnoughTryCount", true);
-				this.GlobalSystemPopup.SetConfirmationFunc(new EventDelegate.Callback(this.EnterCreatureInven));
+				GlobalSystemPopup.OpenPopup();
+				GlobalSystemPopup.SetPopup("Title_Caution", "Cont_NotEnoughTryCount", true);
+				GlobalSystemPopup.SetConfirmationFunc(new EventDelegate.Callback(this.EnterCreatureInven));
 				return;
 			}
 
@@ -344,14 +344,14 @@ namespace Creatures
 			// allows the confirmation popup.
 			if (TableInitData.GetUserGoldMaxLimit(1) == GSingleton<StorageUser>.instance.gold)
 			{
-				this.GlobalSystemPopup.OpenPopup();
-				this.GlobalSystemPopup.SetPopup("Title_OverInven", "Cont_CantUseSweepTower", false);
+				GlobalSystemPopup.OpenPopup();
+				GlobalSystemPopup.SetPopup("Title_OverInven", "Cont_CantUseSweepTower", false);
 				return;
 			}
 
-			this.GlobalSystemPopup.OpenPopup();
-			this.GlobalSystemPopup.SetPopup("Title_GoldCollect", "Cont_GoldCollect", true);
-			this.GlobalSystemPopup.SetConfirmationFunc(new EventDelegate.Callback(this.RequestSweepReward));
+			GlobalSystemPopup.OpenPopup();
+			GlobalSystemPopup.SetPopup("Title_GoldCollect", "Cont_GoldCollect", true);
+			GlobalSystemPopup.SetConfirmationFunc(new EventDelegate.Callback(this.RequestSweepReward));
 		}
 
 		private void RequestSweepReward()
@@ -588,7 +588,7 @@ namespace Creatures
 				"Cont_GoldCollectDone",
 				string.Empty,
 				false);
-			popup.SetSlotFromSprite(Creatures.Util.GameContents.GetItemTypeSpriteName(ItemType.Gold, -1), _gainGold, 0);
+			popup.SetSlotFromSprite(Util.GameContents.GetItemTypeSpriteName(ItemType.Gold, -1), _gainGold, 0);
 			popup.RefreshPortrait(1);
 
 			// Local gold is set from the server value rather than by adding _gainGold.
@@ -642,8 +642,8 @@ namespace Creatures
 			}
 			else
 			{
-				this.GlobalSystemPopup.OpenPopup();
-				this.GlobalSystemPopup.SetPopup("Title_Caution", "kCannotEnterFloor", false);
+				GlobalSystemPopup.OpenPopup();
+				GlobalSystemPopup.SetPopup("Title_Caution", "kCannotEnterFloor", false);
 			}
 		}
 

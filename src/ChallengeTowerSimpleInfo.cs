@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using creatures;
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures{
 	public class ChallengeTowerSimpleInfo : SimpleInfoBase

@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
 using Creatures;
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures
 {
@@ -97,7 +97,7 @@ namespace Creatures
 				this._originData.chat_id	= ChatData.allChatLastOrder;
 			}
 
-			if (origin.parsing_type > (int)MessageParsingType.nonParsing)
+			if (origin.parsing_type > (int)MessageParsingType.Normal)
 			{
 				// parssing_type 이 1번이 넘어가는 타입은 제작된것을 파싱해서 message를 가공해야 한다.
 				// type : 0..parsing 안 된 type, 1..parssing 된 type - 매번 파싱하지 않도록 함
@@ -105,7 +105,7 @@ namespace Creatures
 				_parsingTypeOrder			= TableMessageParser.GetValueList(origin.parsing_type);
 				string tempString											= string.Empty;
 
-				if (MessageParsingType.InsertWriterName == (MessageParsingType)origin.parsing_type)
+				if (MessageParsingType.JoinRequest == (MessageParsingType)origin.parsing_type)
 				{
 					tempString												= TableMessageParser.GetParsingMessage(origin.parsing_type, _originData.writer_name);
 				}
@@ -132,8 +132,8 @@ namespace Creatures
 			}
 
 			_originData						= modifyChat;
-			if (_originData.parsing_type == (int)MessageParsingType.LeaderChanged ||
-			    _originData.parsing_type == (int)MessageParsingType.MemberChanged)
+			if (_originData.parsing_type == (int)MessageParsingType.AcceptRequest ||
+			    _originData.parsing_type == (int)MessageParsingType.RejectRequest)
 			{
 				_parsedString				= TableMessageParser.GetParsingMessage(_originData.parsing_type, _originData.parsing_string);
 			}

@@ -699,8 +699,8 @@ namespace Creatures
                         var memberType = GSingleton<StorageUser>.instance.guildData.memberType;
                         switch (memberType)
                         {
-                            case GuildMemberLevel.MASTER:
-                            case GuildMemberLevel.SUB_MASTER:
+                            case GuildMemberLevel.Master:
+                            case GuildMemberLevel.Officer:
                                 _guildOkButton.isEnabled = true;
                                 _guildCancelButton.isEnabled = true;
                                 break;
@@ -834,8 +834,8 @@ namespace Creatures
                 {
                     switch (GSingleton<StorageUser>.instance.guildData.memberType)
                     {
-                        case GuildMemberLevel.SUB_MASTER:
-                        case GuildMemberLevel.MASTER:
+                        case GuildMemberLevel.Officer:
+                        case GuildMemberLevel.Master:
                             isChattingGuildMemberManageable = true;
                             break;
                         default:
@@ -847,8 +847,8 @@ namespace Creatures
                 bool isChattingMemberGuildMemberManageable = false;
                 switch (user._memberLevel)
                 {
-                    case GuildMemberLevel.SUB_MASTER:
-                    case GuildMemberLevel.MASTER:
+                    case GuildMemberLevel.Officer:
+                    case GuildMemberLevel.Master:
                         isChattingMemberGuildMemberManageable = true;
                         break;
                     default:

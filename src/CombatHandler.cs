@@ -53,7 +53,7 @@ namespace Creatures
 				// The charged skill duration doubles as the wait before the next creature fires,
 				// so skills play one after another in the same order: picked creature first, then
 				// the rest of the current team.
-				skillTime = _combatSortList[i].GetCreatureskill().UseChargedSkill();
+				skillTime = _combatSortList[i].GetCreatureskill().UseChargedSkill(false);
                 SkillTimeSum += skillTime;
 
                 // A skillIdDuel of -1 marks a single-stage skill; any other value means the skill

@@ -340,7 +340,7 @@ namespace Creatures
 
 		public void StartAlphaControl()
 		{
-			if (this._tweenType == TweenType.OneWay)
+			if (this._tweenType == TweenType.Default)
 			{
 				this.StartCoroutine(this.AlphaCorutine());
 			} else if (this._tweenType == TweenType.PingPong)

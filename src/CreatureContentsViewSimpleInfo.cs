@@ -148,9 +148,9 @@ namespace Creatures
 			if (_creatureData == null)
 				return;
 
-			// Returns before any label is filled while the portrait state is NONE, so the panel
+			// Returns before any label is filled while the portrait state is Empty, so the panel
 			// stays blank in that state.
-			if ( _portrait.state == IconPortrait.State.NONE) 
+			if ( _portrait.state == PortraitState.Empty) 
 				return;
 
 			_portrait.SetPortrait(_creatureData);

@@ -28,12 +28,13 @@ namespace Creatures
         private int _itemEquipRune;
 
 		private List<ItemData> _itemDataList = new List<ItemData>();
+		public int evolutionLev;
 
 		public CreatureData ()
 		{
 		}
 
-		public CreatureData (int creatureId, int tableIndex, int level, int skillLv, int exp, int reinforceLevel = 0, int reinforceBonusPercent = 0, bool isLock = false, 
+		public CreatureData (int creatureId, int tableIndex, int level, int skillLv = 1, int exp = 0, int reinforceLevel = 0, int reinforceBonusPercent = 0, bool isLock = false, 
             int transLevel = 0, int curTransLevelExp = 0,int skillUpgradeLevel = 0, int itemEquipDedicated = 0 , int itemEquipWeapon = 0, int itemEquipProtection = 0, int itemEquipAccessory = 0, int itemEquipRune = 0)
 		{
 			InitializeCreature(creatureId, tableIndex, level, skillLv, exp, reinforceLevel, reinforceBonusPercent, isLock, transLevel, curTransLevelExp, skillUpgradeLevel, itemEquipDedicated, itemEquipWeapon, itemEquipProtection, itemEquipAccessory, itemEquipRune);

@@ -139,7 +139,7 @@ namespace Creatures
 			if (_creatureData == null)
 				return;
 
-			if (_portrait.state == IconPortrait.State.NONE) 
+			if (_portrait.state == PortraitState.Empty) 
 				return;
 
 			for (int i = 0; i < _backList.Count; i++)

@@ -5,7 +5,7 @@ using Creatures;
 using NorreNor;
 
 using Loader;
-using Util;
+using static Util;
 
 using Facebook.MiniJSON;
 

@@ -879,6 +879,7 @@ public enum PortraitState{
 	Equipped = 3,
 	Checked = 4,
 	Upgrade = 5,
+	Count,
 }
 /// <summary>
 /// These stat values are captured before a change so that the result screen can show the before and

@@ -69,7 +69,7 @@ namespace Creatures
             _vipLevel = GSingleton<StorageUser>.instance.vipLevel;
         }
 
-        public override void OpenPopup(bool isIndependent)
+        public override void OpenPopup(bool isIndependent = false)
         {
             base.OpenPopup(isIndependent);
             _callFunc = null;

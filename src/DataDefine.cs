@@ -365,5 +365,6 @@ namespace creatures
     	/// server-side rule.
     	/// </summary>
     	kReadData = 600,	// 엔진 컨텐츠 데이터 읽기 실패
+    	Hacked = 999,	// a cheat detected on the request (RaidView, SupporterSelectListViewer); no server number is known
     }
 }

@@ -1579,7 +1579,7 @@ namespace Creatures
 				}
 
 				//튜토리얼은 커스텀턴을 사용하고 기본턴사용시 return시킨다.
-				if(GameHandler.tutorial.tutorialState < TutorialState.Start)
+				if(GameHandler.tutorial.tutorialState < TutorialState.FreeCombat)
 				{
 					yield break;
 				}

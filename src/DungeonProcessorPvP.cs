@@ -334,7 +334,7 @@ public class DungeonProcessorPvP : DungeonProcessor
 	{
 		// While a restart is pending, every state change is turned into None, so no packets or
 		// coroutines start from here.
-		if (DungeonProcessor._isHaveToRestart)
+		if (_isHaveToRestart)
 		{
 			GameHandler.data.combatState = CombatState.None;
 			return;
@@ -367,7 +367,7 @@ public class DungeonProcessorPvP : DungeonProcessor
 	protected override void SEND_MoveCommand(creatures.Command.CommandType commandType)
 	{
         // 결과 수신후 부터는 패킷을 보내지 않는다.
-        if (DungeonProcessorPvP._isReceivePvPResultPacket)
+        if (_isReceivePvPResultPacket)
         {
             return;
         }
@@ -404,7 +404,7 @@ public class DungeonProcessorPvP : DungeonProcessor
 		}
 	
         // 결과 수신후 부터는 패킷을 보내지 않는다.
-        if (DungeonProcessorPvP._isReceivePvPResultPacket)
+        if (_isReceivePvPResultPacket)
         {
             return;
         }
@@ -874,7 +874,7 @@ public class DungeonProcessorPvP : DungeonProcessor
 	private System.Collections.IEnumerator ProcessReceiveCommand(creatures.Command receiveCommand)
 	{
         // Commands arriving after the result are dropped.
-        if (DungeonProcessorPvP._isReceivePvPResultPacket)
+        if (_isReceivePvPResultPacket)
         {
             yield break;
         }

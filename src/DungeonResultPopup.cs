@@ -697,7 +697,7 @@ namespace Creatures
 
                 if (CreaturesConfig.MarketPlatform == MarketPlatform.PG)
                 {
-                    PG.YcAccount.YcLogout();
+                    YcAccount.YcLogout();
                 }
                 else
                 {
@@ -729,7 +729,7 @@ namespace Creatures
                         rairity = TableCreature.GetRarity(_responseRewardList[i].creature.creature_data_id);
                         dropTableIndex = _responseRewardList[i].creature.creature_data_id;
                     }
-                    else if (_responseRewardList[i].type == (int)ItemType.Creature_Item)
+                    else if (_responseRewardList[i].type == (int)ItemType.CreatureItem)
                     {
                         _rewardBoxList[i].RenewStoneIcon((ItemType)_responseRewardList[i].type, _responseRewardList[i].item.item_data_id);
                         rairity = TableCreatureItem.GetItemRarity(_responseRewardList[i].item.item_data_id);

@@ -189,7 +189,7 @@ namespace Creatures
             // False means the player cannot cover the cost, and the body then ends in red
             // insufficient-goods text. For cost types other than Gem and Gold, the key string
             // itself is shown.
-            if (Creatures.Util.GameContents.LackGoodsCheck(shopItemData._tableNo) == false)
+            if (Util.GameContents.LackGoodsCheck(shopItemData._tableNo) == false)
 			{
                 string fixedTypeName = Creatures.TableShop.GetBuyCostType(shopItemData._tableNo).ToString();
 				string needCostKey = "kInsufficient" + fixedTypeName;
@@ -245,9 +245,9 @@ namespace Creatures
 		void OpenShop( int shopNo )
 		{
 			ShopCategory linkedShopNo = TableShop.GetLinkedShop( shopNo );
-			// Only linked categories from None up to Relic open a ShopPopup. Higher values are
+			// Only linked categories from None up to NormalShop open a ShopPopup. Higher values are
 			// ignored.
-			if( linkedShopNo == ShopCategory.None || linkedShopNo > ShopCategory.Relic)
+			if( linkedShopNo == ShopCategory.None || linkedShopNo > ShopCategory.NormalShop)
 			{
 				return;
 			}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using creatures;
 using NorreNor;
 using ReadyOnlyTables;
-using Util;
+using static Util;
 
 namespace Creatures
 {

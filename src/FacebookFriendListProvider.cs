@@ -38,7 +38,7 @@ namespace Creatures {
                 return;
             }
 
-            NorreNor.NetHandler handler = Creatures.NetSingleton<Creatures.GameNetHandler_Clone>.instance;
+            Creatures.NetHandler handler = Creatures.NetSingleton<Creatures.GameNetHandler_Clone>.instance;
             creatures.Request req = new creatures.Request();
             // Convert.ToUInt64 throws if the stored ID is not numeric.
             req.facebook_id = System.Convert.ToUInt64(Creatures.GSingleton<Creatures.AccountInfo>.instance.facebookIdForFriendList);
@@ -119,7 +119,7 @@ namespace Creatures {
         void SendFacebookFriendList() {
             // With no friends, the server is not contacted and the callback runs right away.
             if (_friendIdList.Count > 0) {
-                NorreNor.NetHandler handler = Creatures.NetSingleton<Creatures.GameNetHandler_Clone>.instance;
+                Creatures.NetHandler handler = Creatures.NetSingleton<Creatures.GameNetHandler_Clone>.instance;
                 creatures.Request req = new creatures.Request();
                 req.facebook_ids = new List<ulong>();
                 // Sends the same FACEBOOK_LOGIN command as the first login, this time with the

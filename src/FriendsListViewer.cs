@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {

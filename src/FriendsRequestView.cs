@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {

@@ -198,12 +198,12 @@ namespace Creatures
             _skipButton.gameObject.SetActive(false);
 
             // 폰 버전에서는 일단 젬 재 뽑기 기능 막음
-            if (_gambleType == GambleType.First) _btnReGambleByGem.gameObject.SetActive(false);
+            if (_gambleType == GambleType.NoRetry) _btnReGambleByGem.gameObject.SetActive(false);
             else
             {
                 // The gem button is hidden in both branches here. It is shown again only at the
                 // end of RunBg or RunSecond, once the reveal has finished, the FirstEnterDungeon
-                // tutorial is done and the draw is not First.
+                // tutorial is done and the draw is not NoRetry.
                 _btnReGambleByGem.gameObject.SetActive(false);
 
                 if(_gambleType == GambleType.EventGamble)
@@ -409,7 +409,7 @@ namespace Creatures
 
             yield return new WaitForSeconds(1.5f);
 
-            if (GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.FirstEnterDungeon) && _gambleType != GambleType.First)
+            if (GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.FirstEnterDungeon) && _gambleType != GambleType.NoRetry)
             {
                 _btnReGambleByGem.gameObject.SetActive(true);
             }
@@ -589,7 +589,7 @@ namespace Creatures
 
             yield return new WaitForSeconds(0.5f);
 
-            if (GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.FirstEnterDungeon) && _gambleType != GambleType.First)
+            if (GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.FirstEnterDungeon) && _gambleType != GambleType.NoRetry)
             {
                 _btnReGambleByGem.gameObject.SetActive(true);
             }

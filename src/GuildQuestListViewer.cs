@@ -4,7 +4,7 @@ using Facebook.MiniJSON;
 using creatures;
 using System;
 using System.Collections.Generic;
-using Util;
+using static Util;
 
 // 길드 퀘스트 리스트 뷰어.
 namespace Creatures

@@ -2,7 +2,7 @@ using UnityEngine;
 using creatures;
 using System.Collections.Generic;
 using Network;
-using Util;
+using static Util;
 
 namespace Creatures
 {

@@ -120,7 +120,7 @@ public class GuildRaidHistoryPopup : ListPopupBase
         string monsterName = TableCreature.GetName(data.creatureTableID);
         _raidCreatureName.text = string.Format("[f5d526]LV.{0} [ffffff]{1}", data.creatureLevel, monsterName);
 
-        int maxBossHp = TableCreature.GetCreatureHP(data.creatureTableID, data.creatureLevel);
+        int maxBossHp = TableCreature.GetCreatureHP(data.creatureTableID, data.creatureLevel, 0, 0);
         _raidHp.text = Util.Text.StringFormat(data.bossCurrentHP.ToString(), " / ", maxBossHp.ToString());
         // Fill is current over maximum HP, e.g. 2500 / 10000 = 0.25; a zero maximum would give an
         // invalid fill.

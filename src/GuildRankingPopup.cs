@@ -78,7 +78,7 @@ namespace Creatures
 			base.OpenPopup (isIndependent);
 
 			this.SetDataListWithRefresh<GuildRankingData>(ListPopupType.GuildRankingSimpleInfo,
-				Measures.GSingleton<StorageUser>.instance.guildRankingList);
+				GSingleton<StorageUser>.instance.guildRankingList);
 
 			// The no-data marker follows the list count, so an empty ranking list shows it over an
 			// empty list.

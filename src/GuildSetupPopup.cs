@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using creatures;
 using UnityEngine;
-using Util;
+using static Util;
 
 namespace Creatures
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
+using static Util;
 using Measures;
 
 namespace Creatures

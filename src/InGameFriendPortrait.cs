@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Util;
+using static Util;
 using UnityEngine;
 
 namespace Creatures

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
+using static Util;
 
 namespace Creatures
 {
@@ -126,7 +126,7 @@ namespace Creatures
 
 		}
 
-		public override void OpenPopup(bool isIndependent)
+		public override void OpenPopup(bool isIndependent = false)
 		{
 			base.OpenPopup(isIndependent);
 
@@ -167,7 +167,7 @@ namespace Creatures
 		/// </summary>
 		/// <returns>The value.</returns>
 		/// <param name="order">Order.</param>
-		public static string GetValue(int order)
+		public static string GetValue(int order = 0)
 		{
 			// Works only while the current popup is an InputPopup; otherwise the cast yields null
 			// and this throws.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Creatures;
 using creatures;
-using Util;
+using static Util;
 using Moo;
 
 namespace Creatures

@@ -13,7 +13,7 @@ namespace Creatures
 		{
 		}
 
-		public ItemData(int itemId, int tableIndex, int level, int exp, int optionIndex, bool isLock=false)
+		public ItemData(int itemId, int tableIndex, int level, int exp = 0, int optionIndex = 0, bool isLock=false)
 		{
 			InitializeItem(itemId, tableIndex, level, exp, optionIndex, isLock);
 		}

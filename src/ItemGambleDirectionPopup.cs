@@ -2,7 +2,7 @@ namespace Creatures
 {
 	using creatures;
 	using System;
-	using Util;
+	using static Util;
 	using System.Collections;
 	using UnityEngine;
 
@@ -160,7 +160,7 @@ namespace Creatures
 			// table gem cost with the player's gems. Either way a shortage opens the charge shop.
 			if (_gambleType == GambleType.EventGamble)
 			{
-                if (GameContents.LackGoodsCheck(((_continueShopIndex))))
+                if (Util.GameContents.LackGoodsCheck(((_continueShopIndex))))
                 {
 					ShopPopup storyEnterPopup = PopupBase.GetPopup(PopupUINo.ShopPopup) as ShopPopup;
 					storyEnterPopup.OpenPopup(ShopCategory.Charge, true);
@@ -194,7 +194,7 @@ namespace Creatures
 		/// <summary>
 		/// 아이템 방향 연출 오픈
 		/// </summary>
-		public void OpenDirection(GambleType type, ItemData data, int continueShopIndex)
+		public void OpenDirection(GambleType type, ItemData data, int continueShopIndex = -1)
 		{
 			_itemData = data;
 			_gambleType = type;

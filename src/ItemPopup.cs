@@ -228,7 +228,7 @@ namespace Creatures
                 var req = new creatures.Request();
                 req.item_id = _itemData.itemId;
                 req.item_lock = _itemData.isLock;
-                SendGameServer(creatures.C2S_Command.SET_ITEM_LOCK, req);
+                SendGameServer(creatures.C2S_Command.SET_ITEM_LOCK, req, null);
             }
 
             gameObject.SetActive(false);
@@ -781,19 +781,19 @@ namespace Creatures
         /// </summary>
         private void ResponseLeave(creatures.Response msg)
         {
-            if (msg.error_code == (int)ErrorCode.creatures_invalid_creature_id)           // invalid creature id.
+            if (msg.error_code == (int)creatures.ErrorCode.kInvalidCreatureID)           // invalid creature id.
             {
                 GlobalSystemPopup.OpenPopup();
                 GlobalSystemPopup.SetPopup("Title_Caution", "kInvalidCreatureID", false);
                 return;
             }
-            else if (msg.error_code == (int)ErrorCode.equip_invalid_item_id)              // invalid item id.
+            else if (msg.error_code == (int)creatures.ErrorCode.kInvalidItemID)              // invalid item id.
             {
                 GlobalSystemPopup.OpenPopup();
                 GlobalSystemPopup.SetPopup("Title_Caution", "kInvalidItemID", false);
                 return;
             }
-            else if (msg.error_code == (int)ErrorCode.equip_cannot_equip_item)           // cannot equip item
+            else if (msg.error_code == (int)creatures.ErrorCode.kCannotEquipItem)           // cannot equip item
             {
                 GlobalSystemPopup.OpenPopup();
                 GlobalSystemPopup.SetPopup("Title_Caution", "kCannotEquipItem", false);

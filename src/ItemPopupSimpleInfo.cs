@@ -156,7 +156,7 @@ namespace Creatures
 
             // Child layers are set to match the parent, so the popup renders with whatever camera
             // draws its container.
-            Creatures.UI.Util.Layer.ChangeLayersRecursively( this.transform, transform.parent.gameObject.layer);
+            Util.Layer.ChangeLayersRecursively( this.transform, transform.parent.gameObject.layer);
 
             _noOptionGObject = GetPart<GameObject>(Parts.NoOption);
             // Starts hidden; OnSetSimpleInfo shows it only when the item has no option.
@@ -194,9 +194,9 @@ namespace Creatures
                 return;
             }
 
-            // Once the portrait is reset, a None state stops all further drawing and keeps the
+            // Once the portrait is reset, an Empty state stops all further drawing and keeps the
             // labels from the reset.
-            if (_portrait.state == ItemPortrait.State.None)
+            if (_portrait.state == PortraitState.Empty)
             {
                 return;
             }

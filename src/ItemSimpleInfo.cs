@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text;
-using Creatures.UI.Util;
 
 namespace Creatures
 {
@@ -133,9 +132,9 @@ namespace Creatures
                 _portrait.gameObject.SetActive(true);
             }
 
-            // The same guard as the popup: a portrait left in the None state stops further
+            // The same guard as the popup: a portrait left in the Empty state stops further
             // drawing.
-            if (_portrait.state == ItemPortrait.State.None)
+            if (_portrait.state == PortraitState.Empty)
             {
                 return;
             }

@@ -378,7 +378,7 @@ namespace Creatures
                 return;
             }
 
-            if (ItemPortrait.current.state >= ItemPortrait.State.Locked)
+            if (ItemPortrait.current.state >= PortraitState.Upgrade)
             {
                 return;
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Creatures.UI.Util;
 
 namespace Creatures
 {

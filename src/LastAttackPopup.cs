@@ -90,7 +90,7 @@ namespace Creatures
 				_costValue.text = value.ToString();
 
 				Dictionary<int, UISprite> spriteList = Creatures.UI.GetUIChildList<UISprite>( _costValue.gameObject );
-				spriteList[0].spriteName = Creatures.Util.GameContents.GetItemTypeSpriteName( itemType );
+				spriteList[0].spriteName = Util.GameContents.GetItemTypeSpriteName( itemType );
 			}
 		}
 

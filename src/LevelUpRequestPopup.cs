@@ -1,7 +1,6 @@
 using System ;
 using UnityEngine ;
 using nw.SFS.Messages ;
-using Util.Common ;
 using System.Collections.Generic ;
 using AssistUtil ;
 
@@ -125,8 +124,8 @@ namespace Creatures
 				return;
 			}
 
-			// States at or above Disable (hidden or unavailable portraits) ignore taps.
-			if(PortraitBase.current.state >= PortraitBase.State.Disable)
+			// States at or above Upgrade (portraits already requesting) ignore taps.
+			if(PortraitBase.current.state >= PortraitState.Upgrade)
 			{
 				return;
 			}
@@ -532,7 +531,7 @@ namespace Creatures
 					return;
 				}
 				
-			if(PortraitBase.current.state >= PortraitBase.State.Disable)
+			if(PortraitBase.current.state >= PortraitState.Upgrade)
 				{
 					return;
 				}

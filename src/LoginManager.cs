@@ -2,6 +2,7 @@ namespace Creatures
 {
 	using System;
 	using System.Collections.Generic;
+	using UnityEngine;
 
 	using creatures;
 

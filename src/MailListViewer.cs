@@ -227,13 +227,13 @@ namespace Creatures
 					ItemGambleDirectionPopup popup = (ItemGambleDirectionPopup)PopupBase.GetPopup(PopupUINo.ItemGambleDirectionPopup);
 					popup.OpenDirection(GambleType.NoRetry, itemData);
 				}
-                else if (reward.type == (int)ItemType.G1Ticket || 
-                         reward.type == (int)ItemType.G5Ticket ||
-                         reward.type == (int)ItemType.G10Ticket ||
-                         reward.type == (int)ItemType.S1Ticket ||
-                         reward.type == (int)ItemType.CT1Ticket)
+                else if (reward.type == (int)ItemType.InventoryExpansion || 
+                         reward.type == (int)ItemType.WeaponInventoryExpansion ||
+                         reward.type == (int)ItemType.ProtectionInventoryExpansion ||
+                         reward.type == (int)ItemType.AccessoryInventoryExpansion ||
+                         reward.type == (int)ItemType.RuneInventoryExpansion)
                 {
-                    // Tickets only get their own popup when part of the reward came back as gems;
+                    // Expansions only get their own popup when part of the reward came back as gems;
                     // otherwise the generic popup shows.
                     if (reward.expansion_return_gem > 0)
                     {
@@ -246,7 +246,7 @@ namespace Creatures
                 }
 
 				GSingleton<StorageUser>.instance.AddReward(reward);
-                // Gem is refreshed too, because a reward can carry gems back, as with the ticket
+                // Gem is refreshed too, because a reward can carry gems back, as with the expansion
                 // refund above.
                 ContentsViewBase._topUserInfo.RefreshData(new ItemType[2] { (ItemType)reward.type, ItemType.Gem });
 

@@ -388,7 +388,7 @@ namespace Creatures
 			}
 
 			// 보유개체수 이상으로 진화를 시도하거나, 릭루팅이 되는 넘을 눌렀다면 바로 리턴
-			if (PortraitBase.current.state >= PortraitBase.State.Limit )
+			if (PortraitBase.current.state >= PortraitState.Upgrade )
 			{
 				return;
 			}
@@ -875,7 +875,7 @@ namespace Creatures
 			// Only the first reward is used, so the response must carry at least one creature.
 			CreatureData _getCreatureData = new CreatureData(msg.rewards[0].creature);
 
-			refinePopup.OpenDirection(_baseCreatureData, _liveCreatureData, _getCreatureData);
+			refinePopup.OpenDirection(_baseCreatureData, _liveCreatureData, _getCreatureData, msg.is_recipe_creature);
 
 			// All mix material ejection
 			if(_remixData != null)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using creatures;
-using Util = creatures.Util;
 
 namespace Creatures
 {
@@ -72,7 +71,7 @@ namespace Creatures
 			EventDelegate.Add(m_ReMixButton.onClick, new EventDelegate.Callback(this.ReMixButton));
 			m_ReMixButton.gameObject.SetActive(false);
 
-			List<UILabel> gemCostLabels = UI.GetUIChildList<UILabel>(m_ReMixButton.gameObject);
+			Dictionary<int, UILabel> gemCostLabels = UI.GetUIChildList<UILabel>(m_ReMixButton.gameObject);
 
 			// The first label under the remix button is taken as the cost label; the button prefab
 			// needs at least one UILabel child.
@@ -289,7 +288,7 @@ namespace Creatures
 
 			// Rarity indexes the star child with rarity minus 1, so it must be between 1 and 8;
 			// rarity 3 uses child 2.
-			string star_num = Util.GameContents.GetOneStarImgName(TableCreature.GetGradeType(_rewardCreatureData.tableIndex), illust_01.transform.GetChild(_rewardRarity - 1));
+			Util.GameContents.GetOneStarImgName(TableCreature.GetGradeType(_rewardCreatureData.tableIndex), illust_01.transform.GetChild(_rewardRarity - 1));
 
 			// Exactly one star object shows the rarity; rarities 1 and 2 share the lowest sound, 4
 			// and above the highest.

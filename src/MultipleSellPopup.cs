@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using creatures;
-using Util = creatures.Util;
 
 namespace Creatures
 {
@@ -60,7 +59,7 @@ namespace Creatures
 			// level or, for creatures, with an upgrade bonus.
 			for (int cnt=0; cnt < this._inventory.selectedIds.Count; cnt++)
 			{
-				if(this.type == InventoryType.Creature)
+				if(this.type == InventoryType.CreatureInv)
 				{ 	// Creature Data.
 					CreatureData cdata = GSingleton<StorageUser>.instance.invenCreatures[this._inventory.selectedIds[cnt]];
 					float price = TableCreature.GetSellGoldWithLevel(cdata.tableIndex, cdata.level);
@@ -103,7 +102,7 @@ namespace Creatures
 			// check.
 			_labelGold.text = "" + total_price;
 			
-			if(this.type == InventoryType.Creature)
+			if(this.type == InventoryType.CreatureInv)
 			{
 				this._labelTitle.text = Localization.Get("Title_CreatureSell");
 			}
@@ -114,7 +113,7 @@ namespace Creatures
 			
 			if(check_msg01)
 			{
-				if(this.type == InventoryType.Creature)
+				if(this.type == InventoryType.CreatureInv)
 				{
 					this._labelDesc01.text = Localization.Get("Cont_CreatureSellWarning3");
 				}
@@ -130,7 +129,7 @@ namespace Creatures
 				this._labelDesc01.gameObject.SetActive(false);
 			}
 			
-			if(this.type == InventoryType.Creature)
+			if(this.type == InventoryType.CreatureInv)
 			{
 				// The second message always shows how many entries are selected.
 				this._labelDesc02.text = Util.Localize.GetLocalizeText("Cont_CreatureSellWarning4", new object[]{ this._inventory.selectedIds.Count });
@@ -152,7 +151,7 @@ namespace Creatures
 			
 			for (int cnt=0; cnt < this._inventory.selectedIds.Count; cnt++)
 			{
-				if(this.type == InventoryType.Creature)
+				if(this.type == InventoryType.CreatureInv)
 				{ 	// Creature Data.
 					CreatureData cdata = GSingleton<StorageUser>.instance.invenCreatures[this._inventory.selectedIds[cnt]];
 					total_price += TableCreature.GetSellGoldWithLevel(cdata.tableIndex, cdata.level);
@@ -174,7 +173,7 @@ namespace Creatures
 			{
 				GlobalSystemPopup.OpenPopup();
 				
-				if(this.type == InventoryType.Creature)
+				if(this.type == InventoryType.CreatureInv)
 				{
 					GlobalSystemPopup.SetPopup("Title_CannotSellProduct", "Cont_CannotSellCreature", false);
 				}
@@ -219,7 +218,7 @@ namespace Creatures
 				idList.Add(this._inventory.selectedIds[cnt]);
 			}
 
-			if(this.type == InventoryType.Creature)
+			if(this.type == InventoryType.CreatureInv)
 			{
 				req.creature_list = idList;
 				// Both types share one response handler, which branches on the type.
@@ -241,7 +240,7 @@ namespace Creatures
 			// 재료의 내용.
 			for (int cnt=0; cnt < this._inventory.selectedIds.Count; cnt++)
 			{
-				if(this.type == InventoryType.Creature)
+				if(this.type == InventoryType.CreatureInv)
 				{
 					CreatureData cdata = GSingleton<StorageUser>.instance.GetCreatureDataAsNo(this._inventory.selectedIds[cnt]);
 					GSingleton<StorageUser>.instance.creatureSort.Remove(cdata);

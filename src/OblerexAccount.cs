@@ -1,5 +1,6 @@
 using System;
 using Creatures;
+using UnityEngine;
 
 public class OblerexAccount : AccountPlatform
 {

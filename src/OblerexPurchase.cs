@@ -69,7 +69,7 @@ public class OblerexPurchase : IPurchase
 
 		ErrorCode errorCode = (ErrorCode)msg.error_code;
 
-		if (errorCode == ErrorCode.kNone)
+		if (errorCode == ErrorCode.kOk)
 		{
 			string zalo_purchase_txn_id = msg.zalo_purchase_txn_id.ToString();
 			ServiceModule.NativeLog(" Log> ResponsePurchaseInfo () - trans id : " + zalo_purchase_txn_id);

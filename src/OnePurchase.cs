@@ -98,7 +98,7 @@ public class OnePurchase : IPurchase
 
 		var error = (creatures.ErrorCode)msg.error_code;
 
-		if ( error == creatures.ErrorCode.kSuccess )
+		if ( error == creatures.ErrorCode.kOk )
 		{
 			var txid = msg.purchase_txn_id;
 			var myCydevexAccountNo = GSingleton<AccountInfo>.instance.mySnsID;

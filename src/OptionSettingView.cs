@@ -1,5 +1,5 @@
 using UnityEngine;
-using creatures.Item;
+using static creatures.Item;
 using creatures.Device;
 
 namespace Creatures

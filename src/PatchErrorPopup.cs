@@ -1,6 +1,6 @@
 using creatures;
 using UnityEngine;
-using Util;
+using static Util;
 
 namespace Creatures
 {

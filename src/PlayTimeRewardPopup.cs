@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Util;
+using static Util;
 using UnityEngine;
 
 namespace Creatures

@@ -76,7 +76,7 @@ namespace Creatures
             _doneOriginPosX = _doneButton.transform.localPosition.x;
         }
 
-        public override void OpenPopup(bool isIndependent)
+        public override void OpenPopup(bool isIndependent = false)
         {
             base.OpenPopup(isIndependent);
 
@@ -225,7 +225,7 @@ namespace Creatures
         /// Replaces whatever was in slotNumber; the cast assumes MakeSpriteSlot put a SlotSprite
         /// component there.
         /// </summary>
-        public void SetSlotFromSprite(string spriteName, int value, int slotNumber, string atlasName = null)
+        public void SetSlotFromSprite(string spriteName, int value, int slotNumber = 0, string atlasName = null)
         {
             MakeSpriteSlot(slotNumber);
 
@@ -245,7 +245,7 @@ namespace Creatures
             iconPortrait.SetSlotCallFunc(_runPortraitFunc);
         }
 
-        public void SetPortraitFromTable(int creatureTableIndex, int slotNumber)
+        public void SetPortraitFromTable(int creatureTableIndex, int slotNumber = 0)
         {
             MakePortrait(slotNumber);
             IconPortrait iconPortrait = (IconPortrait)(_slots[slotNumber]);
@@ -262,7 +262,7 @@ namespace Creatures
             itemPortrait.SetSlotCallFunc(_runPortraitFunc);
         }
 
-        public void SetPortraitFromTableItem(int itemTableIndex, int slotNumber)
+        public void SetPortraitFromTableItem(int itemTableIndex, int slotNumber = 0)
         {
             MakePortrait(slotNumber, true);
             ItemPortrait itemPortrait = (ItemPortrait)(_slots[slotNumber]);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using creatures;
-using creatures.Item;
+using static creatures.Item;
 
 namespace Creatures
 {

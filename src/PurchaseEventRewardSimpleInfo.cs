@@ -388,7 +388,7 @@ namespace Creatures
 			{
 				// These rewards are skipped entirely; any gem refund for them comes through the
 				// other branch.
-				if( msg.rewards[i].type == (int)ItemType.CreatureExpansion )			// 만료 기간 지난 크리처 확장 재화(확장 재화 젬은 아래 getItemType에서 처리)
+				if( msg.rewards[i].type == (int)ItemType.InventoryExpantion )			// 만료 기간 지난 크리처 확장 재화(확장 재화 젬은 아래 getItemType에서 처리)
 				{
 					continue;
 				}
@@ -459,19 +459,19 @@ namespace Creatures
 
 					switch (msg.rewards[i].type)
 					{
-					case (int)ItemType.ExpansionCreatureslot:
+					case (int)ItemType.InventoryExpansion:
 						GSingleton<StorageUser>.instance.AddCreatureSlot (msg.rewards[i].value);
 						break;
-					case (int)ItemType.ExpansionWeaponItemSlot:
+					case (int)ItemType.WeaponInventoryExpansion:
 						GSingleton<StorageUser>.instance.AddItemWeaponSlot (msg.rewards[i].value);
 						break;
-					case (int)ItemType.ExpansionProtectionItemSlot:
+					case (int)ItemType.ProtectionInventoryExpansion:
 						GSingleton<StorageUser>.instance.AddItemProtectionSlot (msg.rewards[i].value);
 						break;
-					case (int)ItemType.ExpansionAccessoryItemSlot:
+					case (int)ItemType.AccessoryInventoryExpansion:
 						GSingleton<StorageUser>.instance.AddItemAccessorySlot (msg.rewards[i].value);
 						break;
-					case (int)ItemType.ExpansionRuneItemSlot:
+					case (int)ItemType.RuneInventoryExpansion:
 						GSingleton<StorageUser>.instance.AddItemRuneSlot (msg.rewards[i].value);
 						break;
 					}

@@ -271,16 +271,16 @@ namespace Creatures
 		private bool _isClickReadyButton = false;
 
 		/// <summary>
-		/// Returns true for the two ready commands and false for any other id. READY_BATTLE is
+		/// Returns true for the two arena commands and false for any other id. NOTIFY_CHANGE_DECK is
 		/// accepted but does nothing here.
 		/// </summary>
 		public bool OnNotifyDelegate(int rmiId, creatures.Response msg)
 		{
 			switch (rmiId)
 			{
-				case (int)creatures.S2C_Command.ARENA_READY_BATTLE:
+				case (int)creatures.S2C_Command.NOTIFY_CHANGE_DECK:
 					break;
-				case (int)creatures.S2C_Command.ARENA_READY_OK:
+				case (int)creatures.S2C_Command.NOTIFY_START_LOADING_ARENA:
 					PvPAttackChoicePopup _popup = (PvPAttackChoicePopup) (PopupBase.GetPopup(PopupUINo.PvPAttackChoicePopup));
 					// If the coin popup cannot be found, nothing else here moves on to the
 					// dungeon.

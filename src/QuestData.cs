@@ -1,4 +1,4 @@
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using BestHTTP;
 using SimpleJSON;
-using creatures.Response;
+using static creatures.Response;
 using creatures;
 using RaidState = creatures.Response.RaidInfo.RaidState;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Util;
+using static Util;
 
 namespace Creatures
 {

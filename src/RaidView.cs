@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using creatures;
 
 using NorreNor;
+using ErrorCode = creatures.ErrorCode;
 
 namespace Creatures
 {
@@ -333,7 +334,7 @@ namespace Creatures
             }
 
             popup.OpenPopup(false);
-            popup.SetPopup(curRaidData.id, curRaidData);
+            popup.SetPopup(curRaidData.id, curRaidData, 0);
         }
 
         private void OnClick_OpenRankingPopup()
@@ -450,9 +451,9 @@ namespace Creatures
         /// </summary>
         private void ResponseTryRaid(Response msg)
         {
-            if (msg.error_code != (int)ErrorCode.SUCCESS)
+            if (msg.error_code != (int)ErrorCode.kOk)
             {
-                if ((ErrorCode)msg.error_code == ErrorCode.HACK)
+                if ((ErrorCode)msg.error_code == ErrorCode.Hacked)
                 {
                     GlobalSystemPopup.OpenPopup();
                     GlobalSystemPopup.SetPopup("Title_DetectHackWarning", "Cont_TryRaidHack", false);

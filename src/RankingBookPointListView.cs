@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {
@@ -141,7 +141,7 @@ namespace Creatures
 			_portraitParent.SetActive(true);
             int tableIndex = FormationDeck.current.GetCreatureData(Formation.Leader).tableIndex;
             ATLAS.ChangeAtlasWithSprite(_creatureIcon, TableCreature.GetPotraitAtlasName(tableIndex), TableCreature.GetPortraitName(tableIndex));
-            ATLAS.ChangeAtlasWithSprite(_rarity, "PortraitAtlas_01", GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType(tableIndex), TableCreature.GetRarity(tableIndex)));
+            ATLAS.ChangeAtlasWithSprite(_rarity, "PortraitAtlas_01", Util.GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType(tableIndex), TableCreature.GetRarity(tableIndex)));
             ATLAS.ChangeAtlasWithSprite(_maxRarity, "PortraitAtlas_01", string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreature.GetMaxRarity(tableIndex)));
 			
 			

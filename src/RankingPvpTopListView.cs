@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {

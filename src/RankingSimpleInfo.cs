@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {
@@ -139,7 +139,7 @@ namespace Creatures
             // The portrait shows the current deck leader; a leader slot must be set.
             int tableIndex = FormationDeck.current.GetCreatureData(Formation.Leader).tableIndex;
             ATLAS.ChangeAtlasWithSprite(_creatureIcon, TableCreature.GetPotraitAtlasName(tableIndex), TableCreature.GetPortraitName(tableIndex));
-            ATLAS.ChangeAtlasWithSprite(_rarity, "PortraitAtlas_01", GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType(tableIndex), TableCreature.GetRarity(tableIndex)));
+            ATLAS.ChangeAtlasWithSprite(_rarity, "PortraitAtlas_01", Util.GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType(tableIndex), TableCreature.GetRarity(tableIndex)));
             // Max rarity is padded to two digits, e.g. 6 gives
             // "img_contents_portrait_maxraritystar_06".
             ATLAS.ChangeAtlasWithSprite(_maxRarity, "PortraitAtlas_01", string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreature.GetMaxRarity(tableIndex)));

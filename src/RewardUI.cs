@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using creatures;
-using Util;
+using static Util;
 
 namespace Creatures
 {
@@ -107,7 +107,7 @@ namespace Creatures
 				
 				default:
 					_itemIcon.enabled = true;
-					_itemIcon.spriteName = GameContents.GetItemTypeSpriteName(rewarditemtype);
+					_itemIcon.spriteName = Util.GameContents.GetItemTypeSpriteName(rewarditemtype);
 					break;
 			}
 		}

@@ -1,4 +1,5 @@
 using creatures;
+using UnityEngine;
 
 namespace Creatures
 {

@@ -104,7 +104,7 @@ namespace Creatures
 			OpenPopup(false);
 			creatures.Request msg = new creatures.Request();
 			msg.serial = 1;
-			if (false == GSingleton<StorageScenario>.instance.IsCompletedTutorial(global::TutorialNo.FirstPvPEnd))
+			if (false == GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.FirstPvPEnd))
             {
                 msg.tutorial_match = true;
 				// Tutorial matches cannot be cancelled.

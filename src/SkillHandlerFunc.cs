@@ -1240,7 +1240,7 @@ namespace Creatures
                 // in-game random source, so the same knockback can land differently between runs.
                 // The upper bound equals enableTiles.Count, so every index stays in range only if
                 // GetRandomInGame excludes its upper bound.
-                int random = Creatures.Util.RANDOM.GetRandomInGame(0, enableTiles.Count);
+                int random = Util.RANDOM.GetRandomInGame(0, enableTiles.Count);
                 targetTileIndex = enableTiles[random];
             }
 

@@ -86,7 +86,7 @@ namespace Creatures {
 			_trs.localScale = new Vector3(x, y);
 		}
 
-		public virtual void SelectSlot(bool isSelect) {
+		public virtual void SelectSlot(bool isSelect = true) {
 			_selectedEffect.gameObject.SetActive(isSelect);
 		}
     }

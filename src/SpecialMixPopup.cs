@@ -519,10 +519,10 @@ namespace Creatures
 			ShopCategory category = TableShop.GetLinkedShop(shopNo);
 			
 			// The gold shop always opens. Other categories open only if they are not None and not
-			// beyond Boss in the enum order; otherwise nothing happens.
+			// beyond NormalShop in the enum order; otherwise nothing happens.
 			if(category != ShopCategory.GoldShop)
 			{
-				if( category == ShopCategory.None || category > ShopCategory.Boss )
+				if( category == ShopCategory.None || category > ShopCategory.NormalShop )
 				{
 					return;
 				}

@@ -13,7 +13,7 @@ namespace Creatures
 		public int							_no = 0;
 		public List<int>					_mixMaterial = new List<int>();
 		public string						_mixResultName = string.Empty;
-		public MixRecipeType				_recipeType = MixRecipeType.NONE;
+		public MixRecipeType				_recipeType = MixRecipeType.None;
 		public List<int>					_requireCreatureLevel = new List<int>();
 		public List<int>					_requireUpgradeTier = new List<int>();
 		public int							_mixResult = 0;
@@ -239,7 +239,7 @@ namespace Creatures
 		public int							_no = 0;
 		public List<int>					_mixMaterial = new List<int>();
 		public string						_mixResultName = string.Empty;
-		public MixRecipeType				_recipeType = MixRecipeType.NONE;
+		public MixRecipeType				_recipeType = MixRecipeType.None;
 		public List<int>					_requireCreatureLevel = new List<int>();
 		public List<int>					_requireUpgradeTier = new List<int>();
 		public int							_mixResult = 0;

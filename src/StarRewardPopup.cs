@@ -23,7 +23,7 @@ namespace Creatures
 		
 
 		//정보 셋팅
-		public override void OpenPopup(bool isIndependent)
+		public override void OpenPopup(bool isIndependent = false)
 		{
 			base.OpenPopup(isIndependent);
 

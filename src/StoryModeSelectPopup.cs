@@ -62,7 +62,7 @@ namespace Creatures
         }
 
 
-        public override void OpenPopup(bool isIndependent)
+        public override void OpenPopup(bool isIndependent = false)
 		{
 			base.OpenPopup(isIndependent);
             

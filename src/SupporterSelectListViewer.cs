@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GameDataArrange;
-using Util;
+using static Util;
 
 //===================================================
 //作  成  日:  2014/03/09
@@ -275,11 +275,11 @@ namespace Creatures
                 {
                     if (i <= clearStarCount)
                     {
-                        _starGroup[i].ChangeAtlasGrayscale("UI/UIGrayscaleAtlas/", false);
+                        Util.ATLAS.ChangeAtlasGrayscale(_starGroup[i], "UI/UIGrayscaleAtlas/", false);
                     }
                     else
                     {
-                        _starGroup[i].ChangeAtlasGrayscale("UI/UIGrayscaleAtlas/", true);
+                        Util.ATLAS.ChangeAtlasGrayscale(_starGroup[i], "UI/UIGrayscaleAtlas/", true);
                     }
                     // スターデータを画像名に反映させる
                     switch (TableRegion.GetType(GSingleton<StorageDungeon>.instance.currentRegionNo))
@@ -677,10 +677,10 @@ namespace Creatures
 
                 creatures.Request.ReadData read_data = new creatures.Request.ReadData();
                 read_data.creature_id = data.creatureId;
-                read_data.attack = GameContents.GetCreatureBaseAttack(data);
-                read_data.defence = GameContents.GetCreatureBaseDefense(data);
-                read_data.hp = GameContents.GetCreatureBaseHp(data);
-                read_data.critical = GameContents.GetCreatureCriticalChance(data);
+                read_data.attack = Util.GameContents.GetCreatureBaseAttack(data);
+                read_data.defence = Util.GameContents.GetCreatureBaseDefense(data);
+                read_data.hp = Util.GameContents.GetCreatureBaseHp(data);
+                read_data.critical = Util.GameContents.GetCreatureCriticalChance(data);
                 read_data.level = data.level;
                 read_data.plus_level = data.upgradePlus;
                 read_data.transcendence_level = data.transLevel;

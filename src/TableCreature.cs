@@ -754,7 +754,7 @@ namespace Creatures
 
         public void ReloadStringSheet(Language nation)
         {
-            if (Language.NONE == nation)
+            if (Language.None == nation)
                 return;
 
             if (_localize == nation)

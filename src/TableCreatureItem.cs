@@ -682,7 +682,7 @@ namespace Creatures
 		{
 			// Language.none is skipped, so the names and descriptions keep whatever text they last
 			// held.
-			if (nation == Language.none)
+			if (nation == Language.None)
 			{
 				return;
 			}

@@ -369,7 +369,7 @@ namespace Creatures
 
         #region Tutorial Process
 
-        public void RunTutorial(TutorialNo tutorialno, string fileName, bool isEnableBackCollider)
+        public void RunTutorial(TutorialNo tutorialno, string fileName, bool isEnableBackCollider = true)
         {
             if (fileName.Contains("TutorialCombatBigboss") == false)
             {   // 마지막 튜토리얼까지 종료후에 그전에 튜토리얼이 호출되는 상황이면 모두 무시 
@@ -835,7 +835,7 @@ namespace Creatures
             }
             else if (strValues[0].Contains(_scenarioEnumTag))
             {
-                for (ScenarioNo state = ScenarioNo.Count; state < ScenarioNo.TutorialChild; state++)
+                for (ScenarioNo state = ScenarioNo.Count; state < ScenarioNo.Count; state++)
                 {
                     if (strValues[1].Contains(state.ToString().ToLower()))
                     {

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using creatures;
 using CreaturesMessageData;
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures
 {

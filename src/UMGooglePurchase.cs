@@ -113,7 +113,7 @@ public class UMGooglePurchase : IPurchase
 		
 		var error = (creatures.ErrorCode)msg.error_code;
 		
-		if ( error == creatures.ErrorCode.kSuccess )
+		if ( error == creatures.ErrorCode.kOk )
 		{
 			_server_seq = msg.purchase_txn_id;
 			

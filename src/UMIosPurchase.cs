@@ -6,7 +6,7 @@ using SA.Common.Pattern;
 using SA.Common.Models;
 using ANMiniJSON;
 using creatures;
-using Util;
+using static Util;
 
 public class UMIosPurchase : UMGooglePurchase
 {
@@ -93,7 +93,7 @@ public class UMIosPurchase : UMGooglePurchase
 
         ErrorCode errorCode = (ErrorCode)msg.error_code;
 
-        if (errorCode == ErrorCode.kNone)
+        if (errorCode == ErrorCode.kOk)
         {
             _serverSeq = msg.purchase_txn_id;
 

@@ -253,8 +253,8 @@ namespace Creatures
 			if (null == PortraitBase.current)
 				return;
 
-			// Portraits in Lock state or any state after it cannot be selected.
-			if (PortraitBase.current.state >= PortraitState.Lock)
+			// Portraits in Upgrade state or any state after it cannot be selected.
+			if (PortraitBase.current.state >= PortraitState.Upgrade)
 				return;
 
 			if (_inventory.selectedIds.Contains(PortraitBase.current.creatureId))

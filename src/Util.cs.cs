@@ -176,7 +176,7 @@ public static class Util
 		{
 		}
 		
-		public static bool ChangeAtlasGrayscale(UISprite baseSprite, string atlasPath, bool isGray)
+		public static bool ChangeAtlasGrayscale(UISprite baseSprite, string atlasPath, bool isGray = false)
 		{
 			string baseAtlasName = baseSprite.atlas.name;
 			string[] tempAtlasNameList = baseAtlasName.Split('_');
@@ -474,7 +474,7 @@ public static class Util
 
 	public static class SOUND
 	{
-		public static void PlaySound(AudioSource audioSource, AudioClip audioClip, bool isOneShot)
+		public static void PlaySound(AudioSource audioSource, AudioClip audioClip, bool isOneShot = true)
 		{
 			if (null == audioSource)
 			{
@@ -846,7 +846,7 @@ public static class Util
 		}
 
 
-		public static float GetSkillValue(int skillId, int skillLevel, int skillUpgradeLevel)
+		public static float GetSkillValue(int skillId, int skillLevel = 1, int skillUpgradeLevel = 0)
 		{
 			float retValue = 0f;
 
@@ -856,7 +856,7 @@ public static class Util
 			return retValue;
 		}
 
-		public static float GetSkillMulti(int skillId, int skillLevel, int skillUpgradeLevel)
+		public static float GetSkillMulti(int skillId, int skillLevel = 1, int skillUpgradeLevel = 0)
 		{
 			float retValue = 0f;
 			
@@ -866,7 +866,7 @@ public static class Util
 			return retValue;
 		}
 
-		public static float GetSkillRatio(int skillId, int skillLevel, int skillUpgradeLevel)
+		public static float GetSkillRatio(int skillId, int skillLevel = 1, int skillUpgradeLevel = 0)
 		{
 			float retValue = 0f;
 			

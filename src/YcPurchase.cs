@@ -69,7 +69,7 @@ public class YcPurchase : IPurchase
 
         ErrorCode errorCode = (ErrorCode)msg.error_code;
 
-        if (errorCode == ErrorCode.kNone)
+        if (errorCode == ErrorCode.kOk)
         {
             string purchase_txn_id = msg.purchase_txn_id;
             ServiceModule.NativeLog(" Log> ResponsePurchaseInfo () - trans id : " + purchase_txn_id);
