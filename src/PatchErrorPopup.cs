@@ -1,5 +1,6 @@
 using creatures;
 using UnityEngine;
+using static Util;
 
 namespace Creatures
 {
