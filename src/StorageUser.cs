@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using creatures;
@@ -59,6 +60,18 @@ namespace Creatures
             }
         }
 
+        /// <summary>
+        /// The owned creatures by id; its enumerator is the non-generic dictionary one, whose
+        /// Value the callers read.
+        /// </summary>
+        public class CreatureDictionary : Dictionary<int, CreatureData>
+        {
+            public new IDictionaryEnumerator GetEnumerator()
+            {
+                return ((IDictionary)this).GetEnumerator();
+            }
+        }
+
         // Minutes the server takes to give back one action or battle point.
         public int chargeApTime = 5;
         private const int ChargeBpTime = 5;
@@ -93,7 +106,7 @@ namespace Creatures
         public int itemAccessorySlotCount;
         public int itemRuneSlotCount;
 
-        public Dictionary<int, CreatureData> invenCreatures = new Dictionary<int, CreatureData>();
+        public CreatureDictionary invenCreatures = new CreatureDictionary();
         public Dictionary<int, ItemData> invenItemWeapon = new Dictionary<int, ItemData>();
         public Dictionary<int, ItemData> invenItemProtection = new Dictionary<int, ItemData>();
         public Dictionary<int, ItemData> invenItemAccessory = new Dictionary<int, ItemData>();
