@@ -39,6 +39,11 @@ namespace Creatures
             Debug.Log(log);
         }
 
+        public static void NativeLogError(string log)
+        {
+            Debug.LogError(log);
+        }
+
         /// <summary>
         /// Local reminders are the device's; headless none is reserved, so there is no id to keep
         /// or to cancel.
