@@ -199,7 +199,7 @@ namespace Creatures
 		
 		private void OpenNoGuildPopup()
 		{
-			GuildMainView guildMainPopup = (GuildMainView)GetView(ViewNo.GuildMain);
+			GuildMainView guildMainPopup = (GuildMainView)ContentsViewBase.GetView(ViewNo.GuildMain);
 			GlobalSystemPopup.OpenPopup();
 			if (GSingleton<StorageUser>.instance.rank < GSingleton<StorageUser>.instance.unlockGuildRank)
 			{

@@ -1013,9 +1013,9 @@ namespace Creatures
 						yield break;
 					}
 
-					_skillTargetIds = GameHandler.skillFunc.FindSkillRangeTileIndexes(bigBoss, bigBoss.GetCreatureGameData().tileIndexArray[0], bigBoss.GetCreatureskill().skillId);
+					_skillTargetIds = GameHandler.skillFunc.FindSkillRangeTileIndexes(bigBoss, bigBoss.GetCreatureGameData().tileIndexArray[0], bigBoss.GetCreatureskill().skillId, -1);
 
-					List<CreatureActivatior> targets = GameHandler.skillFunc.FindSkillTargets(bigBoss, _skillTargetIds, bigBoss.GetCreatureskill().skillId);
+					List<CreatureActivatior> targets = GameHandler.skillFunc.FindSkillTargets(bigBoss, _skillTargetIds, bigBoss.GetCreatureskill().skillId, -1);
 
 					// A result of no targets with four range tiles is treated as the boss standing
 					// inside its own range; if every boss tile lies in the range, the skill is

@@ -1106,7 +1106,7 @@ namespace Creatures
             {
                 // The tutorial dungeon points the arrow at exit and leaves only exit usable.
                 Vector3 arrowPos = _exitButton.transform.position;
-                GameHandler.tutorial.ShowTutorialArrow(arrowPos);
+                GameHandler.tutorial.ShowTutorialArrow(arrowPos, 0, false);
 
                 _nextButton.isEnabled = false;
                 _retryButton.isEnabled = false;

@@ -1671,7 +1671,7 @@ namespace Creatures
 
         #region Skill & Damage Formula
         //원소상성이 적용된 기본 스킬 데미지
-        public float SKILLDAMAGE_FORMULA_DamageValue(int skillId, int skillLevel, int skillUpgradeLevel, CreatureActivatior target, bool isIgnoreDefense)
+        public float SKILLDAMAGE_FORMULA_DamageValue(int skillId, int skillLevel, int skillUpgradeLevel, CreatureActivatior target, bool isIgnoreDefense = false)
         {
             //기초값
             float calcDamage = TableCreatureSkill.GetResultByValue(skillId);
@@ -1700,7 +1700,7 @@ namespace Creatures
         }
 
         //원소상성이 적용된 기본 스킬 데미지
-        public float SKILLDAMAGE_FORMULA_DamageMulti(int skillId, int skillLevel, int skillUpgradeLevel, CreatureActivatior caster, CreatureActivatior target, bool isIgnoreDefense)
+        public float SKILLDAMAGE_FORMULA_DamageMulti(int skillId, int skillLevel, int skillUpgradeLevel, CreatureActivatior caster, CreatureActivatior target, bool isIgnoreDefense = false)
         {
             //기초값
             float calcDamage = TableCreatureSkill.GetResultByMulti(skillId, caster.GetCreatureGameData().attack);

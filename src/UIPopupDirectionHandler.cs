@@ -861,7 +861,7 @@ namespace Creatures
 
         public void RankUpDirection()
         {
-            if (TableUserRank.GetUnlockContents(_flagInstance.chanagedRank) != GameTutorial.None)
+            if (TableUserRank.GetUnlockContents(_flagInstance.chanagedRank) != GameContents.None)
             {
                 ContentsViewBase._tabView.MenuIconRefresh();
             }
