@@ -7,7 +7,6 @@ namespace CreaturesMessageData { static class NamespaceMark { } }
 namespace GameDataArrange { static class NamespaceMark { } }
 namespace GameDefine { static class NamespaceMark { } }
 namespace Global.EventOrObstacle { static class NamespaceMark { } }
-namespace Loader { static class NamespaceMark { } }
 namespace Measures { static class NamespaceMark { } }
 namespace Mitarix { static class NamespaceMark { } }
 namespace Moo { static class NamespaceMark { } }
