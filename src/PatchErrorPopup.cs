@@ -1,6 +1,5 @@
 using creatures;
 using UnityEngine;
-using static Util;
 
 namespace Creatures
 {
