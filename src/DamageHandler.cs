@@ -29,7 +29,7 @@ namespace Creatures
 			return delay;
 		}
 
-		public float ShowSkillDamage(int skillId, Vector3 position, int damage, float delay)
+		public float ShowSkillDamage(int skillId, Vector3 position, float damage, float delay)
 		{
 			Debug.Log("skill " + skillId + " damage " + damage);
 			return GetShowSkillDamageTime(skillId, delay);

@@ -15,3 +15,4 @@ namespace Protocol { static class NamespaceMark { } }
 namespace ReadyOnlyTables { static class NamespaceMark { } }
 namespace TableMixRecipeDefine { static class NamespaceMark { } }
 namespace creatures.Device { static class NamespaceMark { } }
+namespace LocalData { class State { } }

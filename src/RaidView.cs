@@ -524,7 +524,7 @@ namespace Creatures
             var creatureEd = GSingleton<StorageUser>.instance.invenCreatures.GetEnumerator();
             while (creatureEd.MoveNext())
             {
-                var creature = creatureEd.Current.Value as CreatureData;
+                var creature = creatureEd.Value as CreatureData;
                 if (creature.tableIndex != keyCreatureTableID)
                     continue;
 
@@ -551,7 +551,7 @@ namespace Creatures
             var creatureEd = GSingleton<StorageUser>.instance.invenCreatures.GetEnumerator();
             while (creatureEd.MoveNext())
             {
-                var creature = creatureEd.Current.Value as CreatureData;
+                var creature = creatureEd.Value as CreatureData;
                 if (creature.tableIndex != keyCreatureTableIndex)
                     continue;
 

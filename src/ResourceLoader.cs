@@ -41,8 +41,13 @@ namespace Creatures
 
         public static GameObject CreatePrefab(string folder, string fileName, Vector3 position)
         {
+            return CreatePrefab(folder, fileName, position, Quaternion.identity);
+        }
+
+        public static GameObject CreatePrefab(string folder, string fileName, Vector3 position, Quaternion rotation)
+        {
             GameObject prefab = (GameObject)LoadResource(folder, fileName, typeof(GameObject));
-            return (GameObject)Object.Instantiate(prefab, position, Quaternion.identity);
+            return (GameObject)Object.Instantiate(prefab, position, rotation);
         }
 
         /// <summary>

@@ -59,5 +59,33 @@ namespace Creatures
         public static void CancelReservedNotification(int notificationId)
         {
         }
+
+        public static void AddLocalPushActionPoint(int seconds)
+        {
+        }
+
+        public static void CancelLocalPushActionPoint()
+        {
+        }
+
+        public static void AddLocalPushFreeGemGacha()
+        {
+        }
+
+        public static void AddLocalPushFreeCpGacha()
+        {
+        }
+
+        public static void CancelAllLocalNotification()
+        {
+        }
+
+        /// <summary>
+        /// The store's product id of a StoreInfo row.
+        /// </summary>
+        public static string GetProductID(int storeTableId)
+        {
+            return TableStoreInfo.GetProductIdForIOS(storeTableId);
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace Creatures.Tests
             LogIn("0.0.1");
             RunUntil(() => GlobalSystemPopup.popup != null && GlobalSystemPopup.popup.isOpen);
 
-            Assert.Equal("Title_ConnectError_Restart", Player.FindByPath("GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title").GetComponent<UILabel>().text);
+            Assert.Equal(Localization.Get("Title_ConnectError_Restart"), Player.FindByPath("GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title").GetComponent<UILabel>().text);
             Assert.False(NetSingleton<LoginNetHandlder_Clone>.instance.isServerLogin);
         }
     }
