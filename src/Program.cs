@@ -1,1 +1,56 @@
-static class Program { static void Main() { } }
+using System;
+using System.IO;
+using UnityEngine;
+
+using Creatures;
+
+/// <summary>
+/// The start: the host's part of Unity. It reads the settings (--server HOST:PORT, --save DIR),
+/// points the login server at them, builds each scene's root objects from its view file
+/// Resources/Scenes/NAME.prefab.txt as the scene would have held them, and runs the frame loop on
+/// the text commands of standard input.
+/// </summary>
+public static class Program
+{
+    public const string DefaultServer = "127.0.0.1:9000";
+
+    public static void Main(string[] args)
+    {
+        Run(args, Console.In, Console.Out);
+    }
+
+    public static void Run(string[] args, TextReader input, TextWriter output)
+    {
+        string server = DefaultServer;
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--server") server = args[++i];
+            else if (args[i] == "--save") Player.PersistentDataPath = Path.GetFullPath(args[++i]);
+        }
+
+        CreaturesConfig._connectTarget = ConnectTarget.develope;
+        CreaturesConfig.InitializeLoginServerInfo();
+        int colon = server.LastIndexOf(':');
+        CreaturesConfig.DoResetLoginServerInfo(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)), CreaturesConfig._protocolVersion);
+
+        NGUIScreen.Register();
+        Player.Busy = () => NorreNor.NetClient.isAnyWaiting;
+        Player.SceneLoader = LoadScene;
+        LoadScene(SceneList.Title.ToString());
+        Player.Run(input, output);
+    }
+
+    /// <summary>
+    /// The Prologue scene holds only its film, an engine asset: at its end the scene goes on to the
+    /// game server.
+    /// </summary>
+    static void LoadScene(string name)
+    {
+        GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
+        foreach (Transform root in scene.transform)
+            UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+
+        if (name == SceneList.Prologue.ToString())
+            LoginManager.ConnectGameServer();
+    }
+}
