@@ -19,6 +19,23 @@ namespace Creatures
         public GameObject contentsViewParent;
         public GameObject attachUIParent;
 
+        /// <summary>
+        /// The scene's designer links these; headless they are the root's own parts, found by
+        /// type and name.
+        /// </summary>
+        void Awake()
+        {
+            backbuttonController = GetComponentInChildren<BackButtonController>();
+            chatView = GetComponentInChildren<ChattingView>();
+            contentsFrame = GetComponentInChildren<ContentsFrame>();
+            tabView = GetComponentInChildren<ContentsTabView>();
+            topUserView = GetComponentInChildren<TopUserInfoView>();
+            creatureFormationView = GetComponentInChildren<CreatureFormationView>();
+            worldMap = GetComponentInChildren<WorldMap>();
+            contentsViewParent = transform.FindChild("Views").gameObject;
+            attachUIParent = transform.FindChild("AttachUI").gameObject;
+        }
+
         void Start()
         {
             ContentsViewBase.InitializeAttachUI(attachUIParent);

@@ -34,7 +34,8 @@ namespace Creatures
                     continue;
                 }
 
-                T part = typeof(T) == typeof(GameObject) ? child.gameObject as T : child.GetComponent(typeof(T)) as T;
+                Component[] held = child.GetComponents(typeof(T));
+                T part = typeof(T) == typeof(GameObject) ? child.gameObject as T : (held.Length > 0 ? held[0] as T : null);
                 if (null != part)
                 {
                     childList[number] = part;

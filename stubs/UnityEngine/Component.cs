@@ -50,6 +50,11 @@ namespace UnityEngine
             return owner.GetComponent(type);
         }
 
+        public Component[] GetComponents(Type type)
+        {
+            return gameObject.GetComponents(type);
+        }
+
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();

@@ -105,6 +105,14 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
+        /// <summary>
+        /// The components of the type that the object holds, none made.
+        /// </summary>
+        public Component[] GetComponents(Type type)
+        {
+            return components.FindAll(component => type.IsInstanceOfType(component) && !component.destroyed).ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             foreach (T found in GetComponentsInChildren<T>(false))

@@ -58,17 +58,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a template from lines "name [Component1, Component2]", two spaces of indent a level
+        /// Builds a template from lines "name [Component1, Component2] {field=path}", two spaces of indent a level
         /// below the first line, the root.
         /// </summary>
         static GameObject BuildPrefab(string[] lines)
         {
             List<GameObject> levels = new List<GameObject>();
+            List<(GameObject, string)> links = new List<(GameObject, string)>();
             foreach (string line in lines)
             {
                 if (line.Trim().Length == 0)
                     continue;
-                Match match = Regex.Match(line, @"^( *)(.*?)\s*(?:\[(.*)\])?\s*$");
+                Match match = Regex.Match(line, @"^( *)(.*?)\s*(?:\[(.*?)\])?\s*(?:\{(.*)\})?\s*$");
                 int level = match.Groups[1].Length / 2;
                 GameObject gameObject = new GameObject(match.Groups[2].Value, true);
                 if (level > 0)
@@ -83,8 +84,32 @@ namespace UnityEngine
                     else if (gameObject.FindComponent(type) == null)
                         gameObject.Attach(type);
                 }
+                if (match.Groups[4].Success)
+                    links.Add((gameObject, match.Groups[4].Value));
             }
+            foreach ((GameObject gameObject, string link) in links)
+                Link(gameObject, link);
             return levels[0];
+        }
+
+        /// <summary>
+        /// The references a scene's designer sets in the inspector: "{field=path, ...}" sets a field
+        /// of the object's components to the object at the path below it, or to its component of
+        /// the field's type.
+        /// </summary>
+        static void Link(GameObject gameObject, string link)
+        {
+            foreach (string pair in link.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            {
+                string[] parts = pair.Split('=', 2);
+                GameObject target = gameObject.transform.Find(parts[1].Trim()).gameObject;
+                foreach (Component component in gameObject.components)
+                {
+                    System.Reflection.FieldInfo field = component.GetType().GetField(parts[0].Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    if (field != null)
+                        field.SetValue(component, field.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(field.FieldType));
+                }
+            }
         }
 
         static Type ComponentType(string typeName)
