@@ -28,8 +28,12 @@ namespace Creatures
             AccountManager.AccountLogIn(snsType);
         }
 
+        /// <summary>
+        /// The account signed in with is kept, so that the next start signs in with it again.
+        /// </summary>
         private void LoginSucceed()
         {
+            GSingleton<AccountInfo>.instance.WriteUserAccount();
             gameObject.SetActive(false);
             LoginManager._selectedSNSType = _snsType;
             LoginManager._callbackGoToCotentsScene = () => SceneChanger.ChangeScene(SceneList.Contents);

@@ -28,6 +28,11 @@ namespace GameServer
         public int actionPoint = StartingActionPoint;
         public int guildId;
         public int selectedDeckId = 1;
+        /// <summary>
+        /// Set once the player has reached the game server; until then the login server says the
+        /// player has no data, and the client offers the tutorial.
+        /// </summary>
+        public bool hasPlayed;
         public readonly List<Creature> creatures = new List<Creature>();
         public readonly List<Item> items = new List<Item>();
         public readonly List<Response.Deck> decks = new List<Response.Deck>();

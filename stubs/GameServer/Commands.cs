@@ -128,7 +128,7 @@ namespace GameServer
         {
             response.server_info = ServerInfo(session);
             response.server_info.user_id = session.account.userId;
-            response.server_info.has_user_info = true;
+            response.server_info.has_user_info = session.account.hasPlayed;
             response.chatting_server_info = ServerInfo(session);
         }
 
@@ -149,6 +149,7 @@ namespace GameServer
                 return;
             }
             session.account = account;
+            account.hasPlayed = true;
         }
 
         /// <summary>

@@ -53,6 +53,9 @@ namespace Creatures.Tests
             bool isInContents = false;
             LoginManager._callbackGoToCotentsScene = () => isInContents = true;
             LogIn("1.17.0");
+            // A new player is offered the tutorial; the prologue then goes on to the game server.
+            RunUntil(() => GlobalSystemPopup.popup != null && GlobalSystemPopup.popup.isOpen);
+            LoginManager.ConnectGameServer();
             RunUntil(() => isInContents);
 
             var processor = new GameObject("Loading").AddComponent<RequestGameInfoProcessor>();

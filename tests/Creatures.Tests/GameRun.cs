@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Creatures.Tests
+{
+    /// <summary>
+    /// The program's own start (Creatures.dll in its own process, as a player runs it), fed
+    /// commands on standard input, against the server stand-in on a free loopback port. Each Play
+    /// is one start with the same save folder.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public const string GuestLogin = "click UI Root/LoginBoxDefault/GuestLogin";
+        public const string ConfirmPopup = "click UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton";
+
+        public readonly GameServer.Server server = new GameServer.Server(0, "1.17.0");
+        readonly string _saveFolder = Directory.CreateTempSubdirectory().FullName;
+        readonly int _port;
+
+        public GameRun(bool withServer = true)
+        {
+            if (withServer)
+            {
+                server.Start();
+                _port = server.port;
+            }
+            else
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                _port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A new guest from the title to the lobby: sign in, confirm the guest, answer the
+        /// tutorial prompt.
+        /// </summary>
+        public string PlayFromNewGuest(params string[] commands)
+        {
+            string[] all = new string[commands.Length + 3];
+            all[0] = GuestLogin;
+            all[1] = ConfirmPopup;
+            all[2] = ConfirmPopup;
+            commands.CopyTo(all, 3);
+            return Play(all);
+        }
+
+        public string Play(params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = _saveFolder,
+            };
+            foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Creatures.dll"), "--server", "127.0.0.1:" + _port, "--save", _saveFolder })
+                start.ArgumentList.Add(argument);
+            using (Process game = Process.Start(start))
+            {
+                game.ErrorDataReceived += (sender, line) => { };
+                game.BeginErrorReadLine();
+                game.StandardInput.Write(string.Join("\n", commands) + "\n");
+                game.StandardInput.Close();
+                string screen = game.StandardOutput.ReadToEnd();
+                if (!game.WaitForExit(120000))
+                    game.Kill();
+                return screen;
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Stop();
+        }
+    }
+}

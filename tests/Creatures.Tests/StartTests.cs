@@ -1,0 +1,39 @@
+using System.Text.RegularExpressions;
+
+using Xunit;
+
+namespace Creatures.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void NewGuestReachesTheLobbyAndTheNextStartLogsTheSameGuestIn()
+        {
+            using (var run = new GameRun())
+            {
+                string lobby = run.PlayFromNewGuest("screen");
+
+                Match nickname = Regex.Match(lobby, @"001_MainUIView/04_NickName = (Guest\d+)");
+                Assert.True(nickname.Success, lobby);
+                Assert.Contains("001_MainUIView/05_Rank = 1 RANK", lobby);
+                Assert.Contains("TopUserInfoView/07_Gold = " + GameServer.Account.StartingGold.ToString("N0"), lobby);
+                Assert.Contains("TopUserInfoView/09_Gem = " + GameServer.Account.StartingGem, lobby);
+
+                string again = run.Play(GameRun.GuestLogin, "screen");
+                Assert.Contains("001_MainUIView/04_NickName = " + nickname.Groups[1].Value, again);
+            }
+        }
+
+        [Fact]
+        public void WithoutTheServerTheStartEndsInTheConnectionErrorPopup()
+        {
+            using (var run = new GameRun(withServer: false))
+            {
+                string screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, "frames 700", "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/01_Title = Connection error", screen);
+                Assert.DoesNotContain("001_MainUIView", screen);
+            }
+        }
+    }
+}
