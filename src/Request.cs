@@ -74,6 +74,8 @@ namespace creatures
 		public const int user_idFieldID = 60;
 		public const int vip_grade_noFieldID = 61;
 		public const int write_dataFieldID = 62;
+		public const int guild_nameFieldID = 63;
+		public const int mix_recipe_noFieldID = 64;
 
 		public static Request Deserialize(Stream stream)
 		{
@@ -387,6 +389,14 @@ namespace creatures
 					case 62:
 						instance.write_data = WriteData.DeserializeLengthDelimited(stream);
 						continue;
+
+					case 63:
+						instance.guild_name = ProtocolParser.ReadString(stream);
+						continue;
+
+					case 64:
+						instance.mix_recipe_no = (int)ProtocolParser.ReadUInt64(stream);
+						continue;
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
@@ -649,6 +659,13 @@ namespace creatures
 					WriteData.Serialize(versionStream, instance.write_data);
 					ProtocolParser.WriteBytes(stream, versionStream.ToArray());
 				}
+				if (instance.guild_name != null)
+				{
+					stream.WriteByte(250); stream.WriteByte(3);
+					ProtocolParser.WriteString(stream, instance.guild_name);
+				}
+				stream.WriteByte(128); stream.WriteByte(4);
+				ProtocolParser.WriteUInt64(stream, (ulong)instance.mix_recipe_no);
 			}
 		}
 
@@ -723,6 +740,8 @@ namespace creatures
 		public int user_id { get; set; }
 		public int vip_grade_no { get; set; }
 		public WriteData write_data { get; set; }
+		public string guild_name { get; set; }
+		public int mix_recipe_no { get; set; }
 
 		/// <summary>
 		/// The account platform. GUEST is the 0 default; AccountData saves the value as an int.
