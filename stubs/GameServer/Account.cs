@@ -57,6 +57,7 @@ namespace GameServer
             creature.level = 1;
             creature.skill_level = 1;
             creatures.Add(creature);
+            bookDataIds.Add(creatureDataId);
             return creature;
         }
 
@@ -67,9 +68,8 @@ namespace GameServer
         public List<uint> CreatureBook()
         {
             var words = new List<uint>();
-            foreach (Creature creature in creatures)
+            foreach (int id in bookDataIds)
             {
-                int id = creature.creature_data_id;
                 while (words.Count <= id / 32) words.Add(0);
                 words[id / 32] |= 1u << (id % 32);
             }

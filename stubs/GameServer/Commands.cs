@@ -168,6 +168,7 @@ namespace GameServer
         void GetMyInfo(Session session, Request request, Response response)
         {
             Account account = session.account;
+            account.Attend();
             var info = new Response.MyInfo();
             info.nickname = account.nickname;
             info.rank = account.rank;
@@ -178,6 +179,7 @@ namespace GameServer
             info.guild_id = account.guildId;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            SetLobbyAndStoryInfo(account, info);
             response.my_info = info;
         }
 
@@ -202,6 +204,7 @@ namespace GameServer
         {
             response.new_mark_info = new Response.NewMarkInfo();
             response.play_time = session.account.PlayTimeSeconds();
+            SetLobbyNewMarks(session.account, response);
         }
 
         /// <summary>
@@ -222,6 +225,7 @@ namespace GameServer
         void GetCreatureBook(Session session, Request request, Response response)
         {
             response.creature_book = session.account.CreatureBook();
+            response.creature_book_point = session.account.CreatureBookPoint();
         }
 
         /// <summary>

@@ -1,0 +1,140 @@
+// Stand-in for the game's servers: a player's creature inventory, book and growth.
+using System.Collections.Generic;
+
+using creatures;
+
+namespace GameServer
+{
+    public partial class Account
+    {
+        /// <summary>
+        /// No table sets the creature slots a new player has.
+        /// </summary>
+        public const int StartingCreatureInventorySize = 50;
+
+        public int creatureInventorySize = StartingCreatureInventorySize;
+        /// <summary>
+        /// The data id of every creature the player has ever held: the creature book.
+        /// </summary>
+        public readonly HashSet<int> bookDataIds = new HashSet<int>();
+        /// <summary>
+        /// The last mix's result and the rarity it was mixed from, which a paid remix draws again.
+        /// </summary>
+        public int lastMixResultId;
+        public int lastMixSeedRarity;
+
+        public static TableRow CreatureRow(int creatureDataId)
+        {
+            return TableFile.Get("110_Creature").Find(creatureDataId);
+        }
+
+        public Creature FindCreature(int creatureId)
+        {
+            return creatures.Find(creature => creature.creature_id == creatureId);
+        }
+
+        public bool IsInDeck(int creatureId)
+        {
+            foreach (Response.Deck deck in decks)
+                if (deck.creature1_id == creatureId || deck.creature2_id == creatureId || deck.creature3_id == creatureId || deck.creature4_id == creatureId)
+                    return true;
+            return false;
+        }
+
+        /// <summary>
+        /// The creatures of ids, when each is held, differs from exceptId, is not locked and not in a
+        /// deck; otherwise the error the client shows.
+        /// </summary>
+        public ErrorCode FindFeeds(List<int> ids, int exceptId, out List<Creature> feeds)
+        {
+            feeds = new List<Creature>();
+            foreach (int id in ids)
+            {
+                Creature feed = FindCreature(id);
+                if (feed == null || id == exceptId || feeds.Contains(feed))
+                    return ErrorCode.kInvalidCreatureID;
+                if (feed.creature_lock)
+                    return ErrorCode.kLockedCreatureOrItem;
+                if (IsInDeck(id))
+                    return ErrorCode.kCreatureCannotSold;
+                feeds.Add(feed);
+            }
+            return ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// The items a removed creature wore stay in the item inventory, worn by nobody.
+        /// </summary>
+        public void RemoveCreatures(List<Creature> removed)
+        {
+            foreach (Creature creature in removed)
+                creatures.Remove(creature);
+        }
+
+        /// <summary>
+        /// Spends exp level by level along the creature's exp table (112_CreatureExp); at the
+        /// maximum level the exp left is dropped.
+        /// </summary>
+        public static void GainCreatureExp(Creature creature, int gained)
+        {
+            TableRow row = CreatureRow(creature.creature_data_id);
+            TableRow expTable = TableFile.Get("112_CreatureExp").Find(row.Int("expTable"));
+            creature.exp += gained;
+            while (creature.level < row.Int("maxLevel") && 0 < expTable.IntAt("nextLevelExpList", creature.level - 1) && expTable.IntAt("nextLevelExpList", creature.level - 1) <= creature.exp)
+            {
+                creature.exp -= expTable.IntAt("nextLevelExpList", creature.level - 1);
+                creature.level++;
+            }
+            if (row.Int("maxLevel") <= creature.level)
+                creature.exp = 0;
+        }
+
+        /// <summary>
+        /// The same for transcendence levels along 113_TranscendenceExp, up to maxTrancendCount.
+        /// </summary>
+        public static void GainTranscendenceExp(Creature creature, int gained)
+        {
+            TableRow row = CreatureRow(creature.creature_data_id);
+            TableRow expTable = TableFile.Get("113_TranscendenceExp").Find(row.Int("trancendExpTable"));
+            creature.transcendence_exp += gained;
+            while (creature.transcendence_level < row.Int("maxTrancendCount") && 0 < NextTranscendenceExp(creature) && NextTranscendenceExp(creature) <= creature.transcendence_exp)
+            {
+                creature.transcendence_exp -= NextTranscendenceExp(creature);
+                creature.transcendence_level++;
+            }
+            if (row.Int("maxTrancendCount") <= creature.transcendence_level)
+                creature.transcendence_exp = 0;
+        }
+
+        /// <summary>
+        /// The exp the creature's next transcendence level needs, -1 at the last one.
+        /// </summary>
+        public static int NextTranscendenceExp(Creature creature)
+        {
+            TableRow row = CreatureRow(creature.creature_data_id);
+            if (row.Int("maxTrancendCount") <= creature.transcendence_level)
+                return -1;
+            return TableFile.Get("113_TranscendenceExp").Find(row.Int("trancendExpTable")).IntAt("nextTranscendenceLevelExpList", creature.transcendence_level);
+        }
+
+        /// <summary>
+        /// The book's points: the rarity of each creature kind ever held, summed.
+        /// </summary>
+        public int CreatureBookPoint()
+        {
+            int point = 0;
+            foreach (int id in bookDataIds)
+                point += CreatureRow(id) == null ? 0 : CreatureRow(id).Int("rarity");
+            return point;
+        }
+
+        /// <summary>
+        /// The leader of the selected deck, which helps friends in battle.
+        /// </summary>
+        public Creature Leader()
+        {
+            Response.Deck deck = decks.Find(d => d.deck_id == selectedDeckId);
+            return deck == null ? null : FindCreature(deck.creature1_id);
+        }
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for the game's servers: the lobby's commands (play-time rewards) and the lobby and story parts of my info and the new marks.
+using System.Collections.Generic;
+
+using creatures;
+using Creatures;
+
+namespace GameServer
+{
+    public partial class Commands
+    {
+        /// <summary>
+        /// GET_MY_INFO's attendance, welcome days, story progress with its stars, the goods, and the
+        /// inventory sizes.
+        /// </summary>
+        void SetLobbyAndStoryInfo(Account account, Response.MyInfo info)
+        {
+            info.attendance_data_id = Account.AttendanceCalendar().no;
+            info.attendance_days = account.attendanceSlot;
+            info.today_first_login = account.todayFirstLogin;
+            info.welcome_reward_days = account.WelcomeRewardDay();
+
+            info.dungeon_progress_index = account.Progress(RegionType.Normal);
+            info.hard_progress_index = account.Progress(RegionType.Hard);
+            info.hell_progress_index = account.Progress(RegionType.Hell);
+            info.star_progress = account.StarProgress();
+            info.star_dungeon_ids = new List<int>(account.dungeonStars.Keys);
+            info.star_count = new List<int>(account.dungeonStars.Values);
+
+            info.crystal = account.crystal;
+            info.token = account.token;
+            info.advent_point = account.adventPoint;
+            info.sweep_ticket = account.sweepTicket;
+            info.inventory_size = account.creatureInventorySize;
+            info.item_inventory_size_weapon = account.itemInventorySizes[0];
+            info.item_inventory_size_protection = account.itemInventorySizes[1];
+            info.item_inventory_size_accessory = account.itemInventorySizes[2];
+            info.item_inventory_size_rune = account.itemInventorySizes[3];
+        }
+
+        /// <summary>
+        /// GET_NEW_MARK_LIST's open advent regions and claimed play-time rewards.
+        /// </summary>
+        void SetLobbyNewMarks(Account account, Response response)
+        {
+            foreach (Response.EventDungeon region in EventDungeons(RegionType.Advent))
+                response.new_mark_info.advent_dungeon_list.Add(region.region_data_id);
+            response.receive_play_time_rewards.AddRange(account.receivedPlayTimeRewards);
+        }
+
+        [Command(C2S_Command.GET_PLAY_TIME_INFO)]
+        void GetPlayTimeInfo(Session session, Request request, Response response)
+        {
+            response.play_time = session.account.PlayTimeSeconds();
+            response.receive_play_time_rewards.AddRange(session.account.receivedPlayTimeRewards);
+        }
+
+        /// <summary>
+        /// Claims the 506_PlayTimeReward row receive_reward_index once the play time reaches its
+        /// needPlayTime.
+        /// </summary>
+        [Command(C2S_Command.RECEIVE_PLAY_TIME_REWARD)]
+        void ReceivePlayTimeReward(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            TableRow row = TableFile.Get("506_PlayTimeReward").Find(request.receive_reward_index);
+            if (row == null)
+                response.error_code = (int)ErrorCode.kInvalidIndex;
+            else if (account.receivedPlayTimeRewards.Contains(row.no))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else if (account.PlayTimeSeconds() < row.Int("needPlayTime"))
+                response.error_code = (int)ErrorCode.kNotAchieve;
+            else
+            {
+                account.receivedPlayTimeRewards.Add(row.no);
+                response.rewards = account.GiveReward(row.Int("playTimeRewardType"), row.Int("playTimeRewardNo"), row.Int("playTimeRewardAmount"));
+                SetGoods(account, response);
+            }
+        }
+
+        /// <summary>
+        /// The goods totals that replies carry after a change.
+        /// </summary>
+        static void SetGoods(Account account, Response response)
+        {
+            response.server_gold = account.gold;
+            response.server_gem = account.gem;
+            response.server_ap = account.actionPoint;
+            response.server_crystal = account.crystal;
+            response.server_token = account.token;
+            response.server_advent_point = account.adventPoint;
+            response.server_sweep_ticket = account.sweepTicket;
+        }
+    }
+}
