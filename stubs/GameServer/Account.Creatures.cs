@@ -12,6 +12,15 @@ namespace GameServer
         /// </summary>
         public const int StartingCreatureInventorySize = 50;
 
+        /// <summary>
+        /// No table gives these: the chances in percent that a level-up feeding turns out great
+        /// (x1.5 exp) or super (x2), and the reinforce chance a failed reinforce adds to the next
+        /// try, kept x100 as plus_bonus_rate.
+        /// </summary>
+        public const int GreatUpgradePercent = 10;
+        public const int SuperUpgradePercent = 5;
+        public const int ReinforceFailBonusRate = 1000;
+
         public int creatureInventorySize = StartingCreatureInventorySize;
         /// <summary>
         /// The data id of every creature the player has ever held: the creature book.
@@ -126,6 +135,39 @@ namespace GameServer
             foreach (int id in bookDataIds)
                 point += CreatureRow(id) == null ? 0 : CreatureRow(id).Int("rarity");
             return point;
+        }
+
+        /// <summary>
+        /// The creature kind a mix of seedRarity gives: 516_CreatureMixRate lists the outcomes (mix
+        /// class and rarity); the first comes at the resultMixRate percent of 151_CreatureMixProcess,
+        /// else one of the others. The kind is drawn among the non-material creatures of that class
+        /// and rarity by mixGetFrequency. 0 when there is none.
+        /// </summary>
+        public static int DrawMixResult(int seedRarity)
+        {
+            TableRow outcomes = TableFile.Get("516_CreatureMixRate").rows.Find(row => row.Int("seedRarity") == seedRarity);
+            TableRow process = TableFile.Get("151_CreatureMixProcess").rows.Find(row => row.Int("rarity") == seedRarity);
+            if (outcomes == null || outcomes.Ints("getCreatureRarity").Count == 0)
+                return 0;
+            int count = outcomes.Ints("getCreatureRarity").Count;
+            int order = count == 1 || (process != null && random.Next(100) < process.Int("resultMixRate")) ? 0 : 1 + random.Next(count - 1);
+            return Draw(TableFile.Get("110_Creature").rows.FindAll(row => row.Int("rarity") == outcomes.IntAt("getCreatureRarity", order)
+                && row.Int("creatureMixClass") == outcomes.IntAt("getCreatureMix", order) && row.Int("race") != (int)Creatures.RaceType.Material), "mixGetFrequency");
+        }
+
+        /// <summary>
+        /// Adds the mix result of seedRarity at the outcome's level and reinforcement
+        /// (mixResultCreatureLv, mixResultCreatureEnforce) and remembers it for a remix.
+        /// </summary>
+        public Creature AddMixResult(int creatureDataId, int seedRarity)
+        {
+            TableRow outcomes = TableFile.Get("516_CreatureMixRate").rows.Find(row => row.Int("seedRarity") == seedRarity);
+            Creature result = AddCreature(creatureDataId);
+            result.level = System.Math.Max(1, outcomes.Int("mixResultCreatureLv"));
+            result.plus_level = System.Math.Max(0, outcomes.Int("mixResultCreatureEnforce"));
+            lastMixResultId = result.creature_id;
+            lastMixSeedRarity = seedRarity;
+            return result;
         }
 
         /// <summary>

@@ -37,12 +37,12 @@ namespace GameServer
                 case ItemType.Creature:
                 case ItemType.GachaTicket:
                     for (int i = 0; i < amount; i++)
-                        rewards.Add(NewReward(type, 1, AddCreature((ItemType)type == ItemType.Creature ? no : Draw("110_Creature", "getFrequency")), null));
+                        rewards.Add(NewReward(type, 1, AddCreature((ItemType)type == ItemType.Creature ? no : Draw(TableFile.Get("110_Creature").rows, "getFrequency")), null));
                     return rewards;
                 case ItemType.CreatureItem:
                 case ItemType.ItemGachaTicket:
                     for (int i = 0; i < amount; i++)
-                        rewards.Add(NewReward(type, 1, null, AddItem((ItemType)type == ItemType.CreatureItem ? no : Draw("160_CreatureItem", "itemGetFrequency"))));
+                        rewards.Add(NewReward(type, 1, null, AddItem((ItemType)type == ItemType.CreatureItem ? no : Draw(TableFile.Get("160_CreatureItem").rows, "itemGetFrequency"))));
                     return rewards;
                 case ItemType.Gold: gold += amount; break;
                 case ItemType.Gem: gem += amount; break;
@@ -75,14 +75,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A row of the table drawn at random, each row weighted by its frequency column.
+        /// The no of one of the rows drawn at random, each weighted by its frequency column; 0 when
+        /// no row has a frequency.
         /// </summary>
-        public static int Draw(string table, string frequencyColumn)
+        public static int Draw(List<TableRow> rows, string frequencyColumn)
         {
-            List<TableRow> rows = TableFile.Get(table).rows;
             int total = 0;
             foreach (TableRow row in rows)
                 total += System.Math.Max(0, row.Int(frequencyColumn));
+            if (total == 0)
+                return 0;
             int pick = random.Next(total);
             foreach (TableRow row in rows)
             {
@@ -90,7 +92,7 @@ namespace GameServer
                 if (pick < 0)
                     return row.no;
             }
-            return rows[0].no;
+            return 0;
         }
 
         /// <summary>

@@ -15,14 +15,23 @@ namespace GameServer
         const int MaxSweepCount = 10;
 
         /// <summary>
-        /// Event dungeons of a region type (202_Region "type") run for the current week (Monday to
-        /// Monday, UTC); times are Unix seconds.
+        /// The stand-in's timed events (event dungeons, limited mix recipes) run for the current
+        /// week, Monday to Monday UTC: its start and end in Unix seconds and the seconds left.
+        /// </summary>
+        static void ThisWeek(out long start, out long end, out long remain)
+        {
+            DateTimeOffset now = DateTimeOffset.UtcNow;
+            DateTimeOffset monday = new DateTimeOffset(now.UtcDateTime.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)), TimeSpan.Zero);
+            start = monday.ToUnixTimeSeconds();
+            end = monday.AddDays(7).ToUnixTimeSeconds();
+            remain = end - now.ToUnixTimeSeconds();
+        }
+
+        /// <summary>
+        /// The regions of a region type (202_Region "type") as event dungeons of this week.
         /// </summary>
         static List<Response.EventDungeon> EventDungeons(RegionType type)
         {
-            DateTime now = DateTime.UtcNow;
-            DateTime start = now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7));
-            DateTime end = start.AddDays(7);
             var dungeons = new List<Response.EventDungeon>();
             foreach (TableRow region in TableFile.Get("202_Region").rows)
             {
@@ -30,9 +39,11 @@ namespace GameServer
                     continue;
                 var dungeon = new Response.EventDungeon();
                 dungeon.region_data_id = region.no;
-                dungeon.start_time = new DateTimeOffset(start).ToUnixTimeSeconds();
-                dungeon.end_time = new DateTimeOffset(end).ToUnixTimeSeconds();
-                dungeon.remain_time = (long)(end - now).TotalSeconds;
+                long start, end, remain;
+                ThisWeek(out start, out end, out remain);
+                dungeon.start_time = start;
+                dungeon.end_time = end;
+                dungeon.remain_time = remain;
                 dungeons.Add(dungeon);
             }
             return dungeons;
