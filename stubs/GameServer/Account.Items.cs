@@ -1,4 +1,6 @@
 // Stand-in for the game's servers: a player's creature items (equipment) and what wears them.
+using System.Collections.Generic;
+
 using creatures;
 using Creatures;
 
@@ -81,19 +83,58 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The items of ids, when each is held, differs from exceptId, is not locked and is worn by
+        /// nobody (else wornError); otherwise the error the client shows.
+        /// </summary>
+        public ErrorCode FindItemFeeds(List<int> ids, int exceptId, ErrorCode wornError, out List<Item> feeds)
+        {
+            feeds = new List<Item>();
+            foreach (int id in ids)
+            {
+                Item feed = FindItem(id);
+                if (feed == null || id == exceptId || feeds.Contains(feed))
+                    return ErrorCode.kInvalidItemID;
+                if (feed.item_lock)
+                    return ErrorCode.kLockedCreatureOrItem;
+                if (Wearer(feed) != null)
+                    return wornError;
+                feeds.Add(feed);
+            }
+            return ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// Spends exp level by level along the item's exp table (161_CreatureItemExp, column
+        /// "levelN" for level N); at the maximum level the exp left is dropped.
+        /// </summary>
+        public static void GainItemExp(Item item, int gained)
+        {
+            TableRow row = ItemRow(item.item_data_id);
+            TableRow expTable = TableFile.Get("161_CreatureItemExp").Find(row.Int("creatureItemExpTable"));
+            item.exp += gained;
+            while (item.level < row.Int("itemMaxLevel") && 0 < expTable.Int("level" + item.level) && expTable.Int("level" + item.level) <= item.exp)
+            {
+                item.exp -= expTable.Int("level" + item.level);
+                item.level++;
+            }
+            if (row.Int("itemMaxLevel") <= item.level)
+                item.exp = 0;
+        }
+
+        /// <summary>
         /// The items a creature wears, for a helper creature lent in battle.
         /// </summary>
-        public System.Collections.Generic.List<Item> WornItems(Creature creature)
+        public List<Item> WornItems(Creature creature)
         {
             return items.FindAll(item => EquippedItemId(creature, ItemKind(item)) == item.item_id);
         }
 
         /// <summary>
-        /// True when the item inventory of the kind has no slot left (dedicated items have none).
+        /// The slots left in the item inventory of the kind (none for dedicated items).
         /// </summary>
-        public bool IsItemInventoryFull(CreatureItemType kind)
+        public int FreeItemSlots(CreatureItemType kind)
         {
-            return CreatureItemType.Weapon <= kind && itemInventorySizes[(int)kind - 1] <= items.FindAll(item => ItemKind(item) == kind).Count;
+            return kind < CreatureItemType.Weapon ? 0 : itemInventorySizes[(int)kind - 1] - items.FindAll(item => ItemKind(item) == kind).Count;
         }
     }
 }

@@ -42,8 +42,7 @@ namespace GameServer
         /// </summary>
         void SetLobbyNewMarks(Account account, Response response)
         {
-            foreach (Response.EventDungeon region in EventDungeons(RegionType.Advent))
-                response.new_mark_info.advent_dungeon_list.Add(region.region_data_id);
+            response.new_mark_info.advent_dungeon_list = EventDungeons(RegionType.Advent).ConvertAll(region => region.region_data_id);
             response.receive_play_time_rewards.AddRange(account.receivedPlayTimeRewards);
         }
 
