@@ -27,7 +27,8 @@ namespace GameServer
         /// Gives amount of the reward kind type (an ItemType): a creature of data id no, an item of
         /// data id no, a draw of a creature or an item (the gacha tickets), goods, rank experience
         /// or inventory slots. Each creature or item is one Reward carrying it; goods are one
-        /// Reward of the amount.
+        /// Reward of the amount. Kinds kept elsewhere (Cp, Bp, guild and raid points) are only
+        /// reported.
         /// </summary>
         public List<Response.Reward> GiveReward(int type, int no, int amount)
         {
