@@ -14,8 +14,6 @@ namespace GameServer
         /// </summary>
         public static readonly TimeSpan FreeGachaCooldown = TimeSpan.FromDays(1);
 
-        public static readonly Random random = new Random();
-
         /// <summary>
         /// When the free creature, item and CP draws are ready again (past: ready now).
         /// </summary>
@@ -44,12 +42,10 @@ namespace GameServer
         public int luckyRubyBuyCount;
 
         /// <summary>
-        /// Goods other than gold, gem, action point and user exp, by their ItemType: CP, BP, token,
-        /// crystal (DC), advent point (AD), sweep tickets, guild points (Gp), raid points (RP),
-        /// guild gold, special-roulette points.
+        /// Goods with no field of their own, by their ItemType: guild points (Gp), raid points (RP),
+        /// guild gold (kept with the player until the guild keeps it), special-roulette points.
         /// </summary>
         readonly Dictionary<ItemType, int> _goods = new Dictionary<ItemType, int>();
-        int _nextItemId = 1;
 
         public int Goods(ItemType type)
         {
@@ -58,7 +54,13 @@ namespace GameServer
                 case ItemType.Gold: return gold;
                 case ItemType.Gem: return gem;
                 case ItemType.Ap: return actionPoint;
+                case ItemType.Bp: return battlePoint;
+                case ItemType.Cp: return creaturePoint;
                 case ItemType.User_Exp: return exp;
+                case ItemType.DC: return crystal;
+                case ItemType.Token: return token;
+                case ItemType.AD: return adventPoint;
+                case ItemType.SweepTicket: return sweepTicket;
                 default:
                     int amount;
                     return _goods.TryGetValue(type, out amount) ? amount : 0;
@@ -72,19 +74,15 @@ namespace GameServer
                 case ItemType.Gold: gold += amount; break;
                 case ItemType.Gem: gem += amount; break;
                 case ItemType.Ap: actionPoint += amount; break;
+                case ItemType.Bp: battlePoint += amount; break;
+                case ItemType.Cp: creaturePoint += amount; break;
                 case ItemType.User_Exp: exp += amount; break;
+                case ItemType.DC: crystal += amount; break;
+                case ItemType.Token: token += amount; break;
+                case ItemType.AD: adventPoint += amount; break;
+                case ItemType.SweepTicket: sweepTicket += amount; break;
                 default: _goods[type] = Goods(type) + amount; break;
             }
-        }
-
-        public Item AddItem(int itemDataId)
-        {
-            var item = new Item();
-            item.item_id = _nextItemId++;
-            item.item_data_id = itemDataId;
-            item.level = 1;
-            items.Add(item);
-            return item;
         }
 
         /// <summary>

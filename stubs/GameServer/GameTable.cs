@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: one of the game's tables (src/Resources/TableData/NNN_Name.txt), read by its file name.
+// Stand-in for the game's servers: one of the game's tables (Resources/TableData/NNN_Name.txt, the client's own data) read by column name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,36 +6,28 @@ using System.IO;
 namespace GameServer
 {
     /// <summary>
-    /// A tab-separated table: the first line names the columns, the first column holds each row's
-    /// number. A list column X is the columns X, X2, X3... (the client's table readers read them
-    /// so); -1 ends it. The files come with the Creatures project into the output folder.
+    /// A tab-separated table: the first line names the columns, the first column is the row's no.
+    /// Loaded once, on first use, from the Resources folder beside the program. (The guild and
+    /// shop parts of the stand-in wrote it alike; this one has both parts' members.)
     /// </summary>
     public class GameTable
     {
         static readonly Dictionary<string, GameTable> _loaded = new Dictionary<string, GameTable>();
 
-        public readonly List<int> nos = new List<int>();
-
+        public readonly List<string[]> rows = new List<string[]>();
         readonly Dictionary<string, int> _columns = new Dictionary<string, int>();
-        readonly Dictionary<int, string[]> _rows = new Dictionary<int, string[]>();
 
         GameTable(string name)
         {
             string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "TableData", name + ".txt"));
             string[] header = lines[0].Split('\t');
-            for (int i = 0; i < header.Length; i++) _columns[header[i].Trim()] = i;
+            for (int i = 0; i < header.Length; i++) _columns[header[i]] = i;
             for (int i = 1; i < lines.Length; i++)
-            {
-                string[] cells = lines[i].Split('\t');
-                if (cells.Length <= 1) continue;
-                int no = int.Parse(cells[0]);
-                nos.Add(no);
-                _rows[no] = cells;
-            }
+                if (lines[i].Contains('\t')) rows.Add(lines[i].Split('\t'));
         }
 
         /// <summary>
-        /// name is the file name without ".txt", e.g. "521_Shop".
+        /// The table by file name without extension, e.g. "501_League".
         /// </summary>
         public static GameTable Get(string name)
         {
@@ -47,21 +39,51 @@ namespace GameServer
             }
         }
 
-        public bool Has(int no)
+        /// <summary>
+        /// The row whose no is the given one, or null.
+        /// </summary>
+        public string[] Row(int no)
         {
-            return _rows.ContainsKey(no);
+            return rows.Find(row => row[0] == no.ToString());
         }
 
-        public string Text(int no, string column)
+        public string Text(string[] row, string column)
         {
-            return _rows[no][_columns[column]].Trim();
+            return row[_columns[column]];
+        }
+
+        public int Int(string[] row, string column)
+        {
+            return (int)double.Parse(Text(row, column), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public int Int(int no, string column)
         {
-            return int.Parse(Text(no, column));
+            return Int(Row(no), column);
         }
 
+        /// <summary>
+        /// Every row's no, in file order.
+        /// </summary>
+        public List<int> nos
+        {
+            get { return rows.ConvertAll(row => int.Parse(row[0])); }
+        }
+
+        public bool Has(int no)
+        {
+            return Row(no) != null;
+        }
+
+        public string Text(int no, string column)
+        {
+            return Text(Row(no), column);
+        }
+
+        /// <summary>
+        /// A list column X: the columns X, X2, X3... as the client's table readers read them, up
+        /// to the first -1.
+        /// </summary>
         public List<int> Ints(int no, string column)
         {
             var values = new List<int>();

@@ -37,6 +37,14 @@ namespace GameServer
             get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
         }
 
+        /// <summary>
+        /// The open connections, for the notifies to other players.
+        /// </summary>
+        public List<Session> Sessions()
+        {
+            lock (_sessions) return new List<Session>(_sessions);
+        }
+
         public void Start()
         {
             _listener.Start();
