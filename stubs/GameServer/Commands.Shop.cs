@@ -62,6 +62,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// What GET_MY_INFO and GET_NEW_MARK_LIST carry of the shop, VIP, mail and friends.
+        /// </summary>
+        static void SetShopInfo(Account account, Response.MyInfo info)
+        {
+            info.vip_grade = account.VipGrade();
+            info.vip_point = account.vipPoint;
+            info.daily_roulette = account.lastDailyRoulette.Date != DateTime.UtcNow.Date;
+        }
+
+        static void SetShopMarks(Account account, Response response)
+        {
+            account.SetFreeGachaTimes(response);
+            response.new_mark_info.mail_count = account.KeptMails().Count;
+            response.new_mark_info.has_response_friend = account.requesterIds.Count > 0;
+            response.new_mark_info.enable_lucky_ruby_event = true;
+            var vipCreatures = new Response();
+            GetReceivedVipCreature(account, vipCreatures);
+            response.new_mark_info.has_receive_vip_creature = vipCreatures.vip_creature_receive.Contains(1);
+        }
+
         [Command(C2S_Command.GET_SHOP_ITEMS)]
         void GetShopItems(Session session, Request request, Response response)
         {
@@ -424,12 +445,17 @@ namespace GameServer
         [Command(C2S_Command.GET_RECEIVED_VIP_CREATURE)]
         void GetReceivedVipCreature(Session session, Request request, Response response)
         {
+            GetReceivedVipCreature(session.account, response);
+        }
+
+        static void GetReceivedVipCreature(Account account, Response response)
+        {
             GameTable table = GameTable.Get("105_VipBenefit");
             foreach (int grade in table.nos)
             {
                 if (grade == 0) continue;
-                if (session.account.receivedVipCreatureGrades.Contains(grade)) response.vip_creature_receive.Add(0);
-                else response.vip_creature_receive.Add(table.Int(grade, "vipAchieveRewardCreature") == 0 || grade > session.account.VipGrade() ? -1 : 1);
+                if (account.receivedVipCreatureGrades.Contains(grade)) response.vip_creature_receive.Add(0);
+                else response.vip_creature_receive.Add(table.Int(grade, "vipAchieveRewardCreature") == 0 || grade > account.VipGrade() ? -1 : 1);
             }
         }
 

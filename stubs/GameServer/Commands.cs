@@ -178,6 +178,7 @@ namespace GameServer
             info.guild_id = account.guildId;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            SetShopInfo(account, info);
             response.my_info = info;
         }
 
@@ -202,6 +203,7 @@ namespace GameServer
         {
             response.new_mark_info = new Response.NewMarkInfo();
             response.play_time = session.account.PlayTimeSeconds();
+            SetShopMarks(session.account, response);
         }
 
         /// <summary>
