@@ -180,6 +180,7 @@ namespace GameServer
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
             SetLobbyAndStoryInfo(account, info);
+            SetShopInfo(account, info);
             response.my_info = info;
         }
 
@@ -205,6 +206,7 @@ namespace GameServer
             response.new_mark_info = new Response.NewMarkInfo();
             response.play_time = session.account.PlayTimeSeconds();
             SetLobbyNewMarks(session.account, response);
+            SetShopMarks(session.account, response);
         }
 
         /// <summary>
