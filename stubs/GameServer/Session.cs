@@ -110,7 +110,7 @@ namespace GameServer
             Write(rmiId, stream.ToArray());
         }
 
-        void Write(int rmiId, byte[] body)
+        public void Write(int rmiId, byte[] body)
         {
             var header = new HeaderPacket();
             header.rmi_id = rmiId;

@@ -1,0 +1,484 @@
+// Stand-in for the game's servers: the guild commands (settings, members, logs, level-up requests and support) and the guild raid commands.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using creatures;
+using Creatures;
+
+namespace GameServer
+{
+    /// <summary>
+    /// No client code sends CREATE_GUILD or APPLY_TO_JOINING_GUILD (and the request has no field
+    /// for a guild's name), so the guilds here are only those the stand-in is given; a player in
+    /// none is answered kNotBelongGuild, or an empty raid list.
+    /// </summary>
+    public partial class Commands
+    {
+        readonly Dictionary<int, Guild> _guilds = new Dictionary<int, Guild>();
+
+        Guild GuildOf(Account account)
+        {
+            Guild guild;
+            return _guilds.TryGetValue(account.guildId, out guild) && guild.members.ContainsKey(account.userId) ? guild : null;
+        }
+
+        Guild MyGuild(Session session, Response response)
+        {
+            Guild guild = GuildOf(session.account);
+            if (guild == null) response.error_code = (int)ErrorCode.kNotBelongGuild;
+            return guild;
+        }
+
+        /// <summary>
+        /// The player's guild, answering kPermissionDenied below the given member level.
+        /// </summary>
+        Guild MyGuild(Session session, Response response, GuildMemberLevel lowestLevel)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild != null && guild.members[session.account.userId] > lowestLevel)
+            {
+                response.error_code = (int)ErrorCode.kPermissionDenied;
+                return null;
+            }
+            return guild;
+        }
+
+        string NicknameOf(int userId)
+        {
+            Account account;
+            return _accountsByUserId.TryGetValue(userId, out account) ? account.nickname : string.Empty;
+        }
+
+        [Command(C2S_Command.GET_MY_GUILD_INFO)]
+        void GetMyGuild(Session session, Request request, Response response)
+        {
+            Guild guild = GuildOf(session.account);
+            if (guild != null) response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+        }
+
+        [Command(C2S_Command.CHANGE_GUILD_SETTING)]
+        void ChangeGuildSetting(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response, GuildMemberLevel.Master);
+            if (guild == null) return;
+            Request.ChangedGuildSetting setting = request.changed_guild_setting;
+            if (setting == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            guild.autoJoining = setting.auto_joining;
+            guild.mark = setting.guild_mark;
+            guild.rankCondition = setting.rank_condition;
+            guild.ladderScoreCondition = setting.ladder_score_condition;
+        }
+
+        /// <summary>
+        /// Only the master of a guild of one may break it up.
+        /// </summary>
+        [Command(C2S_Command.DELETE_GUILD)]
+        void DeleteGuild(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response, GuildMemberLevel.Master);
+            if (guild == null) return;
+            if (guild.members.Count > 1)
+            {
+                response.error_code = (int)ErrorCode.kCannotDeleteGuild;
+                return;
+            }
+            _guilds.Remove(guild.id);
+            session.account.guildId = 0;
+        }
+
+        /// <summary>
+        /// The master changes a member to officer (2) or normal (3), hands over the mastership (1,
+        /// becoming an officer) or puts the member out (4).
+        /// </summary>
+        [Command(C2S_Command.CHANGE_MEMBER_LEVEL)]
+        void ChangeMemberLevel(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response, GuildMemberLevel.Master);
+            if (guild == null) return;
+            var level = (GuildMemberLevel)request.changed_level;
+            if (request.user_id == session.account.userId || !guild.members.ContainsKey(request.user_id) || level < GuildMemberLevel.Master || level > GuildMemberLevel.Kickout)
+            {
+                response.error_code = (int)ErrorCode.kInvalidIndex;
+                return;
+            }
+            string nickname = NicknameOf(request.user_id);
+            MessageParsingType log = level == GuildMemberLevel.Kickout ? MessageParsingType.KickOutMember : level == GuildMemberLevel.Master ? MessageParsingType.ChangeGuildMaster : level < guild.members[request.user_id] ? MessageParsingType.ChangeMemberLevelUp : MessageParsingType.ChangeMemberLevelDown;
+            if (level == GuildMemberLevel.Kickout)
+            {
+                guild.members.Remove(request.user_id);
+                _accountsByUserId[request.user_id].guildId = 0;
+            }
+            else
+                guild.members[request.user_id] = level;
+            if (level == GuildMemberLevel.Master) guild.members[session.account.userId] = GuildMemberLevel.Officer;
+            guild.Log(LogRemainType.GuildLog, log, nickname);
+        }
+
+        /// <summary>
+        /// The log lines of the asked kind newer than the client's newest (chat_id), newest first.
+        /// </summary>
+        [Command(C2S_Command.GET_ACTIVITY_LOG)]
+        void GetActivityLog(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            List<Response.ChatMessage> log;
+            guild.logs.TryGetValue((LogRemainType)request.log_remain_type, out log);
+            response.guild_log_list = guild.Aged((log ?? new List<Response.ChatMessage>()).FindAll(line => line.chat_id > request.chat_id));
+        }
+
+        /// <summary>
+        /// The master or an officer accepts or rejects (reject) the join request of a chat line;
+        /// the guild's size is capped by 511_GuildLevel.
+        /// </summary>
+        [Command(C2S_Command.ACCEPT_GUILD_MEMBER)]
+        void AcceptGuildMember(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response, GuildMemberLevel.Officer);
+            if (guild == null) return;
+            Response.ChatMessage line = guild.chat.Find(chat => chat.chat_id == request.chat_id && chat.parsing_type == (int)MessageParsingType.JoinRequest && !chat.deleted);
+            Account applicant;
+            if (line == null || !_accountsByUserId.TryGetValue(line.writer_id, out applicant))
+            {
+                response.error_code = (int)ErrorCode.kWrongChatID;
+                return;
+            }
+            if (!request.reject)
+            {
+                if (GuildOf(applicant) != null)
+                {
+                    response.error_code = (int)ErrorCode.kAlreadyGuildMember;
+                    return;
+                }
+                if (guild.members.Count >= GameTable.Get("511_GuildLevel").Int(guild.level, "memberMaxCount"))
+                {
+                    response.error_code = (int)ErrorCode.kGuildMemberFull;
+                    return;
+                }
+                guild.members[applicant.userId] = GuildMemberLevel.Normal;
+                applicant.guildId = guild.id;
+                guild.Log(LogRemainType.GuildLog, MessageParsingType.NewJoinedMember, applicant.nickname);
+            }
+            line.deleted = true;
+        }
+
+        /// <summary>
+        /// Posts the player's level-up request for one creature to the guild chat: one open request
+        /// at a time, guildEnforceRequestCooldown seconds (101_InitData) after the last, for a
+        /// creature below its maxLevel.
+        /// </summary>
+        [Command(C2S_Command.REQUEST_CREATURE_UPGRADE)]
+        void RequestCreatureUpgrade(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            Account account = session.account;
+            Creature creature = account.creatures.Find(owned => owned.creature_id == request.creature_id);
+            if (creature == null)
+            {
+                response.error_code = (int)ErrorCode.kInvalidCreatureID;
+                return;
+            }
+            if (account.requestedCreatureId > 0 || creature.level >= GameTable.Get("110_Creature").Int(creature.creature_data_id, "maxLevel"))
+            {
+                response.error_code = (int)ErrorCode.kCannotRequestUpgrade;
+                return;
+            }
+            if (DateTime.UtcNow < account.requestedCreatureTime.AddSeconds(GameTable.Get("101_InitData").Int(1, "guildEnforceRequestCooldown")))
+            {
+                response.error_code = (int)ErrorCode.kCooldown;
+                return;
+            }
+            Response.ChatMessage line = guild.NewLine(account, MessageParsingType.SupportRequest, account.nickname);
+            line.ment = request.chat_ment;
+            line.creature_data_id = creature.creature_data_id;
+            line.level = creature.level;
+            guild.chat.Add(line);
+            account.requestedCreatureId = creature.creature_id;
+            account.requestedCreatureChatId = line.chat_id;
+            account.requestedCreatureTime = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// Gives creatures (unlocked, in no deck, at most guildEnforceSupportMaxCount) to another
+        /// member's open request, until it holds guildEnforceRequestMaxCount creatures.
+        /// </summary>
+        [Command(C2S_Command.SUPPORT_CREATURE_UPGRADE)]
+        void SupportCreatureUpgrade(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            Account account = session.account;
+            Request.SupportCreatureInfo support = request.support_creature_info;
+            Account target;
+            if (support == null || !_accountsByUserId.TryGetValue(support.target_user_id, out target) || target == account || GuildOf(target) != guild || target.requestedCreatureChatId != support.chat_id || target.requestedCreatureId <= 0)
+            {
+                response.error_code = (int)ErrorCode.kWrongChatID;
+                return;
+            }
+            GameTable init = GameTable.Get("101_InitData");
+            List<Creature> given = account.creatures.FindAll(owned => support.creature_ids.Contains(owned.creature_id));
+            if (given.Count == 0 || given.Count != support.creature_ids.Count || !given.TrueForAll(account.CanGiveAway) || given.Count > init.Int(1, "guildEnforceSupportMaxCount") || target.receivedSupportCreatures.Count + given.Count > init.Int(1, "guildEnforceRequestMaxCount"))
+            {
+                response.error_code = (int)ErrorCode.kCannotSupportUpgrade;
+                return;
+            }
+            foreach (Creature creature in given) account.creatures.Remove(creature);
+            target.receivedSupportCreatures.AddRange(given);
+            guild.chat.Find(line => line.chat_id == support.chat_id).received_creature_count = target.receivedSupportCreatures.Count;
+        }
+
+        [Command(C2S_Command.GET_RECEIVED_SUPPORT_CREATURES)]
+        void GetReceivedSupportCreatures(Session session, Request request, Response response)
+        {
+            response.received_creatures = session.account.receivedSupportCreatures;
+        }
+
+        /// <summary>
+        /// Feeds the received creatures to the requested one, each worth (basicExp + (level - 1) *
+        /// 0.1 * basicExp) * (1.1, plus 0.2 for the same elemental), as the client reckons it, and
+        /// closes the request.
+        /// </summary>
+        [Command(C2S_Command.UPGRADE_RECEIVED_SUPPORT_CREATURE)]
+        void UpgradeReceivedSupportCreature(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            Creature creature = account.creatures.Find(owned => owned.creature_id == account.requestedCreatureId);
+            if (creature == null || account.receivedSupportCreatures.Count == 0)
+            {
+                response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
+                return;
+            }
+            GameTable creatureTable = GameTable.Get("110_Creature");
+            float gainExp = 0;
+            foreach (Creature received in account.receivedSupportCreatures)
+            {
+                float basicExp = creatureTable.Int(received.creature_data_id, "basicExp");
+                bool isSameElemental = creatureTable.Int(received.creature_data_id, "elemental") == creatureTable.Int(creature.creature_data_id, "elemental");
+                gainExp += (basicExp + (received.level - 1) * 0.1f * basicExp) * (isSameElemental ? 1.3f : 1.1f);
+            }
+            Account.AddCreatureExpByTable(creature, (int)gainExp);
+            account.receivedSupportCreatures.Clear();
+            CloseUpgradeRequest(account);
+            response.upgrade_creature = creature;
+            response.upgrade_type = Response.UpgradeType.NORMAL_UPGRADE;
+        }
+
+        /// <summary>
+        /// Withdraws the open request, which must not have received creatures yet.
+        /// </summary>
+        [Command(C2S_Command.CANCEL_REQUESTED_CREATURE_UPGRADE)]
+        void CancelRequestedCreatureUpgrade(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            if (account.requestedCreatureId <= 0 || account.receivedSupportCreatures.Count > 0)
+            {
+                response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
+                return;
+            }
+            CloseUpgradeRequest(account);
+        }
+
+        void CloseUpgradeRequest(Account account)
+        {
+            Guild guild = GuildOf(account);
+            Response.ChatMessage line = guild == null ? null : guild.chat.Find(chat => chat.chat_id == account.requestedCreatureChatId);
+            if (line != null) line.deleted = true;
+            account.requestedCreatureId = 0;
+            account.requestedCreatureChatId = 0;
+        }
+
+        /// <summary>
+        /// The guild's raids, one per 510_RaidList row; none for a player in no guild.
+        /// </summary>
+        [Command(C2S_Command.GET_RAIDS)]
+        void GetRaids(Session session, Request request, Response response)
+        {
+            Guild guild = GuildOf(session.account);
+            response.raid_list = guild == null ? new List<Response.RaidInfo>() : guild.raids.ConvertAll(raid => raid.Refresh());
+        }
+
+        Raid MyRaid(Guild guild, long raidId, Response response)
+        {
+            Raid raid = guild == null ? null : guild.raids.Find(guildRaid => guildRaid.Refresh().raid_id == raidId);
+            if (guild != null && raid == null) response.error_code = (int)ErrorCode.kNotExistRaid;
+            return raid;
+        }
+
+        /// <summary>
+        /// Gives a key creature (the raid's keyCreatureNo) to a raid not yet summoned; the fifth
+        /// summons the boss.
+        /// </summary>
+        [Command(C2S_Command.DONATE_CREATURE)]
+        void DonateCreature(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            Raid raid = MyRaid(guild, request.raid_id, response);
+            if (raid == null) return;
+            Account account = session.account;
+            Creature creature = account.creatures.Find(owned => owned.creature_id == request.creature_id);
+            if (raid.info.state != Response.RaidInfo.RaidState.NotOpened || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
+            {
+                response.error_code = (int)ErrorCode.kCannotDonate;
+                return;
+            }
+            account.creatures.Remove(creature);
+            raid.info.donation_count++;
+            raid.info.donator_nickname.Add(account.nickname);
+            raid.Member(account).donated_creature = true;
+            guild.Log(LogRemainType.GuildRaidLog, MessageParsingType.GiveKeyCreature, account.nickname);
+            if (raid.info.donation_count >= Guild.RaidDonationsToSummon) raid.Summon();
+            response.donation_count = raid.info.donation_count;
+            response.donator_nickname = raid.info.donator_nickname;
+            response.server_guild_exp = guild.exp;
+        }
+
+        /// <summary>
+        /// Starts an attempt on a raid boss in battle, for the raid's requireBp battle points.
+        /// </summary>
+        [Command(C2S_Command.TRY_RAID)]
+        void TryRaid(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            Raid raid = MyRaid(guild, request.raid_id, response);
+            if (raid == null) return;
+            Account account = session.account;
+            if (raid.info.state != Response.RaidInfo.RaidState.Battle)
+                response.error_code = (int)ErrorCode.kEndRaid;
+            else if (account.battlePoint < raid.requiredBattlePoint)
+                response.error_code = (int)ErrorCode.kInsufficientBattlePoint;
+            else if (!account.MatchesReadData(request.read_data, false))
+                response.error_code = (int)ErrorCode.kReadData;
+            if (response.error_code != 0) return;
+            account.battlePoint -= raid.requiredBattlePoint;
+            raid.tryingUserIds.Add(account.userId);
+            response.try_raid_info = new Response.TryRaidInfo();
+            response.try_raid_info.remain_boss_hp = raid.info.boss_hp;
+            response.try_raid_info.gem_attack_id = raid.gemAttackId;
+            response.try_raid_info.damage = raid.Member(account).damage;
+            response.server_bp = account.battlePoint;
+            response.server_guild_exp = guild.exp;
+        }
+
+        /// <summary>
+        /// Ends an attempt: its damage (at most the boss's health) goes to the boss, the member's
+        /// total and the week's rankings; a boss brought to 0 ends the raid.
+        /// </summary>
+        [Command(C2S_Command.END_TRYING_RAID)]
+        void EndTryingRaid(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            Raid raid = MyRaid(guild, request.raid_id, response);
+            if (raid == null) return;
+            Account account = session.account;
+            if (raid.info.state != Response.RaidInfo.RaidState.Battle || !raid.tryingUserIds.Remove(account.userId))
+            {
+                response.error_code = (int)ErrorCode.kEndRaid;
+                return;
+            }
+            if (!account.MatchesReadData(request.read_data, false))
+            {
+                response.error_code = (int)ErrorCode.kReadData;
+                return;
+            }
+            int damage = Math.Clamp(request.damage, 0, raid.info.boss_hp);
+            Response.RaidMemberInfo member = raid.Member(account);
+            member.damage += damage;
+            member.attack_count++;
+            raid.info.boss_hp -= damage;
+            account.raidDamageByWeek[Raid.week] = account.raidDamageByWeek.GetValueOrDefault(Raid.week) + damage;
+            guild.raidDamageByWeek[Raid.week] = guild.raidDamageByWeek.GetValueOrDefault(Raid.week) + damage;
+            response.raid_damage = member.damage;
+            if (raid.info.boss_hp == 0) raid.Finish(true);
+        }
+
+        /// <summary>
+        /// A finished raid of the raid row the client shows (raid_id), by history index, newest
+        /// first.
+        /// </summary>
+        [Command(C2S_Command.GET_RAID_RECORD)]
+        void GetRaidRecord(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            Raid raid = MyRaid(guild, request.raid_id, response);
+            if (raid == null) return;
+            if (request.raid_history_index < 0 || request.raid_history_index >= raid.history.Count)
+            {
+                response.error_code = (int)ErrorCode.kInvalidIndex;
+                return;
+            }
+            response.raid_record = raid.history[request.raid_history_index];
+        }
+
+        [Command(C2S_Command.GET_USER_RAID_RANKING)]
+        void GetUserRaidRanking(Session session, Request request, Response response)
+        {
+            response.user_raid_rank_list = UserRaidRanking(Raid.week);
+        }
+
+        [Command(C2S_Command.GET_PREV_USER_RAID_RANKING)]
+        void GetPrevUserRaidRanking(Session session, Request request, Response response)
+        {
+            response.user_raid_rank_list = UserRaidRanking(Raid.week - 1);
+        }
+
+        [Command(C2S_Command.GET_GUILD_RAID_RANKING)]
+        void GetGuildRaidRanking(Session session, Request request, Response response)
+        {
+            GuildRaidRanking(session, response, Raid.week);
+        }
+
+        [Command(C2S_Command.GET_PREV_GUILD_RAID_RANKING)]
+        void GetPrevGuildRaidRanking(Session session, Request request, Response response)
+        {
+            GuildRaidRanking(session, response, Raid.week - 1);
+        }
+
+        /// <summary>
+        /// The players who dealt raid damage in the week, most first.
+        /// </summary>
+        List<Response.UserRaidRankInfo> UserRaidRanking(int week)
+        {
+            var ranked = new List<Account>(_accountsByUserId.Values).FindAll(account => account.raidDamageByWeek.ContainsKey(week));
+            ranked.Sort((a, b) => b.raidDamageByWeek[week].CompareTo(a.raidDamageByWeek[week]));
+            return ranked.ConvertAll(account =>
+            {
+                var info = new Response.UserRaidRankInfo();
+                info.ranking = ranked.IndexOf(account) + 1;
+                info.rank = account.rank;
+                info.nickname = account.nickname;
+                info.leader_creature_data_id = account.leaderCreatureDataId;
+                info.damage = account.raidDamageByWeek[week];
+                return info;
+            });
+        }
+
+        /// <summary>
+        /// The guilds whose members dealt raid damage in the week, most first; my_ranking is the
+        /// player's guild's place (0: unranked).
+        /// </summary>
+        void GuildRaidRanking(Session session, Response response, int week)
+        {
+            var ranked = new List<Guild>(_guilds.Values).FindAll(guild => guild.raidDamageByWeek.ContainsKey(week));
+            ranked.Sort((a, b) => b.raidDamageByWeek[week].CompareTo(a.raidDamageByWeek[week]));
+            response.my_ranking = ranked.IndexOf(GuildOf(session.account)) + 1;
+            response.guild_raid_rank_list = ranked.ConvertAll(guild =>
+            {
+                var info = new Response.GuildRaidRankInfo();
+                info.ranking = ranked.IndexOf(guild) + 1;
+                info.guild_name = guild.name;
+                info.guild_mark = guild.mark;
+                info.guild_level = guild.level;
+                info.member_count = guild.members.Count;
+                info.raid_boss_level = guild.raids.Max(raid => raid.info.boss_level);
+                info.damage = guild.raidDamageByWeek[week];
+                return info;
+            });
+        }
+    }
+}

@@ -1,0 +1,127 @@
+// Stand-in for the game's servers: the arena server's state of one PvP match, from REQUEST_MATCH to GAME_OVER.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using creatures;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A player matched against an opponent the stand-in plays itself: another account's deck or a
+    /// made-up bot deck. The stand-in has no battle field or battle rules of its own, so at
+    /// START_DUEL it reports the opponent as not connected, which is the protocol's way of having
+    /// the client's battle AI play the opponent's side; the client reports every move of both
+    /// sides (DUEL_COMMAND) and the creatures' health at each turn (SYNC_CHECK), from which the
+    /// arena server decides the result.
+    /// </summary>
+    public class Duel
+    {
+        /// <summary>
+        /// The notify PvpSelectDeckView waits for after READY (it names it ARENA_READY_OK, which
+        /// S2C_Command lacks): both sides are ready, the arena starts loading.
+        /// </summary>
+        public const S2C_Command ReadyOk = S2C_Command.NOTIFY_START_LOADING_ARENA;
+        /// <summary>
+        /// How long the matchmaking search takes before NOTIFY_SUCCEED_MATCHING.
+        /// </summary>
+        public const int SearchMilliseconds = 1500;
+
+        public readonly long id;
+        public readonly Account player;
+        /// <summary>
+        /// The account whose deck the opponent fights with; null for a bot.
+        /// </summary>
+        public readonly Account opponent;
+        public readonly bool isPlayerBlue;
+        public readonly Response.DuelSnapshot snapshot = new Response.DuelSnapshot();
+        public readonly Session gameSession;
+        public Session arenaSession;
+        public bool isMatched;
+        public bool isOver;
+
+        public Duel(long id, Account player, Account opponent, Session gameSession)
+        {
+            this.id = id;
+            this.player = player;
+            this.opponent = opponent;
+            this.gameSession = gameSession;
+            isPlayerBlue = Random.Shared.Next(2) == 0;
+            snapshot.commands = new List<Command>();
+        }
+
+        public Response.DuelSnapshot.DuelerInfo playerInfo
+        {
+            get { return isPlayerBlue ? snapshot.blue_dueler : snapshot.red_dueler; }
+            set { if (isPlayerBlue) snapshot.blue_dueler = value; else snapshot.red_dueler = value; }
+        }
+
+        public Response.DuelSnapshot.DuelerInfo opponentInfo
+        {
+            get { return isPlayerBlue ? snapshot.red_dueler : snapshot.blue_dueler; }
+            set { if (isPlayerBlue) snapshot.red_dueler = value; else snapshot.blue_dueler = value; }
+        }
+
+        /// <summary>
+        /// One side as the duel shows it: copies of its creatures in slot order (position = slot)
+        /// and the items they wear.
+        /// </summary>
+        public static Response.DuelSnapshot.DuelerInfo Dueler(int userId, string nickname, int rank, int league, int ladderScore, List<Creature> deckCreatures, List<Item> items)
+        {
+            var info = new Response.DuelSnapshot.DuelerInfo();
+            info.user_id = userId;
+            info.nickname = nickname;
+            info.rank = rank;
+            info.league = league;
+            info.ladder_score = ladderScore;
+            info.creature_list = new List<Creature>();
+            info.item_list = new List<Item>();
+            foreach (Creature owned in deckCreatures)
+            {
+                Creature creature = Creature.Deserialize(Creature.SerializeToBytes(owned));
+                creature.position = info.creature_list.Count;
+                info.creature_list.Add(creature);
+                info.item_list.AddRange(items.FindAll(item => item.item_id != 0 && (item.item_id == creature.equip_item_id_weapon || item.item_id == creature.equip_item_id_protection || item.item_id == creature.equip_item_id_accessory || item.item_id == creature.equip_item_id_rune)));
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// A made-up opponent: the creatures of 110_Creature in random order, up to four, at the
+        /// given level, under a name of 209_DummyFriend.
+        /// </summary>
+        public static Response.DuelSnapshot.DuelerInfo BotDueler(int level, int league)
+        {
+            GameTable creatureTable = GameTable.Get("110_Creature");
+            var bot = new List<Creature>();
+            foreach (string[] row in creatureTable.rows)
+            {
+                var creature = new Creature();
+                creature.creature_id = bot.Count + 1;
+                creature.creature_data_id = creatureTable.Int(row, "no");
+                creature.level = Math.Min(level, creatureTable.Int(row, "maxLevel"));
+                creature.skill_level = 1;
+                bot.Insert(Random.Shared.Next(bot.Count + 1), creature);
+            }
+            GameTable names = GameTable.Get("209_DummyFriend");
+            string[] name = names.rows[Random.Shared.Next(names.rows.Count)];
+            return Dueler(0, name[1], level, league, 0, bot.GetRange(0, Math.Min(4, bot.Count)), new List<Item>());
+        }
+
+        /// <summary>
+        /// Sends a notify on a connection; one already closed is left be.
+        /// </summary>
+        public static void Notify(Session session, S2C_Command command, Response response)
+        {
+            var stream = new MemoryStream();
+            Response.Serialize(stream, response);
+            try
+            {
+                session.Write((int)command, stream.ToArray());
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+            }
+        }
+    }
+}
