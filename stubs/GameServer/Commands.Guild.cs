@@ -303,9 +303,13 @@ namespace GameServer
             response.raid_list = guild == null ? new List<Response.RaidInfo>() : guild.raids.ConvertAll(raid => raid.Refresh());
         }
 
+        /// <summary>
+        /// The raid row of a raid id, the current raid's or a finished one's; kNotExistRaid for
+        /// none.
+        /// </summary>
         Raid MyRaid(Guild guild, long raidId, Response response)
         {
-            Raid raid = guild == null ? null : guild.raids.Find(guildRaid => guildRaid.Refresh().raid_id == raidId);
+            Raid raid = guild == null ? null : guild.raids.Find(guildRaid => guildRaid.Refresh().raid_id == raidId || guildRaid.history.Exists(record => record.raid_id == raidId));
             if (guild != null && raid == null) response.error_code = (int)ErrorCode.kNotExistRaid;
             return raid;
         }
@@ -322,7 +326,7 @@ namespace GameServer
             if (raid == null) return;
             Account account = session.account;
             Creature creature = account.creatures.Find(owned => owned.creature_id == request.creature_id);
-            if (raid.info.state != Response.RaidInfo.RaidState.NotOpened || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
+            if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.NotOpened || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
             {
                 response.error_code = (int)ErrorCode.kCannotDonate;
                 return;
@@ -348,7 +352,7 @@ namespace GameServer
             Raid raid = MyRaid(guild, request.raid_id, response);
             if (raid == null) return;
             Account account = session.account;
-            if (raid.info.state != Response.RaidInfo.RaidState.Battle)
+            if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.Battle)
                 response.error_code = (int)ErrorCode.kEndRaid;
             else if (account.battlePoint < raid.requiredBattlePoint)
                 response.error_code = (int)ErrorCode.kInsufficientBattlePoint;
@@ -376,7 +380,7 @@ namespace GameServer
             Raid raid = MyRaid(guild, request.raid_id, response);
             if (raid == null) return;
             Account account = session.account;
-            if (raid.info.state != Response.RaidInfo.RaidState.Battle || !raid.tryingUserIds.Remove(account.userId))
+            if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.Battle || !raid.tryingUserIds.Remove(account.userId))
             {
                 response.error_code = (int)ErrorCode.kEndRaid;
                 return;

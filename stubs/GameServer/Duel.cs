@@ -33,6 +33,7 @@ namespace GameServer
         /// The account whose deck the opponent fights with; null for a bot.
         /// </summary>
         public readonly Account opponent;
+        public readonly bool isFriendly;
         public readonly bool isPlayerBlue;
         public readonly Response.DuelSnapshot snapshot = new Response.DuelSnapshot();
         public readonly Session gameSession;
@@ -40,8 +41,9 @@ namespace GameServer
         public bool isMatched;
         public bool isOver;
 
-        public Duel(long id, Account player, Account opponent, Session gameSession)
+        public Duel(long id, Account player, Account opponent, Session gameSession, bool isFriendly)
         {
+            this.isFriendly = isFriendly;
             this.id = id;
             this.player = player;
             this.opponent = opponent;

@@ -1,0 +1,447 @@
+// Stand-in for the game's servers: PvP on the game server (matching, records, daily win quest, replays shared to the guild) and the arena server's duel commands.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+using creatures;
+using Creatures;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A match goes: REQUEST_MATCH (game server) → NOTIFY_SUCCEED_MATCHING with the arena server's
+    /// address (this server) → the arena connection's SERVER_LOGIN → NOTIFY_OPPONENT_INFO with the
+    /// duel → READY → Duel.ReadyOk → LOADING_COMPLETE → NOTIFY_START_DUEL → DUEL_COMMAND and
+    /// SYNC_CHECK each turn → NOTIFY_GAME_OVER once a side is down or the player gives up.
+    /// </summary>
+    public partial class Commands
+    {
+        /// <summary>
+        /// Each player's latest duel, by user id.
+        /// </summary>
+        readonly Dictionary<int, Duel> _duels = new Dictionary<int, Duel>();
+        long _lastDuelId;
+
+        /// <summary>
+        /// Runs an action after a delay, one at a time with the commands: notifies that follow a
+        /// reply go after it.
+        /// </summary>
+        void Later(int milliseconds, Action action)
+        {
+            Task.Delay(milliseconds).ContinueWith(_ =>
+            {
+                lock (this)
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("GameServer: " + e);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Grants a reward of the game's tables (an ItemType, a table no, an amount) for the kinds
+        /// the stand-in keeps: points and currencies, creatures, guild gold; others are refused
+        /// (null).
+        /// </summary>
+        Response.Reward GiveTableReward(Account account, ItemType type, int no, int amount)
+        {
+            var reward = new Response.Reward();
+            reward.type = (int)type;
+            reward.value = amount;
+            switch (type)
+            {
+                case ItemType.Ap: account.actionPoint += amount; break;
+                case ItemType.Bp: account.battlePoint += amount; break;
+                case ItemType.Cp: account.creaturePoint += amount; break;
+                case ItemType.Gem: account.gem += amount; break;
+                case ItemType.Gold: account.gold += amount; break;
+                case ItemType.Creature:
+                    for (int i = 0; i < amount; i++) reward.creature = account.AddCreature(no);
+                    break;
+                case ItemType.GuildGold:
+                    Guild guild = GuildOf(account);
+                    if (guild == null) return null;
+                    guild.gold += amount;
+                    break;
+                default:
+                    Console.Error.WriteLine("GameServer: no reward of type " + type);
+                    return null;
+            }
+            return reward;
+        }
+
+        /// <summary>
+        /// Matches the player with the stand-in's opponent: for a friendly match the friend's
+        /// deck (user_id), for a tutorial match a level 1 bot, else the other account with a deck
+        /// whose ladder score is nearest, or a bot at the player's leader's level.
+        /// </summary>
+        [Command(C2S_Command.REQUEST_MATCH)]
+        void RequestMatch(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            Account opponent = null;
+            if (request.friendly_match)
+            {
+                if (!_accountsByUserId.TryGetValue(request.user_id, out opponent) || opponent == account)
+                {
+                    response.error_code = (int)ErrorCode.kNotExistUser;
+                    return;
+                }
+            }
+            else if (!request.tutorial_match)
+                foreach (Account other in _accountsByUserId.Values)
+                    if (other != account && other.DeckCreatures().Count > 0 && (opponent == null || Math.Abs(other.ladderScore - account.ladderScore) < Math.Abs(opponent.ladderScore - account.ladderScore)))
+                        opponent = other;
+            List<Creature> deckCreatures = account.DeckCreatures();
+            if (deckCreatures.Count == 0)
+            {
+                response.error_code = (int)ErrorCode.kFormationError;
+                return;
+            }
+
+            var duel = new Duel(++_lastDuelId, account, opponent, session, request.friendly_match);
+            duel.playerInfo = Dueler(account);
+            duel.opponentInfo = opponent != null ? Dueler(opponent) : Duel.BotDueler(request.tutorial_match ? 1 : deckCreatures[0].level, account.league);
+            _duels[account.userId] = duel;
+            Later(Duel.SearchMilliseconds, () =>
+            {
+                if (duel.isOver || _duels[account.userId] != duel) return;
+                duel.isMatched = true;
+                var notify = new Response();
+                notify.arena_server_info = ServerInfo(session);
+                Duel.Notify(session, S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
+            });
+        }
+
+        Response.DuelSnapshot.DuelerInfo Dueler(Account account)
+        {
+            Response.DuelSnapshot.DuelerInfo info = Duel.Dueler(account.userId, account.nickname, account.rank, account.league, account.ladderScore, account.DeckCreatures(), account.items);
+            Guild guild = GuildOf(account);
+            if (guild != null)
+            {
+                info.guild_name = guild.name;
+                info.guild_mark = guild.mark;
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// Calls off a search not yet matched; NOTIFY_CANCEL_MATCHING follows.
+        /// </summary>
+        [Command(C2S_Command.CANCEL_MATCHING)]
+        void CancelMatching(Session session, Request request, Response response)
+        {
+            Duel duel;
+            if (!_duels.TryGetValue(session.account.userId, out duel) || duel.isMatched || duel.isOver)
+            {
+                response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
+                return;
+            }
+            duel.isOver = true;
+            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
+        }
+
+        /// <summary>
+        /// SERVER_LOGIN as Commands answers it; a matched player's next connection is the arena
+        /// one, which gets NOTIFY_OPPONENT_INFO with the duel, and one logging in again during the
+        /// duel takes its place.
+        /// </summary>
+        [Command(C2S_Command.SERVER_LOGIN)]
+        void ServerLoginToArena(Session session, Request request, Response response)
+        {
+            ServerLogin(session, request, response);
+            Duel duel;
+            if (response.error_code != 0 || !_duels.TryGetValue(session.account.userId, out duel) || !duel.isMatched || duel.isOver || session == duel.gameSession) return;
+            bool isFirstLogin = duel.arenaSession == null;
+            duel.arenaSession = session;
+            if (!isFirstLogin) return;
+            Later(0, () =>
+            {
+                var notify = new Response();
+                notify.duel_snapshot = duel.snapshot;
+                Duel.Notify(session, S2C_Command.NOTIFY_OPPONENT_INFO, notify);
+            });
+        }
+
+        /// <summary>
+        /// The player's duel under way on the arena server, or kInvalidDuelID.
+        /// </summary>
+        Duel ArenaDuel(Session session, Response response)
+        {
+            Duel duel;
+            if (_duels.TryGetValue(session.account.userId, out duel) && duel.isMatched && !duel.isOver)
+            {
+                duel.arenaSession = session;
+                return duel;
+            }
+            response.error_code = (int)ErrorCode.kInvalidDuelID;
+            return null;
+        }
+
+        /// <summary>
+        /// The player is ready with the creatures of read_data (data ids and levels, checked
+        /// against the account: kReadData); the stand-in's opponent is always ready, so
+        /// Duel.ReadyOk follows.
+        /// </summary>
+        [Command(C2S_Command.READY)]
+        void Ready(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            if (!session.account.MatchesReadData(request.read_data, true))
+            {
+                response.error_code = (int)ErrorCode.kReadData;
+                return;
+            }
+            Later(0, () => Duel.Notify(session, Duel.ReadyOk, new Response()));
+        }
+
+        /// <summary>
+        /// The player's battle has loaded: NOTIFY_START_DUEL follows, with the opponent not
+        /// connected (see Duel).
+        /// </summary>
+        [Command(C2S_Command.LOADING_COMPLETE)]
+        void LoadingComplete(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            Later(0, () =>
+            {
+                var notify = new Response();
+                notify.connected_opponent = false;
+                Duel.Notify(session, S2C_Command.NOTIFY_START_DUEL, notify);
+            });
+        }
+
+        /// <summary>
+        /// A move, skill or stay of either side, kept in the duel's commands (its replay).
+        /// </summary>
+        [Command(C2S_Command.DUEL_COMMAND)]
+        void DuelCommand(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            if (request.command == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            duel.snapshot.commands.Add(request.command);
+        }
+
+        /// <summary>
+        /// Both sides' health at a turn (four each, 0 for a fallen or missing creature). The stand-in
+        /// corrects none (is_pvp_hp_revision false); a side all at 0 ends the duel: a win for the
+        /// other, a draw if both are down.
+        /// </summary>
+        [Command(C2S_Command.SYNC_CHECK)]
+        void SyncCheck(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            if (request.sync_check == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            response.is_pvp_hp_revision = false;
+            bool isBlueDown = request.sync_check.blue_hp.TrueForAll(hp => hp <= 0);
+            bool isRedDown = request.sync_check.red_hp.TrueForAll(hp => hp <= 0);
+            bool isPlayerDown = duel.isPlayerBlue ? isBlueDown : isRedDown;
+            bool isOpponentDown = duel.isPlayerBlue ? isRedDown : isBlueDown;
+            if (isPlayerDown || isOpponentDown)
+                Later(0, () => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
+        }
+
+        /// <summary>
+        /// The client waited too long for the opponent: NOTIFY_DISCONNECTED_OPPONENT follows, upon
+        /// which the client's AI plays it.
+        /// </summary>
+        [Command(C2S_Command.TIMEOUT_OPPONENT)]
+        void TimeoutOpponent(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
+        }
+
+        [Command(C2S_Command.GIVE_UP)]
+        void GiveUp(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            Later(0, () => EndDuel(duel, Response.DuelResult.Result.DEFEAT));
+        }
+
+        /// <summary>
+        /// After a draw the client sends both sides' creatures (write_data); the player's side must
+        /// match the account (kReadData).
+        /// </summary>
+        [Command(C2S_Command.READ_DATA)]
+        void ReadData(Session session, Request request, Response response)
+        {
+            Duel duel;
+            Request.WriteData data = request.write_data;
+            if (data == null || !_duels.TryGetValue(session.account.userId, out duel) || duel.id != data.duel_id)
+            {
+                response.error_code = (int)ErrorCode.kInvalidDuelID;
+                return;
+            }
+            if (!session.account.MatchesReadData(duel.isPlayerBlue ? data.blue_read_data : data.red_read_data, true))
+                response.error_code = (int)ErrorCode.kReadData;
+        }
+
+        /// <summary>
+        /// The stand-in's opponent answers a macro (503_PvpChatMacro no) with one of the same kind.
+        /// </summary>
+        [Command(C2S_Command.SEND_MACRO_CHAT)]
+        void SendMacroChat(Session session, Request request, Response response)
+        {
+            Duel duel = ArenaDuel(session, response);
+            if (duel == null) return;
+            GameTable macros = GameTable.Get("503_PvpChatMacro");
+            string[] sent = macros.Row(request.macro_chat_no);
+            if (sent == null)
+            {
+                response.error_code = (int)ErrorCode.kInvalidIndex;
+                return;
+            }
+            List<string[]> answers = macros.rows.FindAll(row => macros.Int(row, "pvpMacroType") == macros.Int(sent, "pvpMacroType"));
+            var notify = new Response();
+            notify.macro_chat_no = macros.Int(answers[Random.Shared.Next(answers.Count)], "no");
+            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_MACRO_CHAT, notify));
+        }
+
+        /// <summary>
+        /// Settles a duel: a ranked win adds LadderScoreForVictory and the league's win bonus
+        /// (501_League bonusRewardGold and bonusRewardCp) and counts for the daily win quest, a
+        /// ranked defeat takes LadderScoreForDefeat; friendly duels change neither. The player's
+        /// record gets the duel, and NOTIFY_GAME_OVER tells the result.
+        /// </summary>
+        void EndDuel(Duel duel, Response.DuelResult.Result result)
+        {
+            if (duel.isOver) return;
+            duel.isOver = true;
+            Account account = duel.player;
+            int ladderScoreBefore = account.ladderScore;
+            var duelResult = new Response.DuelResult();
+            duelResult.duel_id = duel.id;
+            duelResult.victory_of_defeat = result;
+            if (result == Response.DuelResult.Result.VICTORY)
+            {
+                account.win++;
+                account.successiveVictories++;
+                if (!duel.isFriendly)
+                {
+                    GameTable leagues = GameTable.Get("501_League");
+                    duelResult.reward_gold = leagues.Int(account.league, "bonusRewardGold");
+                    duelResult.reward_cp = leagues.Int(account.league, "bonusRewardCp");
+                    account.gold += duelResult.reward_gold;
+                    account.creaturePoint += duelResult.reward_cp;
+                    account.ladderScore += Account.LadderScoreForVictory;
+                    account.pvpQuestWins++;
+                }
+            }
+            else if (result == Response.DuelResult.Result.DEFEAT)
+            {
+                account.lose++;
+                account.successiveVictories = 0;
+                if (!duel.isFriendly) account.ladderScore = Math.Max(0, account.ladderScore - Account.LadderScoreForDefeat);
+            }
+            duelResult.ladder_score = account.ladderScore;
+            duelResult.league = account.league;
+
+            var record = new Response.DuelRecord();
+            record.duel_id = duel.id;
+            record.nickname = duel.opponentInfo.nickname;
+            record.league = duel.opponentInfo.league;
+            record.leader_data_id = duel.opponentInfo.creature_list[0].creature_data_id;
+            record.victory_of_defeat = (Response.DuelRecord.Result)(int)result;
+            record.reward_ladder_score = account.ladderScore - ladderScoreBefore;
+            record.date = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            account.duelRecords.Insert(0, record);
+
+            var notify = new Response();
+            notify.duel_result = duelResult;
+            Duel.Notify(duel.arenaSession ?? duel.gameSession, S2C_Command.NOTIFY_GAME_OVER, notify);
+        }
+
+        [Command(C2S_Command.GET_DUEL_RECORD)]
+        void GetDuelRecord(Session session, Request request, Response response)
+        {
+            response.duel_records = session.account.duelRecords;
+        }
+
+        /// <summary>
+        /// Today's wins and, for each 502_LeagueDailyReward tier, whether it was received.
+        /// </summary>
+        [Command(C2S_Command.GET_PVP_QUEST_PROGRESS)]
+        void GetPvpQuestProgress(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            GameTable tiers = GameTable.Get("502_LeagueDailyReward");
+            response.pvp_quest = new Response.PvpQuest();
+            response.pvp_quest.tier = tiers.rows.ConvertAll(row => tiers.Int(row, "no"));
+            response.pvp_quest.receive_reward = response.pvp_quest.tier.ConvertAll(account.receivedPvpQuestTiers.Contains);
+            response.pvp_quest.quest_count = account.pvpQuestWins;
+        }
+
+        /// <summary>
+        /// The reward of a tier (quest_func) whose functionValue wins were reached today, once a day.
+        /// </summary>
+        [Command(C2S_Command.RECEIVE_PVP_QUEST_REWARD)]
+        void ReceivePvpQuestReward(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            GameTable tiers = GameTable.Get("502_LeagueDailyReward");
+            string[] tier = tiers.Row(request.quest_func);
+            if (tier == null)
+                response.error_code = (int)ErrorCode.kInvalidQuestFunc;
+            else if (account.pvpQuestWins < tiers.Int(tier, "functionValue"))
+                response.error_code = (int)ErrorCode.kInCompleteQuest;
+            else if (account.receivedPvpQuestTiers.Contains(request.quest_func))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            if (response.error_code != 0) return;
+            Response.Reward reward = GiveTableReward(account, (ItemType)tiers.Int(tier, "rewardType"), 0, tiers.Int(tier, "rewardAmount"));
+            if (reward == null)
+            {
+                response.error_code = (int)ErrorCode.kNoExistReward;
+                return;
+            }
+            account.receivedPvpQuestTiers.Add(request.quest_func);
+            response.rewards = new List<Response.Reward> { reward };
+        }
+
+        /// <summary>
+        /// Shares a duel of the player's record to the guild chat as a ReplayShare line.
+        /// </summary>
+        [Command(C2S_Command.SHARE_REPLAY)]
+        void ShareReplay(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            Account account = session.account;
+            Request.ReplayInfo replay = request.replay_info;
+            Response.DuelRecord record = replay == null ? null : account.duelRecords.Find(duelRecord => duelRecord.duel_id == replay.duel_id);
+            if (record == null)
+            {
+                response.error_code = (int)ErrorCode.kInvalidDuelID;
+                return;
+            }
+            Response.ChatMessage line = guild.NewLine(account, MessageParsingType.ReplayShare, account.nickname);
+            line.ment = replay.ment;
+            line.duel_id = record.duel_id;
+            line.opponent_nickname = replay.nickname;
+            line.reward_ladder_score = record.reward_ladder_score;
+            line.ladder_score = account.ladderScore;
+            line.league = account.league;
+            guild.chat.Add(line);
+        }
+    }
+}
