@@ -1,0 +1,89 @@
+// Stand-in for the game's servers: a player's challenge modes (the tower's floors and daily tries, the arena's deck and best run).
+using System;
+using System.Collections.Generic;
+
+using creatures;
+
+namespace GameServer
+{
+    public partial class Account
+    {
+        /// <summary>
+        /// The tower floor (201_Dungeon no) to clear next, from the first floor of
+        /// startChallengeTowerRegionNo (101_InitData); the floors below it are cleared.
+        /// </summary>
+        public int challengeTowerProgressNo = GameTable.Get("202_Region").Int(GameTable.Get("101_InitData").Int(1, "startChallengeTowerRegionNo"), "startDungeonNo");
+        /// <summary>
+        /// The cleared floors by dungeon no.
+        /// </summary>
+        public readonly Dictionary<int, Response.ChallengeTowerInfo> challengeTowerClears = new Dictionary<int, Response.ChallengeTowerInfo>();
+        /// <summary>
+        /// The floor entered and not yet left (0: none).
+        /// </summary>
+        public int challengeTowerEnteredNo;
+        public int challengeTowerEnterBuyCount;
+
+        public readonly List<int> challengeArenaDeck = new List<int>();
+        public int challengeArenaBestScore;
+        public int challengeArenaBestWave;
+        public int challengeArenaBestKill;
+
+        DateTime _challengeDay;
+        int _challengeTowerEnterCount;
+        int _challengeTowerSweepCount;
+        bool _isChallengeArenaClearRewarded;
+
+        void StartChallengeDay()
+        {
+            if (_challengeDay == DateTime.UtcNow.Date) return;
+            _challengeDay = DateTime.UtcNow.Date;
+            _challengeTowerEnterCount = 0;
+            _challengeTowerSweepCount = 0;
+            challengeTowerEnterBuyCount = 0;
+            _isChallengeArenaClearRewarded = false;
+        }
+
+        /// <summary>
+        /// Today's tower tries, sweeps and whether today's arena clear reward was given.
+        /// </summary>
+        public int challengeTowerEnterCount
+        {
+            get { StartChallengeDay(); return _challengeTowerEnterCount; }
+            set { StartChallengeDay(); _challengeTowerEnterCount = value; }
+        }
+
+        public int challengeTowerSweepCount
+        {
+            get { StartChallengeDay(); return _challengeTowerSweepCount; }
+            set { StartChallengeDay(); _challengeTowerSweepCount = value; }
+        }
+
+        public bool isChallengeArenaClearRewarded
+        {
+            get { StartChallengeDay(); return _isChallengeArenaClearRewarded; }
+            set { StartChallengeDay(); _isChallengeArenaClearRewarded = value; }
+        }
+
+        /// <summary>
+        /// Tries a day: chTwTryCount (101_InitData) plus the VIP add (105_VipBenefit; the stand-in
+        /// keeps no VIP level, so level 0) plus the tries bought today.
+        /// </summary>
+        public int challengeTowerTries
+        {
+            get { return GameTable.Get("101_InitData").Int(1, "chTwTryCount") + GameTable.Get("105_VipBenefit").Int(0, "vipChTwCountAdd") + challengeTowerEnterBuyCount; }
+        }
+
+        /// <summary>
+        /// The number of creatures in the creature book.
+        /// </summary>
+        public int creatureBookPoint
+        {
+            get
+            {
+                int point = 0;
+                foreach (uint word in CreatureBook()) point += System.Numerics.BitOperations.PopCount(word);
+                return point;
+            }
+        }
+    }
+}

@@ -1,0 +1,315 @@
+// Stand-in for the game's servers: the challenge tower and challenge arena commands and the leaderboards.
+using System;
+using System.Collections.Generic;
+
+using creatures;
+using Creatures;
+
+namespace GameServer
+{
+    public partial class Commands
+    {
+        /// <summary>
+        /// Leaderboards show the first 100.
+        /// </summary>
+        const int RankingSize = 100;
+
+        /// <summary>
+        /// The accounts that pass the filter, best first by the comparison, at most RankingSize.
+        /// </summary>
+        List<Account> Ranked(Predicate<Account> filter, Comparison<Account> better)
+        {
+            List<Account> ranked = new List<Account>(_accountsByUserId.Values).FindAll(filter);
+            ranked.Sort(better);
+            return ranked.GetRange(0, Math.Min(RankingSize, ranked.Count));
+        }
+
+        /// <summary>
+        /// The tower's floors: the first dungeon of startChallengeTowerRegionNo and those linked on
+        /// from it (201_Dungeon linkedDungeonNo).
+        /// </summary>
+        List<int> TowerFloors()
+        {
+            GameTable dungeons = GameTable.Get("201_Dungeon");
+            var floors = new List<int>();
+            for (int no = GameTable.Get("202_Region").Int(GameTable.Get("101_InitData").Int(1, "startChallengeTowerRegionNo"), "startDungeonNo"); no > 0 && !floors.Contains(no); no = dungeons.Int(no, "linkedDungeonNo"))
+                floors.Add(no);
+            return floors;
+        }
+
+        [Command(C2S_Command.GET_CHALLENGE_TOWER_INFO)]
+        void GetChallengeTowerInfo(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            response.challenge_tower_progress_index = account.challengeTowerProgressNo;
+            response.challenge_tower_enter_count = account.challengeTowerEnterCount;
+            response.challenge_tower_enter_count_buy_count = account.challengeTowerEnterBuyCount;
+            response.challenge_tower_sweep_count = account.challengeTowerSweepCount;
+            // The stand-in runs no tower seasons: no reset is planned, and the reward set is the
+            // first of 509_ChallengeTowerRewardSet.
+            response.challenge_tower_reward_reset_time = -1;
+            response.challenge_tower_reward_id = GameTable.Get("509_ChallengeTowerRewardSet").Int(GameTable.Get("509_ChallengeTowerRewardSet").rows[0], "no");
+            response.challenge_tower_info_list = new List<Response.ChallengeTowerInfo>(account.challengeTowerClears.Values);
+        }
+
+        /// <summary>
+        /// How many other players have cleared the floor (the stand-in's accounts hold no friend
+        /// list of their own).
+        /// </summary>
+        [Command(C2S_Command.GET_CHALLENGE_TOWER_FRIEND_INFO)]
+        void GetChallengeTowerFriendInfo(Session session, Request request, Response response)
+        {
+            if (request.get_challenge_tower_friend_info == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            int dungeonNo = request.get_challenge_tower_friend_info.dungeon_id;
+            response.challenge_tower_frined_count = new List<Account>(_accountsByUserId.Values).FindAll(account => account != session.account && account.challengeTowerClears.ContainsKey(dungeonNo)).Count;
+        }
+
+        /// <summary>
+        /// Enters a floor not above the player's progress, with a try left today, fighting with
+        /// owned creatures (read_data: kReadData); the floor's areas come from 201_Dungeon.
+        /// </summary>
+        [Command(C2S_Command.ENTER_CHALLENGE_TOWER)]
+        void EnterChallengeTower(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            GameTable dungeons = GameTable.Get("201_Dungeon");
+            string[] floor = request.challenge_tower_info == null ? null : dungeons.Row(request.challenge_tower_info.dungeon_id);
+            if (floor == null || !TowerFloors().Contains(request.challenge_tower_info.dungeon_id) || request.challenge_tower_info.dungeon_id > account.challengeTowerProgressNo)
+                response.error_code = (int)ErrorCode.kInvalidDungeonID;
+            else if (account.challengeTowerEnterCount >= account.challengeTowerTries)
+                response.error_code = (int)ErrorCode.kChallengeTowerEnterCountOver;
+            else if (!account.MatchesReadData(request.read_data, false))
+                response.error_code = (int)ErrorCode.kReadData;
+            if (response.error_code != 0) return;
+            account.challengeTowerEnterCount++;
+            account.challengeTowerEnteredNo = request.challenge_tower_info.dungeon_id;
+            response.dungeon_info = new Response.DungeonInfo();
+            response.dungeon_info.area_data_ids = new List<int>();
+            response.dungeon_info.dropped_creature = new List<int>();
+            response.dungeon_info.dropped_item = new List<int>();
+            string[] areaColumns = { "areaNoList", "areaNoList2", "areaNoList3", "areaNoList4", "areaNoList5" };
+            for (int i = 0; i < dungeons.Int(floor, "areaCount") && i < areaColumns.Length; i++)
+                if (dungeons.Int(floor, areaColumns[i]) > 0) response.dungeon_info.area_data_ids.Add(dungeons.Int(floor, areaColumns[i]));
+        }
+
+        [Command(C2S_Command.ABANDON_CHALLENGE_TOWER)]
+        void AbandonChallengeTower(Session session, Request request, Response response)
+        {
+            if (session.account.challengeTowerEnteredNo == 0)
+            {
+                response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
+                return;
+            }
+            session.account.challengeTowerEnteredNo = 0;
+        }
+
+        /// <summary>
+        /// Once a day, collects the gold of every cleared floor at its clear grade
+        /// (201_Dungeon goldGradeGold, silverGradeGold, bronzeGradeGold).
+        /// </summary>
+        [Command(C2S_Command.SWEEP_CHALLENGE_TOWER)]
+        void SweepChallengeTower(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            if (account.challengeTowerClears.Count == 0 || account.challengeTowerSweepCount > 0)
+            {
+                response.error_code = (int)ErrorCode.kInsufficientCount;
+                return;
+            }
+            GameTable dungeons = GameTable.Get("201_Dungeon");
+            string[] gradeColumns = { null, "bronzeGradeGold", "silverGradeGold", "goldGradeGold" };
+            int gainGold = 0;
+            foreach (Response.ChallengeTowerInfo clear in account.challengeTowerClears.Values)
+                if (clear.challenge_tower_clear_grade > 0) gainGold += dungeons.Int(clear.challenge_tower_dungeon_id, gradeColumns[clear.challenge_tower_clear_grade]);
+            account.gold += gainGold;
+            account.challengeTowerSweepCount++;
+            response.sweep_dungeon_result = new Response.SweepDungeonResult();
+            response.sweep_dungeon_result.gain_gold = gainGold;
+            response.server_gold = account.gold;
+            Guild guild = GuildOf(account);
+            if (guild != null) response.server_guild_exp = guild.exp;
+        }
+
+        /// <summary>
+        /// The arena deck: owned creature ids by slot, 0 for an empty slot, at least one creature
+        /// and none twice.
+        /// </summary>
+        [Command(C2S_Command.CHANGE_CHALLENGE_ARENA_DECK)]
+        void ChangeChallengeArenaDeck(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            List<int> creatureIds = request.formation.FindAll(creatureId => creatureId != 0);
+            if (creatureIds.Count == 0 || new HashSet<int>(creatureIds).Count != creatureIds.Count || !creatureIds.TrueForAll(creatureId => account.creatures.Exists(creature => creature.creature_id == creatureId)))
+            {
+                response.error_code = (int)ErrorCode.kFormationError;
+                return;
+            }
+            account.challengeArenaDeck.Clear();
+            account.challengeArenaDeck.AddRange(request.formation);
+        }
+
+        /// <summary>
+        /// A run of the arena ended: the best score counts for the ranking, and a full clear (wave
+        /// 100) gets, once a day, the clear reward of the arena region in 206_WeeklyEventDungeonList.
+        /// </summary>
+        [Command(C2S_Command.CLEAR_CHALLENGE_ARENA)]
+        void ClearChallengeArena(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            Request.ChallengeArena run = request.challenge_arena_info;
+            if (run == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            if (!account.MatchesReadData(request.read_data, false))
+            {
+                response.error_code = (int)ErrorCode.kReadData;
+                return;
+            }
+            if (run.rank_point > account.challengeArenaBestScore)
+            {
+                account.challengeArenaBestScore = run.rank_point;
+                account.challengeArenaBestWave = run.wave_count;
+                account.challengeArenaBestKill = run.kill_count;
+            }
+            response.rewards = new List<Response.Reward>();
+            if (run.wave_count != 100 || account.isChallengeArenaClearRewarded) return;
+            GameTable weekly = GameTable.Get("206_WeeklyEventDungeonList");
+            string[] clearReward = weekly.rows.Find(row => weekly.Int(row, "openRegion") == GameTable.Get("101_InitData").Int(1, "startChallengeArenaRegionNo"));
+            Response.Reward reward = clearReward == null ? null : GiveTableReward(account, (ItemType)weekly.Int(clearReward, "arenaClearRewardType"), weekly.Int(clearReward, "arenaClearRewardNo"), weekly.Int(clearReward, "arenaClearRewardAmount"));
+            if (reward != null) response.rewards.Add(reward);
+            account.isChallengeArenaClearRewarded = true;
+        }
+
+        [Command(C2S_Command.ABANDON_CHALLENGE_ARENA)]
+        void AbandonChallengeArena(Session session, Request request, Response response)
+        {
+        }
+
+        [Command(C2S_Command.GET_CHALLENGE_ARENA_INFO)]
+        void GetChallengeArenaInfo(Session session, Request request, Response response)
+        {
+            ChallengeArenaRanking(session, response);
+        }
+
+        [Command(C2S_Command.GET_RANKING_CHALLENGE_ARENA)]
+        void GetRankingChallengeArena(Session session, Request request, Response response)
+        {
+            ChallengeArenaRanking(session, response);
+        }
+
+        /// <summary>
+        /// The players' best arena runs, highest score first; my_ranking is the player's place (0:
+        /// unranked).
+        /// </summary>
+        void ChallengeArenaRanking(Session session, Response response)
+        {
+            List<Account> ranked = Ranked(account => account.challengeArenaBestScore > 0, (a, b) => b.challengeArenaBestScore.CompareTo(a.challengeArenaBestScore));
+            response.my_ranking = ranked.IndexOf(session.account) + 1;
+            response.challenge_rank_list = ranked.ConvertAll(account =>
+            {
+                var info = new Response.ChallengeArenaRankInfo();
+                info.rank = ranked.IndexOf(account) + 1;
+                info.user_id = account.userId;
+                info.user_rank = account.rank;
+                info.nickname = account.nickname;
+                info.leader_creatures_data_id = account.leaderCreatureDataId;
+                info.rank_point = account.challengeArenaBestScore;
+                info.wave_count = account.challengeArenaBestWave;
+                info.kill_count = account.challengeArenaBestKill;
+                return info;
+            });
+        }
+
+        /// <summary>
+        /// The players by user rank, then experience.
+        /// </summary>
+        [Command(C2S_Command.GET_TOP100_USER_RANKING)]
+        void GetTop100UserRanking(Session session, Request request, Response response)
+        {
+            List<Account> ranked = Ranked(account => true, (a, b) => a.rank != b.rank ? b.rank.CompareTo(a.rank) : b.exp.CompareTo(a.exp));
+            response.top100_my_ranking = ranked.IndexOf(session.account) + 1;
+            response.user_rank_list = ranked.ConvertAll(account =>
+            {
+                var info = new Response.UserRankInfo();
+                info.user_id = account.userId;
+                info.user_rank = account.rank;
+                info.rank = ranked.IndexOf(account) + 1;
+                info.nickname = account.nickname;
+                info.leader_creature_data_id = account.leaderCreatureDataId;
+                Guild guild = GuildOf(account);
+                if (guild != null)
+                {
+                    info.guild_name = guild.name;
+                    info.guild_mark = guild.mark;
+                }
+                return info;
+            });
+        }
+
+        /// <summary>
+        /// The PvP leaderboard: the players by ladder score.
+        /// </summary>
+        [Command(C2S_Command.GET_RANKING_LIST)]
+        void GetRankingList(Session session, Request request, Response response)
+        {
+            List<Account> ranked = Ranked(account => account.win + account.lose > 0, (a, b) => b.ladderScore.CompareTo(a.ladderScore));
+            response.my_ranking = ranked.IndexOf(session.account) + 1;
+            response.ranking_list = ranked.ConvertAll(account =>
+            {
+                var info = new Response.UserInfo();
+                info.user_id = account.userId;
+                info.nickname = account.nickname;
+                info.rank = account.rank;
+                info.ranking = ranked.IndexOf(account) + 1;
+                info.league = account.league;
+                info.ladder_score = account.ladderScore;
+                info.win = account.win;
+                info.lose = account.lose;
+                info.leader_creature_data_id = account.leaderCreatureDataId;
+                Guild guild = GuildOf(account);
+                if (guild != null)
+                {
+                    info.guild_name = guild.name;
+                    info.guild_mark = guild.mark;
+                    info.guild_level = guild.level;
+                    info.guild_member_count = guild.members.Count;
+                }
+                return info;
+            });
+        }
+
+        /// <summary>
+        /// The players by creature book point (Account.creatureBookPoint).
+        /// </summary>
+        [Command(C2S_Command.GET_CREATURE_BOOK_POINT_RANKING)]
+        void GetCreatureBookPointRanking(Session session, Request request, Response response)
+        {
+            List<Account> ranked = Ranked(account => true, (a, b) => b.creatureBookPoint.CompareTo(a.creatureBookPoint));
+            response.my_ranking = ranked.IndexOf(session.account) + 1;
+            response.creature_book_point = session.account.creatureBookPoint;
+            response.creature_book_point_rank_list = ranked.ConvertAll(account =>
+            {
+                var info = new Response.CreatureBookPointRankInfo();
+                info.rank = ranked.IndexOf(account) + 1;
+                info.user_id = account.userId;
+                info.user_rank = account.rank;
+                info.nickname = account.nickname;
+                info.leader_creature_data_id = account.leaderCreatureDataId;
+                info.creature_book_point = account.creatureBookPoint;
+                Guild guild = GuildOf(account);
+                if (guild != null)
+                {
+                    info.guild_name = guild.name;
+                    info.guild_mark = guild.mark;
+                }
+                return info;
+            });
+        }
+    }
+}
