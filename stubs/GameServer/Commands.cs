@@ -176,6 +176,13 @@ namespace GameServer
             info.gem = account.gem;
             info.action_point = account.actionPoint;
             info.guild_id = account.guildId;
+            info.battle_point = account.battlePoint;
+            info.creature_point = account.creaturePoint;
+            info.league = account.league;
+            info.ladder_score = account.ladderScore;
+            info.win = account.win;
+            info.lose = account.lose;
+            info.successive_victories_count = account.successiveVictories;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
             response.my_info = info;
