@@ -12,7 +12,7 @@ namespace GameServer
         /// The tower floor (201_Dungeon no) to clear next, from the first floor of
         /// startChallengeTowerRegionNo (101_InitData); the floors below it are cleared.
         /// </summary>
-        public int challengeTowerProgressNo = GameTable.Get("202_Region").Int(GameTable.Get("101_InitData").Int(1, "startChallengeTowerRegionNo"), "startDungeonNo");
+        public int challengeTowerProgressNo = ChallengeTowerStartNo();
         /// <summary>
         /// The cleared floors by dungeon no.
         /// </summary>
@@ -65,25 +65,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Tries a day: chTwTryCount (101_InitData) plus the VIP add (105_VipBenefit; the stand-in
-        /// keeps no VIP level, so level 0) plus the tries bought today.
+        /// Tries a day: chTwTryCount (101_InitData) plus the VIP grade's vipChTwCountAdd
+        /// (105_VipBenefit) plus the tries bought today.
         /// </summary>
         public int challengeTowerTries
         {
-            get { return GameTable.Get("101_InitData").Int(1, "chTwTryCount") + GameTable.Get("105_VipBenefit").Int(0, "vipChTwCountAdd") + challengeTowerEnterBuyCount; }
+            get { return InitData("chTwTryCount") + TableFile.Get("105_VipBenefit").Find(VipGrade()).Int("vipChTwCountAdd") + challengeTowerEnterBuyCount; }
         }
 
         /// <summary>
-        /// The number of creatures in the creature book.
+        /// The tower's first floor: the first dungeon of startChallengeTowerRegionNo (101_InitData).
         /// </summary>
-        public int creatureBookPoint
+        public static int ChallengeTowerStartNo()
         {
-            get
-            {
-                int point = 0;
-                foreach (uint word in CreatureBook()) point += System.Numerics.BitOperations.PopCount(word);
-                return point;
-            }
+            return RegionRow(InitData("startChallengeTowerRegionNo")).Int("startDungeonNo");
         }
     }
 }

@@ -32,6 +32,15 @@ namespace GameServer
         public int lastMixResultId;
         public int lastMixSeedRarity;
 
+        /// <summary>
+        /// A kind held for the first time enters the book and counts for the collecting achievement.
+        /// </summary>
+        public void AddToBook(int creatureDataId)
+        {
+            if (bookDataIds.Add(creatureDataId))
+                achievements.Add(AchieveCreatureCollectFunction, 1);
+        }
+
         public static TableRow CreatureRow(int creatureDataId)
         {
             return TableFile.Get("110_Creature").Find(creatureDataId);
@@ -175,8 +184,7 @@ namespace GameServer
         /// </summary>
         public Creature Leader()
         {
-            Response.Deck deck = decks.Find(d => d.deck_id == selectedDeckId);
-            return deck == null ? null : FindCreature(deck.creature1_id);
+            return FindCreature(selectedDeck.creature1_id);
         }
     }
 }

@@ -29,28 +29,7 @@ namespace GameServer
         /// </summary>
         public bool CanGiveAway(Creature creature)
         {
-            return creature != null && !creature.creature_lock && !decks.Exists(deck => deck.creature1_id == creature.creature_id || deck.creature2_id == creature.creature_id || deck.creature3_id == creature.creature_id || deck.creature4_id == creature.creature_id);
-        }
-
-        /// <summary>
-        /// Adds experience to a creature by 112_CreatureExp (the exp a level needs to the next, per
-        /// its expTable row), up to its maxLevel, where the rest is dropped.
-        /// </summary>
-        public static void AddCreatureExpByTable(Creature creature, int gainExp)
-        {
-            GameTable creatureTable = GameTable.Get("110_Creature");
-            GameTable expTable = GameTable.Get("112_CreatureExp");
-            string[] expRow = expTable.Row(creatureTable.Int(creature.creature_data_id, "expTable"));
-            int maxLevel = creatureTable.Int(creature.creature_data_id, "maxLevel");
-            creature.exp += gainExp;
-            while (creature.level < maxLevel)
-            {
-                int needExp = int.Parse(expRow[creature.level]);
-                if (creature.exp < needExp) break;
-                creature.exp -= needExp;
-                creature.level++;
-            }
-            if (creature.level >= maxLevel) creature.exp = 0;
+            return creature != null && !creature.creature_lock && !IsInDeck(creature.creature_id);
         }
     }
 }

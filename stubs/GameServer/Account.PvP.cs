@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: a player's PvP state (ladder, record, daily win quest) and the points PvP and raids spend and give.
+// Stand-in for the game's servers: a player's PvP state (ladder, record) and selected deck.
 using System;
 using System.Collections.Generic;
 
@@ -14,10 +14,7 @@ namespace GameServer
         /// </summary>
         public const int LadderScoreForVictory = 20;
         public const int LadderScoreForDefeat = 10;
-        public const int StartingBattlePoint = 10;
 
-        public int battlePoint = StartingBattlePoint;
-        public int creaturePoint;
         public int ladderScore;
         public int win;
         public int lose;
@@ -27,10 +24,6 @@ namespace GameServer
         /// </summary>
         public readonly List<Response.DuelRecord> duelRecords = new List<Response.DuelRecord>();
 
-        DateTime _pvpQuestDay;
-        int _pvpQuestWins;
-        readonly List<int> _receivedPvpQuestTiers = new List<int>();
-
         /// <summary>
         /// The league (501_League no) of the ladder score: the first league, in table order, whose
         /// promotion point the score has not reached; the last one promotes no further (0).
@@ -39,36 +32,14 @@ namespace GameServer
         {
             get
             {
-                GameTable leagues = GameTable.Get("501_League");
-                foreach (string[] row in leagues.rows)
+                List<TableRow> leagues = TableFile.Get("501_League").rows;
+                foreach (TableRow row in leagues)
                 {
-                    int promotion = leagues.Int(row, "ladderPointForPromotion");
-                    if (promotion == 0 || ladderScore < promotion) return leagues.Int(row, "no");
+                    int promotion = row.Int("ladderPointForPromotion");
+                    if (promotion == 0 || ladderScore < promotion) return row.no;
                 }
-                return leagues.Int(leagues.rows[leagues.rows.Count - 1], "no");
+                return leagues[leagues.Count - 1].no;
             }
-        }
-
-        /// <summary>
-        /// Today's wins and the 502_LeagueDailyReward tiers received today; a new day starts over.
-        /// </summary>
-        public int pvpQuestWins
-        {
-            get { StartPvpQuestDay(); return _pvpQuestWins; }
-            set { StartPvpQuestDay(); _pvpQuestWins = value; }
-        }
-
-        public List<int> receivedPvpQuestTiers
-        {
-            get { StartPvpQuestDay(); return _receivedPvpQuestTiers; }
-        }
-
-        void StartPvpQuestDay()
-        {
-            if (_pvpQuestDay == DateTime.UtcNow.Date) return;
-            _pvpQuestDay = DateTime.UtcNow.Date;
-            _pvpQuestWins = 0;
-            _receivedPvpQuestTiers.Clear();
         }
 
         public Response.Deck selectedDeck
@@ -85,7 +56,7 @@ namespace GameServer
             Response.Deck deck = selectedDeck;
             foreach (int creatureId in new[] { deck.creature1_id, deck.creature2_id, deck.creature3_id, deck.creature4_id })
             {
-                Creature creature = creatures.Find(owned => owned.creature_id == creatureId);
+                Creature creature = FindCreature(creatureId);
                 if (creature != null) deckCreatures.Add(creature);
             }
             return deckCreatures;
@@ -93,11 +64,7 @@ namespace GameServer
 
         public int leaderCreatureDataId
         {
-            get
-            {
-                List<Creature> deckCreatures = DeckCreatures();
-                return deckCreatures.Count > 0 ? deckCreatures[0].creature_data_id : 0;
-            }
+            get { return Leader() == null ? 0 : Leader().creature_data_id; }
         }
 
         /// <summary>

@@ -15,6 +15,18 @@ namespace GameServer
         /// under this key.
         /// </summary>
         public const int EventDungeonClearFunction = 0;
+        /// <summary>
+        /// The functions the quest tables count, as their descriptions name them: daily quests
+        /// (192) clear dungeons (2) and upgrade creatures (3); achievements (191) clear dungeons (1)
+        /// and collect creatures (2); guild quests (194) win matches (4), donate gold (6) and take
+        /// part in guild raids (7). The PvP daily reward tiers (502) count the same wins.
+        /// </summary>
+        public const int DailyDungeonClearFunction = 2;
+        public const int DailyCreatureUpgradeFunction = 3;
+        public const int AchieveDungeonClearFunction = 1;
+        public const int AchieveCreatureCollectFunction = 2;
+        public const int GuildMatchWinFunction = 4;
+        public const int GuildRaidFunction = 7;
 
         /// <summary>
         /// Progress by quest function (the questFunction or achieveFunc column of the quest's
@@ -40,17 +52,15 @@ namespace GameServer
 
         public readonly QuestBook achievements = new QuestBook();
         public readonly QuestBook eventQuests = new QuestBook();
-        /// <summary>
-        /// Guild exp earned by guild quests, kept with the player until the guild keeps it.
-        /// </summary>
-        public int guildExp;
 
         readonly QuestBook _dailyQuests = new QuestBook();
         readonly QuestBook _guildQuests = new QuestBook();
+        readonly QuestBook _pvpQuests = new QuestBook();
         DateTime _questDay;
 
         /// <summary>
-        /// Daily and guild quests start again each day (UTC).
+        /// Daily, guild and PvP quests (today's wins under GuildMatchWinFunction, the 502 tiers
+        /// received) start again each day (UTC).
         /// </summary>
         public QuestBook dailyQuests
         {
@@ -62,11 +72,16 @@ namespace GameServer
             get { StartQuestDay(); return _guildQuests; }
         }
 
+        public QuestBook pvpQuests
+        {
+            get { StartQuestDay(); return _pvpQuests; }
+        }
+
         void StartQuestDay()
         {
             if (_questDay == DateTime.UtcNow.Date) return;
             _questDay = DateTime.UtcNow.Date;
-            foreach (QuestBook book in new[] { _dailyQuests, _guildQuests })
+            foreach (QuestBook book in new[] { _dailyQuests, _guildQuests, _pvpQuests })
             {
                 book.progress.Clear();
                 book.received.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: a player's other goods, rank experience and the rewards of every kind.
+// Stand-in for the game's servers: a player's rank experience and the rewards of every kind.
 using System.Collections.Generic;
 
 using creatures;
@@ -9,26 +9,10 @@ namespace GameServer
     public partial class Account
     {
         /// <summary>
-        /// No table sets the sweep tickets a new player holds; ten let every sweep be tried.
-        /// </summary>
-        public const int StartingSweepTicket = 10;
-
-        /// <summary>
-        /// Shared by the accounts: Commands.Handle runs one command at a time.
-        /// </summary>
-        public static readonly System.Random random = new System.Random();
-
-        public int crystal;
-        public int token;
-        public int adventPoint;
-        public int sweepTicket = StartingSweepTicket;
-
-        /// <summary>
         /// Gives amount of the reward kind type (an ItemType): a creature of data id no, an item of
-        /// data id no, a draw of a creature or an item (the gacha tickets), goods, rank experience
-        /// or inventory slots. Each creature or item is one Reward carrying it; goods are one
-        /// Reward of the amount. Kinds kept elsewhere (Cp, Bp, guild and raid points) are only
-        /// reported.
+        /// data id no, a draw of a creature or of an item (the gacha tickets; an item draw from the
+        /// 164_ItemGachaRate row no), goods, rank experience or inventory slots. Each creature or
+        /// item is one Reward carrying it; goods are one Reward of the amount.
         /// </summary>
         public List<Response.Reward> GiveReward(int type, int no, int amount)
         {
@@ -38,20 +22,13 @@ namespace GameServer
                 case ItemType.Creature:
                 case ItemType.GachaTicket:
                     for (int i = 0; i < amount; i++)
-                        rewards.Add(NewReward(type, 1, AddCreature((ItemType)type == ItemType.Creature ? no : Draw(TableFile.Get("110_Creature").rows, "getFrequency")), null));
+                        rewards.Add(NewReward(type, 1, AddCreature((ItemType)type == ItemType.Creature ? no : DrawCreatureDataId()), null));
                     return rewards;
                 case ItemType.CreatureItem:
                 case ItemType.ItemGachaTicket:
                     for (int i = 0; i < amount; i++)
-                        rewards.Add(NewReward(type, 1, null, AddItem((ItemType)type == ItemType.CreatureItem ? no : Draw(TableFile.Get("160_CreatureItem").rows, "itemGetFrequency"))));
+                        rewards.Add(NewReward(type, 1, null, AddItem((ItemType)type == ItemType.CreatureItem ? no : DrawItemDataId(no))));
                     return rewards;
-                case ItemType.Gold: gold += amount; break;
-                case ItemType.Gem: gem += amount; break;
-                case ItemType.Ap: actionPoint += amount; break;
-                case ItemType.DC: crystal += amount; break;
-                case ItemType.Token: token += amount; break;
-                case ItemType.AD: adventPoint += amount; break;
-                case ItemType.SweepTicket: sweepTicket += amount; break;
                 case ItemType.User_Exp: GainUserExp(amount); break;
                 case ItemType.InventoryExpansion: creatureInventorySize += amount; break;
                 case ItemType.WeaponInventoryExpansion:
@@ -60,9 +37,20 @@ namespace GameServer
                 case ItemType.RuneInventoryExpansion:
                     itemInventorySizes[type - (int)ItemType.WeaponInventoryExpansion] += amount;
                     break;
+                default: AddGoods((ItemType)type, amount); break;
             }
             rewards.Add(NewReward(type, amount, null, null));
             return rewards;
+        }
+
+        /// <summary>
+        /// A reward named by one value, as mail and the roulette name it: the data id of one
+        /// creature or item, else the amount.
+        /// </summary>
+        public List<Response.Reward> GiveRewardOfValue(ItemType type, int value)
+        {
+            bool isOne = type == ItemType.Creature || type == ItemType.CreatureItem;
+            return GiveReward((int)type, isOne ? value : 0, isOne ? 1 : value);
         }
 
         static Response.Reward NewReward(int type, int value, Creature creature, Item item)
@@ -97,6 +85,26 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A creature of 110_Creature whose gachaClass is set, drawn by getFrequency.
+        /// </summary>
+        public static int DrawCreatureDataId()
+        {
+            return Draw(TableFile.Get("110_Creature").rows.FindAll(row => row.Int("gachaClass") > 0), "getFrequency");
+        }
+
+        /// <summary>
+        /// One of the items of the 164_ItemGachaRate row; with no such row, an item of
+        /// 160_CreatureItem whose gachaClass is set, drawn by itemGetFrequency.
+        /// </summary>
+        public static int DrawItemDataId(int itemGachaRateNo)
+        {
+            TableRow gacha = TableFile.Get("164_ItemGachaRate").Find(itemGachaRateNo);
+            if (gacha != null && 0 < gacha.Ints("getItemNoList").Count)
+                return gacha.Ints("getItemNoList")[random.Next(gacha.Ints("getItemNoList").Count)];
+            return Draw(TableFile.Get("160_CreatureItem").rows.FindAll(row => row.Int("gachaClass") > 0), "itemGetFrequency");
+        }
+
+        /// <summary>
         /// Rank experience: each rank's nextExp (104_UserRank) raises the rank; 0 marks the last one.
         /// </summary>
         public void GainUserExp(int gained)
@@ -107,32 +115,6 @@ namespace GameServer
                 exp -= row.Int("nextExp");
                 rank++;
             }
-        }
-
-        /// <summary>
-        /// Takes amount of the goods kind costType (Gold, Gem or DC) when the player holds it; any
-        /// other kind cannot be paid here. Nothing to pay always succeeds.
-        /// </summary>
-        public ErrorCode Pay(ItemType costType, int amount)
-        {
-            if (amount <= 0)
-                return ErrorCode.kOk;
-            switch (costType)
-            {
-                case ItemType.Gold:
-                    if (gold < amount) return ErrorCode.kInsufficientGold;
-                    gold -= amount;
-                    return ErrorCode.kOk;
-                case ItemType.Gem:
-                    if (gem < amount) return ErrorCode.kInsufficientGem;
-                    gem -= amount;
-                    return ErrorCode.kOk;
-                case ItemType.DC:
-                    if (crystal < amount) return ErrorCode.kInsufficientCrystal;
-                    crystal -= amount;
-                    return ErrorCode.kOk;
-            }
-            return ErrorCode.kCannotBought;
         }
     }
 }

@@ -75,11 +75,5 @@ namespace GameServer
             foreach (SentMail sent in mails) sent.mail.date = (long)(DateTime.UtcNow - sent.sentTime).TotalSeconds;
             return mails;
         }
-
-        public int LeaderCreatureDataId()
-        {
-            Creature leader = creatures.Find(creature => creature.creature_id == decks[0].creature1_id);
-            return leader == null ? 0 : leader.creature_data_id;
-        }
     }
 }

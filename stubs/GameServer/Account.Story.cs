@@ -46,10 +46,8 @@ namespace GameServer
         public readonly Dictionary<int, int> starRewardTiers = new Dictionary<int, int>();
         public PlayingDungeon playingDungeon;
         /// <summary>
-        /// The user ids of the player's friends, who lend their leader in battle, and when each was
-        /// last hired.
+        /// When each friend (friendIds) was last hired to lend their leader in battle.
         /// </summary>
-        public readonly List<int> friendUserIds = new List<int>();
         public readonly Dictionary<int, DateTime> helperHireTimes = new Dictionary<int, DateTime>();
 
         public static TableRow DungeonRow(int dungeonNo)
@@ -65,6 +63,11 @@ namespace GameServer
         public static int InitData(string column)
         {
             return TableFile.Get("101_InitData").rows[0].Int(column);
+        }
+
+        public static int InitCost(string column)
+        {
+            return TableFile.Get("102_InitCost").rows[0].Int(column);
         }
 
         /// <summary>

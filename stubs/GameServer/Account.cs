@@ -26,7 +26,7 @@ namespace GameServer
         public int gold = StartingGold;
         public int gem = StartingGem;
         public int actionPoint = StartingActionPoint;
-        public int guildId;
+        public Guild guild;
         public int selectedDeckId = 1;
         public readonly List<Creature> creatures = new List<Creature>();
         public readonly List<Item> items = new List<Item>();
@@ -57,7 +57,7 @@ namespace GameServer
             creature.level = 1;
             creature.skill_level = 1;
             creatures.Add(creature);
-            bookDataIds.Add(creatureDataId);
+            AddToBook(creatureDataId);
             return creature;
         }
 

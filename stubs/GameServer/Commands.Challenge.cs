@@ -30,9 +30,8 @@ namespace GameServer
         /// </summary>
         List<int> TowerFloors()
         {
-            GameTable dungeons = GameTable.Get("201_Dungeon");
             var floors = new List<int>();
-            for (int no = GameTable.Get("202_Region").Int(GameTable.Get("101_InitData").Int(1, "startChallengeTowerRegionNo"), "startDungeonNo"); no > 0 && !floors.Contains(no); no = dungeons.Int(no, "linkedDungeonNo"))
+            for (int no = Account.ChallengeTowerStartNo(); no > 0 && !floors.Contains(no); no = Account.DungeonRow(no).Int("linkedDungeonNo"))
                 floors.Add(no);
             return floors;
         }
@@ -48,13 +47,12 @@ namespace GameServer
             // The stand-in runs no tower seasons: no reset is planned, and the reward set is the
             // first of 509_ChallengeTowerRewardSet.
             response.challenge_tower_reward_reset_time = -1;
-            response.challenge_tower_reward_id = GameTable.Get("509_ChallengeTowerRewardSet").Int(GameTable.Get("509_ChallengeTowerRewardSet").rows[0], "no");
+            response.challenge_tower_reward_id = TableFile.Get("509_ChallengeTowerRewardSet").rows[0].no;
             response.challenge_tower_info_list = new List<Response.ChallengeTowerInfo>(account.challengeTowerClears.Values);
         }
 
         /// <summary>
-        /// How many other players have cleared the floor (the stand-in's accounts hold no friend
-        /// list of their own).
+        /// How many of the player's friends have cleared the floor.
         /// </summary>
         [Command(C2S_Command.GET_CHALLENGE_TOWER_FRIEND_INFO)]
         void GetChallengeTowerFriendInfo(Session session, Request request, Response response)
@@ -65,7 +63,7 @@ namespace GameServer
                 return;
             }
             int dungeonNo = request.get_challenge_tower_friend_info.dungeon_id;
-            response.challenge_tower_frined_count = new List<Account>(_accountsByUserId.Values).FindAll(account => account != session.account && account.challengeTowerClears.ContainsKey(dungeonNo)).Count;
+            response.challenge_tower_frined_count = new List<int>(session.account.friendIds).FindAll(userId => _accountsByUserId[userId].challengeTowerClears.ContainsKey(dungeonNo)).Count;
         }
 
         /// <summary>
@@ -76,8 +74,7 @@ namespace GameServer
         void EnterChallengeTower(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable dungeons = GameTable.Get("201_Dungeon");
-            string[] floor = request.challenge_tower_info == null ? null : dungeons.Row(request.challenge_tower_info.dungeon_id);
+            TableRow floor = request.challenge_tower_info == null ? null : Account.DungeonRow(request.challenge_tower_info.dungeon_id);
             if (floor == null || !TowerFloors().Contains(request.challenge_tower_info.dungeon_id) || request.challenge_tower_info.dungeon_id > account.challengeTowerProgressNo)
                 response.error_code = (int)ErrorCode.kInvalidDungeonID;
             else if (account.challengeTowerEnterCount >= account.challengeTowerTries)
@@ -91,9 +88,8 @@ namespace GameServer
             response.dungeon_info.area_data_ids = new List<int>();
             response.dungeon_info.dropped_creature = new List<int>();
             response.dungeon_info.dropped_item = new List<int>();
-            string[] areaColumns = { "areaNoList", "areaNoList2", "areaNoList3", "areaNoList4", "areaNoList5" };
-            for (int i = 0; i < dungeons.Int(floor, "areaCount") && i < areaColumns.Length; i++)
-                if (dungeons.Int(floor, areaColumns[i]) > 0) response.dungeon_info.area_data_ids.Add(dungeons.Int(floor, areaColumns[i]));
+            for (int i = 0; i < floor.Int("areaCount") && i < floor.Ints("areaNoList").Count; i++)
+                if (floor.IntAt("areaNoList", i) > 0) response.dungeon_info.area_data_ids.Add(floor.IntAt("areaNoList", i));
         }
 
         [Command(C2S_Command.ABANDON_CHALLENGE_TOWER)]
@@ -120,18 +116,16 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kInsufficientCount;
                 return;
             }
-            GameTable dungeons = GameTable.Get("201_Dungeon");
             string[] gradeColumns = { null, "bronzeGradeGold", "silverGradeGold", "goldGradeGold" };
             int gainGold = 0;
             foreach (Response.ChallengeTowerInfo clear in account.challengeTowerClears.Values)
-                if (clear.challenge_tower_clear_grade > 0) gainGold += dungeons.Int(clear.challenge_tower_dungeon_id, gradeColumns[clear.challenge_tower_clear_grade]);
+                if (clear.challenge_tower_clear_grade > 0) gainGold += Account.DungeonRow(clear.challenge_tower_dungeon_id).Int(gradeColumns[clear.challenge_tower_clear_grade]);
             account.gold += gainGold;
             account.challengeTowerSweepCount++;
             response.sweep_dungeon_result = new Response.SweepDungeonResult();
             response.sweep_dungeon_result.gain_gold = gainGold;
             response.server_gold = account.gold;
-            Guild guild = GuildOf(account);
-            if (guild != null) response.server_guild_exp = guild.exp;
+            if (account.guild != null) response.server_guild_exp = account.guild.exp;
         }
 
         /// <summary>
@@ -179,10 +173,8 @@ namespace GameServer
             }
             response.rewards = new List<Response.Reward>();
             if (run.wave_count != 100 || account.isChallengeArenaClearRewarded) return;
-            GameTable weekly = GameTable.Get("206_WeeklyEventDungeonList");
-            string[] clearReward = weekly.rows.Find(row => weekly.Int(row, "openRegion") == GameTable.Get("101_InitData").Int(1, "startChallengeArenaRegionNo"));
-            Response.Reward reward = clearReward == null ? null : GiveTableReward(account, (ItemType)weekly.Int(clearReward, "arenaClearRewardType"), weekly.Int(clearReward, "arenaClearRewardNo"), weekly.Int(clearReward, "arenaClearRewardAmount"));
-            if (reward != null) response.rewards.Add(reward);
+            TableRow clearReward = TableFile.Get("206_WeeklyEventDungeonList").rows.Find(row => row.Int("openRegion") == Account.InitData("startChallengeArenaRegionNo"));
+            if (clearReward != null) AddTableReward(account, response, clearReward.Int("arenaClearRewardType"), clearReward.Int("arenaClearRewardNo"), clearReward.Int("arenaClearRewardAmount"));
             account.isChallengeArenaClearRewarded = true;
         }
 
@@ -242,11 +234,10 @@ namespace GameServer
                 info.rank = ranked.IndexOf(account) + 1;
                 info.nickname = account.nickname;
                 info.leader_creature_data_id = account.leaderCreatureDataId;
-                Guild guild = GuildOf(account);
-                if (guild != null)
+                if (account.guild != null)
                 {
-                    info.guild_name = guild.name;
-                    info.guild_mark = guild.mark;
+                    info.guild_name = account.guild.name;
+                    info.guild_mark = account.guild.mark;
                 }
                 return info;
             });
@@ -272,27 +263,26 @@ namespace GameServer
                 info.win = account.win;
                 info.lose = account.lose;
                 info.leader_creature_data_id = account.leaderCreatureDataId;
-                Guild guild = GuildOf(account);
-                if (guild != null)
+                if (account.guild != null)
                 {
-                    info.guild_name = guild.name;
-                    info.guild_mark = guild.mark;
-                    info.guild_level = guild.level;
-                    info.guild_member_count = guild.members.Count;
+                    info.guild_name = account.guild.name;
+                    info.guild_mark = account.guild.mark;
+                    info.guild_level = account.guild.level;
+                    info.guild_member_count = account.guild.members.Count;
                 }
                 return info;
             });
         }
 
         /// <summary>
-        /// The players by creature book point (Account.creatureBookPoint).
+        /// The players by creature book point (Account.CreatureBookPoint).
         /// </summary>
         [Command(C2S_Command.GET_CREATURE_BOOK_POINT_RANKING)]
         void GetCreatureBookPointRanking(Session session, Request request, Response response)
         {
-            List<Account> ranked = Ranked(account => true, (a, b) => b.creatureBookPoint.CompareTo(a.creatureBookPoint));
+            List<Account> ranked = Ranked(account => true, (a, b) => b.CreatureBookPoint().CompareTo(a.CreatureBookPoint()));
             response.my_ranking = ranked.IndexOf(session.account) + 1;
-            response.creature_book_point = session.account.creatureBookPoint;
+            response.creature_book_point = session.account.CreatureBookPoint();
             response.creature_book_point_rank_list = ranked.ConvertAll(account =>
             {
                 var info = new Response.CreatureBookPointRankInfo();
@@ -301,12 +291,11 @@ namespace GameServer
                 info.user_rank = account.rank;
                 info.nickname = account.nickname;
                 info.leader_creature_data_id = account.leaderCreatureDataId;
-                info.creature_book_point = account.creatureBookPoint;
-                Guild guild = GuildOf(account);
-                if (guild != null)
+                info.creature_book_point = account.CreatureBookPoint();
+                if (account.guild != null)
                 {
-                    info.guild_name = guild.name;
-                    info.guild_mark = guild.mark;
+                    info.guild_name = account.guild.name;
+                    info.guild_mark = account.guild.mark;
                 }
                 return info;
             });

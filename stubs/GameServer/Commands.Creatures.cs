@@ -40,7 +40,7 @@ namespace GameServer
                 account.gold += (int)(sellGold + (creature.level - 1) * 0.05f * sellGold);
             }
             account.RemoveCreatures(sold);
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         int MaxSkillLevel(Creature creature)
@@ -69,7 +69,7 @@ namespace GameServer
             if (error != ErrorCode.kOk)
                 return;
             creature.skill_level++;
-            SetGoods(session.account, response);
+            session.account.SetGoods(response);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace GameServer
             if (error != ErrorCode.kOk)
                 return;
             creature.skill_upgrade_level++;
-            SetGoods(session.account, response);
+            session.account.SetGoods(response);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace GameServer
         /// <summary>
         /// Feeds creature_list to creature_id for their levelUpCostGold: each feed gives its basicExp
         /// plus 10% a level above 1, 20% more of the same element (UpgradeViewBase.CalculateGainExp);
-        /// a great or super upgrade multiplies it by 1.5 or 2.
+        /// a great or super upgrade multiplies it by 1.5 or 2. It counts for the daily quests.
         /// </summary>
         [Command(C2S_Command.UPGRADE_CREATURE)]
         void UpgradeCreature(Session session, Request request, Response response)
@@ -144,8 +144,9 @@ namespace GameServer
             float multiplier = response.upgrade_type == Response.UpgradeType.SUPER_UPGRADE ? 2f : response.upgrade_type == Response.UpgradeType.GREAT_UPGRADE ? 1.5f : 1f;
             Account.GainCreatureExp(creature, (int)((int)gain * multiplier));
             account.RemoveCreatures(feeds);
+            account.dailyQuests.Add(Account.DailyCreatureUpgradeFunction, 1);
             response.upgrade_creature = creature;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -189,7 +190,7 @@ namespace GameServer
             account.RemoveCreatures(feeds);
             response.upgrade_type = Response.UpgradeType.NORMAL_UPGRADE;
             response.upgrade_creature = creature;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -225,10 +226,10 @@ namespace GameServer
             creature.transcendence_level = 0;
             creature.transcendence_exp = 0;
             creature.plus_bonus_rate = 0;
-            account.bookDataIds.Add(creature.creature_data_id);
+            account.AddToBook(creature.creature_data_id);
             account.RemoveCreatures(feeds);
             response.upgrade_creature = creature;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -286,7 +287,7 @@ namespace GameServer
                 creature.plus_bonus_rate += Account.ReinforceFailBonusRate;
             account.RemoveCreatures(feeds);
             response.upgrade_creature = creature;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>

@@ -17,15 +17,9 @@ namespace GameServer
     {
         readonly Dictionary<int, Guild> _guilds = new Dictionary<int, Guild>();
 
-        Guild GuildOf(Account account)
-        {
-            Guild guild;
-            return _guilds.TryGetValue(account.guildId, out guild) && guild.members.ContainsKey(account.userId) ? guild : null;
-        }
-
         Guild MyGuild(Session session, Response response)
         {
-            Guild guild = GuildOf(session.account);
+            Guild guild = session.account.guild;
             if (guild == null) response.error_code = (int)ErrorCode.kNotBelongGuild;
             return guild;
         }
@@ -53,7 +47,7 @@ namespace GameServer
         [Command(C2S_Command.GET_MY_GUILD_INFO)]
         void GetMyGuild(Session session, Request request, Response response)
         {
-            Guild guild = GuildOf(session.account);
+            Guild guild = session.account.guild;
             if (guild != null) response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
         }
 
@@ -88,7 +82,7 @@ namespace GameServer
                 return;
             }
             _guilds.Remove(guild.id);
-            session.account.guildId = 0;
+            session.account.guild = null;
         }
 
         /// <summary>
@@ -111,7 +105,7 @@ namespace GameServer
             if (level == GuildMemberLevel.Kickout)
             {
                 guild.members.Remove(request.user_id);
-                _accountsByUserId[request.user_id].guildId = 0;
+                _accountsByUserId[request.user_id].guild = null;
             }
             else
                 guild.members[request.user_id] = level;
@@ -150,18 +144,18 @@ namespace GameServer
             }
             if (!request.reject)
             {
-                if (GuildOf(applicant) != null)
+                if (applicant.guild != null)
                 {
                     response.error_code = (int)ErrorCode.kAlreadyGuildMember;
                     return;
                 }
-                if (guild.members.Count >= GameTable.Get("511_GuildLevel").Int(guild.level, "memberMaxCount"))
+                if (guild.members.Count >= TableFile.Get("511_GuildLevel").Find(guild.level).Int("memberMaxCount"))
                 {
                     response.error_code = (int)ErrorCode.kGuildMemberFull;
                     return;
                 }
                 guild.members[applicant.userId] = GuildMemberLevel.Normal;
-                applicant.guildId = guild.id;
+                applicant.guild = guild;
                 guild.Log(LogRemainType.GuildLog, MessageParsingType.NewJoinedMember, applicant.nickname);
             }
             line.deleted = true;
@@ -178,18 +172,18 @@ namespace GameServer
             Guild guild = MyGuild(session, response);
             if (guild == null) return;
             Account account = session.account;
-            Creature creature = account.creatures.Find(owned => owned.creature_id == request.creature_id);
+            Creature creature = account.FindCreature(request.creature_id);
             if (creature == null)
             {
                 response.error_code = (int)ErrorCode.kInvalidCreatureID;
                 return;
             }
-            if (account.requestedCreatureId > 0 || creature.level >= GameTable.Get("110_Creature").Int(creature.creature_data_id, "maxLevel"))
+            if (account.requestedCreatureId > 0 || creature.level >= Account.CreatureRow(creature.creature_data_id).Int("maxLevel"))
             {
                 response.error_code = (int)ErrorCode.kCannotRequestUpgrade;
                 return;
             }
-            if (DateTime.UtcNow < account.requestedCreatureTime.AddSeconds(GameTable.Get("101_InitData").Int(1, "guildEnforceRequestCooldown")))
+            if (DateTime.UtcNow < account.requestedCreatureTime.AddSeconds(Account.InitData("guildEnforceRequestCooldown")))
             {
                 response.error_code = (int)ErrorCode.kCooldown;
                 return;
@@ -198,7 +192,7 @@ namespace GameServer
             line.ment = request.chat_ment;
             line.creature_data_id = creature.creature_data_id;
             line.level = creature.level;
-            guild.chat.Add(line);
+            PostGuildLine(session, guild, line);
             account.requestedCreatureId = creature.creature_id;
             account.requestedCreatureChatId = line.chat_id;
             account.requestedCreatureTime = DateTime.UtcNow;
@@ -216,14 +210,13 @@ namespace GameServer
             Account account = session.account;
             Request.SupportCreatureInfo support = request.support_creature_info;
             Account target;
-            if (support == null || !_accountsByUserId.TryGetValue(support.target_user_id, out target) || target == account || GuildOf(target) != guild || target.requestedCreatureChatId != support.chat_id || target.requestedCreatureId <= 0)
+            if (support == null || !_accountsByUserId.TryGetValue(support.target_user_id, out target) || target == account || target.guild != guild || target.requestedCreatureChatId != support.chat_id || target.requestedCreatureId <= 0)
             {
                 response.error_code = (int)ErrorCode.kWrongChatID;
                 return;
             }
-            GameTable init = GameTable.Get("101_InitData");
             List<Creature> given = account.creatures.FindAll(owned => support.creature_ids.Contains(owned.creature_id));
-            if (given.Count == 0 || given.Count != support.creature_ids.Count || !given.TrueForAll(account.CanGiveAway) || given.Count > init.Int(1, "guildEnforceSupportMaxCount") || target.receivedSupportCreatures.Count + given.Count > init.Int(1, "guildEnforceRequestMaxCount"))
+            if (given.Count == 0 || given.Count != support.creature_ids.Count || !given.TrueForAll(account.CanGiveAway) || given.Count > Account.InitData("guildEnforceSupportMaxCount") || target.receivedSupportCreatures.Count + given.Count > Account.InitData("guildEnforceRequestMaxCount"))
             {
                 response.error_code = (int)ErrorCode.kCannotSupportUpgrade;
                 return;
@@ -248,21 +241,20 @@ namespace GameServer
         void UpgradeReceivedSupportCreature(Session session, Request request, Response response)
         {
             Account account = session.account;
-            Creature creature = account.creatures.Find(owned => owned.creature_id == account.requestedCreatureId);
+            Creature creature = account.FindCreature(account.requestedCreatureId);
             if (creature == null || account.receivedSupportCreatures.Count == 0)
             {
                 response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
                 return;
             }
-            GameTable creatureTable = GameTable.Get("110_Creature");
             float gainExp = 0;
             foreach (Creature received in account.receivedSupportCreatures)
             {
-                float basicExp = creatureTable.Int(received.creature_data_id, "basicExp");
-                bool isSameElemental = creatureTable.Int(received.creature_data_id, "elemental") == creatureTable.Int(creature.creature_data_id, "elemental");
+                float basicExp = Account.CreatureRow(received.creature_data_id).Int("basicExp");
+                bool isSameElemental = Account.CreatureRow(received.creature_data_id).Int("elemental") == Account.CreatureRow(creature.creature_data_id).Int("elemental");
                 gainExp += (basicExp + (received.level - 1) * 0.1f * basicExp) * (isSameElemental ? 1.3f : 1.1f);
             }
-            Account.AddCreatureExpByTable(creature, (int)gainExp);
+            Account.GainCreatureExp(creature, (int)gainExp);
             account.receivedSupportCreatures.Clear();
             CloseUpgradeRequest(account);
             response.upgrade_creature = creature;
@@ -286,7 +278,7 @@ namespace GameServer
 
         void CloseUpgradeRequest(Account account)
         {
-            Guild guild = GuildOf(account);
+            Guild guild = account.guild;
             Response.ChatMessage line = guild == null ? null : guild.chat.Find(chat => chat.chat_id == account.requestedCreatureChatId);
             if (line != null) line.deleted = true;
             account.requestedCreatureId = 0;
@@ -299,7 +291,7 @@ namespace GameServer
         [Command(C2S_Command.GET_RAIDS)]
         void GetRaids(Session session, Request request, Response response)
         {
-            Guild guild = GuildOf(session.account);
+            Guild guild = session.account.guild;
             response.raid_list = guild == null ? new List<Response.RaidInfo>() : guild.raids.ConvertAll(raid => raid.Refresh());
         }
 
@@ -325,7 +317,7 @@ namespace GameServer
             Raid raid = MyRaid(guild, request.raid_id, response);
             if (raid == null) return;
             Account account = session.account;
-            Creature creature = account.creatures.Find(owned => owned.creature_id == request.creature_id);
+            Creature creature = account.FindCreature(request.creature_id);
             if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.NotOpened || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
             {
                 response.error_code = (int)ErrorCode.kCannotDonate;
@@ -343,7 +335,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Starts an attempt on a raid boss in battle, for the raid's requireBp battle points.
+        /// Starts an attempt on a raid boss in battle, for the raid's requireBp battle points; it
+        /// counts for the guild quests.
         /// </summary>
         [Command(C2S_Command.TRY_RAID)]
         void TryRaid(Session session, Request request, Response response)
@@ -361,6 +354,7 @@ namespace GameServer
             if (response.error_code != 0) return;
             account.battlePoint -= raid.requiredBattlePoint;
             raid.tryingUserIds.Add(account.userId);
+            account.guildQuests.Add(Account.GuildRaidFunction, 1);
             response.try_raid_info = new Response.TryRaidInfo();
             response.try_raid_info.remain_boss_hp = raid.info.boss_hp;
             response.try_raid_info.gem_attack_id = raid.gemAttackId;
@@ -448,8 +442,7 @@ namespace GameServer
         /// </summary>
         List<Response.UserRaidRankInfo> UserRaidRanking(int week)
         {
-            var ranked = new List<Account>(_accountsByUserId.Values).FindAll(account => account.raidDamageByWeek.ContainsKey(week));
-            ranked.Sort((a, b) => b.raidDamageByWeek[week].CompareTo(a.raidDamageByWeek[week]));
+            List<Account> ranked = Ranked(account => account.raidDamageByWeek.ContainsKey(week), (a, b) => b.raidDamageByWeek[week].CompareTo(a.raidDamageByWeek[week]));
             return ranked.ConvertAll(account =>
             {
                 var info = new Response.UserRaidRankInfo();
@@ -470,7 +463,7 @@ namespace GameServer
         {
             var ranked = new List<Guild>(_guilds.Values).FindAll(guild => guild.raidDamageByWeek.ContainsKey(week));
             ranked.Sort((a, b) => b.raidDamageByWeek[week].CompareTo(a.raidDamageByWeek[week]));
-            response.my_ranking = ranked.IndexOf(GuildOf(session.account)) + 1;
+            response.my_ranking = ranked.IndexOf(session.account.guild) + 1;
             response.guild_raid_rank_list = ranked.ConvertAll(guild =>
             {
                 var info = new Response.GuildRaidRankInfo();

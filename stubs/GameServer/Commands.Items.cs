@@ -55,7 +55,7 @@ namespace GameServer
             Account.GainItemExp(item, (int)((int)gain * multiplier));
             account.items.RemoveAll(feeds.Contains);
             response.item = item;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace GameServer
             account.RemoveCreatures(creatureFeeds);
             account.items.RemoveAll(itemFeeds.Contains);
             response.item = item;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace GameServer
                 account.gold += (int)(sellGold + (item.level - 1) * 0.05f * sellGold);
             }
             account.items.RemoveAll(sold.Contains);
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -158,18 +158,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// An item draw: itemValue items, each one of the itemIndex row of 164_ItemGachaRate (or, with
-        /// no such row, drawn by itemGetFrequency), each needing a free slot of its kind.
+        /// An item draw: itemValue items of Account.DrawItemDataId(itemIndex), each needing a free
+        /// slot of its kind.
         /// </summary>
         [ShopProduct(ItemType.ItemGacha)]
+        [ShopProduct(ItemType.StreakItemGacha)]
+        [ShopProduct(ItemType.ItemGachaTicket)]
+        [ShopProduct(ItemType.EventItemGacha)]
         ErrorCode DrawItems(Session session, Request request, Response response, TableRow product)
         {
             Account account = session.account;
-            TableRow gacha = TableFile.Get("164_ItemGachaRate").Find(product.Int("itemIndex"));
             var drawn = new List<int>();
             for (int i = 0; i < product.Int("itemValue"); i++)
-                drawn.Add(gacha != null && 0 < gacha.Ints("getItemNoList").Count ? gacha.Ints("getItemNoList")[Account.random.Next(gacha.Ints("getItemNoList").Count)]
-                    : Account.Draw(TableFile.Get("160_CreatureItem").rows, "itemGetFrequency"));
+                drawn.Add(Account.DrawItemDataId(product.Int("itemIndex")));
             foreach (int itemDataId in drawn)
                 if (Account.ItemRow(itemDataId) == null || account.FreeItemSlots((CreatureItemType)Account.ItemRow(itemDataId).Int("itemType"))
                     < drawn.FindAll(id => Account.ItemRow(id).Int("itemType") == Account.ItemRow(itemDataId).Int("itemType")).Count)

@@ -72,22 +72,8 @@ namespace GameServer
             {
                 account.receivedPlayTimeRewards.Add(row.no);
                 response.rewards = account.GiveReward(row.Int("playTimeRewardType"), row.Int("playTimeRewardNo"), row.Int("playTimeRewardAmount"));
-                SetGoods(account, response);
+                account.SetGoods(response);
             }
-        }
-
-        /// <summary>
-        /// The goods totals that replies carry after a change.
-        /// </summary>
-        static void SetGoods(Account account, Response response)
-        {
-            response.server_gold = account.gold;
-            response.server_gem = account.gem;
-            response.server_ap = account.actionPoint;
-            response.server_crystal = account.crystal;
-            response.server_token = account.token;
-            response.server_advent_point = account.adventPoint;
-            response.server_sweep_ticket = account.sweepTicket;
         }
     }
 }

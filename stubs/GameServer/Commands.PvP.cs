@@ -45,41 +45,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Grants a reward of the game's tables (an ItemType, a table no, an amount) for the kinds
-        /// the stand-in keeps: points and currencies, creatures, guild gold; others are refused
-        /// (null).
-        /// </summary>
-        Response.Reward GiveTableReward(Account account, ItemType type, int no, int amount)
-        {
-            var reward = new Response.Reward();
-            reward.type = (int)type;
-            reward.value = amount;
-            switch (type)
-            {
-                case ItemType.Ap: account.actionPoint += amount; break;
-                case ItemType.Bp: account.battlePoint += amount; break;
-                case ItemType.Cp: account.creaturePoint += amount; break;
-                case ItemType.Gem: account.gem += amount; break;
-                case ItemType.Gold: account.gold += amount; break;
-                case ItemType.Creature:
-                    for (int i = 0; i < amount; i++) reward.creature = account.AddCreature(no);
-                    break;
-                case ItemType.GuildGold:
-                    Guild guild = GuildOf(account);
-                    if (guild == null) return null;
-                    guild.gold += amount;
-                    break;
-                default:
-                    Console.Error.WriteLine("GameServer: no reward of type " + type);
-                    return null;
-            }
-            return reward;
-        }
-
-        /// <summary>
         /// Matches the player with the stand-in's opponent: for a friendly match the friend's
-        /// deck (user_id), for a tutorial match a level 1 bot, else the other account with a deck
-        /// whose ladder score is nearest, or a bot at the player's leader's level.
+        /// deck (user_id: a friend, kNoFriend, who is online, kFriendNotConnected), for a tutorial
+        /// match a level 1 bot, else the other account with a deck whose ladder score is nearest,
+        /// or a bot at the player's leader's level.
         /// </summary>
         [Command(C2S_Command.REQUEST_MATCH)]
         void RequestMatch(Session session, Request request, Response response)
@@ -88,11 +57,13 @@ namespace GameServer
             Account opponent = null;
             if (request.friendly_match)
             {
-                if (!_accountsByUserId.TryGetValue(request.user_id, out opponent) || opponent == account)
-                {
-                    response.error_code = (int)ErrorCode.kNotExistUser;
+                opponent = OtherAccount(session, request.user_id);
+                if (opponent == null || !account.friendIds.Contains(opponent.userId))
+                    response.error_code = (int)ErrorCode.kNoFriend;
+                else if (!IsOnline(session, opponent))
+                    response.error_code = (int)ErrorCode.kFriendNotConnected;
+                if (response.error_code != 0)
                     return;
-                }
             }
             else if (!request.tutorial_match)
                 foreach (Account other in _accountsByUserId.Values)
@@ -115,18 +86,17 @@ namespace GameServer
                 duel.isMatched = true;
                 var notify = new Response();
                 notify.arena_server_info = ServerInfo(session);
-                Duel.Notify(session, S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
+                session.Notify(S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
             });
         }
 
         Response.DuelSnapshot.DuelerInfo Dueler(Account account)
         {
             Response.DuelSnapshot.DuelerInfo info = Duel.Dueler(account.userId, account.nickname, account.rank, account.league, account.ladderScore, account.DeckCreatures(), account.items);
-            Guild guild = GuildOf(account);
-            if (guild != null)
+            if (account.guild != null)
             {
-                info.guild_name = guild.name;
-                info.guild_mark = guild.mark;
+                info.guild_name = account.guild.name;
+                info.guild_mark = account.guild.mark;
             }
             return info;
         }
@@ -144,13 +114,13 @@ namespace GameServer
                 return;
             }
             duel.isOver = true;
-            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
+            Later(0, () => session.Notify(S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
         }
 
         /// <summary>
-        /// SERVER_LOGIN as Commands answers it; a matched player's next connection is the arena
-        /// one, which gets NOTIFY_OPPONENT_INFO with the duel, and one logging in again during the
-        /// duel takes its place.
+        /// SERVER_LOGIN binds the account of user_id; a matched player's next connection is the
+        /// arena one, which gets NOTIFY_OPPONENT_INFO with the duel, and one logging in again
+        /// during the duel takes its place.
         /// </summary>
         [Command(C2S_Command.SERVER_LOGIN)]
         void ServerLoginToArena(Session session, Request request, Response response)
@@ -165,7 +135,7 @@ namespace GameServer
             {
                 var notify = new Response();
                 notify.duel_snapshot = duel.snapshot;
-                Duel.Notify(session, S2C_Command.NOTIFY_OPPONENT_INFO, notify);
+                session.Notify(S2C_Command.NOTIFY_OPPONENT_INFO, notify);
             });
         }
 
@@ -199,7 +169,7 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
                 return;
             }
-            Later(0, () => Duel.Notify(session, Duel.ReadyOk, new Response()));
+            Later(0, () => session.Notify(Duel.ReadyOk, new Response()));
         }
 
         /// <summary>
@@ -215,7 +185,7 @@ namespace GameServer
             {
                 var notify = new Response();
                 notify.connected_opponent = false;
-                Duel.Notify(session, S2C_Command.NOTIFY_START_DUEL, notify);
+                session.Notify(S2C_Command.NOTIFY_START_DUEL, notify);
             });
         }
 
@@ -268,7 +238,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
+            Later(0, () => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
         }
 
         [Command(C2S_Command.GIVE_UP)]
@@ -305,23 +275,23 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            GameTable macros = GameTable.Get("503_PvpChatMacro");
-            string[] sent = macros.Row(request.macro_chat_no);
+            TableFile macros = TableFile.Get("503_PvpChatMacro");
+            TableRow sent = macros.Find(request.macro_chat_no);
             if (sent == null)
             {
                 response.error_code = (int)ErrorCode.kInvalidIndex;
                 return;
             }
-            List<string[]> answers = macros.rows.FindAll(row => macros.Int(row, "pvpMacroType") == macros.Int(sent, "pvpMacroType"));
+            List<TableRow> answers = macros.rows.FindAll(row => row.Int("pvpMacroType") == sent.Int("pvpMacroType"));
             var notify = new Response();
-            notify.macro_chat_no = macros.Int(answers[Random.Shared.Next(answers.Count)], "no");
-            Later(0, () => Duel.Notify(session, S2C_Command.NOTIFY_MACRO_CHAT, notify));
+            notify.macro_chat_no = answers[Account.random.Next(answers.Count)].no;
+            Later(0, () => session.Notify(S2C_Command.NOTIFY_MACRO_CHAT, notify));
         }
 
         /// <summary>
         /// Settles a duel: a ranked win adds LadderScoreForVictory and the league's win bonus
-        /// (501_League bonusRewardGold and bonusRewardCp) and counts for the daily win quest, a
-        /// ranked defeat takes LadderScoreForDefeat; friendly duels change neither. The player's
+        /// (501_League bonusRewardGold and bonusRewardCp) and counts for the PvP daily reward
+        /// tiers and the guild quests, a ranked defeat takes LadderScoreForDefeat; friendly duels change neither. The player's
         /// record gets the duel, and NOTIFY_GAME_OVER tells the result.
         /// </summary>
         void EndDuel(Duel duel, Response.DuelResult.Result result)
@@ -339,13 +309,14 @@ namespace GameServer
                 account.successiveVictories++;
                 if (!duel.isFriendly)
                 {
-                    GameTable leagues = GameTable.Get("501_League");
-                    duelResult.reward_gold = leagues.Int(account.league, "bonusRewardGold");
-                    duelResult.reward_cp = leagues.Int(account.league, "bonusRewardCp");
+                    TableRow league = TableFile.Get("501_League").Find(account.league);
+                    duelResult.reward_gold = league.Int("bonusRewardGold");
+                    duelResult.reward_cp = league.Int("bonusRewardCp");
                     account.gold += duelResult.reward_gold;
                     account.creaturePoint += duelResult.reward_cp;
                     account.ladderScore += Account.LadderScoreForVictory;
-                    account.pvpQuestWins++;
+                    account.pvpQuests.Add(Account.GuildMatchWinFunction, 1);
+                    account.guildQuests.Add(Account.GuildMatchWinFunction, 1);
                 }
             }
             else if (result == Response.DuelResult.Result.DEFEAT)
@@ -369,7 +340,7 @@ namespace GameServer
 
             var notify = new Response();
             notify.duel_result = duelResult;
-            Duel.Notify(duel.arenaSession ?? duel.gameSession, S2C_Command.NOTIFY_GAME_OVER, notify);
+            (duel.arenaSession ?? duel.gameSession).Notify(S2C_Command.NOTIFY_GAME_OVER, notify);
         }
 
         [Command(C2S_Command.GET_DUEL_RECORD)]
@@ -385,11 +356,10 @@ namespace GameServer
         void GetPvpQuestProgress(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable tiers = GameTable.Get("502_LeagueDailyReward");
             response.pvp_quest = new Response.PvpQuest();
-            response.pvp_quest.tier = tiers.rows.ConvertAll(row => tiers.Int(row, "no"));
-            response.pvp_quest.receive_reward = response.pvp_quest.tier.ConvertAll(account.receivedPvpQuestTiers.Contains);
-            response.pvp_quest.quest_count = account.pvpQuestWins;
+            response.pvp_quest.tier = TableFile.Get("502_LeagueDailyReward").rows.ConvertAll(row => row.no);
+            response.pvp_quest.receive_reward = response.pvp_quest.tier.ConvertAll(account.pvpQuests.received.Contains);
+            response.pvp_quest.quest_count = account.pvpQuests.Progress(Account.GuildMatchWinFunction);
         }
 
         /// <summary>
@@ -399,23 +369,16 @@ namespace GameServer
         void ReceivePvpQuestReward(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable tiers = GameTable.Get("502_LeagueDailyReward");
-            string[] tier = tiers.Row(request.quest_func);
+            TableRow tier = TableFile.Get("502_LeagueDailyReward").Find(request.quest_func);
             if (tier == null)
                 response.error_code = (int)ErrorCode.kInvalidQuestFunc;
-            else if (account.pvpQuestWins < tiers.Int(tier, "functionValue"))
+            else if (account.pvpQuests.Progress(Account.GuildMatchWinFunction) < tier.Int("functionValue"))
                 response.error_code = (int)ErrorCode.kInCompleteQuest;
-            else if (account.receivedPvpQuestTiers.Contains(request.quest_func))
+            else if (account.pvpQuests.received.Contains(tier.no))
                 response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
             if (response.error_code != 0) return;
-            Response.Reward reward = GiveTableReward(account, (ItemType)tiers.Int(tier, "rewardType"), 0, tiers.Int(tier, "rewardAmount"));
-            if (reward == null)
-            {
-                response.error_code = (int)ErrorCode.kNoExistReward;
-                return;
-            }
-            account.receivedPvpQuestTiers.Add(request.quest_func);
-            response.rewards = new List<Response.Reward> { reward };
+            account.pvpQuests.received.Add(tier.no);
+            AddTableReward(account, response, tier.Int("rewardType"), 0, tier.Int("rewardAmount"));
         }
 
         /// <summary>
@@ -441,7 +404,7 @@ namespace GameServer
             line.reward_ladder_score = record.reward_ladder_score;
             line.ladder_score = account.ladderScore;
             line.league = account.league;
-            guild.chat.Add(line);
+            PostGuildLine(session, guild, line);
         }
     }
 }

@@ -24,60 +24,55 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A table's reward: amount creatures or items of data id (or drawn from gacha product) no,
-        /// or amount goods.
+        /// A table's reward (Account.GiveReward) and the goods totals.
         /// </summary>
-        static void AddTableReward(Account account, Response response, ItemType type, int no, int amount)
+        static void AddTableReward(Account account, Response response, int type, int no, int amount)
         {
-            if (type == ItemType.Creature || type == ItemType.CreatureItem || type == ItemType.GachaTicket || type == ItemType.ItemGachaTicket)
-                for (int i = 0; i < amount; i++) response.rewards.Add(account.GiveReward(type, no));
-            else
-                response.rewards.Add(account.GiveReward(type, amount));
-            account.SetBalances(response);
+            response.rewards.AddRange(account.GiveReward(type, no, amount));
+            account.SetGoods(response);
         }
 
         /// <summary>
         /// The quest rows of a table (daily or guild) but the milestones, each by its function: -1
         /// once received.
         /// </summary>
-        static void AddQuestProgress(GameTable table, Account.QuestBook book, int milestoneFunction, List<Response.Achievement> list)
+        static void AddQuestProgress(TableFile table, Account.QuestBook book, int milestoneFunction, List<Response.Achievement> list)
         {
-            foreach (int no in table.nos)
+            foreach (TableRow row in table.rows)
             {
-                int function = table.Int(no, "questFunction");
+                int function = row.Int("questFunction");
                 if (function == milestoneFunction) continue;
-                list.Add(Progress(function, no, book.received.Contains(no) ? -1 : book.Progress(function)));
+                list.Add(Progress(function, row.no, book.received.Contains(row.no) ? -1 : book.Progress(function)));
             }
         }
 
         /// <summary>
-        /// The row that quest_func names by its function (not a milestone), or 0; its progress must
+        /// The row that quest_func names by its function (not a milestone), or null; its progress must
         /// reach functionValue and its reward not yet be received.
         /// </summary>
-        static ErrorCode QuestRewardRefusal(GameTable table, Account.QuestBook book, int function, out int tableNo)
+        static ErrorCode QuestRewardRefusal(TableFile table, Account.QuestBook book, int function, out TableRow row)
         {
-            tableNo = table.nos.Find(no => table.Int(no, "questFunction") == function);
-            if (tableNo == 0 || function == DailyQuestCountFunction) return ErrorCode.kInvalidQuestFunc;
-            if (book.received.Contains(tableNo)) return ErrorCode.kAlreadyReceiveReward;
-            if (book.Progress(function) < table.Int(tableNo, "functionValue")) return ErrorCode.kInCompleteQuest;
+            row = table.rows.Find(quest => quest.Int("questFunction") == function);
+            if (row == null || function == DailyQuestCountFunction) return ErrorCode.kInvalidQuestFunc;
+            if (book.received.Contains(row.no)) return ErrorCode.kAlreadyReceiveReward;
+            if (book.Progress(function) < row.Int("functionValue")) return ErrorCode.kInCompleteQuest;
             return ErrorCode.kOk;
         }
 
         static int DailyQuestsDone(Account account)
         {
-            GameTable table = GameTable.Get("192_DailyQuest");
-            return table.nos.FindAll(no => table.Int(no, "questFunction") != DailyQuestCountFunction
-                && (account.dailyQuests.received.Contains(no) || account.dailyQuests.Progress(table.Int(no, "questFunction")) >= table.Int(no, "functionValue"))).Count;
+            return TableFile.Get("192_DailyQuest").rows.FindAll(row => row.Int("questFunction") != DailyQuestCountFunction
+                && (account.dailyQuests.received.Contains(row.no) || account.dailyQuests.Progress(row.Int("questFunction")) >= row.Int("functionValue"))).Count;
         }
 
         [Command(C2S_Command.GET_QUEST_PROGRESS)]
         void GetQuestProgress(Session session, Request request, Response response)
         {
-            GameTable table = GameTable.Get("192_DailyQuest");
+            TableFile table = TableFile.Get("192_DailyQuest");
             AddQuestProgress(table, session.account.dailyQuests, DailyQuestCountFunction, response.quest_progress);
-            foreach (int no in table.nos)
-                if (table.Int(no, "questFunction") == DailyQuestCountFunction && session.account.dailyQuests.received.Contains(no))
-                    response.received_quest_achievement_rewards.Add(no);
+            foreach (TableRow row in table.rows)
+                if (row.Int("questFunction") == DailyQuestCountFunction && session.account.dailyQuests.received.Contains(row.no))
+                    response.received_quest_achievement_rewards.Add(row.no);
         }
 
         /// <summary>
@@ -87,67 +82,65 @@ namespace GameServer
         void ReceiveQuestReward(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("192_DailyQuest");
-            int tableNo = request.quest_func;
+            TableFile table = TableFile.Get("192_DailyQuest");
+            TableRow row = table.Find(request.quest_func);
             ErrorCode refusal;
-            if (table.Has(tableNo) && table.Int(tableNo, "questFunction") == DailyQuestCountFunction)
-                refusal = account.dailyQuests.received.Contains(tableNo) ? ErrorCode.kAlreadyReceiveReward
-                    : DailyQuestsDone(account) < table.Int(tableNo, "functionValue") ? ErrorCode.kInCompleteQuest : ErrorCode.kOk;
+            if (row != null && row.Int("questFunction") == DailyQuestCountFunction)
+                refusal = account.dailyQuests.received.Contains(row.no) ? ErrorCode.kAlreadyReceiveReward
+                    : DailyQuestsDone(account) < row.Int("functionValue") ? ErrorCode.kInCompleteQuest : ErrorCode.kOk;
             else
-                refusal = QuestRewardRefusal(table, account.dailyQuests, request.quest_func, out tableNo);
+                refusal = QuestRewardRefusal(table, account.dailyQuests, request.quest_func, out row);
             response.error_code = (int)refusal;
             if (refusal != ErrorCode.kOk) return;
-            account.dailyQuests.received.Add(tableNo);
-            AddTableReward(account, response, (ItemType)table.Int(tableNo, "rewardType"), table.Int(tableNo, "rewardNo"), table.Int(tableNo, "rewardAmount"));
+            account.dailyQuests.received.Add(row.no);
+            AddTableReward(account, response, row.Int("rewardType"), row.Int("rewardNo"), row.Int("rewardAmount"));
         }
 
         [Command(C2S_Command.GET_GUILD_QUEST_PROGRESS)]
         void GetGuildQuestProgress(Session session, Request request, Response response)
         {
-            if (session.account.guildId == 0) response.error_code = (int)ErrorCode.kNotBelongGuild;
-            else AddQuestProgress(GameTable.Get("194_GuildQuest"), session.account.guildQuests, -1, response.guild_quest_progress);
+            if (session.account.guild == null) response.error_code = (int)ErrorCode.kNotBelongGuild;
+            else AddQuestProgress(TableFile.Get("194_GuildQuest"), session.account.guildQuests, -1, response.guild_quest_progress);
         }
 
         /// <summary>
-        /// The guild reward (guildRewardType, rewardNo, rewardAmount) and guildExpValue.
+        /// The guild reward (guildRewardType, rewardNo, rewardAmount) and the guild's guildExpValue.
         /// </summary>
         [Command(C2S_Command.RECEIVE_GUILD_QUEST_REWARD)]
         void ReceiveGuildQuestReward(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("194_GuildQuest");
-            int tableNo = 0;
-            ErrorCode refusal = account.guildId == 0 ? ErrorCode.kNotBelongGuild : QuestRewardRefusal(table, account.guildQuests, request.quest_func, out tableNo);
+            TableRow row = null;
+            ErrorCode refusal = account.guild == null ? ErrorCode.kNotBelongGuild : QuestRewardRefusal(TableFile.Get("194_GuildQuest"), account.guildQuests, request.quest_func, out row);
             response.error_code = (int)refusal;
             if (refusal != ErrorCode.kOk) return;
-            account.guildQuests.received.Add(tableNo);
-            account.guildExp += table.Int(tableNo, "guildExpValue");
-            response.server_guild_exp = account.guildExp;
-            AddTableReward(account, response, (ItemType)table.Int(tableNo, "guildRewardType"), table.Int(tableNo, "rewardNo"), table.Int(tableNo, "rewardAmount"));
+            account.guildQuests.received.Add(row.no);
+            account.guild.exp += row.Int("guildExpValue");
+            response.server_guild_exp = account.guild.exp;
+            AddTableReward(account, response, row.Int("guildRewardType"), row.Int("rewardNo"), row.Int("rewardAmount"));
         }
 
         /// <summary>
         /// The row of each achievement function the player is at: the first tier, then each
         /// linkedAchieveNo once the tier before is received.
         /// </summary>
-        static int AchievementTier(Account account, int function)
+        static TableRow AchievementTier(Account account, int function)
         {
-            GameTable table = GameTable.Get("191_Achievement");
-            int no = table.nos.Find(row => table.Int(row, "achieveFunc") == function && table.Int(row, "tier") == 1);
-            while (no != 0 && account.achievements.received.Contains(no) && table.Int(no, "linkedAchieveNo") != -1) no = table.Int(no, "linkedAchieveNo");
-            return no;
+            TableFile table = TableFile.Get("191_Achievement");
+            TableRow row = table.rows.Find(tier => tier.Int("achieveFunc") == function && tier.Int("tier") == 1);
+            while (row != null && account.achievements.received.Contains(row.no) && row.Int("linkedAchieveNo") != -1) row = table.Find(row.Int("linkedAchieveNo"));
+            return row;
         }
 
         [Command(C2S_Command.GET_ACHIEVEMENT_PROGRESS)]
         void GetAchievementProgress(Session session, Request request, Response response)
         {
-            GameTable table = GameTable.Get("191_Achievement");
-            foreach (int no in table.nos)
+            foreach (TableRow row in TableFile.Get("191_Achievement").rows)
             {
-                int function = table.Int(no, "achieveFunc");
-                if (table.Int(no, "tier") != 1) continue;
-                int tier = AchievementTier(session.account, function);
-                response.achievement_progress.Add(Progress(function, tier, session.account.achievements.received.Contains(tier) ? -1 : session.account.achievements.Progress(function)));
+                int function = row.Int("achieveFunc");
+                if (row.Int("tier") != 1) continue;
+                TableRow tier = AchievementTier(session.account, function);
+                response.achievement_progress.Add(Progress(function, tier.no, session.account.achievements.received.Contains(tier.no) ? -1 : session.account.achievements.Progress(function)));
             }
         }
 
@@ -158,15 +151,14 @@ namespace GameServer
         void ReceiveAchievementReward(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("191_Achievement");
-            int tier = AchievementTier(account, request.achieve_func);
-            if (tier == 0) response.error_code = (int)ErrorCode.kInvalidAchieveFunc;
-            else if (account.achievements.received.Contains(tier)) response.error_code = (int)ErrorCode.kCannotAchievement;
-            else if (account.achievements.Progress(request.achieve_func) < table.Int(tier, "value")) response.error_code = (int)ErrorCode.kNotAchieve;
+            TableRow tier = AchievementTier(account, request.achieve_func);
+            if (tier == null) response.error_code = (int)ErrorCode.kInvalidAchieveFunc;
+            else if (account.achievements.received.Contains(tier.no)) response.error_code = (int)ErrorCode.kCannotAchievement;
+            else if (account.achievements.Progress(request.achieve_func) < tier.Int("value")) response.error_code = (int)ErrorCode.kNotAchieve;
             else
             {
-                account.achievements.received.Add(tier);
-                AddTableReward(account, response, ItemType.Gem, 0, table.Int(tier, "acheiveRewardGem"));
+                account.achievements.received.Add(tier.no);
+                AddTableReward(account, response, (int)ItemType.Gem, 0, tier.Int("acheiveRewardGem"));
             }
         }
 
@@ -177,23 +169,22 @@ namespace GameServer
         void GetEventQuestProgress(Session session, Request request, Response response)
         {
             Account.QuestBook book = session.account.eventQuests;
-            foreach (int no in GameTable.Get("193_EventQuest").nos)
-                response.event_quest_progress.Add(Progress(no, no, book.received.Contains(no) ? -1 : book.Progress(Account.EventDungeonClearFunction)));
+            foreach (TableRow row in TableFile.Get("193_EventQuest").rows)
+                response.event_quest_progress.Add(Progress(row.no, row.no, book.received.Contains(row.no) ? -1 : book.Progress(Account.EventDungeonClearFunction)));
         }
 
         [Command(C2S_Command.RECEIVE_EVENT_QUEST_REWARD)]
         void ReceiveEventQuestReward(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("193_EventQuest");
-            int no = request.event_seq;
-            if (!table.Has(no)) response.error_code = (int)ErrorCode.kInvalidQuestFunc;
-            else if (account.eventQuests.received.Contains(no)) response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
-            else if (account.eventQuests.Progress(Account.EventDungeonClearFunction) < table.Int(no, "functionValue")) response.error_code = (int)ErrorCode.kInCompleteQuest;
+            TableRow row = TableFile.Get("193_EventQuest").Find(request.event_seq);
+            if (row == null) response.error_code = (int)ErrorCode.kInvalidQuestFunc;
+            else if (account.eventQuests.received.Contains(row.no)) response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else if (account.eventQuests.Progress(Account.EventDungeonClearFunction) < row.Int("functionValue")) response.error_code = (int)ErrorCode.kInCompleteQuest;
             else
             {
-                account.eventQuests.received.Add(no);
-                AddTableReward(account, response, ItemType.Gem, 0, Account.EventQuestRewardGem);
+                account.eventQuests.received.Add(row.no);
+                AddTableReward(account, response, (int)ItemType.Gem, 0, Account.EventQuestRewardGem);
             }
         }
     }

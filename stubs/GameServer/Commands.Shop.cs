@@ -10,39 +10,14 @@ namespace GameServer
     public partial class Commands
     {
         /// <summary>
-        /// Products whose effect is another area's state (mixing, unequipping, guild name or ability,
-        /// continue, raid, tower tries, buffs, friend accompany): not sold here.
-        /// </summary>
-        static readonly HashSet<ItemType> GoodsProducts = new HashSet<ItemType>
-        {
-            ItemType.Ap, ItemType.Bp, ItemType.Cp, ItemType.Gem, ItemType.Gold, ItemType.Gp, ItemType.User_Exp,
-            ItemType.SweepTicket, ItemType.Token, ItemType.DC, ItemType.AD, ItemType.RP, ItemType.GuildGold,
-            ItemType.SpecialRoulettePoint, ItemType.CreatureItem, ItemType.Creature,
-        };
-
-        /// <summary>
         /// The Lucky Ruby wins of every player, newest last; chat_id orders them.
         /// </summary>
         readonly List<Response.ChatMessage> _luckyRubyLog = new List<Response.ChatMessage>();
         const int LuckyRubyLogLength = 20;
 
-        static GameTable ShopTable
+        static TableFile ShopTable
         {
-            get { return GameTable.Get("521_Shop"); }
-        }
-
-        /// <summary>
-        /// The special roulette and the Lucky Ruby festival run in weekly rounds from Monday 00:00 UTC.
-        /// </summary>
-        static DateTime RoundStart()
-        {
-            DateTime today = DateTime.UtcNow.Date;
-            return today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
-        }
-
-        static long UnixSeconds(DateTime time)
-        {
-            return (long)(time - DateTime.UnixEpoch).TotalSeconds;
+            get { return TableFile.Get("521_Shop"); }
         }
 
         /// <summary>
@@ -51,13 +26,13 @@ namespace GameServer
         /// </summary>
         static void AddShopItems(Response response, ProductType group, int shopType)
         {
-            foreach (int no in ShopTable.nos)
+            foreach (TableRow product in ShopTable.rows)
             {
-                if (ShopTable.Int(no, "shopEventGroup") != (int)group) continue;
+                if (product.Int("shopEventGroup") != (int)group) continue;
                 var item = new Response.ShopItem();
-                item.shop_data_id = no;
+                item.shop_data_id = product.no;
                 item.shop_type = shopType;
-                item.price = ShopTable.Int(no, "buyCostAmount");
+                item.price = product.Int("buyCostAmount");
                 response.shop_items.Add(item);
             }
         }
@@ -115,13 +90,13 @@ namespace GameServer
         void GetGachaList(Session session, Request request, Response response)
         {
             AddShopItems(response, ProductType.Event, 0);
-            response.shop_items.RemoveAll(item => ShopTable.Int(item.shop_data_id, "item") != (int)ItemType.EventGacha && ShopTable.Int(item.shop_data_id, "item") != (int)ItemType.EventItemGacha);
+            response.shop_items.RemoveAll(item => ShopTable.Find(item.shop_data_id).Int("item") != (int)ItemType.EventGacha && ShopTable.Find(item.shop_data_id).Int("item") != (int)ItemType.EventItemGacha);
             session.account.SetFreeGachaTimes(response);
         }
 
         static List<int> VipShopProducts()
         {
-            return GameTable.Get("522_ShopMain").Ints((int)ShopCategory.Vip, "productNoList");
+            return TableFile.Get("522_ShopMain").Find((int)ShopCategory.Vip).Ints("productNoList");
         }
 
         /// <summary>
@@ -134,168 +109,119 @@ namespace GameServer
             {
                 var item = new Response.ShopItem();
                 item.shop_data_id = no;
-                item.price = ShopTable.Int(no, "buyCostAmount");
+                item.price = ShopTable.Find(no).Int("buyCostAmount");
                 item.sold_out = session.account.soldVipProducts.Contains(no);
                 response.shop_items.Add(item);
             }
         }
 
-        /// <summary>
-        /// Every product paid in goods (ProductBuy, FreeProductBuy and the roulette, Lucky Ruby and
-        /// gacha-again buttons): a free draw whose timer has run out costs nothing and restarts it.
-        /// Real-money products are refused: billing is a stand-in.
-        /// </summary>
-        [Command(C2S_Command.BUY_SHOP_ITEM)]
-        void BuyShopItem(Session session, Request request, Response response)
-        {
-            Account account = session.account;
-            int no = request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id;
-            response.error_code = (int)Buy(account, no, response);
-            account.SetBalances(response);
-            account.SetFreeGachaTimes(response);
-        }
-
-        ErrorCode Buy(Account account, int no, Response response)
-        {
-            if (!ShopTable.Has(no)) return ErrorCode.kInvalidShopItemID;
-            var item = (ItemType)ShopTable.Int(no, "item");
-            var costType = (ItemType)ShopTable.Int(no, "buyCostType");
-            int cost = ShopTable.Int(no, "buyCostAmount");
-            bool isFree = FreeDrawReady(account, no);
-            if (isFree) cost = 0;
-
-            ErrorCode refusal = BuyRefusal(account, no, item, costType, cost);
-            if (refusal != ErrorCode.kOk) return refusal;
-
-            account.AddGoods(costType, -cost);
-            if (isFree) StartFreeDrawTimer(account, no);
-            GiveProduct(account, no, item, response);
-            if (VipShopProducts().Contains(no))
-            {
-                account.soldVipProducts.Add(no);
-                response.vip_purchase_result = true;
-            }
-            return ErrorCode.kOk;
-        }
-
         static bool FreeDrawReady(Account account, int no)
         {
-            if (no == TableInit("freeGemCreatureGachaIndex")) return account.freeGemGachaTime <= DateTime.UtcNow;
-            if (no == TableInit("freeGemItemGachaIndex")) return account.freeGemItemGachaTime <= DateTime.UtcNow;
-            if (no == TableInit("freeCpGachaIndex")) return account.freeCpGachaTime <= DateTime.UtcNow;
+            if (no == Account.InitData("freeGemCreatureGachaIndex")) return account.freeGemGachaTime <= DateTime.UtcNow;
+            if (no == Account.InitData("freeGemItemGachaIndex")) return account.freeGemItemGachaTime <= DateTime.UtcNow;
+            if (no == Account.InitData("freeCpGachaIndex")) return account.freeCpGachaTime <= DateTime.UtcNow;
             return false;
         }
 
         static void StartFreeDrawTimer(Account account, int no)
         {
             DateTime next = DateTime.UtcNow + Account.FreeGachaCooldown;
-            if (no == TableInit("freeGemCreatureGachaIndex")) account.freeGemGachaTime = next;
-            else if (no == TableInit("freeGemItemGachaIndex")) account.freeGemItemGachaTime = next;
+            if (no == Account.InitData("freeGemCreatureGachaIndex")) account.freeGemGachaTime = next;
+            else if (no == Account.InitData("freeGemItemGachaIndex")) account.freeGemItemGachaTime = next;
             else account.freeCpGachaTime = next;
         }
 
-        static int TableInit(string column)
+        /// <summary>
+        /// Creature draws: itemValue creatures of Account.DrawCreatureDataId. What the client's
+        /// reply handlers expect: a CP or event draw types its rewards Cp, the others Creature.
+        /// </summary>
+        [ShopProduct(ItemType.Gacha)]
+        [ShopProduct(ItemType.StreakGacha)]
+        [ShopProduct(ItemType.GachaTicket)]
+        [ShopProduct(ItemType.CpGacha)]
+        [ShopProduct(ItemType.EventGacha)]
+        ErrorCode DrawCreatures(Session session, Request request, Response response, TableRow product)
         {
-            return GameTable.Get("101_InitData").Int(1, column);
-        }
-
-        static int TableInitCost(string column)
-        {
-            return GameTable.Get("102_InitCost").Int(1, column);
-        }
-
-        ErrorCode BuyRefusal(Account account, int no, ItemType item, ItemType costType, int cost)
-        {
-            if (costType == ItemType.Cash) return ErrorCode.kPurchaseFailed;
-            if (account.Goods(costType) < cost) return InsufficientCode(costType);
-            switch (item)
+            var item = (ItemType)product.Int("item");
+            for (int i = 0; i < product.Int("itemValue"); i++)
             {
-                case ItemType.GemRoulette:
-                    if (no == TableInitCost("useRouletteFree") && account.lastDailyRoulette.Date == DateTime.UtcNow.Date) return ErrorCode.kAlreadyDailyRoulette;
-                    break;
-                case ItemType.RetryRoulette:
-                    if (!account.freeSpecialRoulette) return ErrorCode.kNoExistFreeRoulette;
-                    break;
-                case ItemType.LuckyRubyFestivalItem:
-                    return LuckyRubyRefusal(account, no);
-                case ItemType.Gacha: case ItemType.StreakGacha: case ItemType.GachaTicket: case ItemType.EventGacha: case ItemType.CpGacha:
-                case ItemType.ItemGacha: case ItemType.StreakItemGacha: case ItemType.ItemGachaTicket: case ItemType.EventItemGacha:
-                case ItemType.GemSpecialRoulette: case ItemType.VipRefresh:
-                    break;
-                default:
-                    if (!GoodsProducts.Contains(item)) return ErrorCode.kInvalidShopItemID;
-                    break;
-            }
-            if (VipShopProducts().Contains(no))
-            {
-                if (account.soldVipProducts.Contains(no)) return ErrorCode.kCannotRePurchase;
-                if (GameTable.Get("105_VipBenefit").Int(account.VipGrade(), "vipMarketEnable") == 0) return ErrorCode.kLowVipLevel;
+                Response.Reward reward = session.account.GiveReward((int)ItemType.Creature, Account.DrawCreatureDataId(), 1)[0];
+                if (item == ItemType.CpGacha || item == ItemType.EventGacha) reward.type = (int)ItemType.Cp;
+                response.rewards.Add(reward);
             }
             return ErrorCode.kOk;
         }
 
-        static ErrorCode InsufficientCode(ItemType costType)
+        /// <summary>
+        /// Goods, creatures and items sold as they are: itemValue of the kind, a creature or item
+        /// of data id itemIndex.
+        /// </summary>
+        [ShopProduct(ItemType.Ap)]
+        [ShopProduct(ItemType.Bp)]
+        [ShopProduct(ItemType.Cp)]
+        [ShopProduct(ItemType.Gem)]
+        [ShopProduct(ItemType.Gold)]
+        [ShopProduct(ItemType.Gp)]
+        [ShopProduct(ItemType.User_Exp)]
+        [ShopProduct(ItemType.SweepTicket)]
+        [ShopProduct(ItemType.Token)]
+        [ShopProduct(ItemType.DC)]
+        [ShopProduct(ItemType.AD)]
+        [ShopProduct(ItemType.RP)]
+        [ShopProduct(ItemType.GuildGold)]
+        [ShopProduct(ItemType.SpecialRoulettePoint)]
+        [ShopProduct(ItemType.Creature)]
+        [ShopProduct(ItemType.CreatureItem)]
+        ErrorCode GiveGoods(Session session, Request request, Response response, TableRow product)
         {
-            switch (costType)
-            {
-                case ItemType.Gem: return ErrorCode.kInsufficientGem;
-                case ItemType.Gold: return ErrorCode.kInsufficientGold;
-                case ItemType.Ap: return ErrorCode.kInsufficientActionPoint;
-                case ItemType.Bp: return ErrorCode.kInsufficientBattlePoint;
-                case ItemType.Cp: return ErrorCode.kInsufficientCreaturePoint;
-                case ItemType.Gp: return ErrorCode.kInsufficientGP;
-                case ItemType.RP: return ErrorCode.kInsufficientRaidPoint;
-                case ItemType.Token: return ErrorCode.kInsufficientToken;
-                case ItemType.DC: return ErrorCode.kInsufficientCrystal;
-                case ItemType.AD: return ErrorCode.kInsufficientAdventPoint;
-                case ItemType.SweepTicket: return ErrorCode.kInsufficientSweepTicket;
-                default: return ErrorCode.kInsufficientCount;
-            }
+            response.rewards.AddRange(session.account.GiveReward(product.Int("item"), product.Int("itemIndex"), product.Int("itemValue")));
+            return ErrorCode.kOk;
         }
 
         /// <summary>
-        /// What the client's reply handlers expect: a CP or event creature draw types its rewards
-        /// Cp, other creature draws Creature, item draws CreatureItem.
+        /// The roulette of the 165_ItemDropRate row itemIndex; its free spin (useRouletteFree of
+        /// 102_InitCost) once a day.
         /// </summary>
-        void GiveProduct(Account account, int no, ItemType item, Response response)
+        [ShopProduct(ItemType.GemRoulette)]
+        ErrorCode GemRoulette(Session session, Request request, Response response, TableRow product)
         {
-            int index = ShopTable.Int(no, "itemIndex");
-            int value = ShopTable.Int(no, "itemValue");
-            switch (item)
+            Account account = session.account;
+            if (product.no == Account.InitCost("useRouletteFree"))
             {
-                case ItemType.Gacha: case ItemType.StreakGacha: case ItemType.GachaTicket: case ItemType.CpGacha: case ItemType.EventGacha:
-                    for (int i = 0; i < value; i++)
-                    {
-                        Response.Reward reward = account.GiveReward(ItemType.Creature, Account.DrawCreatureDataId());
-                        if (item == ItemType.CpGacha || item == ItemType.EventGacha) reward.type = (int)ItemType.Cp;
-                        response.rewards.Add(reward);
-                    }
-                    break;
-                case ItemType.ItemGacha: case ItemType.StreakItemGacha: case ItemType.ItemGachaTicket: case ItemType.EventItemGacha:
-                    for (int i = 0; i < value; i++)
-                        response.rewards.Add(account.GiveReward(ItemType.CreatureItem, Account.DrawItemDataId(index)));
-                    break;
-                case ItemType.GemRoulette:
-                    if (no == TableInitCost("useRouletteFree")) account.lastDailyRoulette = DateTime.UtcNow;
-                    SpinRoulette(account, index, response);
-                    break;
-                case ItemType.GemSpecialRoulette: case ItemType.RetryRoulette:
-                    account.freeSpecialRoulette = false;
-                    SpinSpecialRoulette(account, response);
-                    break;
-                case ItemType.LuckyRubyFestivalItem:
-                    WinLuckyRuby(account, no, response);
-                    break;
-                case ItemType.VipRefresh:
-                    account.soldVipProducts.Clear();
-                    break;
-                case ItemType.Creature: case ItemType.CreatureItem:
-                    for (int i = 0; i < value; i++) response.rewards.Add(account.GiveReward(item, index));
-                    break;
-                default:
-                    response.rewards.Add(account.GiveReward(item, value));
-                    break;
+                if (account.lastDailyRoulette.Date == DateTime.UtcNow.Date) return ErrorCode.kAlreadyDailyRoulette;
+                account.lastDailyRoulette = DateTime.UtcNow;
             }
+            SpinRoulette(account, product.Int("itemIndex"), response);
+            return ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// A spin of the special roulette; the retry product only while a slot granted a free spin.
+        /// </summary>
+        [ShopProduct(ItemType.GemSpecialRoulette)]
+        [ShopProduct(ItemType.RetryRoulette)]
+        ErrorCode SpecialRoulette(Session session, Request request, Response response, TableRow product)
+        {
+            Account account = session.account;
+            if ((ItemType)product.Int("item") == ItemType.RetryRoulette && !account.freeSpecialRoulette) return ErrorCode.kNoExistFreeRoulette;
+            account.freeSpecialRoulette = false;
+            SpinSpecialRoulette(account, response);
+            return ErrorCode.kOk;
+        }
+
+        [ShopProduct(ItemType.LuckyRubyFestivalItem)]
+        ErrorCode LuckyRuby(Session session, Request request, Response response, TableRow product)
+        {
+            ErrorCode refusal = LuckyRubyRefusal(session.account, product.no);
+            if (refusal == ErrorCode.kOk) WinLuckyRuby(session.account, product.no, response);
+            return refusal;
+        }
+
+        [ShopProduct(ItemType.VipRefresh)]
+        ErrorCode VipRefresh(Session session, Request request, Response response, TableRow product)
+        {
+            session.account.soldVipProducts.Clear();
+            return ErrorCode.kOk;
         }
 
         /// <summary>
@@ -303,40 +229,41 @@ namespace GameServer
         /// </summary>
         static void SpinRoulette(Account account, int dropRateNo, Response response)
         {
-            GameTable table = GameTable.Get("165_ItemDropRate");
-            List<int> types = table.Ints(dropRateNo, "getItemTypeList");
-            List<int> amounts = table.Ints(dropRateNo, "getItemAmountList");
+            TableRow row = TableFile.Get("165_ItemDropRate").Find(dropRateNo);
+            List<int> types = row.Ints("getItemTypeList");
+            List<int> amounts = row.Ints("getItemAmountList");
             int slot = Account.random.Next(types.Count);
             response.roulette_reward_no = slot;
-            response.rewards.Add(account.GiveReward((ItemType)types[slot], amounts[slot]));
-        }
-
-        static int SpecialRouletteNo()
-        {
-            return GameTable.Get("519_SpecialRouletteReward").nos[0];
+            response.rewards.AddRange(account.GiveRewardOfValue((ItemType)types[slot], amounts[slot]));
         }
 
         /// <summary>
-        /// A slot of the special roulette: its reward (a creature, item or gacha ticket by its
-        /// number, other goods by amount) and its points; a retry slot grants one free spin.
+        /// The special roulette: the first row of 519_SpecialRouletteReward.
+        /// </summary>
+        static TableRow SpecialRouletteRow()
+        {
+            return TableFile.Get("519_SpecialRouletteReward").rows[0];
+        }
+
+        /// <summary>
+        /// A slot of the special roulette: its reward (rouletteItemNoList, rouletteItemAmountList)
+        /// and its points; a retry slot grants one free spin.
         /// </summary>
         static void SpinSpecialRoulette(Account account, Response response)
         {
-            GameTable table = GameTable.Get("519_SpecialRouletteReward");
-            int no = SpecialRouletteNo();
-            List<int> types = table.Ints(no, "rouletteItemTypeList");
+            TableRow row = SpecialRouletteRow();
+            List<int> types = row.Ints("rouletteItemTypeList");
             int slot = Account.random.Next(types.Count);
             var type = (ItemType)types[slot];
             response.special_roulette_reward_no = slot;
-            account.AddGoods(ItemType.SpecialRoulettePoint, table.Ints(no, "rouletteItemPointList")[slot]);
+            account.AddGoods(ItemType.SpecialRoulettePoint, row.IntAt("rouletteItemPointList", slot));
             if (type == ItemType.RetryRoulette)
             {
                 account.freeSpecialRoulette = true;
                 response.rewards.Add(new Response.Reward { type = (int)type });
                 return;
             }
-            bool byNumber = type == ItemType.Creature || type == ItemType.CreatureItem || type == ItemType.GachaTicket || type == ItemType.ItemGachaTicket;
-            response.rewards.Add(account.GiveReward(type, table.Ints(no, byNumber ? "rouletteItemNoList" : "rouletteItemAmountList")[slot]));
+            response.rewards.AddRange(account.GiveReward((int)type, row.IntAt("rouletteItemNoList", slot), row.IntAt("rouletteItemAmountList", slot)));
         }
 
         /// <summary>
@@ -345,20 +272,21 @@ namespace GameServer
         [Command(C2S_Command.DAILY_ROULETTE)]
         void DailyRoulette(Session session, Request request, Response response)
         {
-            response.error_code = (int)Buy(session.account, TableInitCost("useRouletteFree"), response);
-            session.account.SetBalances(response);
+            response.error_code = (int)Buy(session, request, response, Account.InitCost("useRouletteFree"));
+            session.account.SetGoods(response);
         }
 
         [Command(C2S_Command.GET_SPECIAL_ROULETTE_INFO)]
         void GetSpecialRouletteInfo(Session session, Request request, Response response)
         {
-            DateTime end = RoundStart().AddDays(7);
-            response.special_roulette_index = SpecialRouletteNo();
-            response.special_roulette_start_date = UnixSeconds(RoundStart());
-            response.special_roulette_end_date = UnixSeconds(end);
-            response.special_roulette_remain_time = (long)(end - DateTime.UtcNow).TotalSeconds;
+            long start, end, remain;
+            ThisWeek(out start, out end, out remain);
+            response.special_roulette_index = SpecialRouletteRow().no;
+            response.special_roulette_start_date = start;
+            response.special_roulette_end_date = end;
+            response.special_roulette_remain_time = remain;
             response.free_special_roulette = session.account.freeSpecialRoulette;
-            session.account.SetBalances(response);
+            session.account.SetGoods(response);
         }
 
         /// <summary>
@@ -368,17 +296,14 @@ namespace GameServer
         void BuySpecialRouletteItem(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("519_SpecialRouletteReward");
-            int no = SpecialRouletteNo();
-            int price = table.Int(no, "buyPoint");
-            if (account.Goods(ItemType.SpecialRoulettePoint) < price)
+            TableRow row = SpecialRouletteRow();
+            if (account.Pay(ItemType.SpecialRoulettePoint, row.Int("buyPoint")) != ErrorCode.kOk)
             {
                 response.error_code = (int)ErrorCode.kInsufficientRoulettePoint;
                 return;
             }
-            account.AddGoods(ItemType.SpecialRoulettePoint, -price);
-            response.rewards.Add(account.GiveReward((ItemType)table.Int(no, "rewardItem"), table.Int(no, "rewardItemNo")));
-            account.SetBalances(response);
+            response.rewards.AddRange(account.GiveRewardOfValue((ItemType)row.Int("rewardItem"), row.Int("rewardItemNo")));
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -386,8 +311,8 @@ namespace GameServer
         /// </summary>
         static void StartLuckyRubyRound(Account account)
         {
-            if (account.luckyRubyRound == RoundStart()) return;
-            account.luckyRubyRound = RoundStart();
+            if (account.luckyRubyRound == WeekStart()) return;
+            account.luckyRubyRound = WeekStart();
             account.luckyRubyLastBuyIndex = 0;
             account.luckyRubyBuyCount = 0;
         }
@@ -398,9 +323,9 @@ namespace GameServer
         static ErrorCode LuckyRubyRefusal(Account account, int no)
         {
             StartLuckyRubyRound(account);
-            int next = account.luckyRubyLastBuyIndex == 0 ? TableInitCost("luckyRubyFestivalItemFirstIndex") : ShopTable.Int(account.luckyRubyLastBuyIndex, "productChainIndex");
+            int next = account.luckyRubyLastBuyIndex == 0 ? Account.InitCost("luckyRubyFestivalItemFirstIndex") : ShopTable.Find(account.luckyRubyLastBuyIndex).Int("productChainIndex");
             if (no != next) return ErrorCode.kCannotBought;
-            if (GameTable.Get("105_VipBenefit").Int(account.VipGrade(), "vipLuckyRubyFestivalChallengeMaxCount") <= account.luckyRubyBuyCount) return ErrorCode.kLowVipLevel;
+            if (TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipLuckyRubyFestivalChallengeMaxCount") <= account.luckyRubyBuyCount) return ErrorCode.kLowVipLevel;
             return ErrorCode.kOk;
         }
 
@@ -410,10 +335,10 @@ namespace GameServer
         /// </summary>
         void WinLuckyRuby(Account account, int no, Response response)
         {
-            int gems = 1 + Account.random.Next(GameTable.Get("520_LuckyRubyFestival").Int(ShopTable.Int(no, "itemIndex"), "acquriedMaxRubyValue"));
+            int gems = 1 + Account.random.Next(TableFile.Get("520_LuckyRubyFestival").Find(ShopTable.Find(no).Int("itemIndex")).Int("acquriedMaxRubyValue"));
             account.luckyRubyLastBuyIndex = no;
             account.luckyRubyBuyCount++;
-            response.rewards.Add(account.GiveReward(ItemType.Gem, gems));
+            response.rewards.AddRange(account.GiveReward((int)ItemType.Gem, 0, gems));
 
             var line = new Response.ChatMessage();
             line.chat_id = _luckyRubyLog.Count == 0 ? 1 : _luckyRubyLog[_luckyRubyLog.Count - 1].chat_id + 1;
@@ -432,8 +357,10 @@ namespace GameServer
         void GetLuckyRubyInfo(Session session, Request request, Response response)
         {
             StartLuckyRubyRound(session.account);
-            response.lucky_ruby_start_time = UnixSeconds(RoundStart());
-            response.lucky_ruby_end_time = UnixSeconds(RoundStart().AddDays(7));
+            long start, end, remain;
+            ThisWeek(out start, out end, out remain);
+            response.lucky_ruby_start_time = start;
+            response.lucky_ruby_end_time = end;
             response.last_buy_index = session.account.luckyRubyLastBuyIndex;
             response.lucky_ruby_log_list.AddRange(_luckyRubyLog.FindAll(line => line.chat_id > request.chat_id));
         }
@@ -450,12 +377,11 @@ namespace GameServer
 
         static void GetReceivedVipCreature(Account account, Response response)
         {
-            GameTable table = GameTable.Get("105_VipBenefit");
-            foreach (int grade in table.nos)
+            foreach (TableRow row in TableFile.Get("105_VipBenefit").rows)
             {
-                if (grade == 0) continue;
-                if (account.receivedVipCreatureGrades.Contains(grade)) response.vip_creature_receive.Add(0);
-                else response.vip_creature_receive.Add(table.Int(grade, "vipAchieveRewardCreature") == 0 || grade > account.VipGrade() ? -1 : 1);
+                if (row.no == 0) continue;
+                if (account.receivedVipCreatureGrades.Contains(row.no)) response.vip_creature_receive.Add(0);
+                else response.vip_creature_receive.Add(row.Int("vipAchieveRewardCreature") <= 0 || row.no > account.VipGrade() ? -1 : 1);
             }
         }
 
@@ -463,12 +389,12 @@ namespace GameServer
         void ReceiveVipCreature(Session session, Request request, Response response)
         {
             Account account = session.account;
-            GameTable table = GameTable.Get("105_VipBenefit");
             int grade = request.vip_grade_no;
-            if (!table.Has(grade) || table.Int(grade, "vipAchieveRewardCreature") == 0) response.error_code = (int)ErrorCode.kInvalidGradeNo;
+            TableRow row = TableFile.Get("105_VipBenefit").Find(grade);
+            if (row == null || row.Int("vipAchieveRewardCreature") <= 0) response.error_code = (int)ErrorCode.kInvalidGradeNo;
             else if (grade > account.VipGrade()) response.error_code = (int)ErrorCode.kLowVipLevel;
             else if (!account.receivedVipCreatureGrades.Add(grade)) response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
-            else response.rewards.Add(account.GiveReward(ItemType.Creature, table.Int(grade, "vipAchieveRewardCreature")));
+            else response.rewards.AddRange(account.GiveReward((int)ItemType.Creature, row.Int("vipAchieveRewardCreature"), 1));
         }
 
         /// <summary>

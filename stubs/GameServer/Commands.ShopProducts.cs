@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: BUY_SHOP_ITEM, which pays for a 521_Shop product and hands it to the handler of its kind.
+// Stand-in for the game's servers: BUY_SHOP_ITEM, which pays for a 521_Shop product and hands it to the handler of its kind ([ShopProduct] methods of every part).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -31,12 +31,25 @@ namespace GameServer
         Dictionary<ItemType, ProductHandler> _productHandlers;
 
         /// <summary>
-        /// Buys the product buy_item_info.shop_data_id: pays its buyCostAmount of its buyCostType,
-        /// then its handler acts on the rest of the request (a refusal gives the price back). The
-        /// reply carries the goods totals.
+        /// Buys the product buy_item_info.shop_data_id (Buy). The reply carries the goods totals and
+        /// the free-draw timers.
         /// </summary>
         [Command(C2S_Command.BUY_SHOP_ITEM)]
         void BuyShopItem(Session session, Request request, Response response)
+        {
+            int no = request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id;
+            response.error_code = (int)Buy(session, request, response, no);
+            session.account.SetGoods(response);
+            session.account.SetFreeGachaTimes(response);
+        }
+
+        /// <summary>
+        /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
+        /// timer has run out, which starts it again), then its kind's handler acts on the rest of
+        /// the request; a refusal gives the price back. A VIP shop product sells once until a VIP
+        /// refresh, to a grade whose vipMarketEnable is set.
+        /// </summary>
+        ErrorCode Buy(Session session, Request request, Response response, int no)
         {
             if (_productHandlers == null)
             {
@@ -47,24 +60,36 @@ namespace GameServer
             }
 
             Account account = session.account;
-            TableRow product = request.buy_item_info == null ? null : TableFile.Get("521_Shop").Find(request.buy_item_info.shop_data_id);
+            TableRow product = TableFile.Get("521_Shop").Find(no);
             ProductHandler handler;
             if (product == null || !_productHandlers.TryGetValue((ItemType)product.Int("item"), out handler))
-            {
-                response.error_code = (int)ErrorCode.kInvalidShopItemID;
-                return;
-            }
+                return ErrorCode.kInvalidShopItemID;
+            bool isVipProduct = VipShopProducts().Contains(no);
+            if (isVipProduct && account.soldVipProducts.Contains(no))
+                return ErrorCode.kCannotRePurchase;
+            if (isVipProduct && TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipMarketEnable") <= 0)
+                return ErrorCode.kLowVipLevel;
 
-            ItemType costType = (ItemType)product.Int("buyCostType");
-            ErrorCode error = account.Pay(costType, product.Int("buyCostAmount"));
-            if (error == ErrorCode.kOk)
+            bool isFree = FreeDrawReady(account, no);
+            var costType = (ItemType)product.Int("buyCostType");
+            int cost = isFree ? 0 : product.Int("buyCostAmount");
+            ErrorCode error = account.Pay(costType, cost);
+            if (error != ErrorCode.kOk)
+                return error;
+            error = handler(session, request, response, product);
+            if (error != ErrorCode.kOk)
             {
-                error = handler(session, request, response, product);
-                if (error != ErrorCode.kOk)
-                    account.GiveReward((int)costType, 0, product.Int("buyCostAmount"));
+                account.AddGoods(costType, cost);
+                return error;
             }
-            response.error_code = (int)error;
-            SetGoods(account, response);
+            if (isFree)
+                StartFreeDrawTimer(account, no);
+            if (isVipProduct)
+            {
+                account.soldVipProducts.Add(no);
+                response.vip_purchase_result = true;
+            }
+            return ErrorCode.kOk;
         }
     }
 }

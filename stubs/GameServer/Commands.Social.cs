@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: friends, friendly-match requests, guild and channel chat, mail.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 using Creatures;
 using creatures;
@@ -55,8 +54,9 @@ namespace GameServer
             info.user_id = other.userId;
             info.nickname = other.nickname;
             info.rank = other.rank;
-            info.leader_creature_data_id = other.LeaderCreatureDataId();
+            info.leader_creature_data_id = other.leaderCreatureDataId;
             info.is_online = IsOnline(session, other);
+            info.rent_time = session.account.HelperRentSeconds(other.userId);
             DateTime presentTime;
             if (session.account.presentTimes.TryGetValue(other.userId, out presentTime))
                 info.present_time = (long)(DateTime.UtcNow - presentTime).TotalSeconds;
@@ -68,6 +68,9 @@ namespace GameServer
             foreach (int userId in userIds) response.friend_info_list.Add(FriendInfo(session, _accountsByUserId[userId]));
         }
 
+        /// <summary>
+        /// The player's friends, with how long ago each was hired as a helper (rent_time).
+        /// </summary>
         [Command(C2S_Command.GET_FRIENDS)]
         void GetFriends(Session session, Request request, Response response)
         {
@@ -225,28 +228,16 @@ namespace GameServer
         static bool SendPresent(Account account, Account friend)
         {
             DateTime last;
-            if (account.presentTimes.TryGetValue(friend.userId, out last) && (DateTime.UtcNow - last).TotalSeconds < TableInit("friendPresentResetTime")) return false;
+            if (account.presentTimes.TryGetValue(friend.userId, out last) && (DateTime.UtcNow - last).TotalSeconds < Account.InitData("friendPresentResetTime")) return false;
             account.presentTimes[friend.userId] = DateTime.UtcNow;
             friend.AddMail(Account.PresentMessageNo, account.nickname, Account.PresentItemType, Account.PresentValue);
             return true;
         }
 
         /// <summary>
-        /// Only the friendly match the friend list asks for: the friend must be online. The match
-        /// itself, and ranked matching, are the PvP commands'.
-        /// </summary>
-        [Command(C2S_Command.REQUEST_MATCH)]
-        void RequestMatch(Session session, Request request, Response response)
-        {
-            Account other = OtherAccount(session, request.user_id);
-            if (!request.friendly_match) response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
-            else if (other == null || !session.account.friendIds.Contains(other.userId)) response.error_code = (int)ErrorCode.kNoFriend;
-            else if (!IsOnline(session, other)) response.error_code = (int)ErrorCode.kFriendNotConnected;
-        }
-
-        /// <summary>
-        /// A guild line goes to the guild's members (NOTIFY_CHAT), a channel line to every player
-        /// (NOTIFY_CHANNEL_CHAT), on each of their connections; the line rides in guild_log_list.
+        /// A guild line goes to the guild's chat (Guild.NewLine numbers it) and to its members
+        /// (NOTIFY_CHAT), a channel line to every player (NOTIFY_CHANNEL_CHAT), on each of their
+        /// connections; the line rides in guild_log_list.
         /// </summary>
         [Command(C2S_Command.CHAT)]
         void Chat(Session session, Request request, Response response)
@@ -258,38 +249,48 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kFieldMissing;
                 return;
             }
-            if (isGuildChat && account.guildId == 0)
+            if (isGuildChat && account.guild == null)
             {
                 response.error_code = (int)ErrorCode.kNotBelongGuild;
                 return;
             }
 
-            var line = new Response.ChatMessage();
-            line.chat_id = _nextChatId++;
-            line.writer_id = account.userId;
-            line.writer_name = account.nickname;
+            Response.ChatMessage line;
+            if (isGuildChat)
+                line = account.guild.NewLine(account, MessageParsingType.None, null);
+            else
+            {
+                line = new Response.ChatMessage();
+                line.chat_id = _nextChatId++;
+                line.writer_id = account.userId;
+                line.writer_name = account.nickname;
+                line.leader_creature_data_id = account.leaderCreatureDataId;
+            }
             line.ment = request.chat_ment;
             line.level = account.rank;
-            line.leader_creature_data_id = account.LeaderCreatureDataId();
+            if (isGuildChat)
+            {
+                PostGuildLine(session, account.guild, line);
+                return;
+            }
             var notify = new Response();
             notify.guild_log_list.Add(line);
             foreach (Session other in session.server.Sessions())
-                if (other.account != null && (!isGuildChat || other.account.guildId == account.guildId))
-                    Notify(other, isGuildChat ? S2C_Command.NOTIFY_CHAT : S2C_Command.NOTIFY_CHANNEL_CHAT, notify);
+                if (other.account != null)
+                    other.Notify(S2C_Command.NOTIFY_CHANNEL_CHAT, notify);
         }
 
-        static void Notify(Session session, S2C_Command command, Response response)
+        /// <summary>
+        /// Adds a line to the guild's chat and sends it to the members online (NOTIFY_CHAT).
+        /// </summary>
+        static void PostGuildLine(Session session, Guild guild, Response.ChatMessage line)
         {
-            var stream = new MemoryStream();
-            Response.Serialize(stream, response);
-            try
-            {
-                session.Write((int)command, stream.ToArray());
-            }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
-            {
-                // That connection is closing.
-            }
+            guild.chat.Add(line);
+            var notify = new Response();
+            notify.guild_log_list.Add(line);
+            foreach (Session other in session.server.Sessions())
+                if (other.account != null && other.account.guild == guild)
+                    other.Notify(S2C_Command.NOTIFY_CHAT, notify);
         }
 
         /// <summary>
@@ -317,10 +318,10 @@ namespace GameServer
             }
             foreach (Account.SentMail sent in received)
             {
-                for (int i = 0; i < sent.mail.item_type.Count; i++) response.rewards.Add(account.GiveReward((ItemType)sent.mail.item_type[i], sent.mail.item_value[i]));
+                for (int i = 0; i < sent.mail.item_type.Count; i++) response.rewards.AddRange(account.GiveRewardOfValue((ItemType)sent.mail.item_type[i], sent.mail.item_value[i]));
                 account.mails.Remove(sent);
             }
-            account.SetBalances(response);
+            account.SetGoods(response);
         }
     }
 }

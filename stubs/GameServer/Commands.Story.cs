@@ -15,16 +15,24 @@ namespace GameServer
         const int MaxSweepCount = 10;
 
         /// <summary>
-        /// The stand-in's timed events (event dungeons, limited mix recipes) run for the current
-        /// week, Monday to Monday UTC: its start and end in Unix seconds and the seconds left.
+        /// The stand-in's timed events (event dungeons, limited mix recipes, the special roulette,
+        /// the Lucky Ruby festival) run in weekly rounds from Monday 00:00 UTC.
+        /// </summary>
+        static DateTime WeekStart()
+        {
+            DateTime today = DateTime.UtcNow.Date;
+            return today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+        }
+
+        /// <summary>
+        /// This week's start and end in Unix seconds and the seconds left.
         /// </summary>
         static void ThisWeek(out long start, out long end, out long remain)
         {
-            DateTimeOffset now = DateTimeOffset.UtcNow;
-            DateTimeOffset monday = new DateTimeOffset(now.UtcDateTime.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)), TimeSpan.Zero);
+            var monday = new DateTimeOffset(WeekStart(), TimeSpan.Zero);
             start = monday.ToUnixTimeSeconds();
             end = monday.AddDays(7).ToUnixTimeSeconds();
-            remain = end - now.ToUnixTimeSeconds();
+            remain = end - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
         /// <summary>
@@ -53,27 +61,6 @@ namespace GameServer
         void GetEventDungeonList(Session session, Request request, Response response)
         {
             response.event_dungeon_list = EventDungeons((RegionType)request.event_dungeon_type);
-        }
-
-        /// <summary>
-        /// The player's friends with their leader and how long ago each was hired as a helper.
-        /// </summary>
-        [Command(C2S_Command.GET_FRIENDS)]
-        void GetFriends(Session session, Request request, Response response)
-        {
-            foreach (int userId in session.account.friendUserIds)
-            {
-                Account friend;
-                if (!_accountsByUserId.TryGetValue(userId, out friend))
-                    continue;
-                var info = new Response.FriendInfo();
-                info.user_id = friend.userId;
-                info.nickname = friend.nickname;
-                info.rank = friend.rank;
-                info.leader_creature_data_id = friend.Leader() == null ? 0 : friend.Leader().creature_data_id;
-                info.rent_time = session.account.HelperRentSeconds(userId);
-                response.friend_info_list.Add(info);
-            }
         }
 
         /// <summary>
@@ -106,7 +93,7 @@ namespace GameServer
 
             Account friend = null;
             var costs = new List<KeyValuePair<ItemType, int>>();
-            if (0 < info.friend_user_id && (!account.friendUserIds.Contains(info.friend_user_id) || !_accountsByUserId.TryGetValue(info.friend_user_id, out friend)))
+            if (0 < info.friend_user_id && (!account.friendIds.Contains(info.friend_user_id) || !_accountsByUserId.TryGetValue(info.friend_user_id, out friend)))
             {
                 response.error_code = (int)ErrorCode.kNoFriend;
                 return;
@@ -117,7 +104,7 @@ namespace GameServer
                 return;
             }
             if (info.friend_user_id == 0)
-                costs.Add(new KeyValuePair<ItemType, int>(ItemType.Gold, (int)(TableFile.Get("102_InitCost").rows[0].Int("dummyFriendJoinGold") * (account.rank * 0.1))));
+                costs.Add(new KeyValuePair<ItemType, int>(ItemType.Gold, (int)(Account.InitCost("dummyFriendJoinGold") * (account.rank * 0.1))));
             foreach (int buff in request.user_buff_list)
             {
                 TableRow product = TableFile.Get("521_Shop").Find(buff);
@@ -154,7 +141,7 @@ namespace GameServer
                 response.dungeon_info.friend_leader_creature = friend.Leader();
                 response.dungeon_info.friend_leader_creature_item = friend.WornItems(friend.Leader());
             }
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -168,7 +155,7 @@ namespace GameServer
                 if (error == ErrorCode.kOk)
                     continue;
                 for (int paid = 0; paid < i; paid++)
-                    account.GiveReward((int)costs[paid].Key, 0, costs[paid].Value);
+                    account.AddGoods(costs[paid].Key, costs[paid].Value);
                 return error;
             }
             return ErrorCode.kOk;
@@ -177,7 +164,8 @@ namespace GameServer
         /// <summary>
         /// Clears the dungeon entered: stars from dead_creature_count (none dead 3, one 2, more 1),
         /// the gold of that grade, rank exp, exp for the creatures of read_data, the mode's goods,
-        /// the drops, the story progress and the stars kept.
+        /// the drops, the story progress and the stars kept; the clear counts for the daily quests,
+        /// the achievements and, in an advent (event) dungeon, the event quests.
         /// </summary>
         [Command(C2S_Command.CLEAR_DUNGEON)]
         void ClearDungeon(Session session, Request request, Response response)
@@ -215,7 +203,11 @@ namespace GameServer
             int keptStars;
             account.dungeonStars.TryGetValue(playing.dungeonNo, out keptStars);
             account.dungeonStars[playing.dungeonNo] = Math.Max(keptStars, stars);
-            SetGoods(account, response);
+            account.dailyQuests.Add(Account.DailyDungeonClearFunction, 1);
+            account.achievements.Add(Account.AchieveDungeonClearFunction, 1);
+            if (type == RegionType.Advent)
+                account.eventQuests.Add(Account.EventDungeonClearFunction, 1);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -240,11 +232,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Leaving a dungeon, arena or tower run ends the run; nothing is gained.
+        /// Leaving a dungeon run ends it; nothing is gained.
         /// </summary>
         [Command(C2S_Command.ABANDON_DUNGEON)]
-        [Command(C2S_Command.ABANDON_CHALLENGE_ARENA)]
-        [Command(C2S_Command.ABANDON_CHALLENGE_TOWER)]
         void AbandonDungeon(Session session, Request request, Response response)
         {
             session.account.playingDungeon = null;
@@ -286,7 +276,7 @@ namespace GameServer
                 response.rewards.AddRange(GiveDrops(account, Account.DrawDrops(Account.ComposeAreas(sweep.dungeon_id)), new List<int>()));
             }
             account.gold += response.sweep_dungeon_result.gain_gold;
-            SetGoods(account, response);
+            account.SetGoods(response);
         }
 
         /// <summary>
@@ -309,7 +299,7 @@ namespace GameServer
             {
                 account.starRewardTiers[request.star_func] = reward.Int("linkedRewardNo");
                 response.rewards = account.GiveReward(reward.Int("rewardType"), reward.Int("rewardNo"), reward.Int("rewardAmount"));
-                SetGoods(account, response);
+                account.SetGoods(response);
             }
         }
 
@@ -328,7 +318,7 @@ namespace GameServer
         [ShopProduct(ItemType.ResetFriendAccompany)]
         ErrorCode ResetFriendAccompany(Session session, Request request, Response response, TableRow product)
         {
-            if (!session.account.friendUserIds.Contains(request.buy_item_info.user_id))
+            if (!session.account.friendIds.Contains(request.buy_item_info.user_id))
                 return ErrorCode.kNoFriend;
             session.account.helperHireTimes.Remove(request.buy_item_info.user_id);
             return ErrorCode.kOk;

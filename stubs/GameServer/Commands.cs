@@ -42,7 +42,6 @@ namespace GameServer
             {
                 { C2S_Command.LOGIN, Login },
                 { C2S_Command.CREATE_USER, CreateUser },
-                { C2S_Command.SERVER_LOGIN, ServerLogin },
                 { C2S_Command.SNS_LOGIN, SnsLogin },
                 { C2S_Command.GET_MY_INFO, GetMyInfo },
                 { C2S_Command.GET_CREATURE_LIST, GetCreatureList },
@@ -51,7 +50,6 @@ namespace GameServer
                 { C2S_Command.GET_NEW_MARK_LIST, GetNewMarkList },
                 { C2S_Command.GET_CONTENTS_CONTROL, GetContentsControl },
                 { C2S_Command.GET_CREATURE_BOOK, GetCreatureBook },
-                { C2S_Command.GET_MY_GUILD_INFO, GetMyGuildInfo },
                 { C2S_Command.GET_ACHIEVE_PACKAGE, GetAchievePackage },
             };
             foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
@@ -176,7 +174,7 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
-            info.guild_id = account.guildId;
+            info.guild_id = account.guild == null ? 0 : account.guild.id;
             info.battle_point = account.battlePoint;
             info.creature_point = account.creaturePoint;
             info.league = account.league;
@@ -235,13 +233,6 @@ namespace GameServer
         {
             response.creature_book = session.account.CreatureBook();
             response.creature_book_point = session.account.CreatureBookPoint();
-        }
-
-        /// <summary>
-        /// The stand-in has no guilds yet; the client asks only when my_info.guild_id is set.
-        /// </summary>
-        void GetMyGuildInfo(Session session, Request request, Response response)
-        {
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: the arena server's state of one PvP match, from REQUEST_MATCH to GAME_OVER.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 using creatures;
 
@@ -48,7 +47,7 @@ namespace GameServer
             this.player = player;
             this.opponent = opponent;
             this.gameSession = gameSession;
-            isPlayerBlue = Random.Shared.Next(2) == 0;
+            isPlayerBlue = Account.random.Next(2) == 0;
             snapshot.commands = new List<Command>();
         }
 
@@ -94,36 +93,19 @@ namespace GameServer
         /// </summary>
         public static Response.DuelSnapshot.DuelerInfo BotDueler(int level, int league)
         {
-            GameTable creatureTable = GameTable.Get("110_Creature");
             var bot = new List<Creature>();
-            foreach (string[] row in creatureTable.rows)
+            foreach (TableRow row in TableFile.Get("110_Creature").rows)
             {
                 var creature = new Creature();
                 creature.creature_id = bot.Count + 1;
-                creature.creature_data_id = creatureTable.Int(row, "no");
-                creature.level = Math.Min(level, creatureTable.Int(row, "maxLevel"));
+                creature.creature_data_id = row.no;
+                creature.level = Math.Min(level, row.Int("maxLevel"));
                 creature.skill_level = 1;
-                bot.Insert(Random.Shared.Next(bot.Count + 1), creature);
+                bot.Insert(Account.random.Next(bot.Count + 1), creature);
             }
-            GameTable names = GameTable.Get("209_DummyFriend");
-            string[] name = names.rows[Random.Shared.Next(names.rows.Count)];
-            return Dueler(0, name[1], level, league, 0, bot.GetRange(0, Math.Min(4, bot.Count)), new List<Item>());
-        }
-
-        /// <summary>
-        /// Sends a notify on a connection; one already closed is left be.
-        /// </summary>
-        public static void Notify(Session session, S2C_Command command, Response response)
-        {
-            var stream = new MemoryStream();
-            Response.Serialize(stream, response);
-            try
-            {
-                session.Write((int)command, stream.ToArray());
-            }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
-            {
-            }
+            List<TableRow> names = TableFile.Get("209_DummyFriend").rows;
+            string name = names[Account.random.Next(names.Count)].Text("name");
+            return Dueler(0, name, level, league, 0, bot.GetRange(0, Math.Min(4, bot.Count)), new List<Item>());
         }
     }
 }

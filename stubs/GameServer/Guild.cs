@@ -47,8 +47,8 @@ namespace GameServer
             this.id = id;
             this.name = name;
             members[master.userId] = GuildMemberLevel.Master;
-            foreach (string[] row in GameTable.Get("510_RaidList").rows)
-                raids.Add(new Raid(this, GameTable.Get("510_RaidList").Int(row, "no")));
+            foreach (TableRow row in TableFile.Get("510_RaidList").rows)
+                raids.Add(new Raid(this, row.no));
         }
 
         public int masterUserId

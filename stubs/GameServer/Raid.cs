@@ -45,24 +45,24 @@ namespace GameServer
             get { return (int)((DateTime.UtcNow - DateTime.UnixEpoch).TotalDays / 7); }
         }
 
-        static GameTable raidList
+        TableRow raidRow
         {
-            get { return GameTable.Get("510_RaidList"); }
+            get { return TableFile.Get("510_RaidList").Find(raidDataId); }
         }
 
         public int keyCreatureDataId
         {
-            get { return raidList.Int(raidDataId, "keyCreatureNo"); }
+            get { return raidRow.Int("keyCreatureNo"); }
         }
 
         public int requiredBattlePoint
         {
-            get { return raidList.Int(raidDataId, "requireBp"); }
+            get { return raidRow.Int("requireBp"); }
         }
 
         public int gemAttackId
         {
-            get { return raidList.Int(raidDataId, "gemAttackIndex"); }
+            get { return raidRow.Int("gemAttackIndex"); }
         }
 
         void Start(int bossLevel)
@@ -75,9 +75,9 @@ namespace GameServer
             info.donator_nickname = new List<string>();
             info.members = new List<Response.RaidMemberInfo>();
             // The boss is the first creature of the last area of the raid region's dungeon.
-            int dungeonNo = GameTable.Get("202_Region").Int(raidList.Int(raidDataId, "raidRegionNo"), "startDungeonNo");
-            int areaNo = GameTable.Get("201_Dungeon").Int(dungeonNo, "lastAreaNoList");
-            info.boss_data_id = GameTable.Get("204_Area").Int(areaNo, "creatureNoList");
+            int dungeonNo = Account.RegionRow(raidRow.Int("raidRegionNo")).Int("startDungeonNo");
+            int areaNo = Account.DungeonRow(dungeonNo).Int("lastAreaNoList");
+            info.boss_data_id = TableFile.Get("204_Area").Find(areaNo).Int("creatureNoList");
         }
 
         /// <summary>
@@ -88,21 +88,21 @@ namespace GameServer
         {
             get
             {
-                GameTable creatureTable = GameTable.Get("110_Creature");
-                return creatureTable.Int(info.boss_data_id, "baseHp") + creatureTable.Int(info.boss_data_id, "increaseHp") * (info.boss_level - 1);
+                TableRow boss = Account.CreatureRow(info.boss_data_id);
+                return boss.Int("baseHp") + boss.Int("increaseHp") * (info.boss_level - 1);
             }
         }
 
         string bossName
         {
-            get { return GameTable.Get("110_Creature").Text(GameTable.Get("110_Creature").Row(info.boss_data_id), "name"); }
+            get { return Account.CreatureRow(info.boss_data_id).Text("name"); }
         }
 
         public void Summon()
         {
             info.state = Response.RaidInfo.RaidState.Battle;
             info.boss_hp = bossMaxHp;
-            _endTime = DateTime.UtcNow.AddSeconds(raidList.Int(raidDataId, "raidTimeLimit"));
+            _endTime = DateTime.UtcNow.AddSeconds(raidRow.Int("raidTimeLimit"));
             guild.Log(LogRemainType.GuildRaidLog, MessageParsingType.SummonedComplete, bossName);
         }
 

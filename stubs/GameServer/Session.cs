@@ -110,7 +110,24 @@ namespace GameServer
             Write(rmiId, stream.ToArray());
         }
 
-        public void Write(int rmiId, byte[] body)
+        /// <summary>
+        /// Sends a notify (S2C_Command) on this connection; one already closed is left be.
+        /// </summary>
+        public void Notify(S2C_Command command, Response response)
+        {
+            var stream = new MemoryStream();
+            Response.Serialize(stream, response);
+            try
+            {
+                Write((int)command, stream.ToArray());
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                // That connection is closing.
+            }
+        }
+
+        void Write(int rmiId, byte[] body)
         {
             var header = new HeaderPacket();
             header.rmi_id = rmiId;

@@ -74,6 +74,11 @@ namespace GameServer
             return (int)Double(column);
         }
 
+        public string Text(string column)
+        {
+            return _cells[column];
+        }
+
         /// <summary>
         /// A missing or empty cell reads -1, the tables' "none".
         /// </summary>
