@@ -37,7 +37,7 @@ namespace GameServer
             foreach (string old in new List<string>(_guestSerials.Keys))
                 if (_guestSerials[old].userId == session.account.userId) _guestSerials.Remove(old);
             string serial;
-            do serial = Random.Shared.Next(100000000, 1000000000).ToString();
+            do serial = Account.random.Next(100000000, 1000000000).ToString();
             while (_guestSerials.ContainsKey(serial));
             _guestSerials[serial] = (session.account.userId, DateTime.UtcNow.AddHours(GuestSerialHours));
             response.guest_serial = serial;

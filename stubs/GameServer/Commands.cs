@@ -5,6 +5,7 @@ using System.Net;
 using System.Reflection;
 
 using creatures;
+using Creatures;
 
 namespace GameServer
 {
@@ -177,6 +178,9 @@ namespace GameServer
             info.guild_id = account.guild == null ? 0 : account.guild.id;
             info.battle_point = account.battlePoint;
             info.creature_point = account.creaturePoint;
+            info.guild_point = account.Goods(ItemType.Gp);
+            info.raid_point = account.Goods(ItemType.RP);
+            info.requested_creature_id = account.requestedCreatureId;
             info.league = account.league;
             info.ladder_score = account.ladderScore;
             info.win = account.win;
