@@ -124,7 +124,7 @@ namespace GameServer
             account.challengeTowerSweepCount++;
             response.sweep_dungeon_result = new Response.SweepDungeonResult();
             response.sweep_dungeon_result.gain_gold = gainGold;
-            response.server_gold = account.gold;
+            account.SetGoods(response);
             if (account.guild != null) response.server_guild_exp = account.guild.exp;
         }
 

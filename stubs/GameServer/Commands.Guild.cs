@@ -359,7 +359,7 @@ namespace GameServer
             response.try_raid_info.remain_boss_hp = raid.info.boss_hp;
             response.try_raid_info.gem_attack_id = raid.gemAttackId;
             response.try_raid_info.damage = raid.Member(account).damage;
-            response.server_bp = account.battlePoint;
+            account.SetGoods(response);
             response.server_guild_exp = guild.exp;
         }
 

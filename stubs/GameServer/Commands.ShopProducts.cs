@@ -46,8 +46,8 @@ namespace GameServer
         /// <summary>
         /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
         /// timer has run out, which starts it again), then its kind's handler acts on the rest of
-        /// the request; a refusal gives the price back. A VIP shop product sells once until a VIP
-        /// refresh, to a grade whose vipMarketEnable is set.
+        /// the request; a refusal, or a kind no part sells, gives the price back. A VIP shop
+        /// product sells once until a VIP refresh, to a grade whose vipMarketEnable is set.
         /// </summary>
         ErrorCode Buy(Session session, Request request, Response response, int no)
         {
@@ -61,8 +61,7 @@ namespace GameServer
 
             Account account = session.account;
             TableRow product = TableFile.Get("521_Shop").Find(no);
-            ProductHandler handler;
-            if (product == null || !_productHandlers.TryGetValue((ItemType)product.Int("item"), out handler))
+            if (product == null)
                 return ErrorCode.kInvalidShopItemID;
             bool isVipProduct = VipShopProducts().Contains(no);
             if (isVipProduct && account.soldVipProducts.Contains(no))
@@ -76,7 +75,8 @@ namespace GameServer
             ErrorCode error = account.Pay(costType, cost);
             if (error != ErrorCode.kOk)
                 return error;
-            error = handler(session, request, response, product);
+            ProductHandler handler;
+            error = _productHandlers.TryGetValue((ItemType)product.Int("item"), out handler) ? handler(session, request, response, product) : ErrorCode.kInvalidShopItemID;
             if (error != ErrorCode.kOk)
             {
                 account.AddGoods(costType, cost);
