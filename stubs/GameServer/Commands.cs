@@ -64,6 +64,15 @@ namespace GameServer
         /// kNotAbleInCurrentState; before LOGIN, CREATE_USER or SERVER_LOGIN bound an account,
         /// the others fail with kWrongAuthInfo.
         /// </summary>
+        /// <summary>
+        /// A player's account, as the servers keep it.
+        /// </summary>
+        public Account AccountOf(int userId)
+        {
+            lock (this)
+                return _accountsByUserId[userId];
+        }
+
         public Response Handle(Session session, C2S_Command command, Request request)
         {
             var response = new Response();

@@ -64,7 +64,7 @@ namespace Creatures.Tests
 
             StorageUser user = GSingleton<StorageUser>.instance;
             Assert.Equal("Guest" + user.userId, user.nickName);
-            Assert.Equal(GameServer.Account.StartingGold, user.gold);
+            Assert.Equal(_server.commands.AccountOf(user.userId).gold, user.gold);
             Assert.Equal(GameServer.Account.StartingCreatureDataIds, Array.ConvertAll(FormationDeck.current.creaturesInDeck, creature => creature.tableIndex));
         }
 

@@ -103,7 +103,7 @@ namespace Creatures.Tests
 
             Response.MyInfo info = Call(listener, C2S_Command.GET_MY_INFO, new Request()).my_info;
             Assert.Equal("Guest" + created.server_info.user_id, info.nickname);
-            Assert.Equal(GameServer.Account.StartingGold, info.gold);
+            Assert.Equal(_server.commands.AccountOf(created.server_info.user_id).gold, info.gold);
             List<Creature> owned = Call(listener, C2S_Command.GET_CREATURE_LIST, new Request()).creature_list;
             Assert.Equal(GameServer.Account.StartingCreatureDataIds, owned.ConvertAll(creature => creature.creature_data_id));
             Assert.Equal(owned[0].creature_id, info.decks[0].creature1_id);

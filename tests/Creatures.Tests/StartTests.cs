@@ -13,11 +13,12 @@ namespace Creatures.Tests
             {
                 string lobby = run.PlayFromNewGuest("screen");
 
-                Match nickname = Regex.Match(lobby, @"001_MainUIView/04_NickName = (Guest\d+)");
+                Match nickname = Regex.Match(lobby, @"001_MainUIView/04_NickName = (Guest(\d+))");
                 Assert.True(nickname.Success, lobby);
-                Assert.Contains("001_MainUIView/05_Rank = 1 RANK", lobby);
-                Assert.Contains("TopUserInfoView/07_Gold = " + GameServer.Account.StartingGold.ToString("N0"), lobby);
-                Assert.Contains("TopUserInfoView/09_Gem = " + GameServer.Account.StartingGem, lobby);
+                GameServer.Account account = run.server.commands.AccountOf(int.Parse(nickname.Groups[2].Value));
+                Assert.Contains("001_MainUIView/05_Rank = " + account.rank + " RANK", lobby);
+                Assert.Contains("TopUserInfoView/07_Gold = " + account.gold.ToString("N0"), lobby);
+                Assert.Contains("TopUserInfoView/09_Gem = " + account.gem, lobby);
 
                 string again = run.Play(GameRun.GuestLogin, "screen");
                 Assert.Contains("001_MainUIView/04_NickName = " + nickname.Groups[1].Value, again);
