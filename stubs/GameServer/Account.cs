@@ -26,7 +26,7 @@ namespace GameServer
         public int gold = StartingGold;
         public int gem = StartingGem;
         public int actionPoint = StartingActionPoint;
-        public int guildId;
+        public Guild guild;
         public int selectedDeckId = 1;
         /// <summary>
         /// Set once the player has reached the game server; until then the login server says the
@@ -62,6 +62,7 @@ namespace GameServer
             creature.level = 1;
             creature.skill_level = 1;
             creatures.Add(creature);
+            AddToBook(creatureDataId);
             return creature;
         }
 
@@ -72,9 +73,8 @@ namespace GameServer
         public List<uint> CreatureBook()
         {
             var words = new List<uint>();
-            foreach (Creature creature in creatures)
+            foreach (int id in bookDataIds)
             {
-                int id = creature.creature_data_id;
                 while (words.Count <= id / 32) words.Add(0);
                 words[id / 32] |= 1u << (id % 32);
             }
