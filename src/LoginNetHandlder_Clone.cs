@@ -17,8 +17,12 @@ namespace Creatures
             _serverInfo.server_port = CreaturesConfig._loginServerPort;
         }
 
+        /// <summary>
+        /// A connection made without a login callback (the migration code's) does not log in.
+        /// </summary>
         protected override void OnLoginServer(ResponseDelegate loginCallBack)
         {
+            if (loginCallBack == null) return;
             SendLogin(C2S_Command.LOGIN, AccountRequest(), loginCallBack);
         }
 

@@ -150,6 +150,8 @@ namespace Creatures {
                     if (_isConnecting)
                     {
                         Util.LOG.DebugUI("NetHandler.cs > Server IsConnecting ---> " + this._netHandlerType.ToString());
+                        // Joined without a login (the migration code's connection): log in now.
+                        if (!_isServerLogin && serverLoginResponse != null) OnLoginServer(serverLoginResponse);
                         break;
                     }
 

@@ -5,7 +5,8 @@ using UnityEngine;
 using Creatures;
 
 /// <summary>
-/// The start: the host's part of Unity. It reads the settings (--server HOST:PORT, --save DIR),
+/// The start: the host's part of Unity. It reads the settings (--server HOST:PORT, --save DIR, --nation
+/// NATION: the service nation of the build, default KOR),
 /// points the login server at them, builds each scene's root objects from its view file
 /// Resources/Scenes/NAME.prefab.txt as the scene would have held them, and runs the frame loop on
 /// the text commands of standard input.
@@ -26,6 +27,7 @@ public static class Program
         {
             if (args[i] == "--server") server = args[++i];
             else if (args[i] == "--save") Player.PersistentDataPath = Path.GetFullPath(args[++i]);
+            else if (args[i] == "--nation") CreaturesConfig.serviceNation = Enum.Parse<ServiceNations>(args[++i]);
         }
 
         CreaturesConfig._connectTarget = ConnectTarget.develope;

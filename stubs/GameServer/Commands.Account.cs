@@ -20,6 +20,18 @@ namespace GameServer
         readonly Dictionary<string, (int userId, DateTime expiry)> _guestSerials = new Dictionary<string, (int userId, DateTime expiry)>();
 
         /// <summary>
+        /// What the login lets the options show: the account buttons (coupon, migration code) and
+        /// the info pages.
+        /// </summary>
+        static Response.OptionView OptionView()
+        {
+            var view = new Response.OptionView();
+            view.option_view = 1;
+            view.info_view = 1;
+            return view;
+        }
+
+        /// <summary>
         /// The stand-in issues no coupons: every code is unknown.
         /// </summary>
         [Command(C2S_Command.COUPON_CHECK)]

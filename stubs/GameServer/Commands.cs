@@ -61,7 +61,7 @@ namespace GameServer
         /// One command at a time over all sessions. After a protocol-version mismatch every
         /// command fails with kInvalidVersion; a command without a handler fails with
         /// kNotAbleInCurrentState; before LOGIN, CREATE_USER or SERVER_LOGIN bound an account,
-        /// the others fail with kWrongAuthInfo.
+        /// the others but the migration code's two fail with kWrongAuthInfo.
         /// </summary>
         public Response Handle(Session session, C2S_Command command, Request request)
         {
@@ -76,7 +76,8 @@ namespace GameServer
                     Console.Error.WriteLine("GameServer: no handler for " + command);
                     response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
                 }
-                else if (session.account == null && command != C2S_Command.LOGIN && command != C2S_Command.CREATE_USER && command != C2S_Command.SERVER_LOGIN)
+                else if (session.account == null && command != C2S_Command.LOGIN && command != C2S_Command.CREATE_USER && command != C2S_Command.SERVER_LOGIN
+                    && command != C2S_Command.VERIFY_GUEST_SERIAL && command != C2S_Command.CHANGE_GUEST)
                     response.error_code = (int)ErrorCode.kWrongAuthInfo;
                 else
                     handler(session, request, response);
@@ -128,6 +129,7 @@ namespace GameServer
             response.server_info.user_id = session.account.userId;
             response.server_info.has_user_info = session.account.hasPlayed;
             response.chatting_server_info = ServerInfo(session);
+            response.option_view = OptionView();
         }
 
         Response.ServerInfo ServerInfo(Session session)
