@@ -17,7 +17,14 @@ namespace Creatures.Tests
         public const string ConfirmPopup = "click UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton";
 
         public readonly GameServer.Server server = new GameServer.Server(0, "1.17.0");
-        readonly string _saveFolder = Directory.CreateTempSubdirectory().FullName;
+        /// <summary>
+        /// The player's saved files: the device. Another folder is another device.
+        /// </summary>
+        public string saveFolder = Directory.CreateTempSubdirectory().FullName;
+        /// <summary>
+        /// More settings of the program, e.g. "--nation", "USA".
+        /// </summary>
+        public string[] settings = new string[0];
         readonly int _port;
 
         public GameRun(bool withServer = true)
@@ -57,9 +64,11 @@ namespace Creatures.Tests
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
-                WorkingDirectory = _saveFolder,
+                WorkingDirectory = saveFolder,
             };
-            foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Creatures.dll"), "--server", "127.0.0.1:" + _port, "--save", _saveFolder })
+            foreach (string argument in new[] { Path.Combine(AppContext.BaseDirectory, "Creatures.dll"), "--server", "127.0.0.1:" + _port, "--save", saveFolder })
+                start.ArgumentList.Add(argument);
+            foreach (string argument in settings)
                 start.ArgumentList.Add(argument);
             using (Process game = Process.Start(start))
             {

@@ -1,0 +1,98 @@
+using System.Text.RegularExpressions;
+
+using Xunit;
+
+namespace Creatures.Tests
+{
+    /// <summary>
+    /// The options (OptionSettingView) and the account moves of area O, through the program.
+    /// </summary>
+    public class OptionsTests
+    {
+        const string OpenMenu = "click UI Root/LayoutRoot/Views/001_MainUIView/11_BtnMenu";
+        const string OpenOptions = "click UI Root/LayoutRoot/Views/001_MainUIView/15_MenuBox/01_Cells/10_BtnOption";
+        const string Options = "UI Root/LayoutRoot/Views/081_OptionSettingView/";
+        const string Popup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const string Migration = "UI Root/LoginBoxDefault/MigrationCodeInputPopup/";
+        const string Coupon = "UI Root/Popups/030_InputSmallPopup/";
+
+        [Fact]
+        public void TheMusicToggleIsKeptForTheNextStart()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "01_BgmToggleOn", "screen");
+                Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", screen);
+
+                string again = run.Play(GameRun.GuestLogin, OpenMenu, OpenOptions, "screen");
+                Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", again);
+                Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", again);
+                Assert.Contains("toggle " + Options + "03_EffectToggleOn = true", again);
+            }
+        }
+
+        [Fact]
+        public void AnInfoPageOpensInTheWebView()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "10_TermButton", "screen");
+
+                Assert.Contains("web view: Url_WebviewTerms", screen);
+                Assert.Contains("label UI Root/WebViewPopup/01_Title = Terms of service", screen);
+            }
+        }
+
+        [Fact]
+        public void AnUnknownCouponIsRefusedAndAnEmptyOneIsNotSent()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions,
+                    "click " + Options + "07_CouponButton", "click " + Coupon + "03_DoneButton",
+                    "click " + Options + "07_CouponButton", "type " + Coupon + "02_InputGroup/01_Input NOSUCHCODE", "click " + Coupon + "03_DoneButton", "screen");
+
+                Assert.DoesNotContain("Enter a coupon code.", screen);
+                Assert.Single(Regex.Matches(screen, Regex.Escape(Popup + "02_Message = This coupon code is not valid.")));
+            }
+        }
+
+        /// <summary>
+        /// Only other nations than KOR (the build's) show the migration code to a guest.
+        /// </summary>
+        [Fact]
+        public void AMigrationCodeMovesTheGuestToAnotherDevice()
+        {
+            using (var run = new GameRun())
+            {
+                run.settings = new[] { "--nation", "USA" };
+                string first = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "16_GenerateMigration", "screen");
+                string nickname = Regex.Match(first, @"04_NickName = (\S+)").Groups[1].Value;
+                string code = Regex.Match(first, @"02_Message = \[ffff00\](\d{9})").Groups[1].Value;
+                Assert.NotEqual("", code);
+
+                run.saveFolder = System.IO.Directory.CreateTempSubdirectory().FullName;
+                string moved = run.Play("click UI Root/LoginBoxDefault/MigrationCode", "type " + Migration + "01_CodeInput " + code,
+                    "click " + Migration + "02_GetMigrationInfo", "screen", "click " + Migration + "03_LinkGuest/01_ConfirmMigration",
+                    GameRun.ConfirmPopup, GameRun.ConfirmPopup, "screen");
+
+                Assert.Contains(Migration + "03_LinkGuest/03_UserNickName = " + nickname, moved);
+                Assert.Contains("001_MainUIView/04_NickName = " + nickname, moved);
+            }
+        }
+
+        [Fact]
+        public void AShortMigrationCodeIsNotSentAndAWrongOneIsRefused()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.Play("click UI Root/LoginBoxDefault/MigrationCode", "type " + Migration + "01_CodeInput 12345678", "screen",
+                    "type " + Migration + "01_CodeInput 123456789", "click " + Migration + "02_GetMigrationInfo", "screen");
+
+                Assert.Contains("button " + Migration + "02_GetMigrationInfo (disabled)", screen);
+                Assert.Contains(Popup + "02_Message = This migration code is not valid.", screen);
+                Assert.DoesNotContain(Migration + "03_LinkGuest/01_ConfirmMigration", screen);
+            }
+        }
+    }
+}
