@@ -52,5 +52,21 @@ public static class Program
 
         if (name == SceneList.Prologue.ToString())
             LoginManager.ConnectGameServer();
+        if (name == SceneList.Dungeon.ToString())
+            GameObject.Find("DungeonProcessor").AddComponent(DungeonProcessorOf(GSingleton<StorageDungeon>.instance.dungeonProcessorType));
+    }
+
+    /// <summary>
+    /// The Dungeon scene's processor is the one of the battle's kind.
+    /// </summary>
+    static Type DungeonProcessorOf(DungeonProcessorType type)
+    {
+        switch (type)
+        {
+            case DungeonProcessorType.TutorialDungeon: return typeof(DungeonProcessorTutorial);
+            case DungeonProcessorType.ArenaDungeon: return typeof(DungeonProcessorPvP);
+            case DungeonProcessorType.ChallengeArenaDungeon: return typeof(DungeonProcessorChallengeArena);
+        }
+        return typeof(DungeonProcessor);
     }
 }
