@@ -5,6 +5,7 @@ using System.Net;
 using System.Reflection;
 
 using creatures;
+using Creatures;
 
 namespace GameServer
 {
@@ -42,7 +43,6 @@ namespace GameServer
             {
                 { C2S_Command.LOGIN, Login },
                 { C2S_Command.CREATE_USER, CreateUser },
-                { C2S_Command.SERVER_LOGIN, ServerLogin },
                 { C2S_Command.SNS_LOGIN, SnsLogin },
                 { C2S_Command.GET_MY_INFO, GetMyInfo },
                 { C2S_Command.GET_CREATURE_LIST, GetCreatureList },
@@ -51,7 +51,6 @@ namespace GameServer
                 { C2S_Command.GET_NEW_MARK_LIST, GetNewMarkList },
                 { C2S_Command.GET_CONTENTS_CONTROL, GetContentsControl },
                 { C2S_Command.GET_CREATURE_BOOK, GetCreatureBook },
-                { C2S_Command.GET_MY_GUILD_INFO, GetMyGuildInfo },
                 { C2S_Command.GET_ACHIEVE_PACKAGE, GetAchievePackage },
             };
             foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
@@ -169,6 +168,7 @@ namespace GameServer
         void GetMyInfo(Session session, Request request, Response response)
         {
             Account account = session.account;
+            account.Attend();
             var info = new Response.MyInfo();
             info.nickname = account.nickname;
             info.rank = account.rank;
@@ -176,9 +176,21 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
-            info.guild_id = account.guildId;
+            info.guild_id = account.guild == null ? 0 : account.guild.id;
+            info.battle_point = account.battlePoint;
+            info.creature_point = account.creaturePoint;
+            info.guild_point = account.Goods(ItemType.Gp);
+            info.raid_point = account.Goods(ItemType.RP);
+            info.requested_creature_id = account.requestedCreatureId;
+            info.league = account.league;
+            info.ladder_score = account.ladderScore;
+            info.win = account.win;
+            info.lose = account.lose;
+            info.successive_victories_count = account.successiveVictories;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            SetLobbyAndStoryInfo(account, info);
+            SetShopInfo(account, info);
             response.my_info = info;
         }
 
@@ -203,6 +215,8 @@ namespace GameServer
         {
             response.new_mark_info = new Response.NewMarkInfo();
             response.play_time = session.account.PlayTimeSeconds();
+            SetLobbyNewMarks(session.account, response);
+            SetShopMarks(session.account, response);
         }
 
         /// <summary>
@@ -223,13 +237,7 @@ namespace GameServer
         void GetCreatureBook(Session session, Request request, Response response)
         {
             response.creature_book = session.account.CreatureBook();
-        }
-
-        /// <summary>
-        /// The stand-in has no guilds yet; the client asks only when my_info.guild_id is set.
-        /// </summary>
-        void GetMyGuildInfo(Session session, Request request, Response response)
-        {
+            response.creature_book_point = session.account.CreatureBookPoint();
         }
 
         /// <summary>
