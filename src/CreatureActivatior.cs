@@ -103,6 +103,18 @@ namespace Creatures
 		#endregion
 
 		#region hp
+		/// <summary>
+		/// The gauge's label shows the creature and the HP its gauge stands at.
+		/// </summary>
+		void LateUpdate()
+		{
+			GameObject gauge = GetCreatureHPGauge().healthGaugeObject;
+			if (null != gauge)
+			{
+				gauge.GetComponentInChildren<UILabel>().text = TableCreature.GetName(GetCreatureGameData().tableIndex) + " " + GetGaugeHp() + "/" + GetCreatureGameData().maxHP;
+			}
+		}
+
 		public int GetCreatureHp()
 		{
 			return GetCreatureGameData().GetHp();

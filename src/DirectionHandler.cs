@@ -26,6 +26,7 @@ namespace Creatures
 		GameObject _currentTileMark;
 		GameObject _selectedTileMark;
 		GameObject _previousTileMarkForAI;
+		UILabel _animationText;
 
 		public DirectionCameraValue cameraValue { get { return GetComponent<DirectionCameraValue>(); } }
 		public DirectionCombatValue combatValue { get { return GetComponent<DirectionCombatValue>(); } }
@@ -46,6 +47,7 @@ namespace Creatures
 		{
 			_mainCameraGObject = null != Camera.main ? Camera.main.gameObject : new GameObject("Main Camera");
 			_uiCameraGObject = GameObject.Find("UI Root");
+			_animationText = _uiCameraGObject.transform.FindChild("DungeonText").GetComponent<UILabel>();
 			if (null != Camera.main)
 			{
 				mainCameraOrthoSize = Camera.main.orthographicSize;
@@ -62,13 +64,17 @@ namespace Creatures
 		}
 
 		#region texts
+		/// <summary>
+		/// The banner of the battle's moment (AnimText_ and the type) stays until the next one.
+		/// </summary>
 		public void ShowAnimationText(AnimTextType animTextType)
 		{
-			Debug.Log("battle text: " + animTextType);
+			_animationText.text = Localization.Get("AnimText_" + animTextType);
 		}
 
 		public void EnableDungeonTextRoot(bool isEnable)
 		{
+			_animationText.gameObject.SetActive(isEnable);
 		}
 
 		/// <summary>True when the battle has a field skill to warn about; no dungeon of src/ has one.</summary>
