@@ -348,6 +348,13 @@ namespace Creatures
             receivedLoginRewardCount = info.attendance_days;
             attendanceDataId = info.attendance_data_id;
             isTodayFirstLogin = info.today_first_login;
+            // The lobby's welcome chain shows what this login brought: start and comeback gifts, the
+            // day's attendance, the new user's day, and the guest's SNS-link prompt once a day.
+            DirectionFlags.instance.isStartPresentPopup = info.received_start_item_reward;
+            DirectionFlags.instance.isComebackPopup = info.received_comeback_item_reward;
+            DirectionFlags.instance.isDailyRewardPopup = info.today_first_login;
+            DirectionFlags.instance.isNewUserWelcomePopup = info.today_first_login && -1 != info.welcome_reward_days;
+            DirectionFlags.instance.isSNSLoginPopup = info.today_first_login;
             isFreeDailyRoulette = info.daily_roulette;
             achievementCount = info.has_achievement_reward ? 1 : 0;
             questRewardCount = info.has_quest_reward ? 1 : 0;
