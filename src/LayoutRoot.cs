@@ -38,8 +38,10 @@ namespace Creatures
 
         void Start()
         {
+            backbuttonController.Initialize();
             ContentsViewBase.InitializeAttachUI(attachUIParent);
             ContentsViewBase.InitializeViewBase(this);
+            tabView.Initialize();
         }
     }
 }
