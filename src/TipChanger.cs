@@ -22,6 +22,7 @@ namespace Creatures
             // The upper bound of the int Random.Range is exclusive, hence +1.
             int random = Random.Range(1, _tipCount + 1);
             _tipLabel.text = TableGamePlayTip.GetGameTipDescription(random);
+            StartCoroutine(TipChange());
         }
 
         IEnumerator TipChange()
