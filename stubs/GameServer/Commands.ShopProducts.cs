@@ -1,0 +1,95 @@
+// Stand-in for the game's servers: BUY_SHOP_ITEM, which pays for a 521_Shop product and hands it to the handler of its kind ([ShopProduct] methods of every part).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+using creatures;
+using Creatures;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Marks a method of Commands as what a shop product of the kind (521_Shop "item" column) does
+    /// once paid for. Signature: ErrorCode Name(Session, Request, Response, TableRow product); a
+    /// refusal must come before any change.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public class ShopProductAttribute : Attribute
+    {
+        public readonly ItemType itemType;
+
+        public ShopProductAttribute(ItemType itemType)
+        {
+            this.itemType = itemType;
+        }
+    }
+
+    public partial class Commands
+    {
+        delegate ErrorCode ProductHandler(Session session, Request request, Response response, TableRow product);
+
+        Dictionary<ItemType, ProductHandler> _productHandlers;
+
+        /// <summary>
+        /// Buys the product buy_item_info.shop_data_id (Buy). The reply carries the goods totals and
+        /// the free-draw timers.
+        /// </summary>
+        [Command(C2S_Command.BUY_SHOP_ITEM)]
+        void BuyShopItem(Session session, Request request, Response response)
+        {
+            int no = request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id;
+            response.error_code = (int)Buy(session, request, response, no);
+            session.account.SetGoods(response);
+            session.account.SetFreeGachaTimes(response);
+        }
+
+        /// <summary>
+        /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
+        /// timer has run out, which starts it again), then its kind's handler acts on the rest of
+        /// the request; a refusal gives the price back. A VIP shop product sells once until a VIP
+        /// refresh, to a grade whose vipMarketEnable is set.
+        /// </summary>
+        ErrorCode Buy(Session session, Request request, Response response, int no)
+        {
+            if (_productHandlers == null)
+            {
+                _productHandlers = new Dictionary<ItemType, ProductHandler>();
+                foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
+                    foreach (ShopProductAttribute attribute in method.GetCustomAttributes(typeof(ShopProductAttribute), false))
+                        _productHandlers[attribute.itemType] = (ProductHandler)method.CreateDelegate(typeof(ProductHandler), this);
+            }
+
+            Account account = session.account;
+            TableRow product = TableFile.Get("521_Shop").Find(no);
+            ProductHandler handler;
+            if (product == null || !_productHandlers.TryGetValue((ItemType)product.Int("item"), out handler))
+                return ErrorCode.kInvalidShopItemID;
+            bool isVipProduct = VipShopProducts().Contains(no);
+            if (isVipProduct && account.soldVipProducts.Contains(no))
+                return ErrorCode.kCannotRePurchase;
+            if (isVipProduct && TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipMarketEnable") <= 0)
+                return ErrorCode.kLowVipLevel;
+
+            bool isFree = FreeDrawReady(account, no);
+            var costType = (ItemType)product.Int("buyCostType");
+            int cost = isFree ? 0 : product.Int("buyCostAmount");
+            ErrorCode error = account.Pay(costType, cost);
+            if (error != ErrorCode.kOk)
+                return error;
+            error = handler(session, request, response, product);
+            if (error != ErrorCode.kOk)
+            {
+                account.AddGoods(costType, cost);
+                return error;
+            }
+            if (isFree)
+                StartFreeDrawTimer(account, no);
+            if (isVipProduct)
+            {
+                account.soldVipProducts.Add(no);
+                response.vip_purchase_result = true;
+            }
+            return ErrorCode.kOk;
+        }
+    }
+}
