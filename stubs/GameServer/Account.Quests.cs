@@ -17,12 +17,13 @@ namespace GameServer
         public const int EventDungeonClearFunction = 0;
         /// <summary>
         /// The functions the quest tables count, as their descriptions name them: daily quests
-        /// (192) clear dungeons (2) and upgrade creatures (3); achievements (191) clear dungeons (1)
-        /// and collect creatures (2); guild quests (194) win matches (4), donate gold (6) and take
-        /// part in guild raids (7). The PvP daily reward tiers (502) count the same wins.
+        /// (192) clear dungeons (2), upgrade creatures (3) and enter the challenge tower (4);
+        /// achievements (191) clear dungeons (1) and collect creatures (2); guild quests (194) win
+        /// matches (4), donate gold (6) and take part in guild raids (7). The PvP daily reward tiers (502) count the same wins.
         /// </summary>
         public const int DailyDungeonClearFunction = 2;
         public const int DailyCreatureUpgradeFunction = 3;
+        public const int DailyChallengeTowerFunction = 4;
         public const int AchieveDungeonClearFunction = 1;
         public const int AchieveCreatureCollectFunction = 2;
         public const int GuildMatchWinFunction = 4;

@@ -83,6 +83,7 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
             if (response.error_code != 0) return;
             account.challengeTowerEnterCount++;
+            account.dailyQuests.Add(Account.DailyChallengeTowerFunction, 1);
             account.challengeTowerEnteredNo = request.challenge_tower_info.dungeon_id;
             response.dungeon_info = new Response.DungeonInfo();
             response.dungeon_info.area_data_ids = new List<int>();
