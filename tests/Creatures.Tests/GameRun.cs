@@ -57,6 +57,25 @@ namespace Creatures.Tests
             return Play(all);
         }
 
+        /// <summary>
+        /// A new guest's first lobby, past the day's attendance and welcome rewards that it opens
+        /// with.
+        /// </summary>
+        public string PlayInLobby(params string[] commands)
+        {
+            string[] welcome =
+            {
+                "click UI Root/Popups/070_DailyRewardPopup/03_DoneButton",
+                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+                "click UI Root/Popups/404_NewUserDailyRewardpopup/99_CancelButton",
+                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+            };
+            string[] all = new string[welcome.Length + commands.Length];
+            welcome.CopyTo(all, 0);
+            commands.CopyTo(all, welcome.Length);
+            return PlayFromNewGuest(all);
+        }
+
         public string Play(params string[] commands)
         {
             var start = new ProcessStartInfo("dotnet")

@@ -40,7 +40,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenQuests, "click " + Daily + "999_List/002_QuestSimpleInfo/10_Info", "screen");
+                string screen = run.PlayInLobby(OpenQuests, "click " + Daily + "999_List/002_QuestSimpleInfo/10_Info", "screen");
 
                 Assert.Contains("ContentsFrame/01_Title/01_Title = Quests", screen);
                 Assert.Contains("000_QuestSimpleInfo/04_Progress/02_Count = 0/3", screen);
@@ -59,7 +59,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                run.PlayFromNewGuest();
+                run.PlayInLobby();
                 Account(run).dailyQuests.Add(GameServer.Account.DailyChallengeTowerFunction, 1);
 
                 string screen = run.Play(GameRun.GuestLogin, OpenQuests, "screen", "click " + Daily + "999_List/000_QuestSimpleInfo/03_RewardButton", "screen",
@@ -82,7 +82,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenQuests, Tab + "2_Tab", "screen",
+                string screen = run.PlayInLobby(OpenQuests, Tab + "2_Tab", "screen",
                     "click UI Root/LayoutRoot/Views/102_AchievementsView/999_List/000_AchievementsSimpleInfo/03_RewardButton", "screen");
                 string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView");
 
@@ -96,13 +96,13 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void TheGuildTabWithoutAGuildOffersToLookForOne()
+        public void TheGuildTabIsLockedBelowTheGuildRank()
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenQuests, Tab + "3_Tab", "screen");
+                string screen = run.PlayInLobby(OpenQuests, Tab + "3_Tab", "screen");
 
-                Assert.Contains(Popup + "01_Title = No guild", screen);
+                Assert.Contains(Popup + "01_Title = Guild locked", screen);
                 Assert.DoesNotContain("104_GuildQuestView", screen);
             }
         }
@@ -112,7 +112,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                run.PlayFromNewGuest();
+                run.PlayInLobby();
                 GameServer.Account account = Account(run);
                 account.guild = new GameServer.Guild(1, "Questers", account);
                 account.guildQuests.Add(GameServer.Account.GuildRaidFunction, 1);
@@ -133,7 +133,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                run.PlayFromNewGuest();
+                run.PlayInLobby();
                 Account(run).eventQuests.Add(GameServer.Account.EventDungeonClearFunction, 1);
 
                 string screen = run.Play(GameRun.GuestLogin, OpenQuests, Tab + "4_Tab", "screen",
