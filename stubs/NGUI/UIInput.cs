@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: a text field whose value the screen's type command sets; every change runs onChange.
+// Stand-in for NGUI's UIInput: a text field whose value the screen's type command sets and its label shows; every change runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +10,10 @@ public class UIInput : MonoBehaviour
     /// The hint shown while the value is empty.
     /// </summary>
     public string defaultText;
+    /// <summary>
+    /// The label that shows the value: the input's own or its child's when none is set.
+    /// </summary>
+    public UILabel label;
 
     [SerializeField]
     string _value = string.Empty;
@@ -22,6 +26,9 @@ public class UIInput : MonoBehaviour
             if (_value == value)
                 return;
             _value = value;
+            if (label == null)
+                label = GetComponentInChildren<UILabel>();
+            label.text = value;
             EventDelegate.Execute(onChange);
         }
     }
