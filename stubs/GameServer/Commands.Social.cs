@@ -209,7 +209,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A present goes to the friend's mail once in friendPresentResetTime (101_InitData).
+        /// A present goes to the friend's mail once in friendPresentResetTime (101_InitData); a
+        /// stand-in player sends one back on the same terms.
         /// </summary>
         [Command(C2S_Command.PRESENT_FRIEND)]
         void PresentFriend(Session session, Request request, Response response)
@@ -231,6 +232,7 @@ namespace GameServer
             if (account.presentTimes.TryGetValue(friend.userId, out last) && (DateTime.UtcNow - last).TotalSeconds < Account.InitData("friendPresentResetTime")) return false;
             account.presentTimes[friend.userId] = DateTime.UtcNow;
             friend.AddMail(Account.PresentMessageNo, account.nickname, Account.PresentItemType, Account.PresentValue);
+            if (friend.isStandInPlayer) SendPresent(friend, account);
             return true;
         }
 
