@@ -189,8 +189,12 @@ namespace Creatures
         public List<GuildActivityLogData> guildGoldLogList = new List<GuildActivityLogData>();
         public List<GuildActivityLogData> guildRaidLogList = new List<GuildActivityLogData>();
         public List<GuildRankingData> guildRankingList = new List<GuildRankingData>();
-        public SortedDictionary<long, ChatData> guildChatList = new SortedDictionary<long, ChatData>();
-        public SortedDictionary<long, ChatData> allChatList = new SortedDictionary<long, ChatData>();
+        /// <summary>
+        /// The chat lines by chat id, newest first: the chat view shows the first at the bottom.
+        /// </summary>
+        public SortedDictionary<long, ChatData> guildChatList = new SortedDictionary<long, ChatData>(NewestFirst);
+        public SortedDictionary<long, ChatData> allChatList = new SortedDictionary<long, ChatData>(NewestFirst);
+        static readonly IComparer<long> NewestFirst = Comparer<long>.Create((one, other) => other.CompareTo(one));
         #endregion
 
         #region pvp

@@ -259,11 +259,12 @@ namespace GameServer
 
             Response.ChatMessage line;
             if (isGuildChat)
-                line = account.guild.NewLine(account, MessageParsingType.None, null);
+                line = account.guild.NewLine(account, MessageParsingType.Normal, null);
             else
             {
                 line = new Response.ChatMessage();
                 line.chat_id = _nextChatId++;
+                line.parsing_type = (int)MessageParsingType.Normal;
                 line.writer_id = account.userId;
                 line.writer_name = account.nickname;
                 line.leader_creature_data_id = account.leaderCreatureDataId;
@@ -293,6 +294,42 @@ namespace GameServer
             foreach (Session other in session.server.Sessions())
                 if (other.account != null && other.account.guild == guild)
                     other.Notify(S2C_Command.NOTIFY_CHAT, notify);
+        }
+
+        /// <summary>
+        /// A player's profile as a friend row or a chat line shows it: rank, PvP record, guild,
+        /// the deck (its leader first), and whether that player is a friend and online.
+        /// </summary>
+        [Command(C2S_Command.GET_USER_INFO)]
+        void GetUserInfo(Session session, Request request, Response response)
+        {
+            MakeStandInPlayers();
+            Account other;
+            if (!_accountsByUserId.TryGetValue(request.user_id, out other))
+            {
+                response.error_code = (int)ErrorCode.kNotExistUser;
+                return;
+            }
+            var info = new Response.UserInfo();
+            info.user_id = other.userId;
+            info.nickname = other.nickname;
+            info.rank = other.rank;
+            info.league = other.league;
+            info.ladder_score = other.ladderScore;
+            info.win = other.win;
+            info.lose = other.lose;
+            info.leader_creature_data_id = other.leaderCreatureDataId;
+            if (other.guild != null)
+            {
+                info.guild_name = other.guild.name;
+                info.guild_mark = other.guild.mark;
+                info.guild_level = other.guild.level;
+                info.guild_member_count = other.guild.members.Count;
+            }
+            info.is_friend = session.account.friendIds.Contains(other.userId);
+            info.is_online = IsOnline(session, other);
+            info.creature_list.AddRange(other.DeckCreatures());
+            response.user_info = info;
         }
 
         /// <summary>
