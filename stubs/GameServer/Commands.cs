@@ -128,6 +128,9 @@ namespace GameServer
             response.server_info.user_id = session.account.userId;
             response.server_info.has_user_info = session.account.hasPlayed;
             response.chatting_server_info = ServerInfo(session);
+            // The operator's switches: only the SNS friend invite is on.
+            response.option_view = new Response.OptionView();
+            response.option_view.sns_friend_view = 1;
         }
 
         Response.ServerInfo ServerInfo(Session session)
