@@ -20,6 +20,15 @@ namespace Creatures.Tests
         readonly string _saveFolder = Directory.CreateTempSubdirectory().FullName;
         readonly int _port;
 
+        /// <summary>
+        /// Another device against the same server stand-in: its own save folder, another guest.
+        /// </summary>
+        public GameRun(GameRun sameServer)
+        {
+            server = sameServer.server;
+            _port = sameServer._port;
+        }
+
         public GameRun(bool withServer = true)
         {
             if (withServer)
