@@ -67,12 +67,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Mail kept for MailKeepTime, its date the age in seconds as the client reads it.
+        /// Mail kept for MailKeepTime, its date the seconds it is still kept: the mail row shows
+        /// it as the time left (DaysLeft, HoursLeft, MinsLeft).
         /// </summary>
         public List<SentMail> KeptMails()
         {
             mails.RemoveAll(sent => DateTime.UtcNow - sent.sentTime >= MailKeepTime);
-            foreach (SentMail sent in mails) sent.mail.date = (long)(DateTime.UtcNow - sent.sentTime).TotalSeconds;
+            foreach (SentMail sent in mails) sent.mail.date = (long)(sent.sentTime + MailKeepTime - DateTime.UtcNow).TotalSeconds;
             return mails;
         }
     }
