@@ -132,7 +132,7 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void ChatShowsTheLineSentToAllButNotAForbiddenWordAndTheGuildTabNeedsAGuild()
+        public void ChatShowsTheLineSentToAllButNotAForbiddenWordAndANewPlayersGuildTabIsLocked()
         {
             using (var run = new GameRun())
             {
@@ -142,7 +142,7 @@ namespace Creatures.Tests
                 Assert.Contains("00_CommonMe/00_Message = Hello all", screen);
                 Assert.Contains("00_CommonMe/01_NickName = Guest1001", screen);
                 Assert.DoesNotContain("I am admin", screen.Substring(screen.IndexOf("Hello all")));
-                Assert.Contains(Popup + "01_Title = No guild", screen);
+                Assert.Contains(Popup + "01_Title = Guild locked", screen);
             }
         }
 
