@@ -27,6 +27,15 @@ namespace Creatures.Tests
         public string[] settings = new string[0];
         readonly int _port;
 
+        /// <summary>
+        /// Another device against the same server stand-in: its own save folder, another guest.
+        /// </summary>
+        public GameRun(GameRun sameServer)
+        {
+            server = sameServer.server;
+            _port = sameServer._port;
+        }
+
         public GameRun(bool withServer = true)
         {
             if (withServer)
