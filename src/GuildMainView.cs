@@ -1,11 +1,12 @@
 namespace Creatures
 {
+    using System.Collections.Generic;
     using UnityEngine;
 
     /// <summary>
     /// The guild home (tab 0 of the guild frame). A member sees the guild fetched by
-    /// GET_MY_GUILD_INFO and the buttons of the guild popups; a player without a guild sees only
-    /// the way to the guild list.
+    /// GET_MY_GUILD_INFO, the buttons of the guild popups, the day's attendance and the way out;
+    /// a player without a guild sees only the way to the guild list and the making of a guild.
     /// </summary>
     public class GuildMainView : ContentsViewBase
     {
@@ -21,13 +22,18 @@ namespace Creatures
             AttendanceButton,
             NoGuildGroup,
             FindGuildButton,
+            NewGuildNameInput,
+            CreateGuildButton,
+            AttendButton,
+            LeaveButton,
         }
 
         private UILabel _guildName;
         private UILabel _guildLevel;
         private UILabel _masterName;
         private UILabel _memberCount;
-        private GameObject _noGuildGroup;
+        private UILabel _noGuild;
+        private UIInput _newGuildNameInput;
 
         public override void OnInitialize()
         {
@@ -35,13 +41,17 @@ namespace Creatures
             _guildLevel = GetPart<UILabel>(Parts.GuildLevel);
             _masterName = GetPart<UILabel>(Parts.MasterName);
             _memberCount = GetPart<UILabel>(Parts.MemberCount);
-            _noGuildGroup = GetPart<GameObject>(Parts.NoGuildGroup);
+            _noGuild = GetPart<UILabel>(Parts.NoGuildGroup);
+            _newGuildNameInput = GetPart<UIInput>(Parts.NewGuildNameInput);
 
             EventDelegate.Add(GetPart<UIButton>(Parts.SetupButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildOptionPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.RankingButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildRankingPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.ActivityLogButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildActivityLogListPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.AttendanceButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildAttendanceRewardPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.FindGuildButton).onClick, () => GetView(ViewNo.GuildListViewer).OpenView());
+            EventDelegate.Add(GetPart<UIButton>(Parts.CreateGuildButton).onClick, RequestCreateGuild);
+            EventDelegate.Add(GetPart<UIButton>(Parts.AttendButton).onClick, RequestAttendGuild);
+            EventDelegate.Add(GetPart<UIButton>(Parts.LeaveButton).onClick, ConfirmLeaveGuild);
         }
 
         public override void OpenView()
@@ -49,10 +59,16 @@ namespace Creatures
             base.OpenView();
 
             bool isMember = 0 < GSingleton<StorageUser>.instance.guildId;
-            _noGuildGroup.SetActive(false == isMember);
+            // The parts from NoGuildGroup to CreateGuildButton are a non-member's; the others a
+            // member's.
+            foreach (KeyValuePair<int, GameObject> part in parts)
+            {
+                part.Value.SetActive((part.Key >= (int)Parts.NoGuildGroup && part.Key <= (int)Parts.CreateGuildButton) != isMember);
+            }
 
             if (false == isMember)
             {
+                _noGuild.text = Localization.Get("Cont_NoGuild");
                 return;
             }
 
@@ -94,6 +110,68 @@ namespace Creatures
             _guildLevel.text = guild.guildLevel.ToString();
             _masterName.text = guild.masterName;
             _memberCount.text = guild.memberCount.ToString();
+        }
+
+        /// <summary>
+        /// Makes a guild of the typed name; the player becomes its master.
+        /// </summary>
+        private void RequestCreateGuild()
+        {
+            creatures.Request request = new creatures.Request();
+            request.guild_name = _newGuildNameInput.value.Trim();
+            SendGameServer(creatures.C2S_Command.CREATE_GUILD, request, ResponseJoinedGuild, false);
+        }
+
+        /// <summary>
+        /// The reply of CREATE_GUILD and of APPLY_TO_JOINING_GUILD: with my_guild_info the player
+        /// is in that guild now; without, the request waits for the guild's answer.
+        /// </summary>
+        public void ResponseJoinedGuild(creatures.Response msg)
+        {
+            GlobalSystemPopup.OpenPopup();
+            if (null == msg.my_guild_info)
+            {
+                GlobalSystemPopup.SetPopup("Title_GuildJoin", "Cont_GuildJoinRequested", false);
+                return;
+            }
+
+            GSingleton<StorageUser>.instance.SetGuildData(msg.my_guild_info);
+            GlobalSystemPopup.SetPopup("Title_GuildJoin", Util.Localize.GetLocalizeText("Cont_GuildJoined", msg.my_guild_info.guild_name), false);
+            OpenView();
+        }
+
+        private void RequestAttendGuild()
+        {
+            creatures.Request request = new creatures.Request();
+            request.serial = 1;
+            SendGameServer(creatures.C2S_Command.ATTEND_GUILD, request, ResponseAttendGuild, false);
+        }
+
+        private void ResponseAttendGuild(creatures.Response msg)
+        {
+            GSingleton<StorageUser>.instance.guildData.isTodayAttendance = true;
+            GlobalSystemPopup.OpenPopup();
+            GlobalSystemPopup.SetPopup("Title_GuildAttendance", "Cont_GuildAttended", false);
+        }
+
+        private void ConfirmLeaveGuild()
+        {
+            GlobalSystemPopup.OpenPopup();
+            GlobalSystemPopup.SetPopup("Title_GuildLeave", Util.Localize.GetLocalizeText("Cont_GuildLeave", GSingleton<StorageUser>.instance.guildData.name), true);
+            GlobalSystemPopup.SetConfirmationFunc(RequestLeaveGuild);
+        }
+
+        private void RequestLeaveGuild()
+        {
+            creatures.Request request = new creatures.Request();
+            request.serial = 1;
+            SendGameServer(creatures.C2S_Command.LEAVE_GUILD, request, ResponseLeaveGuild, false);
+        }
+
+        private void ResponseLeaveGuild(creatures.Response msg)
+        {
+            GSingleton<StorageUser>.instance.SetGuildData(null);
+            OpenView();
         }
 
         private void ResponseGetRaid(creatures.Response msg)

@@ -153,9 +153,10 @@ namespace creatures
 		public const int lucky_ruby_log_listFieldID = 131;
 		public const int creature_listFieldID = 132;
 		public const int item_listFieldID = 133;
+		public const int guild_member_listFieldID = 134;
 		/// <summary>
-		/// Fields 16 (the guild search list) and 32 (the changed deck) are sent by the server but
-		/// read by no part of this client; their ids are kept so that no other field takes them.
+		/// Field 32 (the changed deck) is sent by the server but read by no part of this client;
+		/// its id is kept so that no other field takes it.
 		/// </summary>
 		public const int guild_listFieldID = 16;
 		public const int changed_deck_infoFieldID = 32;
@@ -422,6 +423,16 @@ namespace creatures
 
 		public List<Item> item_list { get; set; }
 
+		/// <summary>
+		/// The guilds of GET_GUILD_LIST, best ranked first.
+		/// </summary>
+		public List<GuildInfo> guild_list { get; set; }
+
+		/// <summary>
+		/// The members of the player's guild (GET_GUILD_MEMBERS).
+		/// </summary>
+		public List<OneLineUserInfo> guild_member_list { get; set; }
+
 		public Response()
 		{
 			server_notice = new List<ServerNotice>();
@@ -463,6 +474,8 @@ namespace creatures
 			lucky_ruby_log_list = new List<ChatMessage>();
 			creature_list = new List<Creature>();
 			item_list = new List<Item>();
+			guild_list = new List<GuildInfo>();
+			guild_member_list = new List<OneLineUserInfo>();
 		}
 
 		public static Response Deserialize(Stream stream)
@@ -929,6 +942,12 @@ namespace creatures
 						continue;
 					case item_listFieldID:
 						instance.item_list.Add(Item.DeserializeLengthDelimited(stream));
+						continue;
+					case guild_listFieldID:
+						instance.guild_list.Add(GuildInfo.DeserializeLengthDelimited(stream));
+						continue;
+					case guild_member_listFieldID:
+						instance.guild_member_list.Add(OneLineUserInfo.DeserializeLengthDelimited(stream));
 						continue;
 
 					default:
@@ -1523,6 +1542,16 @@ namespace creatures
 					ProtocolParser.WriteKey(stream, new Key(item_listFieldID, Wire.LengthDelimited));
 					Item.SerializeLengthDelimited(stream, item);
 				}
+			}
+			foreach (GuildInfo item in instance.guild_list ?? new List<GuildInfo>())
+			{
+				ProtocolParser.WriteKey(stream, new Key(guild_listFieldID, Wire.LengthDelimited));
+				GuildInfo.SerializeLengthDelimited(stream, item);
+			}
+			foreach (OneLineUserInfo item in instance.guild_member_list ?? new List<OneLineUserInfo>())
+			{
+				ProtocolParser.WriteKey(stream, new Key(guild_member_listFieldID, Wire.LengthDelimited));
+				OneLineUserInfo.SerializeLengthDelimited(stream, item);
 			}
 		}
 

@@ -23,6 +23,11 @@ namespace GameServer
         /// Raid damage dealt by week (Raid.week).
         /// </summary>
         public readonly Dictionary<int, long> raidDamageByWeek = new Dictionary<int, long>();
+        /// <summary>
+        /// The day of the last guild attendance, and when the player last left the game.
+        /// </summary>
+        public DateTime guildAttendedDay = DateTime.MinValue;
+        public DateTime lastLogoutTime = DateTime.UtcNow;
 
         /// <summary>
         /// Whether a creature may leave the account: owned, unlocked and in no deck.

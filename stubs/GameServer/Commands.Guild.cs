@@ -9,13 +9,12 @@ using Creatures;
 namespace GameServer
 {
     /// <summary>
-    /// No client code sends CREATE_GUILD or APPLY_TO_JOINING_GUILD (and the request has no field
-    /// for a guild's name), so the guilds here are only those the stand-in is given; a player in
-    /// none is answered kNotBelongGuild, or an empty raid list.
+    /// A player in no guild is answered kNotBelongGuild, or an empty raid list.
     /// </summary>
     public partial class Commands
     {
         readonly Dictionary<int, Guild> _guilds = new Dictionary<int, Guild>();
+        int _nextGuildId = 1;
 
         Guild MyGuild(Session session, Response response)
         {
@@ -49,6 +48,132 @@ namespace GameServer
         {
             Guild guild = session.account.guild;
             if (guild != null) response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+        }
+
+        /// <summary>
+        /// Every guild, the highest level and then the most members first.
+        /// </summary>
+        [Command(C2S_Command.GET_GUILD_LIST)]
+        void GetGuildList(Session session, Request request, Response response)
+        {
+            response.guild_list = _guilds.Values.OrderByDescending(guild => guild.level).ThenByDescending(guild => guild.members.Count).Select(guild => guild.Info(NicknameOf(guild.masterUserId))).ToList();
+        }
+
+        /// <summary>
+        /// A player in no guild makes one of a new name (the name trimmed, not empty) and becomes
+        /// its master.
+        /// </summary>
+        [Command(C2S_Command.CREATE_GUILD)]
+        void CreateGuild(Session session, Request request, Response response)
+        {
+            string name = (request.guild_name ?? string.Empty).Trim();
+            if (session.account.guild != null)
+                response.error_code = (int)ErrorCode.kAlreadyGuildMember;
+            else if (name.Length == 0)
+                response.error_code = (int)ErrorCode.kFieldMissing;
+            else if (_guilds.Values.Any(guild => string.Equals(guild.name, name, StringComparison.OrdinalIgnoreCase)))
+                response.error_code = (int)ErrorCode.kDuplicatdGuildName;
+            if (response.error_code != 0) return;
+            var created = new Guild(_nextGuildId++, name, session.account);
+            _guilds[created.id] = created;
+            session.account.guild = created;
+            response.my_guild_info = created.Info(session.account.nickname);
+        }
+
+        /// <summary>
+        /// Asks to join the guild of a name: a public guild takes the player at once (my_guild_info),
+        /// a private one gets a join request in its chat for the master or an officer to answer
+        /// (ACCEPT_GUILD_MEMBER). The player's rank and ladder score must meet the guild's
+        /// conditions, and the guild must have room (511_GuildLevel).
+        /// </summary>
+        [Command(C2S_Command.APPLY_TO_JOINING_GUILD)]
+        void ApplyToJoiningGuild(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            Guild guild = _guilds.Values.FirstOrDefault(named => named.name == request.guild_name);
+            if (guild == null)
+                response.error_code = (int)ErrorCode.kNotExistGuild;
+            else if (account.guild != null)
+                response.error_code = (int)ErrorCode.kAlreadyGuildMember;
+            else if (account.rank < guild.rankCondition || account.ladderScore < guild.ladderScoreCondition)
+                response.error_code = (int)ErrorCode.kConditionsBelow;
+            else if (guild.members.Count >= TableFile.Get("511_GuildLevel").Find(guild.level).Int("memberMaxCount"))
+                response.error_code = (int)ErrorCode.kGuildMemberFull;
+            else if (guild.chat.Exists(line => line.writer_id == account.userId && line.parsing_type == (int)MessageParsingType.JoinRequest && !line.deleted))
+                response.error_code = (int)ErrorCode.kApplicantFull;
+            if (response.error_code != 0) return;
+            if (guild.autoJoining)
+            {
+                guild.members[account.userId] = GuildMemberLevel.Normal;
+                account.guild = guild;
+                guild.Log(LogRemainType.GuildLog, MessageParsingType.NewJoinedMember, account.nickname);
+                response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+                return;
+            }
+            Response.ChatMessage joinRequest = guild.NewLine(null, MessageParsingType.JoinRequest, account.nickname);
+            joinRequest.writer_id = account.userId;
+            joinRequest.writer_name = account.nickname;
+            joinRequest.leader_creature_data_id = account.leaderCreatureDataId;
+            PostGuildLine(session, guild, joinRequest);
+        }
+
+        /// <summary>
+        /// A member other than the master leaves the guild.
+        /// </summary>
+        [Command(C2S_Command.LEAVE_GUILD)]
+        void LeaveGuild(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            if (guild.members[session.account.userId] == GuildMemberLevel.Master)
+            {
+                response.error_code = (int)ErrorCode.kMasterCannotLeave;
+                return;
+            }
+            guild.members.Remove(session.account.userId);
+            session.account.guild = null;
+            guild.Log(LogRemainType.GuildLog, MessageParsingType.LeaveGuild, session.account.nickname);
+        }
+
+        /// <summary>
+        /// The guild's members, by position and then rank: seconds since each left the game (0:
+        /// online) and whether each attended today.
+        /// </summary>
+        [Command(C2S_Command.GET_GUILD_MEMBERS)]
+        void GetGuildMembers(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            foreach (KeyValuePair<int, GuildMemberLevel> member in guild.members.OrderBy(member => member.Value).ThenByDescending(member => _accountsByUserId[member.Key].rank))
+            {
+                Account account = _accountsByUserId[member.Key];
+                var info = new Response.OneLineUserInfo();
+                info.user_id = account.userId;
+                info.nickname = account.nickname;
+                info.rank = account.rank;
+                info.league = account.league;
+                info.leader_creature_data_id = account.leaderCreatureDataId;
+                info.guild_member_level = (int)member.Value;
+                info.last_logout_time = IsOnline(session, account) ? 0 : Math.Max(1, (long)(DateTime.UtcNow - account.lastLogoutTime).TotalSeconds);
+                info.guild_attended = account.guildAttendedDay == DateTime.UtcNow.Date;
+                response.guild_member_list.Add(info);
+            }
+        }
+
+        /// <summary>
+        /// A member's attendance of the day, once a day.
+        /// </summary>
+        [Command(C2S_Command.ATTEND_GUILD)]
+        void AttendGuild(Session session, Request request, Response response)
+        {
+            Guild guild = MyGuild(session, response);
+            if (guild == null) return;
+            if (session.account.guildAttendedDay == DateTime.UtcNow.Date)
+            {
+                response.error_code = (int)ErrorCode.kAlreadyAttended;
+                return;
+            }
+            session.account.guildAttendedDay = DateTime.UtcNow.Date;
         }
 
         [Command(C2S_Command.CHANGE_GUILD_SETTING)]

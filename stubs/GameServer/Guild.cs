@@ -24,7 +24,10 @@ namespace GameServer
         public int rankCondition;
         public int ladderScoreCondition;
         public readonly Dictionary<int, GuildMemberLevel> members = new Dictionary<int, GuildMemberLevel>();
-        public readonly List<int> abilitySlot = new List<int>();
+        /// <summary>
+        /// The two equipped abilities (512_GuildAbility no; 0: none).
+        /// </summary>
+        public readonly List<int> abilitySlot = new List<int> { 0, 0 };
         /// <summary>
         /// The guild chat lines the server writes (support requests, join requests, shared replays).
         /// </summary>

@@ -86,6 +86,7 @@ namespace GameServer
 
         public void Close()
         {
+            if (account != null) account.lastLogoutTime = DateTime.UtcNow;
             _client.Close();
         }
 
