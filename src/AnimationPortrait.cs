@@ -14,6 +14,7 @@ namespace Creatures
 			Parent = 2
 		}
 
+		public AnimationPortrait() { }
 		public AnimationPortrait(CreatureData data) { SetPortrait(data); }
 		public static IconPortrait current
 		{

@@ -57,22 +57,22 @@ public class TableDungeonData
 		{
 			if (splitData[i] != "-1") { _lastAreaNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
-		for (int i = 20; i < 23; ++i)
+		for (int i = 20; i < 24; ++i)
 		{
 			if (splitData[i] != "-1") { _dungeonBuffList.Add(Convert.ToInt32(splitData[i])); }
 		}
-		_goldGradeGold = Convert.ToInt32(splitData[23]);
-		_silverGradeGold = Convert.ToInt32(splitData[24]);
-		_bronzeGradeGold = Convert.ToInt32(splitData[25]);
-		_dungeonBgmName = splitData[26];
-		_fieldIllustImg = splitData[27];
-		_preDungeonDialogue = splitData[28];
-		_postDungeonDialogue = splitData[29];
-		_preBossDialogue = splitData[30];
-		_postBossDialogue = splitData[31];
-		_dungeonBannerBoardName = splitData[32];
-		_dungeonBannerAddName = splitData[33];
-		_dungeonBossPotraitBoardName = splitData[34];
+		_goldGradeGold = Convert.ToInt32(splitData[24]);
+		_silverGradeGold = Convert.ToInt32(splitData[25]);
+		_bronzeGradeGold = Convert.ToInt32(splitData[26]);
+		_dungeonBgmName = splitData[27];
+		_fieldIllustImg = splitData[28];
+		_preDungeonDialogue = splitData[29];
+		_postDungeonDialogue = splitData[30];
+		_preBossDialogue = splitData[31];
+		_postBossDialogue = splitData[32];
+		_dungeonBannerBoardName = splitData[33];
+		_dungeonBannerAddName = splitData[34];
+		_dungeonBossPotraitBoardName = splitData[35];
 	}
 
 	public int no { get { return _no; } }
