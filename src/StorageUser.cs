@@ -310,6 +310,7 @@ namespace Creatures
         {
             nickName = info.nickname;
             prevRank = rank = info.rank;
+            maxDeckCost = TableUserRank.GetMaxCost(rank);
             exp = info.exp;
             gold = info.gold;
             gem = info.gem;

@@ -3,8 +3,8 @@ using UnityEngine;
 using Creatures;
 
 /// <summary>
-/// The user ranks from 1: the exp to the next rank (0 at the last), the AP and BP caps, and the
-/// tutorial and menu each rank opens.
+/// The user ranks from 1: the exp to the next rank (0 at the last), the AP and BP caps, the team
+/// cost cap, and the tutorial and menu each rank opens.
 /// </summary>
 class TableUserRank : GSingleton<TableUserRank>
 {
@@ -37,6 +37,12 @@ class TableUserRank : GSingleton<TableUserRank>
 
 	public static int GetMaxBp(int tableNo)
 	{ return GetRow(tableNo).maxBp; }
+
+	/// <summary>
+	/// The most a team may cost at this rank (the sum of its creatures' costs).
+	/// </summary>
+	public static int GetMaxCost(int tableNo)
+	{ return GetRow(tableNo).maxCost; }
 
 	public static GameTutorial GetStartTutorial(int tableNo)
 	{ return GetRow(tableNo).startTutorial; }

@@ -12,6 +12,7 @@ public class TableUserRankData
 	protected int _maxBp;
 	protected GameTutorial _startTutorial;
 	protected GameContents _unlockContents;
+	protected int _maxCost;
 
 	public TableUserRankData(string[] splitData)
 	{
@@ -21,6 +22,7 @@ public class TableUserRankData
 		_maxBp = Convert.ToInt32(splitData[3]);
 		_startTutorial = (GameTutorial)Convert.ToInt32(splitData[4]);
 		_unlockContents = (GameContents)Convert.ToInt32(splitData[5]);
+		_maxCost = Convert.ToInt32(splitData[6]);
 	}
 
 	public int no { get { return _no; } }
@@ -29,4 +31,5 @@ public class TableUserRankData
 	public int maxBp { get { return _maxBp; } }
 	public GameTutorial startTutorial { get { return _startTutorial; } }
 	public GameContents unlockContents { get { return _unlockContents; } }
+	public int maxCost { get { return _maxCost; } }
 }
