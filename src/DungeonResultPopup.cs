@@ -495,10 +495,10 @@ namespace Creatures
             _acquireGoldLabel.text = _acquireGold.ToString();
 
             // Exp moved per animation step. For example, 1000 exp × 0.02 s fixed step ÷ 2 s
-            // animation time gives 10 per step. A result of 0 or less becomes 1 so the animation
-            // still advances.
+            // animation time gives 10 per step. A result below 1 (a whole step of 0) becomes 1 so
+            // the animation still advances.
             _loopCalcValue = ((double)_acquireUserExp * (double)Time.fixedDeltaTime) / GameHandler.direction.uiValue._resultPointAnimationTime;
-            if (_loopCalcValue <= 0)
+            if (_loopCalcValue < 1)
             {
                 _loopCalcValue = 1;
             }
