@@ -80,7 +80,8 @@ namespace Creatures
 		public int enemyKillCount;
 		public float enemyKillPoint;
 		public float challengeArenaScoreBonusRate;
-		public int starAcivementCount;
+		/// <summary>The stars a win earns: 3 with no creature lost, 2 with one, else 1 (as CLEAR_DUNGEON grades it).</summary>
+		public int starAcivementCount { get { return System.Math.Max(1, 3 - deadCreatureCount); } }
 
 		public int areaCount { get { return areaList.Count; } }
 		public bool isLastArea { get { return currentAreaOrder >= areaList.Count - 1; } }
