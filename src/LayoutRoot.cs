@@ -40,6 +40,7 @@ namespace Creatures
         {
             ContentsViewBase.InitializeAttachUI(attachUIParent);
             ContentsViewBase.InitializeViewBase(this);
+            tabView.Initialize();
         }
     }
 }
