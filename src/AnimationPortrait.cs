@@ -15,6 +15,7 @@ namespace Creatures
 		}
 
 		public AnimationPortrait(CreatureData data) { SetPortrait(data); }
+		public AnimationPortrait() { }
 		public static IconPortrait current
 		{
 			get { return (IconPortrait)_current; }
