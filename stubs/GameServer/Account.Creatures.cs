@@ -41,6 +41,38 @@ namespace GameServer
                 achievements.Add(AchieveCreatureCollectFunction, 1);
         }
 
+        /// <summary>
+        /// Besides the deck, a new player holds creatures to grow the others with: a Flame Sprite
+        /// to feed (level-up, reinforce, sale); two at their maximum level and reinforcement
+        /// (evolution: base and material; mix: base and feed); an Abyss Dragon at its maximum level
+        /// and reinforcement, transcended once, its skill at the top (transcendence, skill
+        /// upgrade); and the other kinds of the fixed special-mix recipe (two Water Sprites, a
+        /// Forest Warden).
+        /// </summary>
+        void AddStartingSpareCreatures()
+        {
+            AddCreature(1);
+            for (int i = 0; i < 2; i++)
+                Grown(AddCreature(1), 0, 0);
+            Grown(AddCreature(5), 10, 1);
+            AddCreature(2);
+            AddCreature(2);
+            AddCreature(3);
+        }
+
+        /// <summary>
+        /// The creature at its maximum level and reinforcement, with skill level skillLevel (1 when
+        /// 0) and transcendence level transcendenceLevel.
+        /// </summary>
+        static void Grown(Creature creature, int skillLevel, int transcendenceLevel)
+        {
+            TableRow row = CreatureRow(creature.creature_data_id);
+            creature.level = row.Int("maxLevel");
+            creature.plus_level = TableFile.Get("114_CreatureUpgrade").Find(row.Int("rarity")).Int("maxUpgradeTier");
+            creature.skill_level = System.Math.Max(1, skillLevel);
+            creature.transcendence_level = transcendenceLevel;
+        }
+
         public static TableRow CreatureRow(int creatureDataId)
         {
             return TableFile.Get("110_Creature").Find(creatureDataId);

@@ -52,6 +52,7 @@ namespace GameServer
             deck.creature3_id = AddCreature(StartingCreatureDataIds[2]).creature_id;
             deck.creature4_id = AddCreature(StartingCreatureDataIds[3]).creature_id;
             decks.Add(deck);
+            AddStartingSpareCreatures();
         }
 
         public Creature AddCreature(int creatureDataId)
