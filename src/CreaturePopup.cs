@@ -1185,10 +1185,9 @@ namespace Creatures
             string skillNowValueLabel = Util.Text.StringFormat(" +", _creatureData.skillLevel.ToString());
 
             int skillIndex = TableCreature.GetUnitSkill(_creatureData.tableIndex);
-            // The preview cost is the gold base times the next skill level. For example, base 100
-            // at level 4 gives 500. DecideSkillLevelUp also multiplies by skillUpgradeLevel + 1,
-            // so the two agree only when that level is 0.
-            int skillLevelup = TableCreature.GetSkillLevelupCostGold(_creatureData.tableIndex) * (_creatureData.skillLevel + 1);
+            // The preview cost is the gold base times the next skill level times skillUpgradeLevel
+            // + 1, as DecideSkillLevelUp checks it. For example, base 100 at level 4 gives 500.
+            int skillLevelup = TableCreature.GetSkillLevelupCostGold(_creatureData.tableIndex) * (_creatureData.skillLevel + 1) * (_creatureData.skillUpgradeLevel + 1);
             string currentValueTitle = Util.Text.StringFormat(TableCreatureSkill.GetName(skillIndex), " Lv", _creatureData.skillLevel.ToString());
             string currentValueString = string.Format(TableCreatureSkill.GetDescription(skillIndex),
                 Util.GameContents.GetSkillValue(skillIndex, _creatureData.skillLevel, _creatureData.skillUpgradeLevel),
