@@ -21,8 +21,8 @@ namespace Creatures.Tests
             StringWriter output = new StringWriter();
             Player.Run(new StringReader("screen\nclick GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton\n"), output);
 
-            Assert.Contains("label GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title = Title_Caution", output.ToString());
-            Assert.Contains("label GlobalSystemPopup/00_SystemSmallPopup(Clone)/02_Message = Cont_NotEnoughGold", output.ToString());
+            Assert.Contains("label GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title = Caution", output.ToString());
+            Assert.Contains("label GlobalSystemPopup/00_SystemSmallPopup(Clone)/02_Message = Not enough gold.", output.ToString());
             Assert.True(isConfirmed);
             Assert.False(GlobalSystemPopup.popup.isOpen);
         }
