@@ -38,6 +38,7 @@ namespace Creatures
 
         void Start()
         {
+            backbuttonController.Initialize();
             ContentsViewBase.InitializeAttachUI(attachUIParent);
             ContentsViewBase.InitializeViewBase(this);
             tabView.Initialize();

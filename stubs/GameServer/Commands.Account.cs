@@ -20,6 +20,18 @@ namespace GameServer
         readonly Dictionary<string, (int userId, DateTime expiry)> _guestSerials = new Dictionary<string, (int userId, DateTime expiry)>();
 
         /// <summary>
+        /// What the login lets the options show: the account buttons (coupon, migration code) and
+        /// the info pages.
+        /// </summary>
+        static Response.OptionView OptionView()
+        {
+            var view = new Response.OptionView();
+            view.option_view = 1;
+            view.info_view = 1;
+            return view;
+        }
+
+        /// <summary>
         /// The stand-in issues no coupons: every code is unknown.
         /// </summary>
         [Command(C2S_Command.COUPON_CHECK)]
@@ -37,7 +49,7 @@ namespace GameServer
             foreach (string old in new List<string>(_guestSerials.Keys))
                 if (_guestSerials[old].userId == session.account.userId) _guestSerials.Remove(old);
             string serial;
-            do serial = Random.Shared.Next(100000000, 1000000000).ToString();
+            do serial = Account.random.Next(100000000, 1000000000).ToString();
             while (_guestSerials.ContainsKey(serial));
             _guestSerials[serial] = (session.account.userId, DateTime.UtcNow.AddHours(GuestSerialHours));
             response.guest_serial = serial;

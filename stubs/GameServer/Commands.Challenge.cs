@@ -83,6 +83,7 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
             if (response.error_code != 0) return;
             account.challengeTowerEnterCount++;
+            account.dailyQuests.Add(Account.DailyChallengeTowerFunction, 1);
             account.challengeTowerEnteredNo = request.challenge_tower_info.dungeon_id;
             response.dungeon_info = new Response.DungeonInfo();
             response.dungeon_info.area_data_ids = new List<int>();
@@ -124,7 +125,7 @@ namespace GameServer
             account.challengeTowerSweepCount++;
             response.sweep_dungeon_result = new Response.SweepDungeonResult();
             response.sweep_dungeon_result.gain_gold = gainGold;
-            response.server_gold = account.gold;
+            account.SetGoods(response);
             if (account.guild != null) response.server_guild_exp = account.guild.exp;
         }
 
