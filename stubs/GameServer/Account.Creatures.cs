@@ -44,17 +44,15 @@ namespace GameServer
         /// <summary>
         /// Besides the deck, a new player holds creatures to grow the others with: a Flame Sprite
         /// to feed (level-up, reinforce, sale); two at their maximum level and reinforcement
-        /// (evolution: base and material; mix: base and feed); an Abyss Dragon at its maximum level
-        /// and reinforcement, transcended once, its skill at the top (transcendence, skill
-        /// upgrade); and the other kinds of the fixed special-mix recipe (two Water Sprites, a
-        /// Forest Warden).
+        /// (evolution: base and material; mix: base and feed), the first transcended once with its
+        /// skill at the top (skill upgrade); and the other kinds of the fixed special-mix recipe
+        /// (two Water Sprites, a Forest Warden).
         /// </summary>
         void AddStartingSpareCreatures()
         {
             AddCreature(1);
-            for (int i = 0; i < 2; i++)
-                Grown(AddCreature(1), 0, 0);
-            Grown(AddCreature(5), 10, 1);
+            Grown(AddCreature(1), 10, 1);
+            Grown(AddCreature(1), 0, 0);
             AddCreature(2);
             AddCreature(2);
             AddCreature(3);

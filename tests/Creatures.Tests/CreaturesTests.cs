@@ -7,7 +7,7 @@ namespace Creatures.Tests
     /// <summary>
     /// The creature jobs from the lobby: the inventory tab, the creature popup and the screens it
     /// opens. The starting account's inventory lists the deck (portraits 000-003), a spare Flame
-    /// Sprite (004), two grown Flame Sprites (005, 006), the Abyss Dragon (007) and the rest.
+    /// Sprite (004), two grown Flame Sprites (005 transcended once, 006) and the rest.
     /// </summary>
     public class CreaturesTests
     {
@@ -62,9 +62,9 @@ namespace Creatures.Tests
                 run.PlayFromNewGuest(InventoryTab, OpenCreature("004"), PopupButton("08_LockButton"), "click " + Popup + "99_CancelButton");
                 string feeds = run.Play(GameRun.GuestLogin, InventoryTab, OpenCreature("000"), PopupButton("01_UpgradeButton"), "screen");
 
-                // Seven creatures are out of the deck; the locked one is left out.
-                Assert.Contains(Upgrade + "01_InventoryPos/" + Feeds + "005_Portrait", feeds);
-                Assert.DoesNotContain(Upgrade + "01_InventoryPos/" + Feeds + "006_Portrait", feeds);
+                // Six creatures are out of the deck; the locked one is left out.
+                Assert.Contains(Upgrade + "01_InventoryPos/" + Feeds + "004_Portrait", feeds);
+                Assert.DoesNotContain(Upgrade + "01_InventoryPos/" + Feeds + "005_Portrait", feeds);
             }
         }
 
@@ -75,14 +75,14 @@ namespace Creatures.Tests
             {
                 string screens = run.PlayFromNewGuest(InventoryTab, OpenCreature("000"), PopupButton("07_SkillLevelUpButton"), "screen",
                     "click UI Root/Popups/080_SkillLevelUpPopup/03_DoneButton", "screen",
-                    GameRun.ConfirmPopup, "click " + Popup + "99_CancelButton", OpenCreature("007"), PopupButton("07_SkillLevelUpButton"), "screen",
+                    GameRun.ConfirmPopup, "click " + Popup + "99_CancelButton", OpenCreature("005"), PopupButton("07_SkillLevelUpButton"), "screen",
                     "click UI Root/Popups/081_SkillUpgradeLevelUpPopup/03_DoneButton", "screen");
 
                 Assert.Contains("080_SkillLevelUpPopup/98_CostValue = 1000", screens);
                 Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = The skill is now level 2.", screens);
                 int[] gold = Gold(screens);
                 Assert.Equal(gold[0] - 1000, gold[1]);
-                // The Abyss Dragon's skill is at its top: a further step is an upgrade, paid in crystals too.
+                // The transcended Flame Sprite's skill is at its top: a further step is an upgrade, paid in crystals too.
                 Assert.Contains("081_SkillUpgradeLevelUpPopup/08_CrystalCost = 10", screens);
                 Assert.Contains("00_SystemSmallPopup(Clone)/01_Title = Not enough crystals", screens);
                 Assert.Equal(gold[1], gold[3]);

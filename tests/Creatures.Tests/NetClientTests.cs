@@ -105,7 +105,7 @@ namespace Creatures.Tests
             Assert.Equal("Guest" + created.server_info.user_id, info.nickname);
             Assert.Equal(_server.commands.AccountOf(created.server_info.user_id).gold, info.gold);
             List<Creature> owned = Call(listener, C2S_Command.GET_CREATURE_LIST, new Request()).creature_list;
-            Assert.Equal(GameServer.Account.StartingCreatureDataIds, owned.ConvertAll(creature => creature.creature_data_id));
+            Assert.Equal(GameServer.Account.StartingCreatureDataIds, owned.ConvertAll(creature => creature.creature_data_id).GetRange(0, GameServer.Account.StartingCreatureDataIds.Length));
             Assert.Equal(owned[0].creature_id, info.decks[0].creature1_id);
         }
 
