@@ -54,8 +54,6 @@ namespace Creatures
         /// </summary>
         public string GenerateDeviceID()
         {
-            // Returns the cached _deviceUniqueId, which nothing shown assigns, so the guest
-            // account gets whatever that field holds.
             string deviceId = GetDeviceUniqueId();
 
             _accountData._email = deviceId;
@@ -69,12 +67,10 @@ namespace Creatures
         /// 디바이스 uniqueId 값을 획득한다.
         /// </summary>
         public string GetDeviceUniqueId() {
-            // Both branches return the cached field, so the result is the same whether or not it
-            // is empty.
             if (!string.IsNullOrEmpty(_deviceUniqueId)) {
                 return _deviceUniqueId;
             }
-            return _deviceUniqueId;
+            return _deviceUniqueId = SystemInfo.deviceUniqueIdentifier;
         }
 
         /// <summary>

@@ -385,7 +385,7 @@ namespace Creatures
             }
 
             // next step : load from cach or download : 
-            StartCoroutine(LoadFromCacheOrDownloadAll());
+            if (_patchState != PatchState.PatchError) StartCoroutine(LoadFromCacheOrDownloadAll());
         }
 
         // download patch progress callback

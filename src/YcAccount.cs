@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Creatures;
+using UnityEngine;
 
 
 /// <summary>
