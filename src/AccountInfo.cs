@@ -54,6 +54,7 @@ namespace Creatures
         /// </summary>
         public string GenerateDeviceID()
         {
+            // The device's id, read once and cached in _deviceUniqueId.
             string deviceId = GetDeviceUniqueId();
 
             _accountData._email = deviceId;

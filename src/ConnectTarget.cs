@@ -1,13 +1,12 @@
-namespace Creatures
+/// <summary>
+/// The server set the client connects to (CreaturesConfig._connectTarget); the lower-case names are
+/// also the words of the patch file that selects them.
+/// </summary>
+public enum ConnectTarget
 {
-    /// <summary>
-    /// Which servers a build connects to; the connect-info file names it by the member's name.
-    /// </summary>
-    public enum ConnectTarget
-    {
-        None,
-        develope,
-        qc,
-        live,
-    }
+    None = 0,
+    Local = 1,
+    develope = 2,
+    qc = 3,
+    live = 4,
 }

@@ -1013,9 +1013,9 @@ namespace Creatures
 						yield break;
 					}
 
-					_skillTargetIds = GameHandler.skillFunc.FindSkillRangeTileIndexes(bigBoss, bigBoss.GetCreatureGameData().tileIndexArray[0], bigBoss.GetCreatureskill().skillId);
+					_skillTargetIds = GameHandler.skillFunc.FindSkillRangeTileIndexes(bigBoss, bigBoss.GetCreatureGameData().tileIndexArray[0], bigBoss.GetCreatureskill().skillId, -1);
 
-					List<CreatureActivatior> targets = GameHandler.skillFunc.FindSkillTargets(bigBoss, _skillTargetIds, bigBoss.GetCreatureskill().skillId);
+					List<CreatureActivatior> targets = GameHandler.skillFunc.FindSkillTargets(bigBoss, _skillTargetIds, bigBoss.GetCreatureskill().skillId, -1);
 
 					// A result of no targets with four range tiles is treated as the boss standing
 					// inside its own range; if every boss tile lies in the range, the skill is
@@ -1579,7 +1579,7 @@ namespace Creatures
 				}
 
 				//튜토리얼은 커스텀턴을 사용하고 기본턴사용시 return시킨다.
-				if(GameHandler.tutorial.tutorialState < TutorialState.Start)
+				if(GameHandler.tutorial.tutorialState < TutorialState.FreeCombat)
 				{
 					yield break;
 				}

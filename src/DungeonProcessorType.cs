@@ -1,16 +1,13 @@
-namespace Creatures
+/// <summary>
+/// Which dungeon processor runs the next battle (StorageDungeon.dungeonProcessorType).
+/// </summary>
+public enum DungeonProcessorType
 {
-    /// <summary>
-    /// The kind of dungeon the dungeon scene runs.
-    /// </summary>
-    public enum DungeonProcessorType
-    {
-        None,
-        StoryDungeon,
-        TutorialDungeon,
-        ArenaDungeon,
-        ReplayDungeon,
-        ChallengeTowerDungeon,
-        ChallengeArenaDungeon,
-    }
+    None = 0,
+    StoryDungeon = 1,
+    TutorialDungeon = 2,
+    ArenaDungeon = 3,
+    ReplayDungeon = 4,
+    ChallengeTowerDungeon = 5,
+    ChallengeArenaDungeon = 6,
 }

@@ -697,7 +697,7 @@ namespace Creatures
 
                 if (CreaturesConfig.MarketPlatform == MarketPlatform.PG)
                 {
-                    PG.YcAccount.YcLogout();
+                    YcAccount.YcLogout();
                 }
                 else
                 {
@@ -729,7 +729,7 @@ namespace Creatures
                         rairity = TableCreature.GetRarity(_responseRewardList[i].creature.creature_data_id);
                         dropTableIndex = _responseRewardList[i].creature.creature_data_id;
                     }
-                    else if (_responseRewardList[i].type == (int)ItemType.Creature_Item)
+                    else if (_responseRewardList[i].type == (int)ItemType.CreatureItem)
                     {
                         _rewardBoxList[i].RenewStoneIcon((ItemType)_responseRewardList[i].type, _responseRewardList[i].item.item_data_id);
                         rairity = TableCreatureItem.GetItemRarity(_responseRewardList[i].item.item_data_id);
@@ -1106,7 +1106,7 @@ namespace Creatures
             {
                 // The tutorial dungeon points the arrow at exit and leaves only exit usable.
                 Vector3 arrowPos = _exitButton.transform.position;
-                GameHandler.tutorial.ShowTutorialArrow(arrowPos);
+                GameHandler.tutorial.ShowTutorialArrow(arrowPos, 0, false);
 
                 _nextButton.isEnabled = false;
                 _retryButton.isEnabled = false;

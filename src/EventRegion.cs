@@ -1,17 +1,15 @@
-namespace Creatures
+/// <summary>
+/// One hot-time or active event region as the client keeps it (StorageDungeon); bonuses are
+/// percentages, a region index of 0 applies to every region.
+/// </summary>
+public class EventRegion
 {
-    /// <summary>
-    /// A hot-time or region event with its bonuses in percent; regionIndex 0 means every region.
-    /// </summary>
-    public struct EventRegion
-    {
-        public int regionIndex;
-        public int apBonus;
-        public int expBonus;
-        public int goldBonus;
-        public int dropBonus;
-        public int crystalBonus;
-        public long startTime;
-        public long endTime;
-    }
+    public int regionIndex;
+    public int apBonus;
+    public int expBonus;
+    public int goldBonus;
+    public int dropBonus;
+    public int crystalBonus;
+    public long startTime;
+    public long endTime;
 }

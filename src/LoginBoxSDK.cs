@@ -3,36 +3,23 @@ using creatures;
 namespace Creatures
 {
     /// <summary>
-    /// Login through the YC SDK on the PG market: the title's touch-to-start runs YcLogin; the
-    /// SDK answers through YcAccount's callbacks, and then the login server is reached as from
-    /// the login box.
+    /// The YC SDK's login for the PG market: the SDK is initialised before the first login, and
+    /// the player's role is reported once the game has the player's data.
     /// </summary>
     public class LoginBoxSDK : MonoSingleton<LoginBoxSDK>
     {
-        private bool _isYcInit = false;
-
-        public bool IsYcInit
-        {
-            get { return _isYcInit; }
-        }
-
-        private void Awake()
-        {
-            YcAccount.YcInit();
-            _isYcInit = true;
-        }
+        public bool IsYcInit;
 
         public void YcLogin()
         {
-            LoginManager._selectedSNSType = Request.SnsType.PG;
-            AccountManager.ClearLoginCallbacks();
-            AccountManager.CallbackLoginSucceed = LoginBoxPopup.ConnectLoginServer;
+            if (!IsYcInit)
+            {
+                YcAccount.YcInit();
+                IsYcInit = true;
+            }
             AccountManager.AccountLogIn(Request.SnsType.PG);
         }
 
-        /// <summary>
-        /// Tells the SDK which game user logged in, once the player's data is loaded.
-        /// </summary>
         public void UserLogin()
         {
             YcAccount.YcLoginRole();

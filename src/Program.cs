@@ -1,63 +1,56 @@
+using System;
 using System.IO;
-using Creatures;
 using UnityEngine;
 
+using Creatures;
+
 /// <summary>
-/// The host's part of Unity: the settings, the login server, the root objects of each scene,
-/// and the frame loop driven by commands on standard input.
-/// Settings: --server HOST:PORT (the login server; default 127.0.0.1:9000, the server
-/// stand-in's), --save DIR (the save folder; default save/ under the working folder).
+/// The start: the host's part of Unity. It reads the settings (--server HOST:PORT, --save DIR),
+/// points the login server at them, builds each scene's root objects from its view file
+/// Resources/Scenes/NAME.prefab.txt as the scene would have held them, and runs the frame loop on
+/// the text commands of standard input.
 /// </summary>
 public static class Program
 {
+    public const string DefaultServer = "127.0.0.1:9000";
+
     public static void Main(string[] args)
     {
-        Run(args, System.Console.In, System.Console.Out);
+        Run(args, Console.In, Console.Out);
     }
 
     public static void Run(string[] args, TextReader input, TextWriter output)
     {
-        string[] server = { "127.0.0.1", "9000" };
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        string server = DefaultServer;
+        for (int i = 0; i + 1 < args.Length; i++)
         {
-            if (args[i] == "--server")
-                server = args[i + 1].Split(':');
-            else if (args[i] == "--save")
-                Player.PersistentDataPath = Path.GetFullPath(args[i + 1]);
+            if (args[i] == "--server") server = args[++i];
+            else if (args[i] == "--save") Player.PersistentDataPath = Path.GetFullPath(args[++i]);
         }
-        // The client's protocol version, the one CreaturesConfig gives its live servers.
-        CreaturesConfig.DoResetLoginServerInfo(server[0], int.Parse(server[1]), "1.17.0");
+
+        CreaturesConfig._connectTarget = ConnectTarget.develope;
+        CreaturesConfig.InitializeLoginServerInfo();
+        int colon = server.LastIndexOf(':');
+        CreaturesConfig.DoResetLoginServerInfo(server.Substring(0, colon), int.Parse(server.Substring(colon + 1)), CreaturesConfig._protocolVersion);
 
         NGUIScreen.Register();
-        Player.SceneLoader = LoadScene;
         Player.Busy = () => NorreNor.NetClient.isAnyWaiting;
-        SceneChanger.ChangeSceneDirect(SceneList.Title);
+        Player.SceneLoader = LoadScene;
+        LoadScene(SceneList.Title.ToString());
         Player.Run(input, output);
     }
 
     /// <summary>
-    /// The root objects the scene held; what they look up by name is made on the lookup. The
-    /// run starts in the Logo scene, which goes on to Title. Contents, Dungeon, Create and
-    /// Prologue hold no object yet: their classes are not in the build.
+    /// The Prologue scene holds only its film, an engine asset: at its end the scene goes on to the
+    /// game server.
     /// </summary>
-    static void LoadScene(string scene)
+    static void LoadScene(string name)
     {
-        switch (scene)
-        {
-            case "Logo":
-                SceneChanger.ChangeSceneDirect(SceneList.Title);
-                break;
-            case "Title":
-                GameObject.Find("UI Root/LoginBoxDefault").AddComponent<LoginBoxPopup>();
-                GameObject.Find("PatchDownloadController/PatchPopup").SetActive(false);
-                GameObject.Find("PatchDownloadController/PatchErrorlPopup").SetActive(false);
-                GameObject.Find("PatchDownloadController").AddComponent<PatchDownloadController>();
-                break;
-            case "Loading":
-                GameObject loader = new GameObject("SceneLoader");
-                loader.AddComponent<RequestGameInfoProcessor>();
-                loader.AddComponent<SceneLoader>();
-                break;
-        }
+        GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
+        foreach (Transform root in scene.transform)
+            UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+
+        if (name == SceneList.Prologue.ToString())
+            LoginManager.ConnectGameServer();
     }
 }

@@ -1,12 +1,12 @@
 using System.Collections;
+
 using UnityEngine;
 
 namespace Creatures
 {
     /// <summary>
-    /// The loading scene: it runs the start-up requests of the RequestGameInfoProcessor beside it
-    /// and then goes on to SceneChanger.nextScene, which their answers may have changed. Its flags
-    /// are kept for the whole run.
+    /// The loading scene: it has RequestGameInfoProcessor fetch the player's data, then goes on to
+    /// SceneChanger.nextScene. Its flags are kept for the whole run.
     /// </summary>
     public class SceneLoader : MonoBehaviour
     {
@@ -19,19 +19,19 @@ namespace Creatures
         /// </summary>
         public static bool _isOneTimeRequest = false;
 
+
+        /// <summary>
+        /// The processor's queue empties when its last request goes out; its reply, and the save
+        /// that follows it, come after.
+        /// </summary>
         private IEnumerator Start()
         {
             RequestGameInfoProcessor processor = GetComponent<RequestGameInfoProcessor>();
             processor.StartProcess(null);
-
-            while (processor.isCompleteProcess == false)
-            {
+            while (!processor.isCompleteProcess || NorreNor.NetClient.isAnyWaiting)
                 yield return null;
-            }
-
-            // The processor picks the next scene and saves in the frame after its last answer.
             yield return null;
-
+            yield return null;
             SceneChanger.ChangeSceneDirect(SceneChanger.nextScene);
         }
     }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using creatures;
 using CreaturesMessageData;
-using creatures.Response;
+using static creatures.Response;
 
 namespace Creatures
 {
@@ -861,7 +861,7 @@ namespace Creatures
 
         public void RankUpDirection()
         {
-            if (TableUserRank.GetUnlockContents(_flagInstance.chanagedRank) != GameTutorial.None)
+            if (TableUserRank.GetUnlockContents(_flagInstance.chanagedRank) != GameContents.None)
             {
                 ContentsViewBase._tabView.MenuIconRefresh();
             }

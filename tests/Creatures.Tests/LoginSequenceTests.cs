@@ -53,6 +53,9 @@ namespace Creatures.Tests
             bool isInContents = false;
             LoginManager._callbackGoToCotentsScene = () => isInContents = true;
             LogIn("1.17.0");
+            // A new player is offered the tutorial; the prologue then goes on to the game server.
+            RunUntil(() => GlobalSystemPopup.popup != null && GlobalSystemPopup.popup.isOpen);
+            LoginManager.ConnectGameServer();
             RunUntil(() => isInContents);
 
             var processor = new GameObject("Loading").AddComponent<RequestGameInfoProcessor>();
@@ -71,7 +74,7 @@ namespace Creatures.Tests
             LogIn("0.0.1");
             RunUntil(() => GlobalSystemPopup.popup != null && GlobalSystemPopup.popup.isOpen);
 
-            Assert.Equal("Title_ConnectError_Restart", Player.FindByPath("GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title").GetComponent<UILabel>().text);
+            Assert.Equal(Localization.Get("Title_ConnectError_Restart"), Player.FindByPath("GlobalSystemPopup/00_SystemSmallPopup(Clone)/01_Title").GetComponent<UILabel>().text);
             Assert.False(NetSingleton<LoginNetHandlder_Clone>.instance.isServerLogin);
         }
     }
