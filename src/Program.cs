@@ -41,8 +41,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The Prologue scene holds only its film, an engine asset: at its end the scene goes on to the
-    /// game server.
+    /// The Logo scene (where a restart goes) holds only the logo, an engine asset, and goes on to
+    /// Title; the title holds its patch error popup closed. The Prologue scene holds only its film,
+    /// an engine asset: at its end the scene goes on to the game server.
     /// </summary>
     static void LoadScene(string name)
     {
@@ -50,7 +51,11 @@ public static class Program
         foreach (Transform root in scene.transform)
             UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
 
-        if (name == SceneList.Prologue.ToString())
+        if (name == SceneList.Logo.ToString())
+            SceneChanger.ChangeSceneDirect(SceneList.Title);
+        else if (name == SceneList.Title.ToString())
+            GameObject.Find("PatchDownloadController/PatchErrorlPopup").SetActive(false);
+        else if (name == SceneList.Prologue.ToString())
             LoginManager.ConnectGameServer();
     }
 }

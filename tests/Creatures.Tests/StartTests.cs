@@ -29,10 +29,13 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun(withServer: false))
             {
-                string screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, "frames 700", "screen");
+                string screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, "frames 700", "screen", GameRun.ConfirmPopup, "screen");
 
                 Assert.Contains("00_SystemSmallPopup(Clone)/01_Title = Connection error", screen);
                 Assert.DoesNotContain("001_MainUIView", screen);
+                Assert.DoesNotContain("PatchErrorlPopup", screen);
+                // The popup's answer restarts the game: the logo, then the title's login box again.
+                Assert.Contains("button " + GameRun.GuestLogin.Substring("click ".Length), screen.Substring(screen.IndexOf("Connection error")));
             }
         }
     }
