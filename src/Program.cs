@@ -42,8 +42,8 @@ public static class Program
 
     /// <summary>
     /// The Logo scene (where a restart goes) holds only the logo, an engine asset, and goes on to
-    /// Title; the title holds its patch error popup closed. The Prologue scene holds only its film,
-    /// an engine asset: at its end the scene goes on to the game server.
+    /// Title. The Prologue scene holds only its film, an engine asset: at its end the scene goes on
+    /// to the game server.
     /// </summary>
     static void LoadScene(string name)
     {
@@ -53,8 +53,6 @@ public static class Program
 
         if (name == SceneList.Logo.ToString())
             SceneChanger.ChangeSceneDirect(SceneList.Title);
-        else if (name == SceneList.Title.ToString())
-            GameObject.Find("PatchDownloadController/PatchErrorlPopup").SetActive(false);
         else if (name == SceneList.Prologue.ToString())
             LoginManager.ConnectGameServer();
     }

@@ -58,8 +58,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a template from lines "name [Component1, Component2] {field=path}", two spaces of indent a level
-        /// below the first line, the root.
+        /// Builds a template from lines "name [Component1, Component2] {field=path} (inactive)", two spaces of indent a level
+        /// below the first line, the root; "(inactive)" marks an object the scene or prefab holds inactive.
         /// </summary>
         static GameObject BuildPrefab(string[] lines)
         {
@@ -69,9 +69,10 @@ namespace UnityEngine
             {
                 if (line.Trim().Length == 0)
                     continue;
-                Match match = Regex.Match(line, @"^( *)(.*?)\s*(?:\[(.*?)\])?\s*(?:\{(.*)\})?\s*$");
+                Match match = Regex.Match(line, @"^( *)(.*?)\s*(?:\[(.*?)\])?\s*(?:\{(.*)\})?\s*(\(inactive\))?\s*$");
                 int level = match.Groups[1].Length / 2;
                 GameObject gameObject = new GameObject(match.Groups[2].Value, true);
+                gameObject.activeSelf = !match.Groups[5].Success;
                 if (level > 0)
                     gameObject.transform.Attach(levels[level - 1].transform);
                 levels.RemoveRange(level, levels.Count - level);
