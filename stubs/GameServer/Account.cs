@@ -16,6 +16,10 @@ namespace GameServer
         public const int StartingGold = 5000;
         public const int StartingGem = 50;
         public const int StartingActionPoint = 30;
+        /// <summary>
+        /// A new player starts in the lowest league, the first row of the client's league table.
+        /// </summary>
+        public const int StartingLeague = 501000001;
 
         public readonly int userId;
         public readonly string snsId;
@@ -26,6 +30,7 @@ namespace GameServer
         public int gold = StartingGold;
         public int gem = StartingGem;
         public int actionPoint = StartingActionPoint;
+        public int league = StartingLeague;
         public int guildId;
         public int selectedDeckId = 1;
         /// <summary>

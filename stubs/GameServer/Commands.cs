@@ -176,6 +176,7 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
+            info.league = account.league;
             info.guild_id = account.guildId;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;

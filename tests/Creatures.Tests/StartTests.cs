@@ -18,6 +18,10 @@ namespace Creatures.Tests
                 Assert.Contains("001_MainUIView/05_Rank = 1 RANK", lobby);
                 Assert.Contains("TopUserInfoView/07_Gold = " + GameServer.Account.StartingGold.ToString("N0"), lobby);
                 Assert.Contains("TopUserInfoView/09_Gem = " + GameServer.Account.StartingGem, lobby);
+                // The lobby opened to its end: it closes the contents frame's title, and its boxes
+                // wait closed for their buttons.
+                Assert.DoesNotContain("ContentsFrame/01_Title", lobby);
+                Assert.DoesNotContain("15_MenuBox", lobby);
 
                 string again = run.Play(GameRun.GuestLogin, "screen");
                 Assert.Contains("001_MainUIView/04_NickName = " + nickname.Groups[1].Value, again);
