@@ -5,6 +5,7 @@ using System.Net;
 using System.Reflection;
 
 using creatures;
+using Creatures;
 
 namespace GameServer
 {
@@ -42,7 +43,6 @@ namespace GameServer
             {
                 { C2S_Command.LOGIN, Login },
                 { C2S_Command.CREATE_USER, CreateUser },
-                { C2S_Command.SERVER_LOGIN, ServerLogin },
                 { C2S_Command.SNS_LOGIN, SnsLogin },
                 { C2S_Command.GET_MY_INFO, GetMyInfo },
                 { C2S_Command.GET_CREATURE_LIST, GetCreatureList },
@@ -51,7 +51,6 @@ namespace GameServer
                 { C2S_Command.GET_NEW_MARK_LIST, GetNewMarkList },
                 { C2S_Command.GET_CONTENTS_CONTROL, GetContentsControl },
                 { C2S_Command.GET_CREATURE_BOOK, GetCreatureBook },
-                { C2S_Command.GET_MY_GUILD_INFO, GetMyGuildInfo },
                 { C2S_Command.GET_ACHIEVE_PACKAGE, GetAchievePackage },
             };
             foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
@@ -63,8 +62,17 @@ namespace GameServer
         /// One command at a time over all sessions. After a protocol-version mismatch every
         /// command fails with kInvalidVersion; a command without a handler fails with
         /// kNotAbleInCurrentState; before LOGIN, CREATE_USER or SERVER_LOGIN bound an account,
-        /// the others fail with kWrongAuthInfo.
+        /// the others but the migration code's two fail with kWrongAuthInfo.
         /// </summary>
+        /// <summary>
+        /// A player's account, as the servers keep it.
+        /// </summary>
+        public Account AccountOf(int userId)
+        {
+            lock (this)
+                return _accountsByUserId[userId];
+        }
+
         public Response Handle(Session session, C2S_Command command, Request request)
         {
             var response = new Response();
@@ -78,7 +86,8 @@ namespace GameServer
                     Console.Error.WriteLine("GameServer: no handler for " + command);
                     response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
                 }
-                else if (session.account == null && command != C2S_Command.LOGIN && command != C2S_Command.CREATE_USER && command != C2S_Command.SERVER_LOGIN)
+                else if (session.account == null && command != C2S_Command.LOGIN && command != C2S_Command.CREATE_USER && command != C2S_Command.SERVER_LOGIN
+                    && command != C2S_Command.VERIFY_GUEST_SERIAL && command != C2S_Command.CHANGE_GUEST)
                     response.error_code = (int)ErrorCode.kWrongAuthInfo;
                 else
                     handler(session, request, response);
@@ -130,6 +139,7 @@ namespace GameServer
             response.server_info.user_id = session.account.userId;
             response.server_info.has_user_info = session.account.hasPlayed;
             response.chatting_server_info = ServerInfo(session);
+            response.option_view = OptionView();
         }
 
         Response.ServerInfo ServerInfo(Session session)
@@ -169,6 +179,7 @@ namespace GameServer
         void GetMyInfo(Session session, Request request, Response response)
         {
             Account account = session.account;
+            account.Attend();
             var info = new Response.MyInfo();
             info.nickname = account.nickname;
             info.rank = account.rank;
@@ -176,10 +187,21 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
+            info.guild_id = account.guild == null ? 0 : account.guild.id;
+            info.battle_point = account.battlePoint;
+            info.creature_point = account.creaturePoint;
+            info.guild_point = account.Goods(ItemType.Gp);
+            info.raid_point = account.Goods(ItemType.RP);
+            info.requested_creature_id = account.requestedCreatureId;
             info.league = account.league;
-            info.guild_id = account.guildId;
+            info.ladder_score = account.ladderScore;
+            info.win = account.win;
+            info.lose = account.lose;
+            info.successive_victories_count = account.successiveVictories;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            SetLobbyAndStoryInfo(account, info);
+            SetShopInfo(account, info);
             response.my_info = info;
         }
 
@@ -204,6 +226,8 @@ namespace GameServer
         {
             response.new_mark_info = new Response.NewMarkInfo();
             response.play_time = session.account.PlayTimeSeconds();
+            SetLobbyNewMarks(session.account, response);
+            SetShopMarks(session.account, response);
         }
 
         /// <summary>
@@ -224,13 +248,7 @@ namespace GameServer
         void GetCreatureBook(Session session, Request request, Response response)
         {
             response.creature_book = session.account.CreatureBook();
-        }
-
-        /// <summary>
-        /// The stand-in has no guilds yet; the client asks only when my_info.guild_id is set.
-        /// </summary>
-        void GetMyGuildInfo(Session session, Request request, Response response)
-        {
+            response.creature_book_point = session.account.CreatureBookPoint();
         }
 
         /// <summary>

@@ -58,8 +58,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a template from lines "name [Component1, Component2] {field=path} (inactive)", two spaces of indent a level
-        /// below the first line, the root; "(inactive)" marks an object the scene or prefab holds inactive.
+        /// Builds a template from lines "name [Component1, Component2] {field=path}", two spaces of indent a level
+        /// below the first line, the root; a line ending in "(inactive)" is an object saved inactive.
         /// </summary>
         static GameObject BuildPrefab(string[] lines)
         {
