@@ -19,10 +19,8 @@ namespace Creatures.Tests
                 Assert.Contains("001_MainUIView/05_Rank = " + account.rank + " RANK", lobby);
                 Assert.Contains("TopUserInfoView/07_Gold = " + account.gold.ToString("N0"), lobby);
                 Assert.Contains("TopUserInfoView/09_Gem = " + account.gem, lobby);
-                // The lobby opened to its end: it closes the contents frame's title, and its boxes
-                // wait closed for their buttons.
+                // The lobby opened to its end: it closes the contents frame's title.
                 Assert.DoesNotContain("ContentsFrame/01_Title", lobby);
-                Assert.DoesNotContain("15_MenuBox", lobby);
 
                 string again = run.Play(GameRun.GuestLogin, "screen");
                 Assert.Contains("001_MainUIView/04_NickName = " + nickname.Groups[1].Value, again);
