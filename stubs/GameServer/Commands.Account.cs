@@ -21,13 +21,14 @@ namespace GameServer
 
         /// <summary>
         /// What the login lets the options show: the account buttons (coupon, migration code) and
-        /// the info pages.
+        /// the info pages; and the lobby the SNS friend invite.
         /// </summary>
         static Response.OptionView OptionView()
         {
             var view = new Response.OptionView();
             view.option_view = 1;
             view.info_view = 1;
+            view.sns_friend_view = 1;
             return view;
         }
 

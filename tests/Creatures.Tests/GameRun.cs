@@ -27,6 +27,15 @@ namespace Creatures.Tests
         public string[] settings = new string[0];
         readonly int _port;
 
+        /// <summary>
+        /// Another device against the same server stand-in: its own save folder, another guest.
+        /// </summary>
+        public GameRun(GameRun sameServer)
+        {
+            server = sameServer.server;
+            _port = sameServer._port;
+        }
+
         public GameRun(bool withServer = true)
         {
             if (withServer)
@@ -55,6 +64,25 @@ namespace Creatures.Tests
             all[2] = ConfirmPopup;
             commands.CopyTo(all, 3);
             return Play(all);
+        }
+
+        /// <summary>
+        /// A new guest's first lobby, past the day's attendance and welcome rewards that it opens
+        /// with.
+        /// </summary>
+        public string PlayInLobby(params string[] commands)
+        {
+            string[] welcome =
+            {
+                "click UI Root/Popups/070_DailyRewardPopup/03_DoneButton",
+                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+                "click UI Root/Popups/404_NewUserDailyRewardpopup/99_CancelButton",
+                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+            };
+            string[] all = new string[welcome.Length + commands.Length];
+            welcome.CopyTo(all, 0);
+            commands.CopyTo(all, welcome.Length);
+            return PlayFromNewGuest(all);
         }
 
         public string Play(params string[] commands)
