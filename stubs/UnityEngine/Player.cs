@@ -170,7 +170,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The loop of the touch panel: reads one command a line and after each runs frames until the
-        /// game is idle (at most IdleFrameLimit frames, longer while it waits on something outside).
+        /// game is idle (at most IdleFrameLimit frames after the last wait on something outside).
         /// </summary>
         public static void Run(TextReader input, TextWriter output)
         {
@@ -221,13 +221,16 @@ namespace UnityEngine
         static void RunUntilIdle()
         {
             Stopwatch clock = Stopwatch.StartNew();
-            for (int frames = 1; !QuitRequested; frames++)
+            for (int quietFrames = 1; !QuitRequested; quietFrames++)
             {
                 bool waiting = WWW.pending > 0 || (Busy != null && Busy());
                 if (waiting)
+                {
                     Thread.Sleep(1);
+                    quietFrames = 0;
+                }
                 Frame();
-                if (waiting ? clock.ElapsedMilliseconds > BusyMilliseconds : frames >= IdleFrameLimit || Idle())
+                if (waiting ? clock.ElapsedMilliseconds > BusyMilliseconds : quietFrames >= IdleFrameLimit || Idle())
                     break;
             }
         }
