@@ -14,8 +14,8 @@ namespace Creatures
 			Parent = 2
 		}
 
-		public AnimationPortrait() { }
 		public AnimationPortrait(CreatureData data) { SetPortrait(data); }
+		public AnimationPortrait() { }
 		public static IconPortrait current
 		{
 			get { return (IconPortrait)_current; }
