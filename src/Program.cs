@@ -43,8 +43,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The Prologue scene holds only its film, an engine asset: at its end the scene goes on to the
-    /// game server.
+    /// The Logo scene (where a restart goes) holds only the logo, an engine asset, and goes on to
+    /// Title. The Prologue scene holds only its film, an engine asset: at its end the scene goes on
+    /// to the game server.
     /// </summary>
     static void LoadScene(string name)
     {
@@ -52,7 +53,9 @@ public static class Program
         foreach (Transform root in scene.transform)
             UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
 
-        if (name == SceneList.Prologue.ToString())
+        if (name == SceneList.Logo.ToString())
+            SceneChanger.ChangeSceneDirect(SceneList.Title);
+        else if (name == SceneList.Prologue.ToString())
             LoginManager.ConnectGameServer();
         if (name == SceneList.Dungeon.ToString())
             GameObject.Find("DungeonProcessor").AddComponent(DungeonProcessorOf(GSingleton<StorageDungeon>.instance.dungeonProcessorType));
