@@ -110,6 +110,25 @@ namespace Creatures
             _guildLevel.text = guild.guildLevel.ToString();
             _masterName.text = guild.masterName;
             _memberCount.text = guild.memberCount.ToString();
+
+            creatures.Request request = new creatures.Request();
+            request.serial = 1;
+            SendGameServer(creatures.C2S_Command.GET_GUILD_MEMBERS, request, ResponseGetGuildMembers, false);
+        }
+
+        /// <summary>
+        /// The player's own position (master, officer, normal), which the guild chat's join
+        /// requests and profiles ask for, is known from the member list only.
+        /// </summary>
+        private void ResponseGetGuildMembers(creatures.Response msg)
+        {
+            foreach (creatures.Response.OneLineUserInfo member in msg.guild_member_list)
+            {
+                if (member.user_id == GSingleton<StorageUser>.instance.userId)
+                {
+                    GSingleton<StorageUser>.instance.guildData.memberType = (GuildMemberLevel)member.guild_member_level;
+                }
+            }
         }
 
         /// <summary>

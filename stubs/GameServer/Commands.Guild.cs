@@ -43,11 +43,22 @@ namespace GameServer
             return _accountsByUserId.TryGetValue(userId, out account) ? account.nickname : string.Empty;
         }
 
+        /// <summary>
+        /// The player's guild; the guild's chat lines, but the answered requests, go to the
+        /// player's chat connection (NOTIFY_CHAT), as the chat server keeps them for a member who
+        /// was away.
+        /// </summary>
         [Command(C2S_Command.GET_MY_GUILD_INFO)]
         void GetMyGuild(Session session, Request request, Response response)
         {
             Guild guild = session.account.guild;
-            if (guild != null) response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+            if (guild == null) return;
+            response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+            var notify = new Response();
+            notify.guild_log_list = guild.Aged(guild.chat.FindAll(line => !line.deleted));
+            foreach (Session other in session.server.Sessions())
+                if (other != session && other.account == session.account)
+                    other.Notify(S2C_Command.NOTIFY_CHAT, notify);
         }
 
         /// <summary>
@@ -194,6 +205,24 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The paid rename (a ChangeGuildName product): the master gives the guild a new name
+        /// (guild_name, trimmed, not empty, no other guild's).
+        /// </summary>
+        [ShopProduct(ItemType.ChangeGuildName)]
+        ErrorCode ChangeGuildName(Session session, Request request, Response response, TableRow product)
+        {
+            Guild guild = session.account.guild;
+            string name = (request.guild_name ?? string.Empty).Trim();
+            if (guild == null) return ErrorCode.kNotBelongGuild;
+            if (guild.members[session.account.userId] != GuildMemberLevel.Master) return ErrorCode.kPermissionDenied;
+            if (name.Length == 0) return ErrorCode.kFieldMissing;
+            if (_guilds.Values.Any(other => other != guild && string.Equals(other.name, name, StringComparison.OrdinalIgnoreCase))) return ErrorCode.kDuplicatdGuildName;
+            guild.name = name;
+            guild.Log(LogRemainType.GuildLog, MessageParsingType.ChangeGuildName, name);
+            return ErrorCode.kOk;
+        }
+
+        /// <summary>
         /// Only the master of a guild of one may break it up.
         /// </summary>
         [Command(C2S_Command.DELETE_GUILD)]
@@ -248,7 +277,7 @@ namespace GameServer
             if (guild == null) return;
             List<Response.ChatMessage> log;
             guild.logs.TryGetValue((LogRemainType)request.log_remain_type, out log);
-            response.guild_log_list = guild.Aged((log ?? new List<Response.ChatMessage>()).FindAll(line => line.chat_id > request.chat_id));
+            response.guild_log_list = guild.Aged((log ?? new List<Response.ChatMessage>()).FindAll(line => line.chat_id > request.chat_id), true);
         }
 
         /// <summary>

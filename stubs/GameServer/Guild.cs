@@ -16,7 +16,7 @@ namespace GameServer
 
         public readonly int id;
         public string name;
-        public int mark;
+        public int mark = 1;
         public int level = 1;
         public int exp;
         public long gold;
@@ -108,12 +108,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The lines as the client takes them: written_time is how many seconds ago.
+        /// The lines as the client takes them: written_time is how many seconds ago (the chat) or
+        /// the Unix time of writing (the activity logs).
         /// </summary>
-        public List<Response.ChatMessage> Aged(List<Response.ChatMessage> lines)
+        public List<Response.ChatMessage> Aged(List<Response.ChatMessage> lines, bool isUnixTime = false)
         {
             foreach (Response.ChatMessage line in lines)
-                line.written_time = (long)(DateTime.UtcNow - _writtenTimes[line.chat_id]).TotalSeconds;
+                line.written_time = isUnixTime ? new DateTimeOffset(_writtenTimes[line.chat_id]).ToUnixTimeSeconds() : (long)(DateTime.UtcNow - _writtenTimes[line.chat_id]).TotalSeconds;
             return lines;
         }
     }
