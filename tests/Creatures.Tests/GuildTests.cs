@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Creatures.Tests
@@ -97,6 +98,68 @@ namespace Creatures.Tests
                 Assert.Contains(Popup + "02_Message = Your request to join was sent. The guild master will answer it.", shots[2]);
                 Assert.Single(guild.members);
                 Assert.Contains(guild.chat, line => line.writer_id == 1002 && line.parsing_type == (int)MessageParsingType.JoinRequest);
+            }
+        }
+
+        const string Setup = "UI Root/Popups/051_GuildOptionPopup/";
+        const string Rename = "UI Root/Popups/030_InputSmallPopup/";
+        const string GuildChat = "UI Root/LayoutRoot/ChattingView/03_GuildChattingList/ChattingSimpleInfo(Clone)/";
+
+        static string[] RenameTo(string name)
+        {
+            return new[] { "click " + Main + "05_SetupButton", "click " + Setup + "01_ChangeGuildNameButton", "type " + Rename + "02_InputGroup/01_Input " + name, "click " + Rename + "03_DoneButton", "screen" };
+        }
+
+        [Fact]
+        public void TheMasterSavesTheSettingsAndRenamesTheGuildForGemsAMemberMayNot()
+        {
+            using (var run = new GameRun())
+            using (var other = new GameRun(run))
+            {
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                string member = PlayInGuildTab(other, 1002, "click " + Main + "10_FindGuildButton", Join, ClosePopup,
+                    "click " + Main + "05_SetupButton", "click " + Setup + "60_SaveButton", "screen");
+                string saved = run.Play(GameRun.GuestLogin, GuildTab, "click " + Main + "05_SetupButton", "click " + Setup + "21_StateRightButton",
+                    "click " + Setup + "32_RankLimitUpButton", "click " + Setup + "60_SaveButton", "screen", ClosePopup);
+                string poor = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
+                run.server.commands.AccountOf(1001).gem = 500;
+                string renamed = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
+                GameServer.Guild guild = run.server.commands.AccountOf(1001).guild;
+
+                Assert.Contains(Popup + "02_Message = Only the guild master may do that.", member);
+                Assert.Contains(Popup + "02_Message = The guild settings were saved.", saved);
+                Assert.False(guild.autoJoining);
+                Assert.Equal(20, guild.rankCondition);
+                Assert.Contains(Popup + "02_Message = Not enough gems.", poor);
+                Assert.Contains(Popup + "02_Message = The guild has its new name.", renamed);
+                Assert.Contains(Main + "01_GuildName = Wyverns", renamed);
+                Assert.Equal(400, run.server.commands.AccountOf(1001).gem);
+            }
+        }
+
+        [Fact]
+        public void TheMasterAcceptsAJoinRequestInTheGuildChatPromotesTheNewMemberAndTheLogTellsOfIt()
+        {
+            using (var run = new GameRun())
+            using (var other = new GameRun(run))
+            {
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                run.server.commands.AccountOf(1001).guild.autoJoining = false;
+                PlayInGuildTab(other, 1002, "click " + Main + "10_FindGuildButton", Join);
+
+                string screen = run.Play(GameRun.GuestLogin, GuildTab, "click UI Root/LayoutRoot/ChattingView/OpenChat",
+                    "click UI Root/LayoutRoot/ChattingView/12_GuildChatButton", "screen",
+                    "click " + GuildChat + "13_GuildJoin/00_OkButton", "screen",
+                    "click " + GuildChat + "10_Common/30_VisitButton", "click UI Root/LayoutRoot/Views/032_VisitUIView/08_GuildManageParent/02_Promote",
+                    "click " + Main + "07_ActivityLogButton", "click UI Root/Popups/056_GuildActivityLogListPopup/00_ActivityLogButton", "screen");
+                string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView/01_ChattingInput");
+                const string Log = "UI Root/Popups/056_GuildActivityLogListPopup/999_List/";
+
+                Assert.Contains(GuildChat + "10_Common/00_Message = Guest1002님이 길드 가입을 요", shots[1]);
+                Assert.Contains(GuildChat + "13_GuildJoin/02_Message = Guest1001 accepted the request.", shots[2]);
+                Assert.Contains(Log + "000_GuildActivityLogSimpleInfo/00_Message = Guest1002님이 부마스터가 되었습니다.", shots[3]);
+                Assert.Contains(Log + "001_GuildActivityLogSimpleInfo/00_Message = Guest1002님이 길드에 가입했습니다.", shots[3]);
+                Assert.Equal(GuildMemberLevel.Officer, run.server.commands.AccountOf(1001).guild.members[1002]);
             }
         }
     }
