@@ -72,7 +72,7 @@ namespace Creatures
             _userData = user;
 
             _loseLabel.text = user._lose.ToString();
-            _winLabel.text = user._lose.ToString();
+            _winLabel.text = user._win.ToString();
         }
 
         public void RequestRemoveMember()

@@ -120,7 +120,7 @@ namespace Creatures.Tests
                 string member = PlayInGuildTab(other, 1002, "click " + Main + "10_FindGuildButton", Join, ClosePopup,
                     "click " + Main + "05_SetupButton", "click " + Setup + "60_SaveButton", "screen");
                 string saved = run.Play(GameRun.GuestLogin, GuildTab, "click " + Main + "05_SetupButton", "click " + Setup + "21_StateRightButton",
-                    "click " + Setup + "32_RankLimitUpButton", "click " + Setup + "60_SaveButton", "screen", ClosePopup);
+                    "click " + Setup + "32_RankLimitUpButton", "click " + Setup + "60_SaveButton", "screen", ClosePopup, "click " + Main + "06_RankingButton", "screen");
                 string poor = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
                 run.server.commands.AccountOf(1001).gem = 500;
                 string renamed = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
@@ -128,6 +128,8 @@ namespace Creatures.Tests
 
                 Assert.Contains(Popup + "02_Message = Only the guild master may do that.", member);
                 Assert.Contains(Popup + "02_Message = The guild settings were saved.", saved);
+                Assert.Contains("UI Root/Popups/055_GuildRankingPopup/02_MyRankingInfo/05_Public = Private", saved);
+                Assert.Contains("UI Root/Popups/055_GuildRankingPopup/02_MyRankingInfo/06_Member = 2/20", saved);
                 Assert.False(guild.autoJoining);
                 Assert.Equal(20, guild.rankCondition);
                 Assert.Contains(Popup + "02_Message = Not enough gems.", poor);
