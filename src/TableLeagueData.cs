@@ -29,15 +29,15 @@ public class TableLeagueData
 		_bonusRewardGold = Convert.ToInt32(splitData[5]);
 		_bonusRewardCp = Convert.ToInt32(splitData[6]);
 		_battleFieldSkillLevel = Convert.ToInt32(splitData[7]);
-		for (int i = 8; i < 11; ++i)
+		for (int i = 8; i < 12; ++i)
 		{
 			if (splitData[i] != "-1") { _seasonCloseRewardTypeList.Add((ItemType)Convert.ToInt32(splitData[i])); }
 		}
-		for (int i = 11; i < 14; ++i)
+		for (int i = 12; i < 16; ++i)
 		{
 			if (splitData[i] != "-1") { _seasonCloseRewardNoList.Add(Convert.ToInt32(splitData[i])); }
 		}
-		for (int i = 14; i < 17; ++i)
+		for (int i = 16; i < 20; ++i)
 		{
 			if (splitData[i] != "-1") { _seasonCloseRewardAmountList.Add(Convert.ToInt32(splitData[i])); }
 		}

@@ -70,11 +70,13 @@ namespace GameServer
                     if (other != account && other.DeckCreatures().Count > 0 && (opponent == null || Math.Abs(other.ladderScore - account.ladderScore) < Math.Abs(opponent.ladderScore - account.ladderScore)))
                         opponent = other;
             List<Creature> deckCreatures = account.DeckCreatures();
+            int battleCost = request.friendly_match ? 0 : TableFile.Get("102_InitCost").Find(1).Int("battleCostBp");
             if (deckCreatures.Count == 0)
-            {
                 response.error_code = (int)ErrorCode.kFormationError;
+            else if (account.battlePoint < battleCost)
+                response.error_code = (int)ErrorCode.kInsufficientBattlePoint;
+            if (response.error_code != 0)
                 return;
-            }
 
             var duel = new Duel(++_lastDuelId, account, opponent, session, request.friendly_match);
             duel.playerInfo = Dueler(account);
@@ -84,10 +86,26 @@ namespace GameServer
             {
                 if (duel.isOver || _duels[account.userId] != duel) return;
                 duel.isMatched = true;
+                account.Pay(ItemType.Bp, battleCost);
                 var notify = new Response();
                 notify.arena_server_info = ServerInfo(session);
                 session.Notify(S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
             });
+        }
+
+        /// <summary>
+        /// The league season: seasons of 101_InitData pvpSeasonTermSec follow each other from the
+        /// Unix epoch, so one is always on; its start and the seconds left. The battle field of
+        /// the season (207_BattleFieldList no) goes round with the seasons.
+        /// </summary>
+        void SetPvpInfo(Response.MyInfo info)
+        {
+            long term = TableFile.Get("101_InitData").Find(1).Int("pvpSeasonTermSec");
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            info.season_start_time = now - now % term;
+            info.season_remain_time = info.season_start_time + term - now;
+            List<TableRow> battleFields = TableFile.Get("207_BattleFieldList").rows;
+            info.battle_field_no = battleFields[(int)(now / term % battleFields.Count)].no;
         }
 
         Response.DuelSnapshot.DuelerInfo Dueler(Account account)

@@ -201,6 +201,7 @@ namespace GameServer
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
             SetLobbyAndStoryInfo(account, info);
+            SetPvpInfo(info);
             SetShopInfo(account, info);
             response.my_info = info;
         }
