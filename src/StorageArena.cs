@@ -26,7 +26,8 @@ public class StorageArena : GSingleton<StorageArena>
     public List<Command> commands { get { return duelSnapshot.commands; } }
 
     /// <summary>
-    /// Keeps the snapshot and sorts its two duelers into player and enemy by the player's user id.
+    /// Keeps the snapshot, sorts its two duelers into player and enemy by the player's user id and
+    /// makes the battle field the current dungeon.
     /// </summary>
     public void SetBattleFieldData(Response.DuelSnapshot snapshot)
     {
@@ -41,6 +42,16 @@ public class StorageArena : GSingleton<StorageArena>
             duelPlayerInfo = snapshot.red_dueler;
             duelEnemyInfo = snapshot.blue_dueler;
         }
+
+        // The coin shows the blue side, which moves first.
+        selectedCoinSide = (int)TeamEnum.BlueTeam;
+        playerCoinSide = duelPlayerInfo == snapshot.blue_dueler ? (int)TeamEnum.BlueTeam : (int)TeamEnum.RedTeam;
+        enemyCoinSide = duelPlayerInfo == snapshot.blue_dueler ? (int)TeamEnum.RedTeam : (int)TeamEnum.BlueTeam;
+
+        // The duel is fought on the first area of the season's battle field (StorageUser.pvpMapNo).
+        StorageDungeon dungeon = GSingleton<StorageDungeon>.instance;
+        int battleFieldNo = TableBattleFieldList.GetBattleFieldNo(GSingleton<StorageUser>.instance.pvpMapNo);
+        dungeon.SetCurrentDungeonData(dungeon.currentRegionNo, battleFieldNo, new List<int> { TableDungeon.GetAreaNoByOrder(battleFieldNo, 0) }, new List<int>(), new List<int>());
 
         playerCreatureList = duelPlayerInfo.creature_list;
         playerItemList = duelPlayerInfo.item_list;

@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: PvP on the game server (matching, records, daily win quest, replays shared to the guild) and the arena server's duel commands.
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 using creatures;
 using Creatures;
@@ -23,25 +22,24 @@ namespace GameServer
         long _lastDuelId;
 
         /// <summary>
-        /// Runs an action after a delay, one at a time with the commands: notifies that follow a
-        /// reply go after it.
+        /// Notifies that follow a command's reply, sent by Session right after the reply.
         /// </summary>
-        void Later(int milliseconds, Action action)
+        readonly List<Action> _afterReply = new List<Action>();
+
+        void AfterReply(Action action)
         {
-            Task.Delay(milliseconds).ContinueWith(_ =>
+            _afterReply.Add(action);
+        }
+
+        public void RunAfterReply()
+        {
+            lock (this)
             {
-                lock (this)
-                {
-                    try
-                    {
-                        action();
-                    }
-                    catch (Exception e)
-                    {
-                        Console.Error.WriteLine("GameServer: " + e);
-                    }
-                }
-            });
+                List<Action> actions = new List<Action>(_afterReply);
+                _afterReply.Clear();
+                foreach (Action action in actions)
+                    action();
+            }
         }
 
         /// <summary>
@@ -82,7 +80,7 @@ namespace GameServer
             duel.playerInfo = Dueler(account);
             duel.opponentInfo = opponent != null ? Dueler(opponent) : Duel.BotDueler(request.tutorial_match ? 1 : deckCreatures[0].level, account.league);
             _duels[account.userId] = duel;
-            Later(Duel.SearchMilliseconds, () =>
+            AfterReply(() =>
             {
                 if (duel.isOver || _duels[account.userId] != duel) return;
                 duel.isMatched = true;
@@ -132,7 +130,7 @@ namespace GameServer
                 return;
             }
             duel.isOver = true;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
         }
 
         /// <summary>
@@ -149,7 +147,7 @@ namespace GameServer
             bool isFirstLogin = duel.arenaSession == null;
             duel.arenaSession = session;
             if (!isFirstLogin) return;
-            Later(0, () =>
+            AfterReply(() =>
             {
                 var notify = new Response();
                 notify.duel_snapshot = duel.snapshot;
@@ -187,7 +185,7 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
                 return;
             }
-            Later(0, () => session.Notify(Duel.ReadyOk, new Response()));
+            AfterReply(() => session.Notify(Duel.ReadyOk, new Response()));
         }
 
         /// <summary>
@@ -199,7 +197,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () =>
+            AfterReply(() =>
             {
                 var notify = new Response();
                 notify.connected_opponent = false;
@@ -244,7 +242,7 @@ namespace GameServer
             bool isPlayerDown = duel.isPlayerBlue ? isBlueDown : isRedDown;
             bool isOpponentDown = duel.isPlayerBlue ? isRedDown : isBlueDown;
             if (isPlayerDown || isOpponentDown)
-                Later(0, () => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
+                AfterReply(() => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
         }
 
         /// <summary>
@@ -256,7 +254,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
         }
 
         [Command(C2S_Command.GIVE_UP)]
@@ -264,7 +262,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () => EndDuel(duel, Response.DuelResult.Result.DEFEAT));
+            AfterReply(() => EndDuel(duel, Response.DuelResult.Result.DEFEAT));
         }
 
         /// <summary>
@@ -303,7 +301,7 @@ namespace GameServer
             List<TableRow> answers = macros.rows.FindAll(row => row.Int("pvpMacroType") == sent.Int("pvpMacroType"));
             var notify = new Response();
             notify.macro_chat_no = answers[Account.random.Next(answers.Count)].no;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_MACRO_CHAT, notify));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_MACRO_CHAT, notify));
         }
 
         /// <summary>

@@ -21,10 +21,6 @@ namespace GameServer
         /// S2C_Command lacks): both sides are ready, the arena starts loading.
         /// </summary>
         public const S2C_Command ReadyOk = S2C_Command.NOTIFY_START_LOADING_ARENA;
-        /// <summary>
-        /// How long the matchmaking search takes before NOTIFY_SUCCEED_MATCHING.
-        /// </summary>
-        public const int SearchMilliseconds = 1500;
 
         public readonly long id;
         public readonly Account player;
@@ -47,7 +43,8 @@ namespace GameServer
             this.player = player;
             this.opponent = opponent;
             this.gameSession = gameSession;
-            isPlayerBlue = Account.random.Next(2) == 0;
+            // The client plays its own side as the blue team, which moves first (GameData.playerTeam).
+            isPlayerBlue = true;
             snapshot.commands = new List<Command>();
         }
 

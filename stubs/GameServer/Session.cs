@@ -104,10 +104,14 @@ namespace GameServer
                     return;
             }
 
-            Response response = server.commands.Handle(this, (C2S_Command)rmiId, Request.Deserialize(body));
-            var stream = new MemoryStream();
-            Response.Serialize(stream, response);
-            Write(rmiId, stream.ToArray());
+            lock (server.commands)
+            {
+                Response response = server.commands.Handle(this, (C2S_Command)rmiId, Request.Deserialize(body));
+                var stream = new MemoryStream();
+                Response.Serialize(stream, response);
+                Write(rmiId, stream.ToArray());
+                server.commands.RunAfterReply();
+            }
         }
 
         /// <summary>
