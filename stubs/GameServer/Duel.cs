@@ -17,8 +17,8 @@ namespace GameServer
     public class Duel
     {
         /// <summary>
-        /// The notify PvpSelectDeckView waits for after READY (it names it ARENA_READY_OK, which
-        /// S2C_Command lacks): both sides are ready, the arena starts loading.
+        /// The notify PvpSelectDeckView waits for after READY: both sides are ready, the arena
+        /// starts loading.
         /// </summary>
         public const S2C_Command ReadyOk = S2C_Command.NOTIFY_START_LOADING_ARENA;
 
