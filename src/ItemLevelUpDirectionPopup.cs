@@ -42,7 +42,7 @@ public class ItemLevelUpDirectionPopup : PopupBase
             gainRate = 2f;
         }
 
-        _result.key = type.ToString();
+        _result.value = type.ToString();
         _name.text = TableCreatureItem.GetName(target.tableIndex);
         _gainExp.text = "+" + (int)(gainExp * gainRate);
     }
