@@ -777,6 +777,7 @@ namespace Creatures
             // 진화된 아이템 정보.
             // 진화 하기 이전 아이템은 서버에서 정보가 없음.
             ItemData invenData = GSingleton<StorageUser>.instance.GetInvenItemDataAsNo(msg.item.item_id);
+            int prevTableIndex = invenData.tableIndex;
             // The evolved item keeps the same id. Its local entry is reinitialized in place from
             // the server's data.
             invenData.InitializeItem(msg.item.item_id,
@@ -819,7 +820,7 @@ namespace Creatures
 
             ItemEvolutionDirectionPopup popup = (ItemEvolutionDirectionPopup)PopupBase.GetPopup(PopupUINo.ItemEvolutionDirectionPopup);
             // The pre-evolution table index is read before _baseItemData is cleared below.
-            popup.OpenDirection(_baseItemData.tableIndex, invenData);
+            popup.OpenDirection(prevTableIndex, invenData);
 
             // Once these are cleared, a later OpenView returns early in SetEvolutionView until a
             // new item is set.
