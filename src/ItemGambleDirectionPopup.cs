@@ -160,7 +160,7 @@ namespace Creatures
 			// table gem cost with the player's gems. Either way a shortage opens the charge shop.
 			if (_gambleType == GambleType.EventGamble)
 			{
-                if (Util.GameContents.LackGoodsCheck(((_continueShopIndex))))
+                if (false == Util.GameContents.LackGoodsCheck(((_continueShopIndex))))
                 {
 					ShopPopup storyEnterPopup = PopupBase.GetPopup(PopupUINo.ShopPopup) as ShopPopup;
 					storyEnterPopup.OpenPopup(ShopCategory.Charge, true);
