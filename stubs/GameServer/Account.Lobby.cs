@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: a player's attendance, welcome days and play-time rewards.
+// Stand-in for the game's servers: a player's attendance, welcome days, play-time rewards, finished tutorials and hot times.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +17,16 @@ namespace GameServer
         /// The 506_PlayTimeReward rows already claimed.
         /// </summary>
         public readonly List<int> receivedPlayTimeRewards = new List<int>();
+        /// <summary>
+        /// The tutorials (TutorialNo) the player has finished, on whatever device.
+        /// </summary>
+        public readonly List<int> clearedTutorials = new List<int>();
+        /// <summary>
+        /// The hot times the servers run for the player: daily hours (start_time to end_time) of a
+        /// region's (0: every region's) bonuses, and of PvP's.
+        /// </summary>
+        public readonly List<creatures.Response.EventRegion> hotTimeEvents = new List<creatures.Response.EventRegion>();
+        public readonly List<creatures.Response.PvpEvent> pvpHotTimeEvents = new List<creatures.Response.PvpEvent>();
 
         DateTime _lastLoginDay;
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the lobby's commands (play-time rewards) and the lobby and story parts of my info and the new marks.
+// Stand-in for the game's servers: the lobby's commands (play-time rewards, hot times) and the lobby and story parts of my info and the new marks.
 using System.Collections.Generic;
 
 using creatures;
@@ -18,6 +18,7 @@ namespace GameServer
             info.attendance_days = account.attendanceSlot;
             info.today_first_login = account.todayFirstLogin;
             info.welcome_reward_days = account.WelcomeRewardDay();
+            info.clear_tutorial = new List<int>(account.clearedTutorials);
 
             info.dungeon_progress_index = account.Progress(RegionType.Normal);
             info.hard_progress_index = account.Progress(RegionType.Hard);
@@ -44,6 +45,22 @@ namespace GameServer
         {
             response.new_mark_info.advent_dungeon_list = EventDungeons(RegionType.Advent).ConvertAll(region => region.region_data_id);
             response.receive_play_time_rewards.AddRange(account.receivedPlayTimeRewards);
+        }
+
+        /// <summary>
+        /// GET_EVENT_REGIONS's hot times: all of the account's, those of this hour also as the
+        /// active regions; a PvP hot time is active in its hours.
+        /// </summary>
+        void SetHotTimeEvents(Account account, Response response)
+        {
+            int hour = System.DateTime.Now.Hour;
+            response.hottime_event_list.AddRange(account.hotTimeEvents);
+            response.active_event_regions.AddRange(account.hotTimeEvents.FindAll(hotTime => hotTime.start_time <= hour && hour < hotTime.end_time));
+            foreach (Response.PvpEvent hotTime in account.pvpHotTimeEvents)
+            {
+                hotTime.active = hotTime.start_time <= hour && hour < hotTime.end_time;
+                response.pvp_event_list.Add(hotTime);
+            }
         }
 
         [Command(C2S_Command.GET_PLAY_TIME_INFO)]

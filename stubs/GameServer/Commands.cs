@@ -215,11 +215,9 @@ namespace GameServer
             response.item_list = session.account.items;
         }
 
-        /// <summary>
-        /// The stand-in runs no hot-time or region events: the lists stay empty.
-        /// </summary>
         void GetEventRegions(Session session, Request request, Response response)
         {
+            SetHotTimeEvents(session.account, response);
         }
 
         void GetNewMarkList(Session session, Request request, Response response)

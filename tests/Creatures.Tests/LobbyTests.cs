@@ -53,5 +53,92 @@ namespace Creatures.Tests
                 Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = You have not played long enough for this reward yet.", screen);
             }
         }
+
+        const int FirstUserId = 1001;
+        const string SystemPopup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+
+        /// <summary>
+        /// An account past every tutorial, as the server's my info tells a device.
+        /// </summary>
+        static GameServer.Account PastTheTutorials(GameRun run)
+        {
+            GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+            for (int tutorial = 1; tutorial < (int)TutorialNo.Count; tutorial++)
+                account.clearedTutorials.Add(tutorial);
+            return account;
+        }
+
+        [Fact]
+        public void TheBackKeyOnTheLobbyAsksToQuitAndItsDoneEndsTheGame()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "back",
+                    "screen",
+                    "click " + SystemPopup + "99_CancelButton",
+                    "back",
+                    "click " + SystemPopup + "03_DoneButton",
+                    "screen");
+
+                Assert.Contains(SystemPopup + "01_Title = Quit", screen);
+                Assert.Contains(SystemPopup + "02_Message = Quit the game?", screen);
+                // Cancel keeps the game; Done quits it before the last screen.
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "01_Title = Quit"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "04_NickName = "));
+            }
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheOpenPopupBeforeAskingToQuit()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
+                    "back",
+                    "screen");
+
+                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen);
+                Assert.DoesNotContain(SystemPopup, screen);
+            }
+        }
+
+        [Fact]
+        public void HotTimesListTheirHoursAndBonusesAndMoveOpensTheRegionsMap()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = PastTheTutorials(run);
+                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 202000001, exp_bonus = 50, gold_bonus = 20, start_time = 18, end_time = 20 });
+                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 0, action_point_bonus = 30, start_time = 12, end_time = 13 });
+                account.pvpHotTimeEvents.Add(new creatures.Response.PvpEvent { ladder_bonus = 10, start_time = 21, end_time = 23 });
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "21_LeftBtns/01_BtnHotTime",
+                    "screen",
+                    "click " + Popups + "602_HotTimePopup/999_HotTimeList/000_HotTimeEventSimpleInfo/20_MoveButton",
+                    "screen");
+
+                string list = Popups + "602_HotTimePopup/999_HotTimeList/";
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/01_EventTime = 18:00 ~ 20:00", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/04_RegionName = 푸른 들판", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/02_RegionState = Normal", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/10_Event1st/00_Name = Gold", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/10_Event1st/01_Value = +20%", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/11_Event2nd/00_Name = EXP", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/11_Event2nd/01_Value = +50%", screen);
+                Assert.Contains(list + "001_HotTimeEventSimpleInfo/04_RegionName = All regions", screen);
+                Assert.Contains(list + "001_HotTimeEventSimpleInfo/10_Event1st/01_Value = -30%", screen);
+                Assert.Contains(list + "002_HotTimeEventSimpleInfo/04_RegionName = PvP", screen);
+                Assert.Contains(list + "002_HotTimeEventSimpleInfo/10_Event1st/01_Value = +10%", screen);
+                // A bonus of every region has no one region to move to.
+                Assert.Contains("button " + list + "001_HotTimeEventSimpleInfo/20_MoveButton (disabled)", screen);
+                string after = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                Assert.DoesNotContain(Popups, after);
+                Assert.Contains("011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region", after);
+            }
+        }
     }
 }
