@@ -140,5 +140,37 @@ namespace Creatures.Tests
                 Assert.Contains("011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region", after);
             }
         }
+        [Fact]
+        public void TheLobbyShowsTheTeamOfTheSelectedDeck()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                account.creatures.Find(creature => creature.creature_id == account.decks[0].creature1_id).level = 7;
+
+                string screen = run.Play(GameRun.GuestLogin, "screen");
+
+                Assert.Contains("LayoutRoot/CreatureFormationView/00_Leader/02_Level = 7", screen);
+                Assert.Contains("LayoutRoot/CreatureFormationView/03_Joker/02_Level = 1", screen);
+            }
+        }
+
+        [Fact]
+        public void TheTopBarCountsDownToTheNextActionPointBelowTheMaximum()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstUserId).actionPoint = 10;
+
+                string screen = run.Play(GameRun.GuestLogin, "screen");
+
+                // Rank 1 holds 30 action points; one comes back every 5 minutes.
+                Assert.Contains("TopUserInfoView/01_APLabel = 10/30", screen);
+                Assert.Matches("TopUserInfoView/15_APTime = [45]:\\d\\d\\n", screen);
+                Assert.Contains("TopUserInfoView/16_BPTime = MAX", screen);
+            }
+        }
     }
 }
