@@ -172,5 +172,41 @@ namespace Creatures.Tests
                 Assert.Contains("TopUserInfoView/16_BPTime = MAX", screen);
             }
         }
+        [Fact]
+        public void RetryAfterABattleReturnsToTheDungeonsHelperChoice()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                PastTheTutorials(run);
+                const string World1 = "UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/";
+                const string Supporter = "UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/";
+                const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + Popups + "320_StoryModeSelectPopup/00_NormalButton",
+                    "click " + World1 + "00_Region",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton",
+                    "frames 60",
+                    NextLine, NextLine,
+                    "click UI Root/DungeonUI/21_AutoButton",
+                    "frames 100",
+                    NextLine, NextLine,
+                    "frames 3000",
+                    "click UI Root/DungeonUI/112_Popup_Result_Normal/08_RetryButton",
+                    "frames 300",
+                    "screen");
+                // Back in the lobby's scene, the lobby hands on to the map, which opens the same
+                // dungeon's helper choice.
+                Assert.Equal(201000001, run.server.commands.AccountOf(FirstUserId).storyProgress[RegionType.Normal]);
+                string after = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                Assert.Contains(Supporter + "22_DungeonName = 1-1", after);
+                Assert.Contains("button " + Supporter + "30_RepetitionGroup/00_OneBattleButton", after);
+                Assert.DoesNotContain("DungeonUI", after);
+                Assert.DoesNotContain(Main, after);
+            }
+        }
     }
 }
