@@ -208,5 +208,23 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Main, after);
             }
         }
+        [Fact]
+        public void ThePromptToDrawShowsOnceWhenTheGemsFirstReach150()
+        {
+            using (var run = new GameRun())
+            {
+                string first = run.PlayInLobby("screen");
+                run.server.commands.AccountOf(FirstUserId).gem = 150;
+                string second = run.Play(GameRun.GuestLogin, "screen", "click DialogPopup/DialogPopup(Clone)/03_NextButton", "screen", "click DialogPopup/DialogPopup(Clone)/03_NextButton", "screen");
+                string third = run.Play(GameRun.GuestLogin, "screen");
+
+                const string Dialog = "DialogPopup/DialogPopup(Clone)/02_Text = ";
+                Assert.DoesNotContain(Dialog, first);
+                Assert.Contains(Dialog + "You have gathered 150 gems!", second);
+                Assert.Contains(Dialog + "Spend them on a spirit draw in the Shop.", second);
+                Assert.DoesNotContain(Dialog, second.Substring(second.LastIndexOf("TopUserInfoView/07_Gold")));
+                Assert.DoesNotContain(Dialog, third);
+            }
+        }
     }
 }
