@@ -95,15 +95,15 @@ namespace UnityEngine
 
         /// <summary>
         /// The references a scene's designer sets in the inspector: "{field=path, ...}" sets a field
-        /// of the object's components to the object at the path below it, or to its component of
-        /// the field's type.
+        /// of the object's components to the object at the path below it (an empty path: the object
+        /// itself), or to its component of the field's type.
         /// </summary>
         static void Link(GameObject gameObject, string link)
         {
             foreach (string pair in link.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 string[] parts = pair.Split('=', 2);
-                GameObject target = gameObject.transform.Find(parts[1].Trim()).gameObject;
+                GameObject target = parts[1].Trim().Length == 0 ? gameObject : gameObject.transform.Find(parts[1].Trim()).gameObject;
                 foreach (Component component in gameObject.components)
                 {
                     System.Reflection.FieldInfo field = component.GetType().GetField(parts[0].Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);

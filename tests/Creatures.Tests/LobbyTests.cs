@@ -226,5 +226,25 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Dialog, third);
             }
         }
+        [Fact]
+        public void TheMenuBoxHidesOnATapAndTheMenuButtonOpensItAgain()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "15_MenuBox",
+                    "click " + Main + "16_SpecialBox",
+                    "screen",
+                    "click " + Main + "11_BtnMenu",
+                    "screen");
+
+                string closed = screen.Substring(0, screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                string reopened = screen.Substring(closed.Length);
+                Assert.DoesNotContain(Main + "15_MenuBox/01_Cells/10_BtnOption", closed);
+                Assert.DoesNotContain(Main + "16_SpecialBox", closed);
+                Assert.Contains("button " + Main + "15_MenuBox/01_Cells/10_BtnOption", reopened);
+                Assert.DoesNotContain(Main + "16_SpecialBox", reopened);
+            }
+        }
     }
 }
