@@ -33,6 +33,42 @@ namespace GameServer
         public int lastMixSeedRarity;
 
         /// <summary>
+        /// The kinds ever held at their maximum level (MaxLevelBook).
+        /// </summary>
+        public readonly HashSet<int> maxLevelDataIds = new HashSet<int>();
+
+        /// <summary>
+        /// A book as a bit list: bit n (word n / 32, bit n % 32) is set for the kinds of dataIds
+        /// whose creatureNo is n. The words cover every kind of the table, as the client sets the
+        /// bits of kinds it sees grow without asking again.
+        /// </summary>
+        public static List<uint> BookWords(IEnumerable<int> dataIds)
+        {
+            var words = new List<uint>();
+            foreach (TableRow row in TableFile.Get("110_Creature").rows)
+                while (words.Count <= row.Int("creatureNo") / 32)
+                    words.Add(0);
+            foreach (int id in dataIds)
+            {
+                int no = CreatureRow(id).Int("creatureNo");
+                words[no / 32] |= 1u << (no % 32);
+            }
+            return words;
+        }
+
+        /// <summary>
+        /// The max-level book (my_info creature_max_level): the kinds held at their maximum level,
+        /// now or before.
+        /// </summary>
+        public List<int> MaxLevelBook()
+        {
+            foreach (Creature creature in creatures)
+                if (CreatureRow(creature.creature_data_id).Int("maxLevel") <= creature.level)
+                    maxLevelDataIds.Add(creature.creature_data_id);
+            return BookWords(maxLevelDataIds).ConvertAll(word => (int)word);
+        }
+
+        /// <summary>
         /// A kind held for the first time enters the book and counts for the collecting achievement.
         /// </summary>
         public void AddToBook(int creatureDataId)
@@ -45,8 +81,9 @@ namespace GameServer
         /// Besides the deck, a new player holds creatures to grow the others with: a Flame Sprite
         /// to feed (level-up, reinforce, sale); two at their maximum level and reinforcement
         /// (evolution: base and material; mix: base and feed), the first transcended once with its
-        /// skill at the top (skill upgrade); and the other kinds of the fixed special-mix recipe
-        /// (two Water Sprites, a Forest Warden).
+        /// skill at the top (skill upgrade); the other kinds of the fixed special-mix recipe (two
+        /// Water Sprites, a Forest Warden); and two Abyss Dragons, the first at its maximum level
+        /// and reinforcement (transcendence, which rarity 6 and above have, fed with the other).
         /// </summary>
         void AddStartingSpareCreatures()
         {
@@ -56,6 +93,8 @@ namespace GameServer
             AddCreature(2);
             AddCreature(2);
             AddCreature(3);
+            Grown(AddCreature(5), 0, 0);
+            AddCreature(5);
         }
 
         /// <summary>

@@ -68,18 +68,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The creature book as a bit list: bit n (word n / 32, bit n % 32) is set when a creature
-        /// of data id n has been owned.
+        /// The creature book as a bit list (BookWords) of the kinds ever owned.
         /// </summary>
         public List<uint> CreatureBook()
         {
-            var words = new List<uint>();
-            foreach (int id in bookDataIds)
-            {
-                while (words.Count <= id / 32) words.Add(0);
-                words[id / 32] |= 1u << (id % 32);
-            }
-            return words;
+            return BookWords(bookDataIds);
         }
 
         public int PlayTimeSeconds()

@@ -200,6 +200,7 @@ namespace GameServer
             info.successive_victories_count = account.successiveVictories;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            info.creature_max_level = account.MaxLevelBook();
             SetLobbyAndStoryInfo(account, info);
             SetShopInfo(account, info);
             response.my_info = info;

@@ -7,7 +7,8 @@ namespace Creatures.Tests
     /// <summary>
     /// The creature jobs from the lobby: the inventory tab, the creature popup and the screens it
     /// opens. The starting account's inventory lists the deck (portraits 000-003), a spare Flame
-    /// Sprite (004), two grown Flame Sprites (005 transcended once, 006) and the rest.
+    /// Sprite (004), two grown Flame Sprites (005 transcended once, 006), the special-mix kinds
+    /// and a grown Abyss Dragon (010).
     /// </summary>
     public class CreaturesTests
     {
@@ -62,9 +63,9 @@ namespace Creatures.Tests
                 run.PlayFromNewGuest(InventoryTab, OpenCreature("004"), PopupButton("08_LockButton"), "click " + Popup + "99_CancelButton");
                 string feeds = run.Play(GameRun.GuestLogin, InventoryTab, OpenCreature("000"), PopupButton("01_UpgradeButton"), "screen");
 
-                // Six creatures are out of the deck; the locked one is left out.
+                // Seven creatures are out of the deck; the locked one is left out.
                 Assert.Contains(Upgrade + "01_InventoryPos/" + Feeds + "004_Portrait", feeds);
-                Assert.DoesNotContain(Upgrade + "01_InventoryPos/" + Feeds + "005_Portrait", feeds);
+                Assert.DoesNotContain(Upgrade + "01_InventoryPos/" + Feeds + "006_Portrait", feeds);
             }
         }
 
