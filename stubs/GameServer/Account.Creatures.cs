@@ -81,9 +81,10 @@ namespace GameServer
         /// Besides the deck, a new player holds creatures to grow the others with: a Flame Sprite
         /// to feed (level-up, reinforce, sale); two at their maximum level and reinforcement
         /// (evolution: base and material; mix: base and feed), the first transcended once with its
-        /// skill at the top (skill upgrade); the other kinds of the fixed special-mix recipe (two
-        /// Water Sprites, a Forest Warden); and two Abyss Dragons, the first at its maximum level
-        /// and reinforcement (transcendence, which rarity 6 and above have, fed with the other).
+        /// skill at the top (skill upgrade); two Water Sprites and a Forest Warden; two Abyss
+        /// Dragons, the first at its maximum level and reinforcement (transcendence, which rarity 6
+        /// and above have, fed with the other); and a Flame Sprite, which with the first and the
+        /// Water Sprites and the Forest Warden makes the fixed special-mix recipe.
         /// </summary>
         void AddStartingSpareCreatures()
         {
@@ -95,6 +96,7 @@ namespace GameServer
             AddCreature(3);
             Grown(AddCreature(5), 0, 0);
             AddCreature(5);
+            AddCreature(1);
         }
 
         /// <summary>
