@@ -20,10 +20,12 @@ public class UIPanel : UIRect
     }
 
     /// <summary>
-    /// The size of the clip region.
+    /// The size of the clip region; a panel with none set sees the whole screen.
     /// </summary>
     public Vector2 GetViewSize()
     {
+        if (baseClipRegion.z <= 0f || baseClipRegion.w <= 0f)
+            return new Vector2(Screen.width, Screen.height);
         return new Vector2(baseClipRegion.z, baseClipRegion.w);
     }
 
