@@ -90,7 +90,7 @@ namespace Creatures.Tests
                 Assert.Contains("001_AchievementsSimpleInfo/05_Progress = 0/1", shots[1]);
                 Assert.Contains(Popup + "02_Message = You received 20 gems.", shots[2]);
                 Assert.Equal(Shown(shots[1], "TopUserInfoView/09_Gem") + 20, Shown(shots[2], "TopUserInfoView/09_Gem"));
-                Assert.Contains("001_AchievementsSimpleInfo/05_Progress = 5/4", shots[2]);
+                Assert.Contains("001_AchievementsSimpleInfo/05_Progress = 4/4", shots[2]);
                 Assert.DoesNotContain("001_AchievementsSimpleInfo/03_RewardButton", shots[2]);
             }
         }
