@@ -202,6 +202,7 @@ namespace GameServer
             info.decks = account.decks;
             info.creature_max_level = account.MaxLevelBook();
             SetLobbyAndStoryInfo(account, info);
+            SetPvpInfo(info);
             SetShopInfo(account, info);
             response.my_info = info;
         }
