@@ -200,7 +200,9 @@ namespace GameServer
             info.successive_victories_count = account.successiveVictories;
             info.selected_deck_id = account.selectedDeckId;
             info.decks = account.decks;
+            info.creature_max_level = account.MaxLevelBook();
             SetLobbyAndStoryInfo(account, info);
+            SetPvpInfo(info);
             SetShopInfo(account, info);
             response.my_info = info;
         }
@@ -215,11 +217,9 @@ namespace GameServer
             response.item_list = session.account.items;
         }
 
-        /// <summary>
-        /// The stand-in runs no hot-time or region events: the lists stay empty.
-        /// </summary>
         void GetEventRegions(Session session, Request request, Response response)
         {
+            SetHotTimeEvents(session.account, response);
         }
 
         void GetNewMarkList(Session session, Request request, Response response)
