@@ -111,7 +111,7 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void TheMasterSavesTheSettingsAndRenamesTheGuildForGemsAMemberMayNot()
+        public void TheMasterSavesTheSettingsAndRenamesTheGuildForRubiesAMemberMayNot()
         {
             using (var run = new GameRun())
             using (var other = new GameRun(run))
@@ -132,7 +132,7 @@ namespace Creatures.Tests
                 Assert.Contains("UI Root/Popups/055_GuildRankingPopup/02_MyRankingInfo/06_Member = 2/20", saved);
                 Assert.False(guild.autoJoining);
                 Assert.Equal(20, guild.rankCondition);
-                Assert.Contains(Popup + "02_Message = Not enough gems.", poor);
+                Assert.Contains(Popup + "02_Message = Not enough rubies.", poor);
                 Assert.Contains(Popup + "02_Message = The guild has its new name.", renamed);
                 Assert.Contains(Main + "01_GuildName = Wyverns", renamed);
                 Assert.Equal(400, run.server.commands.AccountOf(1001).gem);
