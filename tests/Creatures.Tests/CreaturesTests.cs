@@ -276,7 +276,7 @@ namespace Creatures.Tests
                     "click " + Sell + "02_SellButton", "screen", "click UI Root/Popups/606_MultipleSellPopup/03_DoneButton", "screen");
 
                 // A spare Flame Sprite (100) and a grown one at level 30 (100 + 29 x 5%).
-                Assert.Contains("606_MultipleSellPopup/01_TotalGold = 345", screens);
+                Assert.Contains("606_MultipleSellPopup/01_TotalGoldValue = 345", screens);
                 Assert.Contains("606_MultipleSellPopup/11_Message02 = Sell 2 creatures?", screens);
                 Assert.DoesNotContain(Sell + "01_InventoryPos/" + Feeds + "007_Portrait", screens.Substring(screens.LastIndexOf("606_MultipleSellPopup")));
                 int[] gold = Gold(screens);
