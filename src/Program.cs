@@ -6,7 +6,7 @@ using Creatures;
 
 /// <summary>
 /// The start: the host's part of Unity. It reads the settings (--server HOST:PORT, --save DIR, --nation
-/// NATION: the service nation of the build, default KOR),
+/// NATION: the service nation of the build, default KOR, --market MARKET: the store it sells through, default GOOGLE),
 /// points the login server at them, builds each scene's root objects from its view file
 /// Resources/Scenes/NAME.prefab.txt as the scene would have held them, and runs the frame loop on
 /// the text commands of standard input.
@@ -23,11 +23,13 @@ public static class Program
     public static void Run(string[] args, TextReader input, TextWriter output)
     {
         string server = DefaultServer;
+        CreaturesConfig.MarketPlatform = MarketPlatform.GOOGLE;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--server") server = args[++i];
             else if (args[i] == "--save") Player.PersistentDataPath = Path.GetFullPath(args[++i]);
             else if (args[i] == "--nation") CreaturesConfig.serviceNation = Enum.Parse<ServiceNations>(args[++i]);
+            else if (args[i] == "--market") CreaturesConfig.MarketPlatform = Enum.Parse<MarketPlatform>(args[++i]);
         }
 
         CreaturesConfig._connectTarget = ConnectTarget.develope;

@@ -40,6 +40,10 @@ namespace GameServer
         public int luckyRubyLastBuyIndex;
         public DateTime luckyRubyRound;
         public int luckyRubyBuyCount;
+        /// <summary>
+        /// The real-money products of the store transactions opened (GET_PURCHASE_INFO), in order.
+        /// </summary>
+        public readonly List<int> openPurchases = new List<int>();
 
         /// <summary>
         /// The highest grade of 105_VipBenefit whose vipRequirePoint the account's points reach.

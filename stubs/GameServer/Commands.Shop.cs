@@ -407,13 +407,28 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Billing is a stand-in: no store transaction is opened.
+        /// Opens a store transaction for a real-money product (buyCostType Cash): its number is the
+        /// account's count of transactions. The product would be credited by the receipt check,
+        /// which no stand-in store sends, so the transaction stays open.
         /// </summary>
         [Command(C2S_Command.GET_PURCHASE_INFO)]
         [Command(C2S_Command.GET_ZALO_PURCHASE_INFO)]
         void GetPurchaseInfo(Session session, Request request, Response response)
         {
-            response.error_code = (int)ErrorCode.kPurchaseFailed;
+            TableRow product = ShopTable.Find(request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id);
+            if (product == null)
+            {
+                response.error_code = (int)ErrorCode.kInvalidShopItemID;
+                return;
+            }
+            if ((ItemType)product.Int("buyCostType") != ItemType.Cash)
+            {
+                response.error_code = (int)ErrorCode.kCannotBought;
+                return;
+            }
+            session.account.openPurchases.Add(product.no);
+            response.zalo_purchase_txn_id = session.account.userId * 1000L + session.account.openPurchases.Count;
+            response.purchase_txn_id = response.zalo_purchase_txn_id.ToString();
         }
 
         /// <summary>

@@ -14,13 +14,11 @@ public class UM_InAppPurchaseManager : Singleton<UM_InAppPurchaseManager>
         get { return Instance; }
     }
 
+    /// <summary>The billing service connects at once.</summary>
     public void Connect()
     {
-        CallNextFrame(() =>
-        {
-            IsConnected = true;
-            OnServiceConnected?.Invoke(new UM_BillingConnectionResult { isSuccess = true });
-        });
+        IsConnected = true;
+        OnServiceConnected?.Invoke(new UM_BillingConnectionResult { isSuccess = true });
     }
 }
 
