@@ -385,11 +385,14 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The creature of grade vip_grade_no + 1 (the client counts grades from 1 as GET_RECEIVED_VIP_CREATURE lists them).
+        /// </summary>
         [Command(C2S_Command.RECEIVE_VIP_CREATURE)]
         void ReceiveVipCreature(Session session, Request request, Response response)
         {
             Account account = session.account;
-            int grade = request.vip_grade_no;
+            int grade = request.vip_grade_no + 1;
             TableRow row = TableFile.Get("105_VipBenefit").Find(grade);
             if (row == null || row.Int("vipAchieveRewardCreature") <= 0) response.error_code = (int)ErrorCode.kInvalidGradeNo;
             else if (grade > account.VipGrade()) response.error_code = (int)ErrorCode.kLowVipLevel;

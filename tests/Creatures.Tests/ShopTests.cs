@@ -1,0 +1,131 @@
+using System.IO;
+
+using Xunit;
+
+namespace Creatures.Tests
+{
+    /// <summary>
+    /// The shop from the tab bar (summons, the charge shop's real-money products), the bonus
+    /// roulette and the VIP benefits from the lobby.
+    /// </summary>
+    public class ShopTests
+    {
+        const string Main = "UI Root/LayoutRoot/Views/001_MainUIView/";
+        const string OpenShopView = "click UI Root/LayoutRoot/ContentsTabView/041_ShopButton";
+        const string ShopView = "click UI Root/LayoutRoot/Views/041_ShopItemView/";
+        const string Shop = "UI Root/Popups/061_ShopPopup/";
+        const string Popup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const int FirstGuest = 1001;
+
+        /// <summary>
+        /// A player past the first summons of the tutorial (the device's saved tutorials), signed
+        /// in again.
+        /// </summary>
+        static string PlayPastTheTutorial(GameRun run, params string[] commands)
+        {
+            run.PlayInLobby();
+            File.AppendAllText(Path.Combine(run.saveFolder, "PlayerPrefs.txt"), "CompletedTutorial\tstring\t1,2,3,4,5,6\n");
+            string[] all = new string[commands.Length + 1];
+            all[0] = GameRun.GuestLogin;
+            commands.CopyTo(all, 1);
+            return run.Play(all);
+        }
+
+        [Fact]
+        public void ANewPlayersFirstSummonIsFreeAndRevealsTheCreature()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "screen",
+                    "click " + Shop + "999_List/521000132", "click " + Popup + "03_DoneButton", "screen");
+
+                Assert.Contains(Shop + "01_Title = Summon Shop", screen);
+                Assert.Contains(Shop + "999_List/521000132/03_Price = 0", screen);
+                Assert.Contains("101_GambleDirectionPopup/03_Direction/creaturebg_001/Creature_Obj/Illust/Name = ", screen);
+                Assert.Equal(GameServer.Account.StartingCreatureDataIds.Length + 1, run.server.commands.AccountOf(FirstGuest).creatures.Count);
+            }
+        }
+
+        [Fact]
+        public void TenSummonsWithTooFewGemsAreOnlyExplained()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "999_List/521000102", "screen",
+                    "click " + Popup + "03_DoneButton", "screen");
+
+                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough rubies.", screen);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                Assert.Equal(GameServer.Account.StartingCreatureDataIds.Length, account.creatures.Count);
+                Assert.DoesNotContain("104_BigGambleDirectionPopup", screen);
+            }
+        }
+
+        /// <summary>
+        /// The store stand-in answers unpaid: the transaction opened at the server stays open, no
+        /// gems come, and Google's purchase module lets it go without a word.
+        /// </summary>
+        [Fact]
+        public void ARealMoneyProductRunsUpToTheStoreWhichLeavesItUnpaid()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = PlayPastTheTutorial(run, OpenShopView, ShopView + "02_ChargeShopButton", "screen",
+                    "click " + Shop + "999_List/521000222", "click " + Popup + "03_DoneButton", "screen");
+
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen);
+                Assert.Contains(Shop + "999_List/521000222/02_Price = USD 4.99", screen);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                Assert.Equal(new[] { 521000222 }, account.openPurchases);
+                string last = screen.Substring(screen.LastIndexOf("TopUserInfoView/09_Gem"));
+                Assert.StartsWith("TopUserInfoView/09_Gem = " + account.gem, last);
+                Assert.DoesNotContain(Popup, last);
+            }
+        }
+
+        /// <summary>
+        /// The free spin once a day; afterwards the wheel offers only the spin for gems.
+        /// </summary>
+        [Fact]
+        public void TheBonusRoulettesFreeSpinIsOnceADay()
+        {
+            using (var run = new GameRun())
+            {
+                const string Roulette = "UI Root/Popups/300_BonusRoulettePopup/00_BasicRoulette/";
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/03_BtnRoulette", "screen",
+                    "click " + Roulette + "02_FreeStartButton", "frames 600", "screen");
+
+                string first = screen.Substring(0, screen.IndexOf("020_PortraitSmallPopup"));
+                Assert.Contains("button " + Roulette + "02_FreeStartButton", first);
+                Assert.Contains("020_PortraitSmallPopup/00_PopupTitle = Roulette", screen);
+                string last = screen.Substring(screen.LastIndexOf("020_PortraitSmallPopup/00_PopupTitle"));
+                Assert.DoesNotContain("02_FreeStartButton", last);
+                Assert.Contains(Roulette + "03_StartButton/01_Cost = x10", last);
+            }
+        }
+
+        /// <summary>
+        /// VIP 5 gives a creature, received once; VIP 0 sees the way to the next grade.
+        /// </summary>
+        [Fact]
+        public void TheVipCreatureIsReceivedOnceTheGradeIsReached()
+        {
+            using (var run = new GameRun())
+            {
+                const string Vip = "UI Root/Popups/040_BenefitPopup/";
+                string before = run.PlayInLobby("click " + Main + "07_VipButton", "screen");
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.vipPoint = 500;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "07_VipButton", "screen",
+                    "click " + Vip + "21_RewardCreature/02_ReceiveButton", "screen");
+
+                Assert.Contains(Vip + "06_NeedPoint = 0/100", before);
+                Assert.DoesNotContain("02_ReceiveButton", before);
+                Assert.Contains("button " + Vip + "21_RewardCreature/02_ReceiveButton", screen);
+                Assert.Contains(Popup + "01_Title = Reward", screen);
+                Assert.DoesNotContain("02_ReceiveButton", screen.Substring(screen.LastIndexOf(Popup + "01_Title")));
+                Assert.Contains(account.creatures, creature => creature.creature_data_id == 3 && creature.creature_id > GameServer.Account.StartingCreatureDataIds.Length);
+            }
+        }
+    }
+}
