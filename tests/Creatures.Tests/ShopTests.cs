@@ -127,5 +127,26 @@ namespace Creatures.Tests
                 Assert.Contains(account.creatures, creature => creature.creature_data_id == 3 && creature.creature_id > GameServer.Account.StartingCreatureDataIds.Length);
             }
         }
+
+        /// <summary>
+        /// A try of the Lucky Ruby Festival costs the chain's first product and wins up to its
+        /// top of rubies.
+        /// </summary>
+        [Fact]
+        public void ALuckyRubyTryPaysTenRubiesAndWinsSome()
+        {
+            using (var run = new GameRun())
+            {
+                const string Lucky = "UI Root/Popups/650_LuckyRubyFestivalPopup/";
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/08_BtnLuckySlotMachine", "screen",
+                    "click " + Lucky + "04_DoneButton", "click " + Popup + "03_DoneButton", "frames 300", "screen");
+
+                Assert.Contains(Lucky + "01_RewardRuby = 30", screen);
+                Assert.Contains(Lucky + "04_DoneButton/00_Cost = 10", screen);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                Assert.Equal(521100014, account.luckyRubyLastBuyIndex);
+                Assert.Contains("020_PortraitSmallPopup/02_Portrait/00_Slot/SlotSprite(Clone)/02_Value = ", screen);
+            }
+        }
     }
 }
