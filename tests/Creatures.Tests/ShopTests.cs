@@ -16,6 +16,7 @@ namespace Creatures.Tests
         const string Shop = "UI Root/Popups/061_ShopPopup/";
         const string Popup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
         const int FirstGuest = 1001;
+        static readonly int StartingCreatures = new GameServer.Account(0, "").creatures.Count;
 
         /// <summary>
         /// A player past the first summons of the tutorial (the device's saved tutorials), signed
@@ -42,7 +43,7 @@ namespace Creatures.Tests
                 Assert.Contains(Shop + "01_Title = Summon Shop", screen);
                 Assert.Contains(Shop + "999_List/521000132/03_Price = 0", screen);
                 Assert.Contains("101_GambleDirectionPopup/03_Direction/creaturebg_001/Creature_Obj/Illust/Name = ", screen);
-                Assert.Equal(GameServer.Account.StartingCreatureDataIds.Length + 1, run.server.commands.AccountOf(FirstGuest).creatures.Count);
+                Assert.Equal(StartingCreatures + 1, run.server.commands.AccountOf(FirstGuest).creatures.Count);
             }
         }
 
@@ -54,9 +55,9 @@ namespace Creatures.Tests
                 string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "999_List/521000102", "screen",
                     "click " + Popup + "03_DoneButton", "screen");
 
-                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough rubies.", screen);
+                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough gems.\\nBuy more in the shop?", screen);
                 GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
-                Assert.Equal(GameServer.Account.StartingCreatureDataIds.Length, account.creatures.Count);
+                Assert.Equal(StartingCreatures, account.creatures.Count);
                 Assert.DoesNotContain("104_BigGambleDirectionPopup", screen);
             }
         }
@@ -124,7 +125,7 @@ namespace Creatures.Tests
                 Assert.Contains("button " + Vip + "21_RewardCreature/02_ReceiveButton", screen);
                 Assert.Contains(Popup + "01_Title = Reward", screen);
                 Assert.DoesNotContain("02_ReceiveButton", screen.Substring(screen.LastIndexOf(Popup + "01_Title")));
-                Assert.Contains(account.creatures, creature => creature.creature_data_id == 3 && creature.creature_id > GameServer.Account.StartingCreatureDataIds.Length);
+                Assert.Contains(account.creatures, creature => creature.creature_data_id == 3 && creature.creature_id > StartingCreatures);
             }
         }
 
