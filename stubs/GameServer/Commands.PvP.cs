@@ -1,7 +1,6 @@
 // Stand-in for the game's servers: PvP on the game server (matching, records, daily win quest, replays shared to the guild) and the arena server's duel commands.
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 using creatures;
 using Creatures;
@@ -23,25 +22,24 @@ namespace GameServer
         long _lastDuelId;
 
         /// <summary>
-        /// Runs an action after a delay, one at a time with the commands: notifies that follow a
-        /// reply go after it.
+        /// Notifies that follow a command's reply, sent by Session right after the reply.
         /// </summary>
-        void Later(int milliseconds, Action action)
+        readonly List<Action> _afterReply = new List<Action>();
+
+        void AfterReply(Action action)
         {
-            Task.Delay(milliseconds).ContinueWith(_ =>
+            _afterReply.Add(action);
+        }
+
+        public void RunAfterReply()
+        {
+            lock (this)
             {
-                lock (this)
-                {
-                    try
-                    {
-                        action();
-                    }
-                    catch (Exception e)
-                    {
-                        Console.Error.WriteLine("GameServer: " + e);
-                    }
-                }
-            });
+                List<Action> actions = new List<Action>(_afterReply);
+                _afterReply.Clear();
+                foreach (Action action in actions)
+                    action();
+            }
         }
 
         /// <summary>
@@ -70,24 +68,42 @@ namespace GameServer
                     if (other != account && other.DeckCreatures().Count > 0 && (opponent == null || Math.Abs(other.ladderScore - account.ladderScore) < Math.Abs(opponent.ladderScore - account.ladderScore)))
                         opponent = other;
             List<Creature> deckCreatures = account.DeckCreatures();
+            int battleCost = request.friendly_match ? 0 : TableFile.Get("102_InitCost").Find(1).Int("battleCostBp");
             if (deckCreatures.Count == 0)
-            {
                 response.error_code = (int)ErrorCode.kFormationError;
+            else if (account.battlePoint < battleCost)
+                response.error_code = (int)ErrorCode.kInsufficientBattlePoint;
+            if (response.error_code != 0)
                 return;
-            }
 
             var duel = new Duel(++_lastDuelId, account, opponent, session, request.friendly_match);
             duel.playerInfo = Dueler(account);
             duel.opponentInfo = opponent != null ? Dueler(opponent) : Duel.BotDueler(request.tutorial_match ? 1 : deckCreatures[0].level, account.league);
             _duels[account.userId] = duel;
-            Later(Duel.SearchMilliseconds, () =>
+            AfterReply(() =>
             {
                 if (duel.isOver || _duels[account.userId] != duel) return;
                 duel.isMatched = true;
+                account.Pay(ItemType.Bp, battleCost);
                 var notify = new Response();
                 notify.arena_server_info = ServerInfo(session);
                 session.Notify(S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
             });
+        }
+
+        /// <summary>
+        /// The league season: seasons of 101_InitData pvpSeasonTermSec follow each other from the
+        /// Unix epoch, so one is always on; its start and the seconds left. The battle field of
+        /// the season (207_BattleFieldList no) goes round with the seasons.
+        /// </summary>
+        void SetPvpInfo(Response.MyInfo info)
+        {
+            long term = TableFile.Get("101_InitData").Find(1).Int("pvpSeasonTermSec");
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            info.season_start_time = now - now % term;
+            info.season_remain_time = info.season_start_time + term - now;
+            List<TableRow> battleFields = TableFile.Get("207_BattleFieldList").rows;
+            info.battle_field_no = battleFields[(int)(now / term % battleFields.Count)].no;
         }
 
         Response.DuelSnapshot.DuelerInfo Dueler(Account account)
@@ -114,7 +130,7 @@ namespace GameServer
                 return;
             }
             duel.isOver = true;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_CANCEL_MATCHING, new Response()));
         }
 
         /// <summary>
@@ -131,7 +147,7 @@ namespace GameServer
             bool isFirstLogin = duel.arenaSession == null;
             duel.arenaSession = session;
             if (!isFirstLogin) return;
-            Later(0, () =>
+            AfterReply(() =>
             {
                 var notify = new Response();
                 notify.duel_snapshot = duel.snapshot;
@@ -169,7 +185,7 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
                 return;
             }
-            Later(0, () => session.Notify(Duel.ReadyOk, new Response()));
+            AfterReply(() => session.Notify(Duel.ReadyOk, new Response()));
         }
 
         /// <summary>
@@ -181,7 +197,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () =>
+            AfterReply(() =>
             {
                 var notify = new Response();
                 notify.connected_opponent = false;
@@ -226,7 +242,7 @@ namespace GameServer
             bool isPlayerDown = duel.isPlayerBlue ? isBlueDown : isRedDown;
             bool isOpponentDown = duel.isPlayerBlue ? isRedDown : isBlueDown;
             if (isPlayerDown || isOpponentDown)
-                Later(0, () => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
+                AfterReply(() => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
         }
 
         /// <summary>
@@ -238,7 +254,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
         }
 
         [Command(C2S_Command.GIVE_UP)]
@@ -246,7 +262,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
-            Later(0, () => EndDuel(duel, Response.DuelResult.Result.DEFEAT));
+            AfterReply(() => EndDuel(duel, Response.DuelResult.Result.DEFEAT));
         }
 
         /// <summary>
@@ -285,7 +301,7 @@ namespace GameServer
             List<TableRow> answers = macros.rows.FindAll(row => row.Int("pvpMacroType") == sent.Int("pvpMacroType"));
             var notify = new Response();
             notify.macro_chat_no = answers[Account.random.Next(answers.Count)].no;
-            Later(0, () => session.Notify(S2C_Command.NOTIFY_MACRO_CHAT, notify));
+            AfterReply(() => session.Notify(S2C_Command.NOTIFY_MACRO_CHAT, notify));
         }
 
         /// <summary>
