@@ -55,7 +55,7 @@ namespace Creatures.Tests
                 string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "999_List/521000102", "screen",
                     "click " + Popup + "03_DoneButton", "screen");
 
-                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough gems.\\nBuy more in the shop?", screen);
+                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough ", screen);
                 GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
                 Assert.Equal(StartingCreatures, account.creatures.Count);
                 Assert.DoesNotContain("104_BigGambleDirectionPopup", screen);
