@@ -111,7 +111,7 @@ namespace Creatures
 			GameObject gauge = GetCreatureHPGauge().healthGaugeObject;
 			if (null != gauge)
 			{
-				gauge.GetComponentInChildren<UILabel>().text = TableCreature.GetName(GetCreatureGameData().tableIndex) + " " + GetGaugeHp() + "/" + GetCreatureGameData().maxHP;
+				gauge.transform.FindChild("HP").GetComponent<UILabel>().text = TableCreature.GetName(GetCreatureGameData().tableIndex) + " " + GetGaugeHp() + "/" + GetCreatureGameData().maxHP;
 			}
 		}
 

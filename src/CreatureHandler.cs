@@ -30,7 +30,7 @@ namespace Creatures
 		/// </summary>
 		CreatureActivatior CreateCreature(int creatureId, int tableIndex, int tileId, int level, int skillLevel, int plusLevel, int transcendenceLevel, CreatureType creatureType, Formation formation, TeamEnum team)
 		{
-			GameObject creatureObject = new GameObject("Creature_" + team + "_" + tableIndex);
+			GameObject creatureObject = new GameObject("Creature_" + team + "_" + tableIndex + "_" + tileId);
 			GameObject jumpObject = new GameObject("creature_jump_position");
 			jumpObject.transform.parent = creatureObject.transform;
 
@@ -166,7 +166,7 @@ namespace Creatures
 					tileId = creatureList[i].position;
 				}
 
-				GameObject creatureObject = new GameObject("Creature_" + team + "_" + creatureList[i].creature_data_id);
+				GameObject creatureObject = new GameObject("Creature_" + team + "_" + creatureList[i].creature_data_id + "_" + tileId);
 				GameObject jumpObject = new GameObject("creature_jump_position");
 				jumpObject.transform.parent = creatureObject.transform;
 				CreatureGameData gameData = creatureObject.AddComponent<CreatureGameData>();

@@ -230,11 +230,13 @@ namespace Creatures
 		}
 
 		/// <summary>
-		/// The camera moves on to the next area; then the battle is told the move is done.
+		/// The camera moves on to the next area, the HUD counts it; then the battle is told the move
+		/// is done.
 		/// </summary>
 		public IEnumerator ProduceMoveArea()
 		{
 			yield return new WaitForSeconds(dungeonValue._wallMoveTime);
+			GameHandler.dungeonUI.RunAcquireDirection(ResDirectionType.Area);
 			_onCompleteMoveAreaFunc();
 		}
 
@@ -306,6 +308,9 @@ namespace Creatures
 		{
 			RevivePlayerCreature();
 			GameHandler.data.resultState = ResultState.None;
+			// The lost battle's Result state locks every state change (ChangeCombatState): the
+			// battle leaves it to run again.
+			GameHandler.data.combatState = CombatState.None;
 			GameHandler.data.currentTeam = GameHandler.data.playerTeam;
 			GameHandler.dungeonUI.ShowTopUI(true, uiValue._setTopUITweenTime);
 			GameHandler.dungeonUI.ShowPortraits(true, uiValue._setTopUITweenTime);

@@ -1,7 +1,8 @@
 using Creatures;
 
 /// <summary>
-/// The in-battle menu: resume, dungeon help, and give up.
+/// The in-battle menu: resume, dungeon help, and give up. Opening it pauses the battle
+/// (DungeonUI.OpenMenuPopup); closing it, by resume or give up, lets the battle run again.
 /// </summary>
 public class DungeonMenuPopup : PopupBase
 {
@@ -20,6 +21,15 @@ public class DungeonMenuPopup : PopupBase
         EventDelegate.Add(GetPart<UIButton>(Parts.ResumeButton).onClick, ClosePopup);
         EventDelegate.Add(GetPart<UIButton>(Parts.HelpButton).onClick, OnClickHelp);
         EventDelegate.Add(GetPart<UIButton>(Parts.GiveUpButton).onClick, OnClickGiveUp);
+    }
+
+    public override void ClosePopup()
+    {
+        base.ClosePopup();
+        if (GameHandler.dungeonUI.isPause)
+        {
+            GameHandler.dungeonUI.UnPauseGame();
+        }
     }
 
     void OnClickHelp()
