@@ -1,0 +1,192 @@
+using System.IO;
+using System.Linq;
+using Creatures;
+using Xunit;
+
+namespace Creatures.Tests
+{
+    public class BattleTests
+    {
+        const string Main = "UI Root/LayoutRoot/Views/001_MainUIView/";
+        const string Map = "UI Root/LayoutRoot/Views/011_WorldMapView/";
+        const string World1 = Map + "00_WorldMapParent/WorldMap_203000001(Clone)/";
+        const string Supporter = "UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/";
+        const string Hud = "UI Root/DungeonUI/";
+        const string Continue = Hud + "131_Popup_Continue/";
+        const string PurchaseHelp = Hud + "135_Popup_PurchaseHelp/";
+        const string SystemPopup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const int FirstUserId = 1001;
+        const int Dungeon1_1 = 201000001;
+        const int Dungeon1_2 = 201000002;
+        const int ContinueGems = 10;
+        /// <summary>
+        /// 2-1 (dungeon level 30) beats a new player's level-1 team well within these frames.
+        /// </summary>
+        const string UntilLost = "frames 1500";
+
+        /// <summary>
+        /// From the lobby into 2-1, a dungeon whose enemies are far stronger than a new team, with
+        /// the battle on auto.
+        /// </summary>
+        static readonly string[] EnterStrongDungeon =
+        {
+            GameRun.GuestLogin,
+            "click " + Main + "31_StoryDungeonButton",
+            "click UI Root/Popups/320_StoryModeSelectPopup/00_NormalButton",
+            "click " + World1 + "01_Region",
+            "click " + World1 + "01_Region/00_Dungeon",
+            "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton",
+            "frames 60",
+            "click " + Hud + "21_AutoButton",
+        };
+
+        [Fact]
+        public void GivingUpFromTheBattleMenuAbandonsTheDungeonAndLeadsBackToTheWorldMap()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                int actionPoints = account.actionPoint;
+
+                string screen = run.Play(EnterStrongDungeon.Concat(new[]
+                {
+                    "frames 100",
+                    "click " + Hud + "04_MenuButton",
+                    "screen",
+                    "click " + Hud + "110_Popup_Menu/03_GiveUpButton",
+                    "frames 100",
+                    "screen",
+                }).ToArray());
+
+                Assert.Contains("button " + Hud + "110_Popup_Menu/03_GiveUpButton", screen);
+                // The first area's enemies: two of the same creature have gauges of their own.
+                string battle = screen.Substring(0, screen.IndexOf("110_Popup_Menu"));
+                string[] gauges = Lines(battle).Where(line => line.Contains("UI Root/HealthGauge/Creature_RedTeam")).Select(line => line.Split(" = ")[0]).ToArray();
+                Assert.Equal(3, gauges.Length);
+                Assert.Equal(3, gauges.Distinct().Count());
+                Assert.Contains(Hud + "01_TileInfo/01_AreaCurrent = 1", battle);
+                Assert.DoesNotContain("05_BossPortrait", battle);
+                // ABANDON_DUNGEON ends the run on the server; the action points stay spent.
+                string after = screen.Substring(screen.LastIndexOf("03_GiveUpButton"));
+                Assert.Contains(Map + "01_WorldName", after);
+                Assert.DoesNotContain(Hud, after);
+                Assert.Null(account.playingDungeon);
+                Assert.Equal(actionPoints - 6, account.actionPoint);
+            }
+        }
+
+        [Fact]
+        public void ALostBattleGoesOnForGems()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                int gems = account.gem;
+
+                string screen = run.Play(EnterStrongDungeon.Concat(new[]
+                {
+                    UntilLost,
+                    "screen",
+                    "click " + Continue + "04_ConfirmButton",
+                    "frames 100",
+                    "screen",
+                }).ToArray());
+
+                Assert.Contains(Continue + "01_Description = Your team has fallen.\\nRevive it and fight on?", screen);
+                Assert.Contains(Continue + "02_ContinueCount = 1", screen);
+                Assert.Contains(Continue + "03_GemValue = " + gems, screen);
+                Assert.Contains(Continue + "98_Cost = " + ContinueGems, screen);
+                // BUY_SHOP_ITEM takes the gems; the team stands up again and the battle goes on.
+                Assert.Equal(gems - ContinueGems, account.gem);
+                Assert.NotNull(account.playingDungeon);
+                string after = screen.Substring(screen.LastIndexOf(Continue + "98_Cost"));
+                Assert.DoesNotContain("04_ConfirmButton", after);
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam", after);
+                Assert.Contains("button " + Hud + "04_MenuButton", after);
+            }
+        }
+
+        [Fact]
+        public void WithTooFewGemsTheLostBattleEndsThroughTheHelpPopup()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                account.gem = ContinueGems - 1;
+
+                string screen = run.Play(EnterStrongDungeon.Concat(new[]
+                {
+                    UntilLost,
+                    "click " + Continue + "04_ConfirmButton",
+                    "screen",
+                    GameRun.ConfirmPopup,
+                    "click " + Continue + "05_CancelButton",
+                    "screen",
+                    "click " + PurchaseHelp + "02_GoToInvenButton",
+                    "frames 100",
+                    "screen",
+                }).ToArray());
+
+                Assert.Contains(SystemPopup + "02_Message = Not enough gems to continue.", screen);
+                Assert.Equal(ContinueGems - 1, account.gem);
+                // Declining opens the help popup; its inventory button leaves the dungeon
+                // (ABANDON_DUNGEON) for the creature inventory.
+                Assert.Contains("button " + PurchaseHelp + "03_GoToShopButton", screen);
+                string after = screen.Substring(screen.LastIndexOf("02_GoToInvenButton"));
+                Assert.Contains("UI Root/LayoutRoot/Views/031_Creature/01_InventoryPos", after);
+                Assert.Null(account.playingDungeon);
+            }
+        }
+
+        [Fact]
+        public void ARepeatBattleEntersTheDungeonAgainAfterEachWin()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                int actionPoints = account.actionPoint;
+                int gold = account.gold;
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click UI Root/Popups/320_StoryModeSelectPopup/00_NormalButton",
+                    "click " + World1 + "00_Region",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "30_RepetitionGroup/10_RepetitionBattleButton",
+                    "screen",
+                    GameRun.ConfirmPopup,
+                    "frames 2500",
+                    "screen");
+
+                Assert.Contains(SystemPopup + "01_Title = Repeat battle", screen);
+                // The win of 1-1 (CLEAR_DUNGEON) is followed, after the lobby's countdown, by a
+                // second ENTER_DUNGEON without a click.
+                Assert.True(gold < account.gold);
+                Assert.Equal(actionPoints - 2 * 5, account.actionPoint);
+                Assert.NotNull(account.playingDungeon);
+            }
+        }
+
+        /// <summary>
+        /// A new guest whose account has won 1-1 with three stars and cleared 1-2 (2-1 is open),
+        /// whose device has passed the boss and first-move tutorials and 1-1's opening dialogue.
+        /// </summary>
+        static GameServer.Account PastTheFirstWorld(GameRun run)
+        {
+            run.PlayInLobby();
+            GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+            account.storyProgress[RegionType.Normal] = Dungeon1_2;
+            account.dungeonStars[Dungeon1_1] = 3;
+            string prefs = Path.Combine(run.saveFolder, "PlayerPrefs.txt");
+            string done = File.ReadAllLines(prefs).Where(line => line.StartsWith("CompletedTutorial\t")).Select(line => line.Split('\t')[2] + ",").LastOrDefault();
+            File.AppendAllText(prefs, "CompletedTutorial\tstring\t" + done + (int)TutorialNo.RevengeBigboss + "," + (int)TutorialNo.FirstMoveRestriction + "\n"
+                + "CompletedScenario\tstring\tdialog_pre_1_1\n");
+            return account;
+        }
+
+        static string[] Lines(string screen)
+        {
+            return screen.Split('\n');
+        }
+    }
+}
