@@ -53,5 +53,198 @@ namespace Creatures.Tests
                 Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = You have not played long enough for this reward yet.", screen);
             }
         }
+
+        const int FirstUserId = 1001;
+        const string SystemPopup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+
+        /// <summary>
+        /// An account past every tutorial, as the server's my info tells a device.
+        /// </summary>
+        static GameServer.Account PastTheTutorials(GameRun run)
+        {
+            GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+            for (int tutorial = 1; tutorial < (int)TutorialNo.Count; tutorial++)
+                account.clearedTutorials.Add(tutorial);
+            return account;
+        }
+
+        [Fact]
+        public void TheBackKeyOnTheLobbyAsksToQuitAndItsDoneEndsTheGame()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "back",
+                    "screen",
+                    "click " + SystemPopup + "99_CancelButton",
+                    "back",
+                    "click " + SystemPopup + "03_DoneButton",
+                    "screen");
+
+                Assert.Contains(SystemPopup + "01_Title = Quit", screen);
+                Assert.Contains(SystemPopup + "02_Message = Quit the game?", screen);
+                // Cancel keeps the game; Done quits it before the last screen.
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "01_Title = Quit"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "04_NickName = "));
+            }
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheOpenPopupBeforeAskingToQuit()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
+                    "back",
+                    "screen");
+
+                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen);
+                Assert.DoesNotContain(SystemPopup, screen);
+            }
+        }
+
+        [Fact]
+        public void HotTimesListTheirHoursAndBonusesAndMoveOpensTheRegionsMap()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = PastTheTutorials(run);
+                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 202000001, exp_bonus = 50, gold_bonus = 20, start_time = 18, end_time = 20 });
+                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 0, action_point_bonus = 30, start_time = 12, end_time = 13 });
+                account.pvpHotTimeEvents.Add(new creatures.Response.PvpEvent { ladder_bonus = 10, start_time = 21, end_time = 23 });
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "21_LeftBtns/01_BtnHotTime",
+                    "screen",
+                    "click " + Popups + "602_HotTimePopup/999_HotTimeList/000_HotTimeEventSimpleInfo/20_MoveButton",
+                    "screen");
+
+                string list = Popups + "602_HotTimePopup/999_HotTimeList/";
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/01_EventTime = 18:00 ~ 20:00", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/04_RegionName = 푸른 들판", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/02_RegionState = Normal", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/10_Event1st/00_Name = Gold", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/10_Event1st/01_Value = +20%", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/11_Event2nd/00_Name = EXP", screen);
+                Assert.Contains(list + "000_HotTimeEventSimpleInfo/11_Event2nd/01_Value = +50%", screen);
+                Assert.Contains(list + "001_HotTimeEventSimpleInfo/04_RegionName = All regions", screen);
+                Assert.Contains(list + "001_HotTimeEventSimpleInfo/10_Event1st/01_Value = -30%", screen);
+                Assert.Contains(list + "002_HotTimeEventSimpleInfo/04_RegionName = PvP", screen);
+                Assert.Contains(list + "002_HotTimeEventSimpleInfo/10_Event1st/01_Value = +10%", screen);
+                // A bonus of every region has no one region to move to.
+                Assert.Contains("button " + list + "001_HotTimeEventSimpleInfo/20_MoveButton (disabled)", screen);
+                string after = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                Assert.DoesNotContain(Popups, after);
+                Assert.Contains("011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region", after);
+            }
+        }
+        [Fact]
+        public void TheLobbyShowsTheTeamOfTheSelectedDeck()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                account.creatures.Find(creature => creature.creature_id == account.decks[0].creature1_id).level = 7;
+
+                string screen = run.Play(GameRun.GuestLogin, "screen");
+
+                Assert.Contains("LayoutRoot/CreatureFormationView/00_Leader/02_Level = 7", screen);
+                Assert.Contains("LayoutRoot/CreatureFormationView/03_Joker/02_Level = 1", screen);
+            }
+        }
+
+        [Fact]
+        public void TheTopBarCountsDownToTheNextActionPointBelowTheMaximum()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstUserId).actionPoint = 10;
+
+                string screen = run.Play(GameRun.GuestLogin, "screen");
+
+                // Rank 1 holds 30 action points; one comes back every 5 minutes.
+                Assert.Contains("TopUserInfoView/01_APLabel = 10/30", screen);
+                Assert.Matches("TopUserInfoView/15_APTime = [45]:\\d\\d\\n", screen);
+                Assert.Contains("TopUserInfoView/16_BPTime = MAX", screen);
+            }
+        }
+        [Fact]
+        public void RetryAfterABattleReturnsToTheDungeonsHelperChoice()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                PastTheTutorials(run);
+                const string World1 = "UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/";
+                const string Supporter = "UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/";
+                const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + Popups + "320_StoryModeSelectPopup/00_NormalButton",
+                    "click " + World1 + "00_Region",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton",
+                    "frames 60",
+                    NextLine, NextLine,
+                    "click UI Root/DungeonUI/21_AutoButton",
+                    "frames 100",
+                    NextLine, NextLine,
+                    "frames 3000",
+                    "click UI Root/DungeonUI/112_Popup_Result_Normal/08_RetryButton",
+                    "frames 300",
+                    "screen");
+                // Back in the lobby's scene, the lobby hands on to the map, which opens the same
+                // dungeon's helper choice.
+                Assert.Equal(201000001, run.server.commands.AccountOf(FirstUserId).storyProgress[RegionType.Normal]);
+                string after = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                Assert.Contains(Supporter + "22_DungeonName = 1-1", after);
+                Assert.Contains("button " + Supporter + "30_RepetitionGroup/00_OneBattleButton", after);
+                Assert.DoesNotContain("DungeonUI", after);
+                Assert.DoesNotContain(Main, after);
+            }
+        }
+        [Fact]
+        public void ThePromptToDrawShowsOnceWhenTheGemsFirstReach150()
+        {
+            using (var run = new GameRun())
+            {
+                string first = run.PlayInLobby("screen");
+                run.server.commands.AccountOf(FirstUserId).gem = 150;
+                string second = run.Play(GameRun.GuestLogin, "screen", "click DialogPopup/DialogPopup(Clone)/03_NextButton", "screen", "click DialogPopup/DialogPopup(Clone)/03_NextButton", "screen");
+                string third = run.Play(GameRun.GuestLogin, "screen");
+
+                const string Dialog = "DialogPopup/DialogPopup(Clone)/02_Text = ";
+                Assert.DoesNotContain(Dialog, first);
+                Assert.Contains(Dialog + "You have gathered 150 gems!", second);
+                Assert.Contains(Dialog + "Spend them on a spirit draw in the Shop.", second);
+                Assert.DoesNotContain(Dialog, second.Substring(second.LastIndexOf("TopUserInfoView/07_Gold")));
+                Assert.DoesNotContain(Dialog, third);
+            }
+        }
+        [Fact]
+        public void TheMenuBoxHidesOnATapAndTheMenuButtonOpensItAgain()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "15_MenuBox",
+                    "click " + Main + "16_SpecialBox",
+                    "screen",
+                    "click " + Main + "11_BtnMenu",
+                    "screen");
+
+                string closed = screen.Substring(0, screen.LastIndexOf("TopUserInfoView/07_Gold"));
+                string reopened = screen.Substring(closed.Length);
+                Assert.DoesNotContain(Main + "15_MenuBox/01_Cells/10_BtnOption", closed);
+                Assert.DoesNotContain(Main + "16_SpecialBox", closed);
+                Assert.Contains("button " + Main + "15_MenuBox/01_Cells/10_BtnOption", reopened);
+                Assert.DoesNotContain(Main + "16_SpecialBox", reopened);
+            }
+        }
     }
 }
