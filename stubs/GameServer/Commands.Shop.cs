@@ -385,11 +385,14 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The creature of grade vip_grade_no + 1 (the client counts grades from 1 as GET_RECEIVED_VIP_CREATURE lists them).
+        /// </summary>
         [Command(C2S_Command.RECEIVE_VIP_CREATURE)]
         void ReceiveVipCreature(Session session, Request request, Response response)
         {
             Account account = session.account;
-            int grade = request.vip_grade_no;
+            int grade = request.vip_grade_no + 1;
             TableRow row = TableFile.Get("105_VipBenefit").Find(grade);
             if (row == null || row.Int("vipAchieveRewardCreature") <= 0) response.error_code = (int)ErrorCode.kInvalidGradeNo;
             else if (grade > account.VipGrade()) response.error_code = (int)ErrorCode.kLowVipLevel;
@@ -407,13 +410,28 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Billing is a stand-in: no store transaction is opened.
+        /// Opens a store transaction for a real-money product (buyCostType Cash): its number is the
+        /// account's count of transactions. The product would be credited by the receipt check,
+        /// which no stand-in store sends, so the transaction stays open.
         /// </summary>
         [Command(C2S_Command.GET_PURCHASE_INFO)]
         [Command(C2S_Command.GET_ZALO_PURCHASE_INFO)]
         void GetPurchaseInfo(Session session, Request request, Response response)
         {
-            response.error_code = (int)ErrorCode.kPurchaseFailed;
+            TableRow product = ShopTable.Find(request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id);
+            if (product == null)
+            {
+                response.error_code = (int)ErrorCode.kInvalidShopItemID;
+                return;
+            }
+            if ((ItemType)product.Int("buyCostType") != ItemType.Cash)
+            {
+                response.error_code = (int)ErrorCode.kCannotBought;
+                return;
+            }
+            session.account.openPurchases.Add(product.no);
+            response.zalo_purchase_txn_id = session.account.userId * 1000L + session.account.openPurchases.Count;
+            response.purchase_txn_id = response.zalo_purchase_txn_id.ToString();
         }
 
         /// <summary>
