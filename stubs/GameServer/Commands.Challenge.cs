@@ -26,12 +26,14 @@ namespace GameServer
 
         /// <summary>
         /// The tower's floors: the first dungeon of startChallengeTowerRegionNo and those linked on
-        /// from it (201_Dungeon linkedDungeonNo).
+        /// from it (201_Dungeon linkedDungeonNo), as many as the region's dungeonCount (the last
+        /// link leads to the tower's top, no floor).
         /// </summary>
         List<int> TowerFloors()
         {
             var floors = new List<int>();
-            for (int no = Account.ChallengeTowerStartNo(); no > 0 && !floors.Contains(no); no = Account.DungeonRow(no).Int("linkedDungeonNo"))
+            int floorCount = Account.RegionRow(Account.InitData("startChallengeTowerRegionNo")).Int("dungeonCount");
+            for (int no = Account.ChallengeTowerStartNo(); no > 0 && floors.Count < floorCount; no = Account.DungeonRow(no).Int("linkedDungeonNo"))
                 floors.Add(no);
             return floors;
         }
