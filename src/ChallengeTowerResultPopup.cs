@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using Creatures;
+using UnityEngine;
 
 /// <summary>
-/// Result of a challenge tower floor: reports the clear to the server and opens on its answer;
-/// its buttons go back to the lobby or try the floor again.
+/// Result of a challenge tower floor: reports the clear to the server and opens on its answer
+/// with the floor, its clear grade and the first-clear reward; its buttons go back to the lobby or
+/// try the floor again.
 /// </summary>
 public class ChallengeTowerResultPopup : PopupBase
 {
@@ -11,6 +13,9 @@ public class ChallengeTowerResultPopup : PopupBase
     {
         MainButton = 1,
         RetryButton,
+        FloorLabel,
+        GradeLabel,
+        Reward,
     }
 
     public override void OnInitialize()
@@ -69,5 +74,20 @@ public class ChallengeTowerResultPopup : PopupBase
         }
 
         OpenPopup(false);
+        GetPart<UILabel>(Parts.FloorLabel).text = Util.Localize.GetLocalizeText("ChTw_FloorCleared", TableDungeon.GetDungeonName(GameHandler.data._currentDungeonNo));
+        creatures.ChallengeTowerClearGradeType grade = (creatures.ChallengeTowerClearGradeType)msg.challenge_tower_info_list[0].challenge_tower_clear_grade;
+        GetPart<UILabel>(Parts.GradeLabel).text = Localization.Get("ChTw_Grade_" + grade);
+
+        // The first clear's reward; a floor cleared before gives none.
+        GameObject reward = GetPart<GameObject>(Parts.Reward);
+        reward.SetActive(0 < msg.rewards.Count);
+        foreach (creatures.Response.Reward item in msg.rewards)
+        {
+            GSingleton<StorageUser>.instance.AddReward(item);
+            reward.GetComponent<UISprite>().spriteName = Util.GameContents.GetItemTypeSpriteName((ItemType)item.type, item.value);
+            UI.GetUIChildList<UILabel>(reward)[0].text = Util.Text.StringFormat("x", item.value.AddThousandComma());
+        }
+        GSingleton<StorageUser>.instance.gold = msg.server_gold;
+        GSingleton<StorageUser>.instance.gem = msg.server_gem;
     }
 }

@@ -21,9 +21,17 @@ namespace GameServer
         /// The floor entered and not yet left (0: none).
         /// </summary>
         public int challengeTowerEnteredNo;
+        /// <summary>
+        /// When the floor was entered: its clear grade follows the time taken.
+        /// </summary>
+        public DateTime challengeTowerEnteredTime;
         public int challengeTowerEnterBuyCount;
 
         public readonly List<int> challengeArenaDeck = new List<int>();
+        /// <summary>
+        /// The wave rewards (508_ChallengeWaveReward no) received this week.
+        /// </summary>
+        public readonly List<int> challengeWaveRewardsReceived = new List<int>();
         public int challengeArenaBestScore;
         public int challengeArenaBestWave;
         public int challengeArenaBestKill;

@@ -87,12 +87,62 @@ namespace GameServer
             account.challengeTowerEnterCount++;
             account.dailyQuests.Add(Account.DailyChallengeTowerFunction, 1);
             account.challengeTowerEnteredNo = request.challenge_tower_info.dungeon_id;
+            account.challengeTowerEnteredTime = DateTime.UtcNow;
             response.dungeon_info = new Response.DungeonInfo();
             response.dungeon_info.area_data_ids = new List<int>();
             response.dungeon_info.dropped_creature = new List<int>();
             response.dungeon_info.dropped_item = new List<int>();
             for (int i = 0; i < floor.Int("areaCount") && i < floor.Ints("areaNoList").Count; i++)
                 if (floor.IntAt("areaNoList", i) > 0) response.dungeon_info.area_data_ids.Add(floor.IntAt("areaNoList", i));
+        }
+
+        /// <summary>
+        /// A floor won: the entered floor only, fought with owned creatures (kReadData). The
+        /// grade follows the time since the entry against the floor's par of a minute an area
+        /// (201_Dungeon areaCount): within par gold, within twice par silver, else bronze; the
+        /// best grade is kept. The first clear gives the floor's reward of the season's set
+        /// (509_ChallengeTowerRewardSet, by floor) and opens the next floor.
+        /// </summary>
+        [Command(C2S_Command.CLEAR_CHALLENGE_TOWER)]
+        void ClearChallengeTower(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            if (request.challenge_tower_info == null || request.challenge_tower_info.dungeon_id != account.challengeTowerEnteredNo || account.challengeTowerEnteredNo == 0)
+            {
+                response.error_code = (int)ErrorCode.kInvalidDungeonID;
+                return;
+            }
+            if (!account.MatchesReadData(request.read_data, false))
+            {
+                response.error_code = (int)ErrorCode.kReadData;
+                return;
+            }
+            int dungeonNo = account.challengeTowerEnteredNo;
+            TableRow floor = Account.DungeonRow(dungeonNo);
+            account.challengeTowerEnteredNo = 0;
+            double par = floor.Int("areaCount") * 60.0;
+            double seconds = (DateTime.UtcNow - account.challengeTowerEnteredTime).TotalSeconds;
+            var grade = seconds <= par ? ChallengeTowerClearGradeType.GOLD : seconds <= 2 * par ? ChallengeTowerClearGradeType.SILVER : ChallengeTowerClearGradeType.BRONZE;
+            Response.ChallengeTowerInfo clear;
+            if (!account.challengeTowerClears.TryGetValue(dungeonNo, out clear))
+            {
+                clear = new Response.ChallengeTowerInfo();
+                clear.challenge_tower_dungeon_id = dungeonNo;
+                account.challengeTowerClears.Add(dungeonNo, clear);
+            }
+            clear.challenge_tower_clear_grade = Math.Max(clear.challenge_tower_clear_grade, (int)grade);
+            response.rewards = new List<Response.Reward>();
+            if (!clear.gain_first_reward)
+            {
+                TableRow rewardSet = TableFile.Get("509_ChallengeTowerRewardSet").rows[0];
+                int order = TowerFloors().IndexOf(dungeonNo);
+                AddTableReward(account, response, rewardSet.IntAt("chTwItemTypeList", order), rewardSet.IntAt("chTwItemNoList", order), rewardSet.IntAt("chTwItemAmountList", order));
+                clear.gain_first_reward = true;
+            }
+            if (dungeonNo == account.challengeTowerProgressNo) account.challengeTowerProgressNo = floor.Int("linkedDungeonNo");
+            response.challenge_tower_info_list = new List<Response.ChallengeTowerInfo> { clear };
+            response.challenge_tower_progress_index = account.challengeTowerProgressNo;
+            account.SetGoods(response);
         }
 
         [Command(C2S_Command.ABANDON_CHALLENGE_TOWER)]
@@ -179,6 +229,54 @@ namespace GameServer
             TableRow clearReward = TableFile.Get("206_WeeklyEventDungeonList").rows.Find(row => row.Int("openRegion") == Account.InitData("startChallengeArenaRegionNo"));
             if (clearReward != null) AddTableReward(account, response, clearReward.Int("arenaClearRewardType"), clearReward.Int("arenaClearRewardNo"), clearReward.Int("arenaClearRewardAmount"));
             account.isChallengeArenaClearRewarded = true;
+        }
+
+        /// <summary>
+        /// Enters the arena with the arena deck set (kFormationError without one); its areas are
+        /// those of the arena region's first dungeon (201_Dungeon areaNoList).
+        /// </summary>
+        [Command(C2S_Command.ENTER_CHALLENGE_ARENA)]
+        void EnterChallengeArena(Session session, Request request, Response response)
+        {
+            if (!session.account.challengeArenaDeck.Exists(creatureId => creatureId != 0))
+            {
+                response.error_code = (int)ErrorCode.kFormationError;
+                return;
+            }
+            TableRow arena = Account.DungeonRow(Account.RegionRow(Account.InitData("startChallengeArenaRegionNo")).Int("startDungeonNo"));
+            response.dungeon_info = new Response.DungeonInfo();
+            response.dungeon_info.area_data_ids = new List<int>();
+            response.dungeon_info.dropped_creature = new List<int>();
+            response.dungeon_info.dropped_item = new List<int>();
+            for (int i = 0; i < arena.Int("areaCount") && i < arena.Ints("areaNoList").Count; i++)
+                if (arena.IntAt("areaNoList", i) > 0) response.dungeon_info.area_data_ids.Add(arena.IntAt("areaNoList", i));
+        }
+
+        /// <summary>
+        /// A wave reward of 508_ChallengeWaveReward (receive_reward_index: its no), once, when the
+        /// player's best run reached its wave (arenaRankValue); else kInsufficientCount.
+        /// </summary>
+        [Command(C2S_Command.RECEIVE_CHALLENGE_WAVE_REWARD)]
+        void ReceiveChallengeWaveReward(Session session, Request request, Response response)
+        {
+            Account account = session.account;
+            TableRow waveReward = TableFile.Get("508_ChallengeWaveReward").Find(request.receive_reward_index);
+            if (waveReward == null)
+            {
+                response.error_code = (int)ErrorCode.kFieldMissing;
+                return;
+            }
+            if (account.challengeWaveRewardsReceived.Contains(waveReward.no) || account.challengeArenaBestWave < waveReward.Int("arenaRankValue"))
+            {
+                response.error_code = (int)ErrorCode.kInsufficientCount;
+                return;
+            }
+            account.challengeWaveRewardsReceived.Add(waveReward.no);
+            response.rewards = new List<Response.Reward>();
+            for (int i = 0; i < waveReward.Ints("challengeArenaRewardTypeList").Count; i++)
+                if (waveReward.IntAt("challengeArenaRewardTypeList", i) > 0)
+                    AddTableReward(account, response, waveReward.IntAt("challengeArenaRewardTypeList", i), waveReward.IntAt("challengeArenaRewardNoList", i), waveReward.IntAt("challengeArenaRewardAmountList", i));
+            account.SetGoods(response);
         }
 
         [Command(C2S_Command.ABANDON_CHALLENGE_ARENA)]
