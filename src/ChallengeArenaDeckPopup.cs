@@ -148,9 +148,8 @@ namespace Creatures
 			if(null == PortraitBase.current)
 				return;
 			
-			// Equipped portraits, and states at or below Normal or at or above Count, cannot be
-			// picked; only the states in between are selectable.
-			if(PortraitState.Equipped == PortraitBase.current.state || PortraitState.Normal >= PortraitBase.current.state ||
+			// Equipped portraits, and states below Normal or at or above Count, cannot be picked.
+			if(PortraitState.Equipped == PortraitBase.current.state || PortraitState.Normal > PortraitBase.current.state ||
 				 PortraitState.Count <= PortraitBase.current.state)
 				return;
 			

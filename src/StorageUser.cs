@@ -476,11 +476,16 @@ namespace Creatures
 
         /// <summary>
         /// Stores the challenge arena reply: the ranking list, the player's ranking, and the
-        /// player's own best wave, kills and score when the list holds the player.
+        /// player's own best wave, kills and score when the list holds the player; with them the
+        /// arena's region, dungeon and day.
         /// </summary>
         public void SetChallengeArenaData(Response msg)
         {
             arenaMyRanking = msg.my_ranking;
+            // The arena is the first dungeon of its region; its wave rewards are today's.
+            arenaRegionTableIndex = TableInitData.GetStartChallengeArenaRegionNo(1);
+            arenaDungeonNo = TableRegion.GetStartDungeonNo(arenaRegionTableIndex);
+            arenaDayOfWeek = (int)System.DateTime.Now.DayOfWeek;
             arenaRankingList.Clear();
             foreach (Response.ChallengeArenaRankInfo info in msg.challenge_rank_list)
             {
