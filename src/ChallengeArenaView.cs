@@ -142,6 +142,7 @@ public class ChallengeArenaView : ContentsViewBase
                                       msg.dungeon_info.area_data_ids,
                                       msg.dungeon_info.dropped_creature,
                                       msg.dungeon_info.dropped_item);
+        dungeon.waveTableIndexList = TableChallengeArenaWaveSetting.GetTableNoList();
 
         dungeon.lastViewNo = ViewNo.ChallengeArenaView;
         dungeon.lastRegion = RegionType.ChallengeArena;

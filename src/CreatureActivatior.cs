@@ -232,6 +232,13 @@ namespace Creatures
 			{
 				GameHandler.data.enemyKillCount++;
 				GameHandler.data.deadNpcCreatures.Add(this);
+				if (GameHandler.data.regionType == RegionType.ChallengeArena)
+				{
+					// An arena kill scores a hundred points a wave reached.
+					GameHandler.data.enemyKillPoint += 100 * GameHandler.data.waveCount;
+					GameHandler.dungeonUI.SetChallengeArenaKillCount(GameHandler.data.enemyKillCount);
+					GameHandler.dungeonUI.SetChallengeArenaScore((int)GameHandler.data.enemyKillPoint);
+				}
 			}
 
 			GetCreatureskill().SetPortraitState(true);

@@ -148,7 +148,8 @@ namespace Creatures
 			{
 				CreateCreature(0, _preLoadedWaveCreatures[i], GetEnemyTileId(i), 1, 1, 0, 0, CreatureType.NormalNPC, (Formation)System.Math.Min(i, (int)Formation.Joker), GameHandler.data.enemyTeam);
 			}
-			_preLoadedWaveCreatures.Clear();
+			// The list is the area table's own: let it go rather than empty it.
+			_preLoadedWaveCreatures = new List<int>();
 		}
 
 		/// <summary>

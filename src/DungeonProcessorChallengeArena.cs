@@ -40,7 +40,7 @@ public class DungeonProcessorChallengeArena : DungeonProcessor
 		yield return new UnityEngine.WaitForSeconds(GameHandler.direction.creatureValue._appearTime);
 		
 		/// 던젼 오브젝트 생성.
-		if (GameHandler.data.GetAreaType() != AreaType.BigBoss || GameHandler.data.GetAreaType() != AreaType.RaidBoss)	
+		if (GameHandler.data.GetAreaType() != AreaType.BigBoss && GameHandler.data.GetAreaType() != AreaType.RaidBoss)	
 		{
 			GameHandler.dungeon.CreateDungeonObject();	
 			yield return new UnityEngine.WaitForSeconds(GameHandler.direction.dungeonValue._dungeonObjectCreateWaitTime);

@@ -119,6 +119,7 @@ namespace Creatures
 				areaList.AddRange(storage.currentAreaList);
 			}
 			currentAreaOrder = 0;
+			waveCount = 1;
 
 			userBuffSkillIdList.Clear();
 			foreach (int shopId in storage.userBuffList)

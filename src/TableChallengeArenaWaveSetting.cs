@@ -25,6 +25,12 @@ class TableChallengeArenaWaveSetting : GSingleton<TableChallengeArenaWaveSetting
 		}
 	}
 
+	/// <summary>
+	/// The wave sets in table order: wave n of a run is set n.
+	/// </summary>
+	public static List<int> GetTableNoList()
+	{ return new List<int>(instance._sheet.Keys); }
+
 	public static int GetWaveClearRewardGold(int tableNo)
 	{ return GetRow(tableNo).waveClearRewardGold; }
 

@@ -200,7 +200,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A run of the arena ended: the best score counts for the ranking, and a full clear (wave
+        /// A run of the arena ended: each wave cleared pays its gold (208_ChallengeArenaWaveSetting,
+        /// wave n the n-th set), the best score counts for the ranking, and a full clear (wave
         /// 100) gets, once a day, the clear reward of the arena region in 206_WeeklyEventDungeonList.
         /// </summary>
         [Command(C2S_Command.CLEAR_CHALLENGE_ARENA)]
@@ -218,6 +219,10 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kReadData;
                 return;
             }
+            List<TableRow> waves = TableFile.Get("208_ChallengeArenaWaveSetting").rows;
+            for (int i = 0; i < run.wave_count && i < waves.Count; i++)
+                account.gold += waves[i].Int("waveClearRewardGold");
+            account.SetGoods(response);
             if (run.rank_point > account.challengeArenaBestScore)
             {
                 account.challengeArenaBestScore = run.rank_point;
