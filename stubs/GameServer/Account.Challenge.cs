@@ -74,11 +74,11 @@ namespace GameServer
 
         /// <summary>
         /// Tries a day: chTwTryCount (101_InitData) plus the VIP grade's vipChTwCountAdd
-        /// (105_VipBenefit) plus the tries bought today.
+        /// (105_VipBenefit); a try bought gives one used try back.
         /// </summary>
         public int challengeTowerTries
         {
-            get { return InitData("chTwTryCount") + TableFile.Get("105_VipBenefit").Find(VipGrade()).Int("vipChTwCountAdd") + challengeTowerEnterBuyCount; }
+            get { return InitData("chTwTryCount") + TableFile.Get("105_VipBenefit").Find(VipGrade()).Int("vipChTwCountAdd"); }
         }
 
         /// <summary>

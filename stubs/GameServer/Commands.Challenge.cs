@@ -145,6 +145,24 @@ namespace GameServer
             account.SetGoods(response);
         }
 
+        /// <summary>
+        /// Gives one used tower try back, as many times a day as the VIP grade's
+        /// vipChTwCountRecharge (105_VipBenefit), once today's tries are used up
+        /// (kInsufficientCount otherwise).
+        /// </summary>
+        [ShopProduct(ItemType.ChTwRecharge)]
+        ErrorCode RechargeChallengeTowerTry(Session session, Request request, Response response, TableRow product)
+        {
+            Account account = session.account;
+            if (account.challengeTowerEnterCount < account.challengeTowerTries || TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipChTwCountRecharge") <= account.challengeTowerEnterBuyCount)
+                return ErrorCode.kInsufficientCount;
+            account.challengeTowerEnterBuyCount++;
+            account.challengeTowerEnterCount--;
+            response.challenge_tower_enter_count = account.challengeTowerEnterCount;
+            response.challenge_tower_enter_count_buy_count = account.challengeTowerEnterBuyCount;
+            return ErrorCode.kOk;
+        }
+
         [Command(C2S_Command.ABANDON_CHALLENGE_TOWER)]
         void AbandonChallengeTower(Session session, Request request, Response response)
         {
