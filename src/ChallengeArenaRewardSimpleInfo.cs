@@ -85,7 +85,7 @@ namespace Creatures{
 				uiStar.gameObject.SetActive(false);
 				uiMaxStar.gameObject.SetActive(false);
 
-				if(data.rewardType[i] == ItemType.None)
+				if(i >= data.rewardType.Count || data.rewardType[i] == ItemType.None)
 				{
 					uiCreatureIcon.gameObject.SetActive(false);
 					uiItemIcon.gameObject.SetActive(false);

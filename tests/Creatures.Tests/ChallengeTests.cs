@@ -129,6 +129,33 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// Today's wave rewards open up to the best run's wave: the one reached is received once,
+        /// the one beyond cannot be.
+        /// </summary>
+        [Fact]
+        public void AWaveRewardIsReceivedOnceForTheWaveReachedAndNotBeyond()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = GuestOfRank(run, 5);
+                account.challengeArenaBestScore = 900;
+                account.challengeArenaBestWave = 5;
+                int gold = account.gold;
+                string rewards = "UI Root/Popups/092_ChallengeArenaRewardPopup/";
+                string row = rewards + "999_List/00";
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton",
+                    "click " + Arena + "03_RewardButton", "click " + rewards + "03_Btn_WaveReward", "click " + row + "0_PurchaseEventRewardSimpleInfo/10_Button_Receive", "screen",
+                    "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen");
+
+                Assert.Contains(Arena + "07_WaveCount = 5", screen);
+                Assert.Contains("020_PortraitSmallPopup/02_Portrait/00_Slot/SlotSprite(Clone)/02_Value = 1,000", screen);
+                Assert.Equal(gold + 1000, account.gold);
+                Assert.Contains("button " + row + "0_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+                Assert.Contains("button " + row + "1_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+            }
+        }
+
         [Fact]
         public void AdventAndRuinsOpenTheirWorldMaps()
         {
