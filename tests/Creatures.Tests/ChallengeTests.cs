@@ -99,8 +99,9 @@ namespace Creatures.Tests
         }
 
         /// <summary>
-        /// Two creatures set as the arena deck fight the waves to the last; the run's gold, kills
-        /// and score show, and the best run ranks the player first.
+        /// Two creatures set as the arena deck (the same creature twice is refused) fight the waves
+        /// to the last; the run's gold, kills and score show, and the best run ranks the player
+        /// first.
         /// </summary>
         [Fact]
         public void TheArenaDeckFightsTheWavesToTheEndAndRanksFirst()
@@ -112,10 +113,12 @@ namespace Creatures.Tests
                 string slot = "click " + DeckPopup + "01_CreatureDeckPosition/04_CreatureDeckPopup/";
                 int gold = account.gold;
                 string screen = run.Play(GameRun.GuestLogin, "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton",
-                    "click " + Arena + "01_DeckButton", inventory + "0_Portrait", slot + "10_Slot", inventory + "1_Portrait", slot + "11_Slot", "click " + DeckPopup + "02_DoneButton",
+                    "click " + Arena + "01_DeckButton", inventory + "0_Portrait", slot + "10_Slot", inventory + "1_Portrait", slot + "11_Slot", "screen", GameRun.ConfirmPopup,
+                    inventory + "2_Portrait", slot + "11_Slot", "click " + DeckPopup + "02_DoneButton",
                     "click " + Arena + "04_StartButton", "frames 100", "click UI Root/DungeonUI/21_AutoButton", "frames 12000", "screen",
                     "click UI Root/DungeonUI/118_Popup_Result_ChallengeArena/08_MainButton", "frames 100", "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton", "screen");
 
+                Assert.Contains(Popup + "02_Message = The same creature cannot be in the team twice.", screen);
                 string result = "UI Root/DungeonUI/118_Popup_Result_ChallengeArena/";
                 Assert.Contains(result + "01_AcquireGold = 5500", screen);
                 Assert.Contains(result + "04_WaveCount = 10", screen);
