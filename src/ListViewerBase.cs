@@ -112,17 +112,7 @@ namespace Creatures
         {
             RemoveSimpleInfo();
 
-            for (int i = 0; i < _dataList.Count; ++i)
-            {
-                GameObject row = ResourceLoader.CreatePrefab("UI/SimpleInfo/", _simpleInfoType.ToString(), _simpleViewParent.transform);
-                row.name = string.Format("{0:D3}_{1}", i, _simpleInfoType);
-                row.transform.localPosition = new Vector3((i % _simpleInfoColumnCount) * _simpleInfoGap, -(i / _simpleInfoColumnCount) * _simpleInfoGap);
-
-                SimpleInfoBase simpleInfo = row.GetComponent<SimpleInfoBase>();
-                simpleInfo.SetSimpleInfo(_dataList[i]);
-                simpleInfo.SetSimpleInfoFuncUnit(_simpleInfoFunc);
-                _simpleInfoList.Add(simpleInfo);
-            }
+            UI.MakeSimpleInfoList(_simpleViewParent, _simpleInfoType.ToString(), _dataList, _simpleInfoGap, _simpleInfoColumnCount, _simpleInfoFunc, _simpleInfoList);
 
             if (null != _noData)
             {

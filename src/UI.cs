@@ -44,6 +44,26 @@ namespace Creatures
         }
 
         /// <summary>
+        /// Makes a row of the SimpleInfo prefab typeName under parent for each data, named by its
+        /// index, gap apart and columnCount to a line; a row's click runs func after the row has
+        /// made itself current. The rows are added to rows.
+        /// </summary>
+        public static void MakeSimpleInfoList(GameObject parent, string typeName, List<DataStructBase> dataList, int gap, int columnCount, EventDelegate.Callback func, List<SimpleInfoBase> rows)
+        {
+            for (int i = 0; i < dataList.Count; ++i)
+            {
+                GameObject row = ResourceLoader.CreatePrefab("UI/SimpleInfo/", typeName, parent.transform);
+                row.name = string.Format("{0:D3}_{1}", i, typeName);
+                row.transform.localPosition = new Vector3((i % columnCount) * gap, -(i / columnCount) * gap);
+
+                SimpleInfoBase simpleInfo = row.GetComponent<SimpleInfoBase>();
+                simpleInfo.SetSimpleInfo(dataList[i]);
+                simpleInfo.SetSimpleInfoFuncUnit(func);
+                rows.Add(simpleInfo);
+            }
+        }
+
+        /// <summary>
         /// 1234567 gives "1,234,567".
         /// </summary>
         public static string AddThousandComma(this int value)
