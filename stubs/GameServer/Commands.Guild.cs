@@ -472,7 +472,7 @@ namespace GameServer
             if (raid == null) return;
             Account account = session.account;
             Creature creature = account.FindCreature(request.creature_id);
-            if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.NotOpened || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
+            if (raid.info.raid_id != request.raid_id || raid.info.state != Response.RaidInfo.RaidState.Summoning || !account.CanGiveAway(creature) || creature.creature_data_id != raid.keyCreatureDataId)
             {
                 response.error_code = (int)ErrorCode.kCannotDonate;
                 return;

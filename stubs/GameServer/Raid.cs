@@ -8,9 +8,9 @@ using Creatures;
 namespace GameServer
 {
     /// <summary>
-    /// NotOpened until Guild.RaidDonationsToSummon key creatures are donated, then Battle until
+    /// Summoning until Guild.RaidDonationsToSummon key creatures are donated, then Battle until
     /// the boss falls or raidTimeLimit runs out; either way the raid goes into its history (the
-    /// records GET_RAID_RECORD pages through) and a new one of the same row starts NotOpened, one
+    /// records GET_RAID_RECORD pages through) and a new one of the same row starts Summoning, one
     /// boss level higher after a kill.
     /// </summary>
     public class Raid
@@ -71,7 +71,7 @@ namespace GameServer
             info.raid_id = System.Threading.Interlocked.Increment(ref _lastRaidId);
             info.raid_data_id = raidDataId;
             info.boss_level = bossLevel;
-            info.state = Response.RaidInfo.RaidState.NotOpened;
+            info.state = Response.RaidInfo.RaidState.Summoning;
             info.donator_nickname = new List<string>();
             info.members = new List<Response.RaidMemberInfo>();
             // The boss is the first creature of the last area of the raid region's dungeon.
@@ -114,6 +114,9 @@ namespace GameServer
             if (info.state == Response.RaidInfo.RaidState.Battle && DateTime.UtcNow >= _endTime) Finish(false);
             info.remain_time = info.state == Response.RaidInfo.RaidState.Battle ? (long)(_endTime - DateTime.UtcNow).TotalSeconds : 0;
             info.trying_raid_user_count = tryingUserIds.Count;
+            // The raids run by the week (Raid.week).
+            info.limited_start_time = (long)week * 7 * 86400;
+            info.limited_end_time = info.limited_start_time + 7 * 86400;
             info.history_size = history.Count;
             return info;
         }
