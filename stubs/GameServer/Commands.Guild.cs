@@ -542,6 +542,10 @@ namespace GameServer
             Response.RaidMemberInfo member = raid.Member(account);
             member.damage += damage;
             member.attack_count++;
+            // Damage grade S to C (0 to 3): the share of the boss's health, in 1/10000, against the
+            // dealingForGradeList thresholds, highest first.
+            long share = (long)member.damage * 10000 / raid.bossMaxHp;
+            member.damage_grade = new[] { "dealingForGradeList", "dealingForGradeList2", "dealingForGradeList3" }.Count(column => share < Account.InitData(column));
             raid.info.boss_hp -= damage;
             account.raidDamageByWeek[Raid.week] = account.raidDamageByWeek.GetValueOrDefault(Raid.week) + damage;
             guild.raidDamageByWeek[Raid.week] = guild.raidDamageByWeek.GetValueOrDefault(Raid.week) + damage;
