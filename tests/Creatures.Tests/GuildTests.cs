@@ -164,5 +164,61 @@ namespace Creatures.Tests
                 Assert.Equal(GuildMemberLevel.Officer, run.server.commands.AccountOf(1001).guild.members[1002]);
             }
         }
+
+        const string Raid = "UI Root/LayoutRoot/Views/064_GuildRaidView/";
+        const string RaidTab = "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/05_FiveButtonGroup/03_Tab";
+        const string Donate = "click " + Raid + "01_Donation/01_DonateButton";
+
+        [Fact]
+        public void FiveKeyCreaturesSummonTheRaidBossAPlayerWithNoSpareOneIsOfferedTheGuildShop()
+        {
+            using (var run = new GameRun())
+            {
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                string none = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "screen", Donate, "screen");
+                GameServer.Account account = run.server.commands.AccountOf(1001);
+                for (int i = 0; i < 5; i++)
+                    account.AddCreature(4);
+                string summoned = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, Donate, ClosePopup, "screen",
+                    Donate, ClosePopup, Donate, ClosePopup, Donate, ClosePopup, Donate, ClosePopup, "screen");
+                string[] shots = summoned.Split("input UI Root/LayoutRoot/ChattingView");
+
+                Assert.Contains(Raid + "02_RaidInfo/02_Basic/01_NameAndLevel = [f5d526]LV.1 [ffffff]", none);
+                Assert.Contains(Raid + "08_BattleStartButton (disabled)", none);
+                Assert.Contains("UI Root/Popups/001_SystemSmallPopup/02_Message = You have no key creature outside your decks. Visit the guild shop?", none);
+                Assert.Contains(Raid + "01_Donation/02_Slot/01_DonationUserName = Guest1001", shots[1]);
+                Assert.Contains(Raid + "03_BattleState/01_BossHp = 1200 / 1200", shots[2]);
+                Assert.DoesNotContain(Raid + "08_BattleStartButton (disabled)", shots[2]);
+                Assert.Equal(creatures.Response.RaidInfo.RaidState.Battle, account.guild.raids[0].info.state);
+            }
+        }
+
+        [Fact]
+        public void ARaidBattleEndsInItsResultAndTheHistoryAndRankingsShowItsDamage()
+        {
+            using (var run = new GameRun())
+            {
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                GameServer.Raid raid = run.server.commands.AccountOf(1001).guild.raids[0];
+                raid.Summon();
+                raid.info.boss_hp = 100;
+                int battlePoint = run.server.commands.AccountOf(1001).battlePoint;
+
+                string screen = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "click " + Raid + "08_BattleStartButton", "frames 100",
+                    "click DialogPopup/DialogPopup(Clone)/03_NextButton", "click DialogPopup/DialogPopup(Clone)/03_NextButton",
+                    "click UI Root/DungeonUI/21_AutoButton", "click UI Root/DungeonUI/23_SpeedButton", "frames 1200", "screen", "click UI Root/DungeonUI/116_Popup_Result_Raid/02_ExitButton",
+                    "click " + Raid + "05_HistoryButton", "screen", "click UI Root/Popups/058_GuildRaidHistoryPopup/99_CancelButton",
+                    "click " + Raid + "06_RankingButton", "screen", "click UI Root/Popups/059_GuildRaidRankingPopup/02_CurRaidRankingButton", "screen");
+                const string Ranking = "UI Root/Popups/059_GuildRaidRankingPopup/";
+
+                Assert.Contains("UI Root/DungeonUI/116_Popup_Result_Raid/01_TotalDamage = 100", screen);
+                Assert.Contains("000_GuildRaidHistorySimpleInfo/03_NickName = Guest1001", screen);
+                Assert.Contains("000_GuildRaidHistorySimpleInfo/07_TotalDamage = 100", screen);
+                Assert.Contains(Ranking + "999_List/000_GuildRaidRankingContributionSimpleInfo/06_RaidScore = 100", screen);
+                Assert.Contains(Ranking + "05_MyGuildRaidRanking/08_RaidScore = 100 damage", screen);
+                Assert.Equal(2, raid.info.boss_level);
+                Assert.Equal(battlePoint - raid.requiredBattlePoint, run.server.commands.AccountOf(1001).battlePoint);
+            }
+        }
     }
 }
