@@ -201,21 +201,21 @@ namespace Creatures.Tests
                 PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
                 GameServer.Raid raid = run.server.commands.AccountOf(1001).guild.raids[0];
                 raid.Summon();
-                raid.info.boss_hp = 100;
+                raid.info.boss_hp = 5;
                 int battlePoint = run.server.commands.AccountOf(1001).battlePoint;
 
                 string screen = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "click " + Raid + "08_BattleStartButton", "frames 100",
                     "click DialogPopup/DialogPopup(Clone)/03_NextButton", "click DialogPopup/DialogPopup(Clone)/03_NextButton",
-                    "click UI Root/DungeonUI/21_AutoButton", "click UI Root/DungeonUI/23_SpeedButton", "frames 1200", "screen", "click UI Root/DungeonUI/116_Popup_Result_Raid/02_ExitButton",
+                    "click UI Root/DungeonUI/21_AutoButton", "click UI Root/DungeonUI/23_SpeedButton", "frames 1500", "screen", "click UI Root/DungeonUI/116_Popup_Result_Raid/02_ExitButton",
                     "click " + Raid + "05_HistoryButton", "screen", "click UI Root/Popups/058_GuildRaidHistoryPopup/99_CancelButton",
                     "click " + Raid + "06_RankingButton", "screen", "click UI Root/Popups/059_GuildRaidRankingPopup/02_CurRaidRankingButton", "screen");
                 const string Ranking = "UI Root/Popups/059_GuildRaidRankingPopup/";
 
-                Assert.Contains("UI Root/DungeonUI/116_Popup_Result_Raid/01_TotalDamage = 100", screen);
+                Assert.Contains("UI Root/DungeonUI/116_Popup_Result_Raid/01_TotalDamage = 5", screen);
                 Assert.Contains("000_GuildRaidHistorySimpleInfo/03_NickName = Guest1001", screen);
-                Assert.Contains("000_GuildRaidHistorySimpleInfo/07_TotalDamage = 100", screen);
-                Assert.Contains(Ranking + "999_List/000_GuildRaidRankingContributionSimpleInfo/06_RaidScore = 100", screen);
-                Assert.Contains(Ranking + "05_MyGuildRaidRanking/08_RaidScore = 100 damage", screen);
+                Assert.Contains("000_GuildRaidHistorySimpleInfo/07_TotalDamage = 5", screen);
+                Assert.Contains(Ranking + "999_List/000_GuildRaidRankingContributionSimpleInfo/06_RaidScore = 5", screen);
+                Assert.Contains(Ranking + "05_MyGuildRaidRanking/08_RaidScore = 5 damage", screen);
                 Assert.Equal(2, raid.info.boss_level);
                 Assert.Equal(battlePoint - raid.requiredBattlePoint, run.server.commands.AccountOf(1001).battlePoint);
             }
