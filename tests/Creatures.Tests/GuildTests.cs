@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -218,6 +219,71 @@ namespace Creatures.Tests
                 Assert.Contains(Ranking + "05_MyGuildRaidRanking/08_RaidScore = 5 damage", screen);
                 Assert.Equal(2, raid.info.boss_level);
                 Assert.Equal(battlePoint - raid.requiredBattlePoint, run.server.commands.AccountOf(1001).battlePoint);
+            }
+        }
+
+        const string Requests = "UI Root/LayoutRoot/Views/066_GuildRequestUpgradeView/";
+        const string RequestTab = "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/05_FiveButtonGroup/05_Tab";
+        const string AskPopup = "UI Root/Popups/310_LevelUpRequestPopup/";
+        const string GivePopup = "UI Root/Popups/311_LevelUpSupportPopup/";
+
+        /// <summary>
+        /// The master asks the guild to level up a creature; a member gives one of his to the request
+        /// from the request tab, and the master's creature levels up with it.
+        /// </summary>
+        [Fact]
+        public void AMemberGivesACreatureToTheMastersLevelUpRequestAndTheCreatureLevelsUp()
+        {
+            using (var run = new GameRun())
+            using (var other = new GameRun(run))
+            {
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                PlayInGuildTab(other, 1002, "click " + Main + "10_FindGuildButton", Join);
+                GameServer.Account master = run.server.commands.AccountOf(1001);
+                run.server.commands.AccountOf(1002).AddCreature(5);
+
+                string asked = run.Play(GameRun.GuestLogin, GuildTab, RequestTab, "click " + Requests + "01_CreatureSelect/02_SelectButton",
+                    "click " + AskPopup + "00_InventoryPosition/03_CreatureInventoryPopup/01_Grid/000_Portrait", "type " + AskPopup + "02_Message Please help",
+                    "click " + AskPopup + "03_SendButton", "screen");
+                string given = other.Play(GameRun.GuestLogin, GuildTab, RequestTab, "click " + Requests + "999_List/000_RequestSimpleInfo/03_SupportButton",
+                    "click " + GivePopup + "00_InventoryPosition/03_CreatureInventoryPopup/01_Grid/000_Portrait", "click " + GivePopup + "05_SendButton", "screen",
+                    "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton");
+                creatures.Creature requested = master.FindCreature(master.requestedCreatureId);
+                string received = run.Play(GameRun.GuestLogin, GuildTab, RequestTab, "screen", "click " + Requests + "02_Received/03_LevelUpButton");
+
+                Assert.Contains(Requests + "02_Received/03_LevelUpButton/00_Label = Cancel request", asked);
+                Assert.Contains(Requests + "999_List/000_RequestSimpleInfo/01_Message = Please help", given);
+                Assert.Contains(GivePopup + "04_RequestUserName = Guest1001", given);
+                Assert.Contains("UI Root/Popups/021_PortraitLargePopup/00_PopupTitle = Give creatures", given);
+                Assert.Contains(Requests + "02_Received/02_Exp = 130/100", received);
+                Assert.Contains(Requests + "02_Received/03_LevelUpButton/00_Label = Level up", received);
+                Assert.Equal(2, requested.level);
+                Assert.Equal(0, master.requestedCreatureId);
+                Assert.Empty(master.receivedSupportCreatures);
+            }
+        }
+
+        /// <summary>
+        /// A request nobody gave to is withdrawn; the next may be asked only after the hour's cooldown.
+        /// </summary>
+        [Fact]
+        public void ALevelUpRequestIsCancelledAndTheNextWaitsForTheCooldown()
+        {
+            using (var run = new GameRun())
+            {
+                string[] ask = { "click " + Requests + "01_CreatureSelect/02_SelectButton", "click " + AskPopup + "00_InventoryPosition/03_CreatureInventoryPopup/01_Grid/000_Portrait", "click " + AskPopup + "03_SendButton" };
+                var commands = new List<string> { CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton", ClosePopup, RequestTab };
+                commands.AddRange(ask);
+                commands.AddRange(new[] { "click " + Requests + "02_Received/03_LevelUpButton", "screen", ClosePopup, "screen" });
+                string screen = PlayInGuildTab(run, 1001, commands.ToArray());
+                string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView");
+                GameServer.Account master = run.server.commands.AccountOf(1001);
+
+                Assert.Contains(Popup + "02_Message = Withdraw your level-up request?", shots[1]);
+                Assert.Contains(Requests + "01_CreatureSelect/01_CoolTime = 00:59:5", shots[2]);
+                Assert.DoesNotContain(Requests + "01_CreatureSelect/02_SelectButton", shots[2]);
+                Assert.Equal(0, master.requestedCreatureId);
+                Assert.DoesNotContain(master.guild.chat, line => line.parsing_type == (int)MessageParsingType.SupportRequest && !line.deleted);
             }
         }
     }
