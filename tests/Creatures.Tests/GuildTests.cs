@@ -286,5 +286,30 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(master.guild.chat, line => line.parsing_type == (int)MessageParsingType.SupportRequest && !line.deleted);
             }
         }
+
+        /// <summary>
+        /// The attendance rewards by members attending (517_GuildAttendance); the abilities tab's
+        /// slots, locked below their guild level (512_GuildAbility), and one ability's popup with
+        /// its change cost at the guild's level (511_GuildLevel).
+        /// </summary>
+        [Fact]
+        public void TheAttendanceRewardsAndTheAbilitiesShowTheGuildTables()
+        {
+            using (var run = new GameRun())
+            {
+                const string Ability = "UI Root/LayoutRoot/Views/063_GuildAbilityView/";
+                string screen = PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton", ClosePopup,
+                    "click " + Main + "08_AttendanceRewardButton", "screen", "click UI Root/Popups/054_GuildAttendanceRewardPopup/99_CancelButton",
+                    "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/05_FiveButtonGroup/02_Tab", "click " + Ability + "00_Ability", "screen");
+                const string Rewards = "UI Root/Popups/054_GuildAttendanceRewardPopup/";
+
+                Assert.Contains(Rewards + "00_Title = Attendance rewards (guild LV.1)", screen);
+                Assert.Contains(Rewards + "999_List/000_ChallengeArenaRewardSimpleInfo/00_Ranking = 5 attending", screen);
+                Assert.Contains(Rewards + "999_List/000_ChallengeArenaRewardSimpleInfo/01_RewardItem/04_Name = x1000", screen);
+                Assert.Contains(Ability + "00_Ability/AbilityLevel = 0", screen);
+                Assert.Contains(Ability + "02_Ability/OpenLevel = LV.2", screen);
+                Assert.Contains("UI Root/Popups/052_GuildAbilityEquipPopup/04_CostInfo = Changing costs 500 gold.", screen);
+            }
+        }
     }
 }
