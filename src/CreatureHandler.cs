@@ -182,8 +182,16 @@ namespace Creatures
 		/// </summary>
 		public void CreateSaveCreaturesInGame()
 		{
-			CreatePlayerCreatureInGame();
-			CreateEnemyCreaturesInStoryDungeon();
+			GameSaveDataForCreature save = new GameSaveDataForCreature();
+			save.LoadFile();
+			foreach (GameSaveDataForCreature.SavedCreature saved in save.creatureList)
+			{
+				CreatureActivatior creature = CreateCreature(saved.creatureId, saved.tableIndex, saved.tileId, saved.level, saved.skillLevel, saved.plusLevel,
+					saved.transcendenceLevel, saved.creatureType, saved.formation, saved.team);
+				creature.SetCreatureHP(saved.hp);
+				creature.GetCreatureskill().skillEnergy = saved.skillEnergy;
+			}
+			GameHandler.data.isLoadedArea = true;
 		}
 
 		public void CreatePlayerByTutorial(int tableIndex, Formation formation, int level)

@@ -70,8 +70,12 @@ namespace Creatures
 		{
 		}
 
+		/// <summary>
+		/// A continued dungeon has no dungeon objects saved: only its background.
+		/// </summary>
 		public void CreateTileObjectFromSaveFile()
 		{
+			CreateDungeonBackground();
 		}
 
 		/// <summary>Whether a consumable object appeared this turn.</summary>

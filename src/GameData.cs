@@ -60,7 +60,7 @@ namespace Creatures
 		public bool isPvPReconnectGame;
 		public bool isPReceiveResult;
 		public bool isPlayerAIMode;
-		public bool isEnemyAIMode;
+		public bool isEnemyAIMode = true;
 		public bool isCastingSkill;
 		public bool isCompleteWaveCreaturPreLoad;
 		public bool isStartChallengeArenaTimer;
@@ -95,6 +95,8 @@ namespace Creatures
 		public bool InitDungeonData()
 		{
 			StorageDungeon storage = GSingleton<StorageDungeon>.instance;
+			GameSaveDataForProcess save = new GameSaveDataForProcess();
+			bool isSaved = save.LoadFile();
 			_currentDungeonNo = storage.currentDungeonNo;
 			_currentRegionNo = storage.currentRegionNo;
 			_currentWorldNo = storage.currentWorldNo;
@@ -118,7 +120,12 @@ namespace Creatures
 			{
 				areaList.AddRange(storage.currentAreaList);
 			}
-			currentAreaOrder = 0;
+			currentAreaOrder = save.currentAreaOrder;
+			currentTeam = isSaved ? save.currentTeam : currentTeam;
+			playerTurnCount = save.playerTurnCount;
+			acquireGold = save.acquireGold;
+			deadCreatureCount = save.deadCreatureCount;
+			enemyKillCount = save.enemyKillCount;
 			waveCount = 1;
 
 			userBuffSkillIdList.Clear();
@@ -313,14 +320,27 @@ namespace Creatures
 			continueTime = 0f;
 		}
 
+		/// <summary>
+		/// At the start of each turn the battle is saved as it stands.
+		/// </summary>
 		public void UpdateSaveCashingData()
 		{
 			continueTime = gameProcessTime;
+			SaveGameData();
 		}
 
+		/// <summary>
+		/// Only a story dungeon goes on from a save (RequestGameInfoProcessor); a battle with its
+		/// result is over.
+		/// </summary>
 		public void SaveGameData()
 		{
-			UpdateSaveCashingData();
+			if (GSingleton<StorageDungeon>.instance.dungeonProcessorType != DungeonProcessorType.StoryDungeon || combatState == CombatState.Result)
+			{
+				return;
+			}
+			new GameSaveDataForProcess().SaveFile();
+			new GameSaveDataForCreature().SaveFile();
 		}
 
 		public void DeleteSaveData()

@@ -1,13 +1,35 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Creatures;
 
 /// <summary>
 /// The save file of the creatures of a story dungeon in progress, kept and deleted together with
-/// GameSaveDataForProcess.
+/// GameSaveDataForProcess: the living creatures of both teams, each one a SavedCreature.
 /// </summary>
 public class GameSaveDataForCreature : GAMEDATA_FILE
 {
+    /// <summary>
+    /// One creature as CreatureHandler.CreateSaveCreaturesInGame makes it again.
+    /// </summary>
+    public class SavedCreature
+    {
+        public TeamEnum team;
+        public CreatureType creatureType;
+        public Formation formation;
+        public int creatureId;
+        public int tableIndex;
+        public int tileId;
+        public int level;
+        public int skillLevel;
+        public int plusLevel;
+        public int transcendenceLevel;
+        public int hp;
+        public float skillEnergy;
+    }
+
+    public List<SavedCreature> creatureList = new List<SavedCreature>();
+
     public GameSaveDataForCreature() : base(GameDataType.GameSaveDataForCreature)
     {
     }
@@ -28,10 +50,41 @@ public class GameSaveDataForCreature : GAMEDATA_FILE
 
     protected override void SaveData(BinaryWriter binWriter)
     {
+        List<CreatureActivatior> creatures = GameHandler.data.GetAliveCreatureList(TeamEnum.BlueTeam);
+        creatures.AddRange(GameHandler.data.GetAliveCreatureList(TeamEnum.RedTeam));
+        binWriter.Write(creatures.Count);
+        foreach (CreatureActivatior creature in creatures)
+        {
+            CreatureGameData data = creature.GetCreatureGameData();
+            foreach (int value in new int[] { (int)data.teamSide, (int)data.creatureType, (int)data.formation, data.creatureId, data.tableIndex,
+                data.tileIndexArray[0], data.level, data.skillLevel, data.reinforceLevel, data.transcendenceLevel, creature.GetCreatureHp() })
+            {
+                binWriter.Write(value);
+            }
+            binWriter.Write(creature.GetCreatureskill().skillEnergy);
+        }
     }
 
     protected override bool LoadData(BinaryReader binReader)
     {
+        for (int count = binReader.ReadInt32(); count > 0; count--)
+        {
+            creatureList.Add(new SavedCreature
+            {
+                team = (TeamEnum)binReader.ReadInt32(),
+                creatureType = (CreatureType)binReader.ReadInt32(),
+                formation = (Formation)binReader.ReadInt32(),
+                creatureId = binReader.ReadInt32(),
+                tableIndex = binReader.ReadInt32(),
+                tileId = binReader.ReadInt32(),
+                level = binReader.ReadInt32(),
+                skillLevel = binReader.ReadInt32(),
+                plusLevel = binReader.ReadInt32(),
+                transcendenceLevel = binReader.ReadInt32(),
+                hp = binReader.ReadInt32(),
+                skillEnergy = binReader.ReadSingle(),
+            });
+        }
         return true;
     }
 }

@@ -167,6 +167,49 @@ namespace Creatures.Tests
             }
         }
 
+        [Fact]
+        public void AStoryBattleLeftInTheMiddleGoesOnAtTheNextStart()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                // Auto goes round to off: the battle waits for the player, and the game is closed.
+                string left = run.Play(EnterStrongDungeon.Concat(new[] { "frames 100", "click " + Hud + "21_AutoButton", "click " + Hud + "21_AutoButton", "screen" }).ToArray());
+                int actionPoints = account.actionPoint;
+
+                string screen = run.Play(GameRun.GuestLogin, "screen", GameRun.ConfirmPopup, "screen");
+
+                Assert.Contains(SystemPopup + "02_Message = You left a dungeon unfinished.\\nContinue it?", screen);
+                // The battle goes on from its save, without a new entry: the same creatures with
+                // the same HP, on the same area, at the player's turn.
+                Assert.Equal(Gauges(left), Gauges(screen));
+                Assert.Contains(Hud + "01_TileInfo/01_AreaCurrent = 1", screen);
+                Assert.Contains("UI Root/DungeonText = Your turn", screen);
+                Assert.Equal(actionPoints, account.actionPoint);
+                Assert.NotNull(account.playingDungeon);
+            }
+        }
+
+        [Fact]
+        public void ADeclinedOrLostStoryBattleIsNotOfferedAgain()
+        {
+            using (var run = new GameRun())
+            {
+                PastTheFirstWorld(run);
+                run.Play(EnterStrongDungeon);
+
+                // Declining drops the save and leads to the lobby; a lost battle is not saved.
+                string declined = run.Play(new[] { GameRun.GuestLogin, "click " + SystemPopup + "99_CancelButton", "screen" }
+                    .Concat(EnterStrongDungeon.Skip(1)).Concat(new[] { UntilLost, "screen" }).ToArray());
+                string next = run.Play(GameRun.GuestLogin, "screen");
+
+                Assert.Contains("button " + Main + "31_StoryDungeonButton", declined);
+                Assert.Contains(Continue + "04_ConfirmButton", declined);
+                Assert.DoesNotContain("Continue it?", next);
+                Assert.Contains("button " + Main + "31_StoryDungeonButton", next);
+            }
+        }
+
         /// <summary>
         /// A new guest whose account has won 1-1 with three stars and cleared 1-2 (2-1 is open),
         /// whose device has passed the boss and first-move tutorials and 1-1's opening dialogue.
@@ -182,6 +225,14 @@ namespace Creatures.Tests
             File.AppendAllText(prefs, "CompletedTutorial\tstring\t" + done + (int)TutorialNo.RevengeBigboss + "," + (int)TutorialNo.FirstMoveRestriction + "\n"
                 + "CompletedScenario\tstring\tdialog_pre_1_1\n");
             return account;
+        }
+
+        /// <summary>
+        /// What the creature gauges show (names and HP), in order.
+        /// </summary>
+        static string[] Gauges(string screen)
+        {
+            return Lines(screen).Where(line => line.Contains("UI Root/HealthGauge/")).Select(line => line.Split(" = ")[1]).OrderBy(text => text).ToArray();
         }
 
         static string[] Lines(string screen)
