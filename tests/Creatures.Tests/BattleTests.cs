@@ -87,8 +87,10 @@ namespace Creatures.Tests
                 {
                     UntilLost,
                     "screen",
+                    // Auto goes round to off, so the revived team waits for the player.
+                    "click " + Hud + "21_AutoButton",
+                    "click " + Hud + "21_AutoButton",
                     "click " + Continue + "04_ConfirmButton",
-                    "frames 100",
                     "screen",
                 }).ToArray());
 
@@ -101,7 +103,10 @@ namespace Creatures.Tests
                 Assert.NotNull(account.playingDungeon);
                 string after = screen.Substring(screen.LastIndexOf(Continue + "98_Cost"));
                 Assert.DoesNotContain("04_ConfirmButton", after);
-                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam", after);
+                // Every creature of the team stands again with its gauge full.
+                string[] team = Lines(after).Where(line => line.Contains("UI Root/HealthGauge/Creature_BlueTeam")).Select(line => line.Split(' ').Last()).ToArray();
+                Assert.Equal(4, team.Length);
+                Assert.All(team, hp => Assert.Equal(hp.Split('/')[1], hp.Split('/')[0]));
                 Assert.Contains("button " + Hud + "04_MenuButton", after);
             }
         }
