@@ -96,7 +96,7 @@ namespace Creatures
 		{
 			StorageDungeon storage = GSingleton<StorageDungeon>.instance;
 			GameSaveDataForProcess save = new GameSaveDataForProcess();
-			bool isSaved = save.LoadFile();
+			save.LoadFile();
 			_currentDungeonNo = storage.currentDungeonNo;
 			_currentRegionNo = storage.currentRegionNo;
 			_currentWorldNo = storage.currentWorldNo;
@@ -121,7 +121,7 @@ namespace Creatures
 				areaList.AddRange(storage.currentAreaList);
 			}
 			currentAreaOrder = save.currentAreaOrder;
-			currentTeam = isSaved ? save.currentTeam : currentTeam;
+			currentTeam = save.currentTeam;
 			playerTurnCount = save.playerTurnCount;
 			acquireGold = save.acquireGold;
 			deadCreatureCount = save.deadCreatureCount;

@@ -11,7 +11,7 @@ using Creatures;
 public class GameSaveDataForProcess : GAMEDATA_FILE
 {
     public int currentAreaOrder;
-    public TeamEnum currentTeam;
+    public TeamEnum currentTeam = TeamEnum.BlueTeam;
     public int playerTurnCount;
     public int acquireGold;
     public int deadCreatureCount;
