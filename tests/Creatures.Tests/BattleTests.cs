@@ -204,10 +204,11 @@ namespace Creatures.Tests
                 run.Play(EnterStrongDungeon);
 
                 // Declining drops the save and leads to the lobby; a lost battle is not saved.
-                string declined = run.Play(new[] { GameRun.GuestLogin, "click " + SystemPopup + "99_CancelButton", "screen" }
+                string declined = run.Play(new[] { GameRun.GuestLogin, "screen", "click " + SystemPopup + "99_CancelButton", "screen" }
                     .Concat(EnterStrongDungeon.Skip(1)).Concat(new[] { UntilLost, "screen" }).ToArray());
                 string next = run.Play(GameRun.GuestLogin, "screen");
 
+                Assert.Contains("Continue it?", declined);
                 Assert.Contains("button " + Main + "31_StoryDungeonButton", declined);
                 Assert.Contains(Continue + "04_ConfirmButton", declined);
                 Assert.DoesNotContain("Continue it?", next);
