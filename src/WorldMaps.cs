@@ -121,6 +121,24 @@ public class WorldMaps : MonoBehaviour
         backController.SetBackDelegate(_isZoomIn ? ZoomOut : (EventDelegate.Callback)null);
     }
 
+    /// <summary>
+    /// The zoom's back handling holds while the map is shown: back from a view opened over it (the
+    /// supporter choice) goes to the previous view, and coming back restores it.
+    /// </summary>
+    private void OnEnable()
+    {
+        BackkeySetting();
+    }
+
+    private void OnDisable()
+    {
+        if (_isZoomIn && null != ContentsViewBase._backController)
+        {
+            ContentsViewBase._backController.isNotBackKey = false;
+            ContentsViewBase._backController.SetBackDelegate(null);
+        }
+    }
+
     private void ZoomOut()
     {
         _isZoomIn = false;

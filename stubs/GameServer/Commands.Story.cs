@@ -241,8 +241,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Sweeps a dungeon cleared with three stars sweep_count times: a sweep ticket and the
-        /// reqAp each, for the gold grade's gold, rank exp, the mode's goods and the drops of a run.
+        /// Sweeps a dungeon cleared with three stars sweep_count times, as many as the VIP grade
+        /// allows (vipSweepTicketConsumeMaxCount): a sweep ticket and the reqAp each, for the gold grade's gold, rank exp, the mode's goods and the drops of a run.
         /// </summary>
         [Command(C2S_Command.SWEEP_DUNGEON)]
         void SweepDungeon(Session session, Request request, Response response)
@@ -255,6 +255,8 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kInvalidSweepDungeon;
             else if (sweep.sweep_count < 1 || MaxSweepCount < sweep.sweep_count)
                 response.error_code = (int)ErrorCode.kOverSweepCount;
+            else if (TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipSweepTicketConsumeMaxCount") < sweep.sweep_count)
+                response.error_code = (int)ErrorCode.kLowVipLevel;
             else if (account.sweepTicket < sweep.sweep_count)
                 response.error_code = (int)ErrorCode.kInsufficientSweepTicket;
             else if (account.actionPoint < dungeon.Int("reqAp") * sweep.sweep_count)
