@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -121,6 +122,145 @@ namespace Creatures.Tests
                 Assert.Contains(Map + "03_RewardStarParent/01_StarReward = Reward at 6 stars", screen);
                 Assert.Equal(gems + 10, account.gem);
                 Assert.Equal(195000002, account.StarRewardTier(1));
+            }
+        }
+
+        [Fact]
+        public void TheAdventListShowsThisWeeksEventOnItsRegionAndLeadsToItsDungeon()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstUserId).rank = 4;
+                string advent = Map + "00_WorldMapParent/WorldMap_203000005(Clone)/00_Region";
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "33_EventDungeonModeButton",
+                    "click UI Root/LayoutRoot/Views/021_EventDungeonModeView/14_AdventDungeonButton",
+                    "click " + advent,
+                    "screen",
+                    "click " + advent + "/00_Dungeon",
+                    "screen");
+
+                // GET_EVENT_DUNGEON_LIST: the advent region runs this week, Monday to Monday.
+                DateTime today = DateTime.UtcNow.Date;
+                DateTime monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+                DateTime start = monday.ToLocalTime(), end = monday.AddDays(7).ToLocalTime();
+                Assert.Contains(Map + "30_AdventRegionInfo/02_Time = " + start.Year + "." + start.Month + "." + start.Day + " ~ " + end.Year + "." + end.Month + "." + end.Day, screen);
+                Assert.Contains(Map + "30_AdventRegionInfo/04_Icon/Portrait(Clone)", screen);
+                Assert.Contains(Supporter + "02_APCost = x6", screen);
+            }
+        }
+
+        [Fact]
+        public void AFriendsHelperCooldownIsResetForGemsOnlyWithEnoughGems()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                new GameRun(run).PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                account.friendIds.Add(FirstUserId + 1);
+                account.helperHireTimes[FirstUserId + 1] = DateTime.UtcNow;
+                account.gem = 4;
+                string friend = Supporter + "999_SupporterList/000_SupporterSimpleInfo/";
+                string[] resetCooldown = { GameRun.GuestLogin, "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + friend + "04_ButtonBackground", "screen", GameRun.ConfirmPopup, "screen" };
+
+                string screen = run.Play(resetCooldown);
+
+                Assert.Contains(friend + "02_UserName = Guest1002", screen);
+                Assert.Contains(friend + "06_Cost = 5", screen);
+                Assert.Contains(SystemPopup + "01_Title = Hire again now", screen);
+                Assert.EndsWith(SystemPopup + "02_Message = Not enough rubies.", Lines(screen).Last(line => line.Contains("02_Message")));
+                Assert.Equal(4, account.gem);
+
+                account.gem = 5;
+                screen = run.Play(resetCooldown);
+
+                // BUY_SHOP_ITEM takes the 5 gems and the friend is free to hire again.
+                Assert.Contains(friend + "06_Cost = Free", screen);
+                Assert.Contains("TopUserInfoView/09_Gem = 0", screen);
+                Assert.Equal(0, account.gem);
+                Assert.False(account.helperHireTimes.ContainsKey(FirstUserId + 1));
+            }
+        }
+
+        [Fact]
+        public void TenSweepsAtOnceNeedAVipGradeThatAllowsThem()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                WinWithThreeStars(account);
+                CompleteTutorial(run, TutorialNo.RevengeBigboss);
+                account.sweepTicket = 10;
+                account.actionPoint = 50;
+                string[] openDungeon = { GameRun.GuestLogin, "click " + Main + "31_StoryDungeonButton", "click " + Popups + "320_StoryModeSelectPopup/00_NormalButton",
+                    "click " + World1 + "00_Region", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "12_TenSweepButton", "screen" };
+
+                // VIP 0 allows one sweep at a time.
+                Assert.Contains("button " + Supporter + "12_TenSweepButton (disabled)\n", run.Play(openDungeon));
+
+                account.vipPoint = 500;
+                int gold = account.gold;
+                string screen = run.Play(openDungeon);
+
+                // VIP 5 allows 11: ten tickets and ten times the action points for ten times the gold.
+                Assert.Contains(Popups + "500_SweepTicketPopup/01_GainGold = 3,000", screen);
+                Assert.Contains(Supporter + "13_SweepTicketCount = x0", screen);
+                Assert.Equal(gold + 3000, account.gold);
+                Assert.Equal(0, account.actionPoint);
+            }
+        }
+
+        [Fact]
+        public void TheWorldMapOpensTheStoryShopAndTheAdventMapTheAdventShop()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstUserId).rank = 4;
+                // The shop opens on its summons while their tutorials are not done.
+                CompleteTutorial(run, TutorialNo.FirstCpGamble);
+                CompleteTutorial(run, TutorialNo.FirstGemGamble);
+
+                string screen = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + Map + "09_StoryShopButton",
+                    "screen",
+                    "click " + Popups + "061_ShopPopup/99_CancelButton",
+                    "click UI Root/LayoutRoot/ContentsTabView/001_MainButton",
+                    "click " + Main + "33_EventDungeonModeButton",
+                    "click UI Root/LayoutRoot/Views/021_EventDungeonModeView/14_AdventDungeonButton",
+                    "click " + Map + "10_AdventShopButton",
+                    "screen");
+
+                Assert.Contains(Popups + "061_ShopPopup/01_Title = Adventure Shop", screen);
+                Assert.Contains(Popups + "061_ShopPopup/06_TabList/01_Tab/01_TabName = Normal", screen);
+                Assert.Contains(Popups + "061_ShopPopup/999_List/521000211/02_Price = 5", screen);
+                Assert.Contains(Popups + "061_ShopPopup/01_Title = Advent Shop", screen);
+            }
+        }
+
+        [Fact]
+        public void BackLeavesTheHelpersForTheZoomedMapThenZoomsOutThenReturnsToTheLobby()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "back", "screen", "back", "screen", "back", "screen");
+
+                string[] afterBack = screen.Split("TopUserInfoView/01_APLabel").Skip(1).ToArray();
+                Assert.Contains(World1 + "00_Region/00_Dungeon", afterBack[0]);
+                Assert.DoesNotContain(Supporter, afterBack[0]);
+                Assert.DoesNotContain(World1 + "00_Region/00_Dungeon", afterBack[1]);
+                Assert.Contains(World1 + "00_Region", afterBack[1]);
+                Assert.Contains(Main + "31_StoryDungeonButton", afterBack[2]);
             }
         }
 
