@@ -8,6 +8,7 @@ using creatures;
 /// checked against the player's goods first (a false return lets the caller open the linked
 /// shop), remembered in lastPurchaseItemNo for the response handlers, then sent as BUY_SHOP_ITEM
 /// with whatever the product acts on (creatures to mix, an item to take off, a guild's new name).
+/// An inventory expansion product is sent as INVENTORY_EXPANSION instead.
 /// A product paid in cash goes to the purchase module of the market instead.
 /// </summary>
 public class PurchaseManager : GSingleton<PurchaseManager>
@@ -174,7 +175,9 @@ public class PurchaseManager : GSingleton<PurchaseManager>
         request.buy_item_info.popup_seq = popupSeq;
         request.buy_item_info.user_id = GSingleton<StorageUser>.instance.userId;
 
-        NetSingleton<GameNetHandler_Clone>.instance.Send(C2S_Command.BUY_SHOP_ITEM, request, callBack);
+        ItemType item = TableShop.GetItem(itemNo);
+        bool isExpansion = ItemType.InventoryExpansion <= item && item <= ItemType.RuneInventoryExpansion;
+        NetSingleton<GameNetHandler_Clone>.instance.Send(isExpansion ? C2S_Command.INVENTORY_EXPANSION : C2S_Command.BUY_SHOP_ITEM, request, callBack);
     }
 
     /// <summary>

@@ -44,6 +44,22 @@ namespace GameServer
         /// The real-money products of the store transactions opened (GET_PURCHASE_INFO), in order.
         /// </summary>
         public readonly List<int> openPurchases = new List<int>();
+        /// <summary>
+        /// The milestone packages bought (package_type 1 rank-up, 2 adventure) and the
+        /// 526_AchievePackage rows received of each. Packages sell for real money only: the store
+        /// stand-ins leave them unbought, so only a test puts one here.
+        /// </summary>
+        public readonly Dictionary<int, List<int>> achievePackages = new Dictionary<int, List<int>>();
+
+        /// <summary>
+        /// What a package's milestones measure: the rank (type 1) or the stars won (type 2).
+        /// </summary>
+        public int AchieveValue(int packageType)
+        {
+            int stars = 0;
+            foreach (int dungeon in dungeonStars.Values) stars += dungeon;
+            return packageType == 1 ? rank : stars;
+        }
 
         /// <summary>
         /// The highest grade of 105_VipBenefit whose vipRequirePoint the account's points reach.

@@ -172,10 +172,29 @@ namespace GameServer
         [ShopProduct(ItemType.SpecialRoulettePoint)]
         [ShopProduct(ItemType.Creature)]
         [ShopProduct(ItemType.CreatureItem)]
+        [ShopProduct(ItemType.InventoryExpansion)]
+        [ShopProduct(ItemType.WeaponInventoryExpansion)]
+        [ShopProduct(ItemType.ProtectionInventoryExpansion)]
+        [ShopProduct(ItemType.AccessoryInventoryExpansion)]
+        [ShopProduct(ItemType.RuneInventoryExpansion)]
         ErrorCode GiveGoods(Session session, Request request, Response response, TableRow product)
         {
             response.rewards.AddRange(session.account.GiveReward(product.Int("item"), product.Int("itemIndex"), product.Int("itemValue")));
             return ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// Buys an inventory expansion product (the slots of itemValue), as BUY_SHOP_ITEM buys.
+        /// </summary>
+        [Command(C2S_Command.INVENTORY_EXPANSION)]
+        void InventoryExpansion(Session session, Request request, Response response)
+        {
+            TableRow product = ShopTable.Find(request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id);
+            int kind = product == null ? 0 : product.Int("item");
+            if (kind < (int)ItemType.InventoryExpansion || kind > (int)ItemType.RuneInventoryExpansion)
+                response.error_code = (int)ErrorCode.kInvalidInventoryExpansionType;
+            else
+                BuyShopItem(session, request, response);
         }
 
         /// <summary>
@@ -401,12 +420,44 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Packages sell for real money only, so none is bought and none has rewards to receive.
+        /// The packages bought, each with its milestone value and the rows received (GET_ACHIEVE_PACKAGE).
+        /// </summary>
+        static void SetAchievePackages(Account account, Response response)
+        {
+            foreach (KeyValuePair<int, List<int>> package in account.achievePackages)
+            {
+                var info = new Response.AchievePackage();
+                info.package_type = package.Key;
+                info.achieve_value = account.AchieveValue(package.Key);
+                info.received_rewards = new List<int>(package.Value);
+                response.buy_package_info.Add(info);
+            }
+        }
+
+        /// <summary>
+        /// The rewards of row achieve_package_index of a bought package whose milestone
+        /// (packageStandardValue) is reached, once.
         /// </summary>
         [Command(C2S_Command.RECEIVE_ACHIEVE_PACKAGE)]
         void ReceiveAchievePackage(Session session, Request request, Response response)
         {
-            response.error_code = (int)ErrorCode.kNoExistReward;
+            Account account = session.account;
+            TableRow row = TableFile.Get("526_AchievePackage").Find(request.achieve_package_index);
+            List<int> received;
+            if (row == null || row.Int("packageType") != request.package_type || !account.achievePackages.TryGetValue(request.package_type, out received))
+                response.error_code = (int)ErrorCode.kNoExistReward;
+            else if (account.AchieveValue(request.package_type) < row.Int("packageStandardValue"))
+                response.error_code = (int)ErrorCode.kNotAchieve;
+            else if (received.Contains(row.no))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else
+            {
+                received.Add(row.no);
+                foreach (string suffix in new[] { "", "2" })
+                    if (row.Int("packageItemType" + suffix) > 0)
+                        response.rewards.AddRange(account.GiveReward(row.Int("packageItemType" + suffix), row.Int("packageItemIndex" + suffix), row.Int("packageItemValue" + suffix)));
+                account.SetGoods(response);
+            }
         }
 
         /// <summary>

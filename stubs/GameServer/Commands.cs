@@ -248,6 +248,7 @@ namespace GameServer
         void GetCreatureBook(Session session, Request request, Response response)
         {
             response.creature_book = session.account.CreatureBook();
+            SetAchievePackages(session.account, response);
             response.creature_book_point = session.account.CreatureBookPoint();
         }
 
@@ -257,6 +258,7 @@ namespace GameServer
         void GetAchievePackage(Session session, Request request, Response response)
         {
             response.creature_book = session.account.CreatureBook();
+            SetAchievePackages(session.account, response);
         }
     }
 }

@@ -149,5 +149,58 @@ namespace Creatures.Tests
                 Assert.Contains("020_PortraitSmallPopup/02_Portrait/00_Slot/SlotSprite(Clone)/02_Value = ", screen);
             }
         }
+
+        /// <summary>
+        /// Five creature slots for 100 gems (INVENTORY_EXPANSION); with fewer gems the product is
+        /// explained, and its confirmation leads to the charge shop.
+        /// </summary>
+        [Fact]
+        public void AnInventoryExpansionAddsSlotsForItsGemsUntilTheyRunOut()
+        {
+            using (var run = new GameRun())
+            {
+                PlayPastTheTutorial(run);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.gem = 150;
+                string screen = run.Play(GameRun.GuestLogin, OpenShopView, ShopView + "03_ApBpShopButton",
+                    "click " + Shop + "999_List/521000701", "click " + Popup + "03_DoneButton", "screen",
+                    "click " + Popup + "03_DoneButton", "click " + Shop + "999_List/521000701", "screen", "click " + Popup + "03_DoneButton", "screen");
+
+                Assert.Contains(Popup + "01_Title = Purchase complete", screen);
+                Assert.Equal(GameServer.Account.StartingCreatureInventorySize + 5, account.creatureInventorySize);
+                Assert.Equal(50, account.gem);
+                Assert.Contains("[ff0000]Not enough rubies.", screen);
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen.Substring(screen.LastIndexOf("[ff0000]Not enough rubies.")));
+            }
+        }
+
+        /// <summary>
+        /// A bought rank-up package lists its milestones; the one the rank reaches gives its
+        /// rewards once (RECEIVE_ACHIEVE_PACKAGE).
+        /// </summary>
+        [Fact]
+        public void ABoughtPackagesReachedMilestoneIsReceivedOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string Package = "UI Root/Popups/620_AttainmentPackagePopup/999_List/000_AttainmentPackageSimpleInfo/";
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.achievePackages[1] = new System.Collections.Generic.List<int>();
+                account.rank = 5;
+                int gem = account.gem;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/07_BtnRankupPackage", "screen",
+                    "click " + Package + "02_GetButton", "screen", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen");
+
+                string first = screen.Substring(0, screen.IndexOf("020_PortraitSmallPopup"));
+                Assert.Contains(Package + "00_RankValue = Rank 5", first);
+                Assert.Contains("button " + Package + "02_GetButton\n", first);
+                Assert.Contains("001_AttainmentPackageSimpleInfo/02_GetButton (disabled)", first);
+                Assert.Contains("020_PortraitSmallPopup/01_PopupMessage = The reward was received.", screen);
+                Assert.Equal(gem + 100, account.gem);
+                Assert.Equal(new[] { 526000001 }, account.achievePackages[1]);
+                Assert.Contains("button " + Package + "02_GetButton (disabled)", screen.Substring(screen.LastIndexOf("020_PortraitSmallPopup")));
+            }
+        }
     }
 }
