@@ -88,6 +88,8 @@ namespace GameServer
             if (Goods(costType) < amount)
                 return InsufficientCode(costType);
             AddGoods(costType, -amount);
+            if (costType == ItemType.Gem)
+                CountGemsPaid(amount);
             return ErrorCode.kOk;
         }
 

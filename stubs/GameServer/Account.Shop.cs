@@ -49,7 +49,19 @@ namespace GameServer
         /// 526_AchievePackage rows received of each. Packages sell for real money only: the store
         /// stand-ins leave them unbought, so only a test puts one here.
         /// </summary>
+        /// <summary>
+        /// Gems paid, by the day (UTC); the rows of the purchase events received.
+        /// </summary>
+        public readonly Dictionary<DateTime, int> gemsPaidByDay = new Dictionary<DateTime, int>();
+        public readonly HashSet<int> receivedEventRewards = new HashSet<int>();
         public readonly Dictionary<int, List<int>> achievePackages = new Dictionary<int, List<int>>();
+
+        public void CountGemsPaid(int amount)
+        {
+            int paid;
+            gemsPaidByDay.TryGetValue(DateTime.UtcNow.Date, out paid);
+            gemsPaidByDay[DateTime.UtcNow.Date] = paid + amount;
+        }
 
         /// <summary>
         /// What a package's milestones measure: the rank (type 1) or the stars won (type 2).

@@ -486,48 +486,150 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The stand-in runs no purchase, use, rank, attendance or gacha event: every banner is
-        /// empty, so the client lists none.
+        /// The purchase events the stand-in runs this week, one row a milestone: eventType (a
+        /// PurchaseEventType), rewardCount (what the account must reach), banner (the image the
+        /// client lists), and up to two rewards (itemType, itemValue: an amount, or a creature's
+        /// or item's data id).
+        /// </summary>
+        static List<TableRow> PurchaseEventRows(PurchaseEventType type)
+        {
+            return TableFile.Get("PurchaseEvent").rows.FindAll(row => row.Int("eventType") == (int)type);
+        }
+
+        /// <summary>
+        /// What an event counts of the account this week: gems paid (use) or its rank; the store
+        /// stand-ins credit no purchase, and attendance and event draws are not counted: 0.
+        /// </summary>
+        static int PurchaseEventCount(Account account, PurchaseEventType type)
+        {
+            if (type == PurchaseEventType.RankEvent) return account.rank;
+            if (type != PurchaseEventType.UseGemEvent) return 0;
+            int gems = 0;
+            foreach (KeyValuePair<DateTime, int> day in account.gemsPaidByDay)
+                if (day.Key >= WeekStart()) gems += day.Value;
+            return gems;
+        }
+
+        static string PurchaseEventBanner(PurchaseEventType type)
+        {
+            List<TableRow> rows = PurchaseEventRows(type);
+            return rows.Count == 0 ? null : rows[0].Text("banner");
+        }
+
+        /// <summary>
+        /// A banner for each event of the table.
         /// </summary>
         [Command(C2S_Command.GET_PURCHASE_EVENT_BANNER)]
         void GetPurchaseEventBanner(Session session, Request request, Response response)
         {
             response.purchase_event_banner = new Response.PurchaseEventBanner();
+            response.purchase_event_banner.purchase_event_banner = PurchaseEventBanner(PurchaseEventType.PurchaseGemEvent);
+            response.purchase_event_banner.use_event_banner = PurchaseEventBanner(PurchaseEventType.UseGemEvent);
+            response.purchase_event_banner.user_rank_achieve = PurchaseEventBanner(PurchaseEventType.RankEvent);
+            response.purchase_event_banner.attendance_event = PurchaseEventBanner(PurchaseEventType.AttendanceEvent);
+            response.purchase_event_banner.event_gacha_achieve = PurchaseEventBanner(PurchaseEventType.EventGacha);
+        }
+
+        static ErrorCode NoPurchaseEvent(PurchaseEventType type)
+        {
+            switch (type)
+            {
+                case PurchaseEventType.PurchaseGemEvent: return ErrorCode.kNoExistAccumulatePurchaseEvent;
+                case PurchaseEventType.UseGemEvent: return ErrorCode.kNoExistAccumulateUseEvent;
+                case PurchaseEventType.RankEvent: return ErrorCode.kNoExistUserRankAchieveEvent;
+                case PurchaseEventType.AttendanceEvent: return ErrorCode.kNoExistAttendanceEvent;
+            }
+            return ErrorCode.kNoExistAchieveEvent;
+        }
+
+        /// <summary>
+        /// The milestones of an event with their rewards, whether each can still be received, the
+        /// account's count and the seconds left: purchase and use events as purchase_event_info
+        /// (reward_no the row, reward_count the gems), the others as event_info.
+        /// </summary>
+        void GetPurchaseEventInfo(Session session, Response response, PurchaseEventType type)
+        {
+            List<TableRow> rows = PurchaseEventRows(type);
+            if (rows.Count == 0)
+            {
+                response.error_code = (int)NoPurchaseEvent(type);
+                return;
+            }
+            long start, end, remain;
+            ThisWeek(out start, out end, out remain);
+            foreach (TableRow row in rows)
+            {
+                bool isEnableReceive = !session.account.receivedEventRewards.Contains(row.no);
+                if (type == PurchaseEventType.PurchaseGemEvent || type == PurchaseEventType.UseGemEvent)
+                {
+                    var info = new Response.PurchaseEvent { reward_no = row.no, reward_count = row.Int("rewardCount"), is_enable_receive = isEnableReceive, reward_list = new List<Response.PurchaseEventReward>() };
+                    foreach (string suffix in new[] { "", "2" })
+                        if (row.Int("itemType" + suffix) > 0) info.reward_list.Add(new Response.PurchaseEventReward { item_type = row.Int("itemType" + suffix), item_value = row.Int("itemValue" + suffix) });
+                    response.purchase_event_info.Add(info);
+                }
+                else
+                {
+                    var info = new Response.EventInfo { reward_count = row.Int("rewardCount"), is_enable_receive = isEnableReceive, reward_list = new List<Response.EventReward>() };
+                    foreach (string suffix in new[] { "", "2" })
+                        if (row.Int("itemType" + suffix) > 0) info.reward_list.Add(new Response.EventReward { item_type = row.Int("itemType" + suffix), item_value = row.Int("itemValue" + suffix) });
+                    response.event_info.Add(info);
+                }
+            }
+            response.purchase_event_achieve_count = response.event_achieve_count = PurchaseEventCount(session.account, type);
+            response.remain_purchase_end_date = response.remain_event_end_date = remain;
+        }
+
+        /// <summary>
+        /// The rewards of a milestone the account's count reaches, once: the row purchase_event_reward_no
+        /// of a purchase or use event, the row of reward_count receive_event_reward_count of the others.
+        /// </summary>
+        void ReceivePurchaseEventReward(Session session, Request request, Response response, PurchaseEventType type)
+        {
+            Account account = session.account;
+            bool isPurchase = type == PurchaseEventType.PurchaseGemEvent || type == PurchaseEventType.UseGemEvent;
+            TableRow row = PurchaseEventRows(type).Find(r => isPurchase ? r.no == request.purchase_event_reward_no : r.Int("rewardCount") == request.receive_event_reward_count);
+            if (row == null)
+                response.error_code = (int)NoPurchaseEvent(type);
+            else if (PurchaseEventCount(account, type) < row.Int("rewardCount"))
+                response.error_code = (int)ErrorCode.kNotAchieve;
+            else if (!account.receivedEventRewards.Add(row.no))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else
+            {
+                foreach (string suffix in new[] { "", "2" })
+                    if (row.Int("itemType" + suffix) > 0) response.rewards.AddRange(account.GiveRewardOfValue((ItemType)row.Int("itemType" + suffix), row.Int("itemValue" + suffix)));
+                account.SetGoods(response);
+            }
         }
 
         [Command(C2S_Command.GET_ACCUMULATE_PURCHASE_EVENT_REWARD_INFO)]
+        void GetAccumulatePurchaseEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.PurchaseGemEvent); }
+
         [Command(C2S_Command.RECEIVE_ACCUMULATE_PURCHASE_EVENT_REWARD)]
-        void AccumulatePurchaseEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAccumulatePurchaseEvent;
-        }
+        void ReceiveAccumulatePurchaseEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.PurchaseGemEvent); }
 
         [Command(C2S_Command.GET_ACCUMULATE_USE_EVENT_REWARD_INFO)]
+        void GetAccumulateUseEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.UseGemEvent); }
+
         [Command(C2S_Command.RECEIVE_ACCUMULATE_USE_EVENT_REWARD)]
-        void AccumulateUseEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAccumulateUseEvent;
-        }
+        void ReceiveAccumulateUseEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.UseGemEvent); }
 
         [Command(C2S_Command.GET_USER_RANK_ACHIEVE_EVENT_REWARD_INFO)]
+        void GetUserRankAchieveEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.RankEvent); }
+
         [Command(C2S_Command.RECEIVE_USER_RANK_ACHIEVE_EVENT_REWARD)]
-        void UserRankAchieveEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistUserRankAchieveEvent;
-        }
+        void ReceiveUserRankAchieveEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.RankEvent); }
 
         [Command(C2S_Command.GET_ATTENDANCE_EVENT_REWARD_INFO)]
+        void GetAttendanceEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.AttendanceEvent); }
+
         [Command(C2S_Command.RECEIVE_ATTENDANCE_EVENT_REWARD)]
-        void AttendanceEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAttendanceEvent;
-        }
+        void ReceiveAttendanceEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.AttendanceEvent); }
 
         [Command(C2S_Command.GET_EVENT_GACHA_REWARD_INFO)]
+        void GetEventGachaEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.EventGacha); }
+
         [Command(C2S_Command.RECEIVE_EVENT_GACHA_REWARD)]
-        void EventGachaEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAchieveEvent;
-        }
+        void ReceiveEventGachaEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.EventGacha); }
     }
 }

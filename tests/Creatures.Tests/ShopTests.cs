@@ -202,5 +202,53 @@ namespace Creatures.Tests
                 Assert.Contains("button " + Package + "02_GetButton (disabled)", screen.Substring(screen.LastIndexOf("020_PortraitSmallPopup")));
             }
         }
+
+        const string EventList = "UI Root/LayoutRoot/Views/131_PurchaseEventListViewer/999_List/";
+        const string EventPopup = "UI Root/Popups/403_PurchaseEventPopup/";
+
+        /// <summary>
+        /// The events of the stand-in's table are listed; the rank event's milestone the rank
+        /// reaches gives its gems once.
+        /// </summary>
+        [Fact]
+        public void ARankEventMilestoneReachedIsReceivedOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string Row = EventPopup + "999_List/000_PurchaseEventRewardSimpleInfo/";
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.rank = 5;
+                int gem = account.gem;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "12_BtnEvent", "click " + EventList + "001_PurchaseEventSimpleInfo", "screen",
+                    "click " + Row + "10_Button_Receive", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen");
+
+                Assert.Contains(EventPopup + "01_Title = Rank event", screen);
+                Assert.Contains(Row + "01_StandardGemCount = 5", screen);
+                Assert.Contains("button " + Row + "10_Button_Receive\n", screen);
+                Assert.Contains("001_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+                Assert.Equal(gem + 50, account.gem);
+                Assert.Contains("button " + Row + "10_Button_Receive (disabled)", screen.Substring(screen.LastIndexOf(EventPopup + "01_Title")));
+            }
+        }
+
+        /// <summary>
+        /// The use event counts the gems paid this week: its gauge, and only the milestones
+        /// reached can be received.
+        /// </summary>
+        [Fact]
+        public void TheUseEventCountsTheGemsPaidThisWeek()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstGuest).CountGemsPaid(60);
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "12_BtnEvent", "click " + EventList + "000_PurchaseEventSimpleInfo", "screen");
+
+                Assert.Contains(EventPopup + "11_BaseEventGroup/03_GaugeCount = 60 / 200", screen);
+                Assert.Contains("button " + EventPopup + "999_List/000_PurchaseEventRewardSimpleInfo/10_Button_Receive\n", screen);
+                Assert.Contains(EventPopup + "999_List/001_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+            }
+        }
     }
 }
