@@ -45,6 +45,9 @@ namespace GameServer
             info.vip_grade = account.VipGrade();
             info.vip_point = account.vipPoint;
             info.daily_roulette = account.lastDailyRoulette.Date != DateTime.UtcNow.Date;
+            // The monthly ruby box sells for real money only, which the store stand-ins leave
+            // unpaid: no account holds one (-1).
+            info.monthly_item_remain_days = -1;
         }
 
         static void SetShopMarks(Account account, Response response)

@@ -250,5 +250,65 @@ namespace Creatures.Tests
                 Assert.Contains(EventPopup + "999_List/001_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
             }
         }
+
+        const string Special = "UI Root/Popups/300_BonusRoulettePopup/01_SpecialRoulette/";
+
+        /// <summary>
+        /// A spin of the special roulette costs 50 gems and earns the points of its slot; the
+        /// reward wants 100 points.
+        /// </summary>
+        [Fact]
+        public void ASpecialRouletteSpinPaysGemsForPointsWhichAreTooFewForTheReward()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/03_BtnRoulette",
+                    "click UI Root/Popups/300_BonusRoulettePopup/03_SpecialRouletteButton", "screen", "click " + Special + "03_StartButton", "click " + Popup + "03_DoneButton", "frames 600",
+                    "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen", "click " + Special + "08_SpecialReward/03_RewardButton", "screen");
+
+                Assert.Contains(Special + "03_StartButton/01_Cost = x50", screen);
+                Assert.Contains(Special + "08_SpecialReward/00_Point = 0/100P", screen);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                int points = account.Goods(Creatures.ItemType.SpecialRoulettePoint);
+                Assert.InRange(points, 10, 30);
+                Assert.Contains(Special + "08_SpecialReward/00_Point = " + points + "/100P", screen);
+                Assert.Contains(Popup + "02_Message = Not enough roulette points.", screen);
+            }
+        }
+
+        [Fact]
+        public void TheSpecialRoulettesHundredPointsBuyItsCreature()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.AddGoods(Creatures.ItemType.SpecialRoulettePoint, 100);
+                int creatures = account.creatures.Count;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/03_BtnRoulette",
+                    "click UI Root/Popups/300_BonusRoulettePopup/03_SpecialRouletteButton", "click " + Special + "08_SpecialReward/03_RewardButton", "screen");
+
+                Assert.Contains(Special + "08_SpecialReward/00_Point = 0/100P", screen);
+                Assert.Contains("020_PortraitSmallPopup/00_PopupTitle = ", screen);
+                Assert.Equal(creatures + 1, account.creatures.Count);
+                Assert.Equal(4, account.creatures[creatures].creature_data_id);
+            }
+        }
+
+        /// <summary>
+        /// The ruby box (none held) leads to the charge shop, where it sells.
+        /// </summary>
+        [Fact]
+        public void TheRubyBoxLeadsToTheChargeShop()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = PlayPastTheTutorial(run, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/04_BtnDailyGemReward", "screen",
+                    "click UI Root/Popups/610_RubyBoxPopup/01_BuyButton", "screen");
+
+                Assert.Contains("button UI Root/Popups/610_RubyBoxPopup/01_BuyButton", screen);
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen);
+            }
+        }
     }
 }
