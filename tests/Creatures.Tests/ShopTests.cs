@@ -203,6 +203,23 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// A package not bought shows its price, and none of its milestones can be received.
+        /// </summary>
+        [Fact]
+        public void APackageNotBoughtOffersItsPriceOnly()
+        {
+            using (var run = new GameRun())
+            {
+                const string Package = "UI Root/Popups/620_AttainmentPackagePopup/";
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/06_BtnAdventurePackage", "screen");
+
+                Assert.Contains(Package + "01_BuyButton/00_Price = USD 0.99", screen);
+                Assert.Contains(Package + "999_List/000_AttainmentPackageSimpleInfo/02_GetButton (disabled)", screen);
+                Assert.Contains(Package + "999_List/001_AttainmentPackageSimpleInfo/02_GetButton (disabled)", screen);
+            }
+        }
+
         const string EventList = "UI Root/LayoutRoot/Views/131_PurchaseEventListViewer/999_List/";
         const string EventPopup = "UI Root/Popups/403_PurchaseEventPopup/";
 
