@@ -84,6 +84,7 @@ namespace Creatures
 
 		public override void PlatformLogOut ()
 		{
+			AccountManager.GameLogOut ();
 		}
 
 		public override void PlatformConnect ()

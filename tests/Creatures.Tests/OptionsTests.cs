@@ -31,6 +31,26 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// VNM shows the log-out button to a guest; logging out clears the device's saved account
+        /// and goes back to the title.
+        /// </summary>
+        [Fact]
+        public void LoggingOutClearsTheSavedAccountAndShowsTheLoginBox()
+        {
+            using (var run = new GameRun())
+            {
+                run.settings = new[] { "--nation", "VNM" };
+                string screen = run.PlayInLobby(OpenMenu, OpenOptions, "click " + Options + "15_Logout", "screen", GameRun.ConfirmPopup, "screen");
+                string after = screen.Substring(screen.LastIndexOf(Popup + "02_Message"));
+
+                Assert.Contains(Popup + "02_Message = Log out of this account?", screen);
+                Assert.Contains("button UI Root/LoginBoxDefault/GuestLogin", after);
+                Assert.DoesNotContain("081_OptionSettingView", after);
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(run.saveFolder, "account.inf")));
+            }
+        }
+
         [Fact]
         public void AnInfoPageOpensInTheWebView()
         {
