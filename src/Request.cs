@@ -76,6 +76,7 @@ namespace creatures
 		public const int write_dataFieldID = 62;
 		public const int guild_nameFieldID = 63;
 		public const int mix_recipe_noFieldID = 64;
+		public const int tutorial_noFieldID = 65;
 
 		public static Request Deserialize(Stream stream)
 		{
@@ -397,6 +398,10 @@ namespace creatures
 					case 64:
 						instance.mix_recipe_no = (int)ProtocolParser.ReadUInt64(stream);
 						continue;
+
+					case 65:
+						instance.tutorial_no = (int)ProtocolParser.ReadUInt64(stream);
+						continue;
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
@@ -666,6 +671,8 @@ namespace creatures
 				}
 				stream.WriteByte(128); stream.WriteByte(4);
 				ProtocolParser.WriteUInt64(stream, (ulong)instance.mix_recipe_no);
+				stream.WriteByte(136); stream.WriteByte(4);
+				ProtocolParser.WriteUInt64(stream, (ulong)instance.tutorial_no);
 			}
 		}
 
@@ -742,6 +749,7 @@ namespace creatures
 		public WriteData write_data { get; set; }
 		public string guild_name { get; set; }
 		public int mix_recipe_no { get; set; }
+		public int tutorial_no { get; set; }
 
 		/// <summary>
 		/// The account platform. GUEST is the 0 default; AccountData saves the value as an int.

@@ -4,7 +4,7 @@ using Creatures;
 
 /// <summary>
 /// The tutorials and story scenarios (dialogs) the player has completed, kept in PlayerPrefs as
-/// comma-separated lists. Tutorials are saved at once; scenario dialogs are gathered during a
+/// comma-separated lists. Tutorials are saved at once and sent to the game server; scenario dialogs are gathered during a
 /// dungeon with AddScenarioProcess and saved by SaveScenarioProcess when it is cleared.
 /// </summary>
 public class StorageScenario : GSingleton<StorageScenario>
@@ -35,7 +35,24 @@ public class StorageScenario : GSingleton<StorageScenario>
         return _tutorialList.Contains(((int)tutorialNo).ToString());
     }
 
+    /// <summary>
+    /// Keeps the tutorial as completed and tells the game server (CLEAR_TUTORIAL).
+    /// </summary>
     public void CompleteTutorial(TutorialNo tutorialNo)
+    {
+        if (IsCompletedTutorial(tutorialNo))
+            return;
+
+        KeepCompletedTutorial(tutorialNo);
+        creatures.Request request = new creatures.Request();
+        request.tutorial_no = (int)tutorialNo;
+        NetSingleton<GameNetHandler_Clone>.instance.Send(creatures.C2S_Command.CLEAR_TUTORIAL, request, null, false);
+    }
+
+    /// <summary>
+    /// Keeps the tutorial as completed on this device only, e.g. one the server already has.
+    /// </summary>
+    public void KeepCompletedTutorial(TutorialNo tutorialNo)
     {
         if (IsCompletedTutorial(tutorialNo))
             return;

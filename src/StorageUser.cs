@@ -398,7 +398,7 @@ namespace Creatures
 
             foreach (int tutorialNo in info.clear_tutorial)
             {
-                StorageScenario.instance.CompleteTutorial((TutorialNo)tutorialNo);
+                StorageScenario.instance.KeepCompletedTutorial((TutorialNo)tutorialNo);
             }
         }
 

@@ -25,7 +25,7 @@ namespace Creatures
 			if (_clickCount >= 5)
 			{
 				GSingleton<StorageUser>.instance.isPassTutorial = true;
-				GSingleton<StorageScenario>.instance.IsCompletedTutorial(TutorialNo.CombatBigboss);
+				GSingleton<StorageScenario>.instance.KeepCompletedTutorial(TutorialNo.CombatBigboss);
 
 				GlobalSystemPopup.OpenPopup();
 				GlobalSystemPopup.SetPopup("Cheat Warning", "Tutorial passing is enable...", false);

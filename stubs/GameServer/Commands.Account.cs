@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the account commands of the options screen (coupons, moving a guest account to another device).
+// Stand-in for the game's servers: the account commands of the options screen (coupons, moving a guest account to another device) and the tutorials' completion.
 using System;
 using System.Collections.Generic;
 
@@ -113,6 +113,17 @@ namespace GameServer
                 if (_accountsBySnsId[snsId] == guest) _accountsBySnsId.Remove(snsId);
             _accountsBySnsId[move.sns_id] = guest;
             _guestSerials.Remove(serial);
+        }
+
+        /// <summary>
+        /// Records a finished tutorial (tutorial_no, a TutorialNo) in the account, for my info's
+        /// clear_tutorial. The client reads no answer.
+        /// </summary>
+        [Command(C2S_Command.CLEAR_TUTORIAL)]
+        void ClearTutorial(Session session, Request request, Response response)
+        {
+            if (!session.account.clearedTutorials.Contains(request.tutorial_no))
+                session.account.clearedTutorials.Add(request.tutorial_no);
         }
     }
 }
