@@ -434,6 +434,7 @@ namespace Creatures
                     if (0 < itemId)
                         itemEquipList.Add(itemId);
                 }
+                creature.ComposeItemDataList();
             }
         }
 
@@ -603,6 +604,7 @@ namespace Creatures
             if (data.itemEquipProtection == itemId) data.itemEquipProtection = 0;
             if (data.itemEquipAccessory == itemId) data.itemEquipAccessory = 0;
             if (data.itemEquipRune == itemId) data.itemEquipRune = 0;
+            data.ComposeItemDataList();
         }
 
         public ItemData GetInvenItemDataAsNo(int itemId)

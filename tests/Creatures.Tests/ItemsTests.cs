@@ -16,6 +16,7 @@ namespace Creatures.Tests
         const string Inventory = "click UI Root/LayoutRoot/ContentsTabView/031_InvenButton";
         const string Grid = "01_InventoryPos/05_ItemWeaponInventory/01_Grid/";
         const string Popup = "UI Root/Popups/150_ItemPopup/";
+        const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
         const string Confirm = "click UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton";
 
         static string OpenSword(string portrait)
@@ -161,6 +162,24 @@ namespace Creatures.Tests
                 Assert.Contains(Popup + "11_DefaultLayout/04_UnequipButton/01_Cost/01_CostValue = 10", unequipped);
                 Assert.Contains("TopUserInfoView/09_Gem = 40", unequipped);
                 Assert.Equal(0, account.creatures[0].equip_item_id_weapon);
+            }
+        }
+
+        [Fact]
+        public void AnEquippedRingsHealthAndItsHealthOptionCountInTheStoryBattle()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = GuestWithSwords(run);
+                var ring = account.AddItem(3);
+                ring.option_data_id = 3;
+                account.creatures[0].equip_item_id_accessory = ring.item_id;
+                string battle = run.Play(GameRun.GuestLogin, "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
+                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
+                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 60", NextLine, NextLine, "screen");
+
+                // The leader's own 300 HP, the Ring of Light's 20, its health ability's 10 and its health option's 10.
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_1_25_HealthGauge/HP = 불꽃 정령 340/340", battle);
             }
         }
 
