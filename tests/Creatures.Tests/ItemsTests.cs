@@ -60,6 +60,32 @@ namespace Creatures.Tests
         }
 
         [Fact]
+        public void TheElevenItemDrawNeedsItsGemsAndRevealsElevenItems()
+        {
+            using (var run = new GameRun())
+            {
+                const string Draw = "click UI Root/Popups/061_ShopPopup/999_List/521000112";
+                const string Reveal = "UI Root/Popups/154_ItemBigGambleDirectionPopup/";
+                string[] itemShop = { "click UI Root/LayoutRoot/ContentsTabView/041_ShopButton",
+                    "click UI Root/LayoutRoot/Views/041_ShopItemView/01_GambleShopButton", "click UI Root/Popups/061_ShopPopup/06_TabList/02_Tab" };
+                string lacking = run.PlayInLobby("screen", itemShop[0], itemShop[1], itemShop[2], Draw, "screen", Confirm, "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = 장비 열하나를 소환합니다.\\n\\n[ff0000]Not enough ", lacking);
+                GameServer.Account account = run.server.commands.AccountOf(int.Parse(Regex.Match(lacking, @"04_NickName = Guest(\d+)").Groups[1].Value));
+                Assert.Empty(account.items);
+
+                account.gem = 200;
+                string screen = run.Play(GameRun.GuestLogin, itemShop[0], itemShop[1], itemShop[2], Draw, Confirm, "frames 1000", "screen");
+
+                Assert.Equal(11, account.items.Count);
+                Assert.Equal(20, account.gem);
+                Assert.Matches(Regex.Escape(Reveal) + @"03_Direction/ItemBg\(Clone\)/Creature_Obj/Illust/Name = (낡은 검|가죽 갑옷|빛의 반지)", screen);
+                Assert.Equal(11, Regex.Matches(screen, Regex.Escape(Reveal) + @"06_Portrait/\d\d_Slot/00_Position/ItemPortrait\(Clone\)/02_Level = 1").Count);
+                Assert.Contains("button " + Reveal + "04_Done", screen);
+            }
+        }
+
+        [Fact]
         public void TheItemPopupShowsASwordAndItsLockKeepsItOutOfTheSaleAfterTheNextStart()
         {
             using (var run = new GameRun())
