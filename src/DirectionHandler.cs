@@ -216,9 +216,14 @@ namespace Creatures
 		{
 		}
 
+		/// <summary>
+		/// A heal of the ability (value above 0) shows on the creature's gauge.
+		/// </summary>
 		public IEnumerator ProduceItemAbility(CreatureActivatior creature, ItemOptionType optionType, int value)
 		{
 			Debug.Log(creature.name + " uses " + optionType + " " + value);
+			if (0 < value)
+				creature.SyncHPGauge();
 			yield return new WaitForSeconds(skillValue._abilityCastingTime);
 		}
 		#endregion

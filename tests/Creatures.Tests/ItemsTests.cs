@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Xunit;
@@ -191,21 +192,38 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// Every creature of the team wears a Ring of Light (20 HP, a health ability of 10) with the
+        /// regeneration option (a tenth of the maximum HP back at the start of each of the team's
+        /// turns); the leader also an Old Sword with the health option (10 HP).
+        /// </summary>
         [Fact]
-        public void AnEquippedRingsHealthAndItsHealthOptionCountInTheStoryBattle()
+        public void EquippedItemsHealthAndOptionsCountInTheStoryBattle()
         {
             using (var run = new GameRun())
             {
-                GameServer.Account account = GuestWithSwords(run);
-                var ring = account.AddItem(3);
-                ring.option_data_id = 3;
-                account.creatures[0].equip_item_id_accessory = ring.item_id;
-                string battle = run.Play(GameRun.GuestLogin, "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
+                GameServer.Account account = GuestWithSwords(run, 1);
+                account.items[0].option_data_id = 3;
+                account.creatures[0].equip_item_id_weapon = account.items[0].item_id;
+                for (int i = 0; i < 4; i++)
+                {
+                    var ring = account.AddItem(3);
+                    ring.option_data_id = 4;
+                    account.creatures[i].equip_item_id_accessory = ring.item_id;
+                }
+                string[] commands = { GameRun.GuestLogin, "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
                     "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
-                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 60", NextLine, NextLine, "screen");
+                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 60", NextLine, NextLine, "screen",
+                    "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine };
+                string battle = run.Play(commands.Concat(Enumerable.Repeat("frames 30\nscreen", 12)).ToArray());
 
-                // The leader's own 300 HP, the Ring of Light's 20, its health ability's 10 and its health option's 10.
                 Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_1_25_HealthGauge/HP = 불꽃 정령 340/340", battle);
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_2_26_HealthGauge/HP = 물의 정령 630/630", battle);
+                // From one screen to the next a wounded creature's gauge rises by a tenth of its maximum, up to the maximum.
+                var gauges = Regex.Matches(battle, @"Creature_BlueTeam_(\d)_\d+_HealthGauge/HP = .* (\d+)/(\d+)")
+                    .GroupBy(gauge => gauge.Groups[1].Value, gauge => (hp: int.Parse(gauge.Groups[2].Value), max: int.Parse(gauge.Groups[3].Value)));
+                Assert.Contains(gauges, creature => creature.Zip(creature.Skip(1))
+                    .Any(pair => pair.First.hp < pair.Second.hp && pair.Second.hp == System.Math.Min(pair.First.hp + pair.First.max / 10, pair.First.max)));
             }
         }
 
