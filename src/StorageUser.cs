@@ -409,7 +409,7 @@ namespace Creatures
 
         /// <summary>
         /// Replaces the item inventories with GET_ITEM_LIST's items, and the equipped-item list
-        /// with the items the owned creatures wear.
+        /// with the items the owned creatures wear; each creature gets its worn items (their options count in battle).
         /// </summary>
         public void SetItemList(Response msg)
         {
