@@ -409,7 +409,7 @@ namespace Creatures
 
         /// <summary>
         /// Replaces the item inventories with GET_ITEM_LIST's items, and the equipped-item list
-        /// with the items the owned creatures wear.
+        /// with the items the owned creatures wear; each creature gets its worn items (their options count in battle).
         /// </summary>
         public void SetItemList(Response msg)
         {
@@ -434,6 +434,7 @@ namespace Creatures
                     if (0 < itemId)
                         itemEquipList.Add(itemId);
                 }
+                creature.ComposeItemDataList();
             }
         }
 
@@ -603,6 +604,7 @@ namespace Creatures
             if (data.itemEquipProtection == itemId) data.itemEquipProtection = 0;
             if (data.itemEquipAccessory == itemId) data.itemEquipAccessory = 0;
             if (data.itemEquipRune == itemId) data.itemEquipRune = 0;
+            data.ComposeItemDataList();
         }
 
         public ItemData GetInvenItemDataAsNo(int itemId)
