@@ -149,5 +149,183 @@ namespace Creatures.Tests
                 Assert.Contains("020_PortraitSmallPopup/02_Portrait/00_Slot/SlotSprite(Clone)/02_Value = ", screen);
             }
         }
+
+        /// <summary>
+        /// Five creature slots for 100 gems (INVENTORY_EXPANSION); with fewer gems the product is
+        /// explained, and its confirmation leads to the charge shop.
+        /// </summary>
+        [Fact]
+        public void AnInventoryExpansionAddsSlotsForItsGemsUntilTheyRunOut()
+        {
+            using (var run = new GameRun())
+            {
+                PlayPastTheTutorial(run);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.gem = 150;
+                string screen = run.Play(GameRun.GuestLogin, OpenShopView, ShopView + "03_ApBpShopButton",
+                    "click " + Shop + "999_List/521000701", "click " + Popup + "03_DoneButton", "screen",
+                    "click " + Popup + "03_DoneButton", "click " + Shop + "999_List/521000701", "screen", "click " + Popup + "03_DoneButton", "screen");
+
+                Assert.Contains(Popup + "01_Title = Purchase complete", screen);
+                Assert.Equal(GameServer.Account.StartingCreatureInventorySize + 5, account.creatureInventorySize);
+                Assert.Equal(50, account.gem);
+                Assert.Contains("[ff0000]Not enough rubies.", screen);
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen.Substring(screen.LastIndexOf("[ff0000]Not enough rubies.")));
+            }
+        }
+
+        /// <summary>
+        /// A bought rank-up package lists its milestones; the one the rank reaches gives its
+        /// rewards once (RECEIVE_ACHIEVE_PACKAGE).
+        /// </summary>
+        [Fact]
+        public void ABoughtPackagesReachedMilestoneIsReceivedOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string Package = "UI Root/Popups/620_AttainmentPackagePopup/999_List/000_AttainmentPackageSimpleInfo/";
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.achievePackages[1] = new System.Collections.Generic.List<int>();
+                account.rank = 5;
+                int gem = account.gem;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/07_BtnRankupPackage", "screen",
+                    "click " + Package + "02_GetButton", "screen", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen");
+
+                string first = screen.Substring(0, screen.IndexOf("020_PortraitSmallPopup"));
+                Assert.Contains(Package + "00_RankValue = Rank 5", first);
+                Assert.Contains("button " + Package + "02_GetButton\n", first);
+                Assert.Contains("001_AttainmentPackageSimpleInfo/02_GetButton (disabled)", first);
+                Assert.Contains("020_PortraitSmallPopup/01_PopupMessage = The reward was received.", screen);
+                Assert.Equal(gem + 100, account.gem);
+                Assert.Equal(new[] { 526000001 }, account.achievePackages[1]);
+                Assert.Contains("button " + Package + "02_GetButton (disabled)", screen.Substring(screen.LastIndexOf("020_PortraitSmallPopup")));
+            }
+        }
+
+        /// <summary>
+        /// A package not bought shows its price, and none of its milestones can be received.
+        /// </summary>
+        [Fact]
+        public void APackageNotBoughtOffersItsPriceOnly()
+        {
+            using (var run = new GameRun())
+            {
+                const string Package = "UI Root/Popups/620_AttainmentPackagePopup/";
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/06_BtnAdventurePackage", "screen");
+
+                Assert.Contains(Package + "01_BuyButton/00_Price = USD 0.99", screen);
+                Assert.Contains(Package + "999_List/000_AttainmentPackageSimpleInfo/02_GetButton (disabled)", screen);
+                Assert.Contains(Package + "999_List/001_AttainmentPackageSimpleInfo/02_GetButton (disabled)", screen);
+            }
+        }
+
+        const string EventList = "UI Root/LayoutRoot/Views/131_PurchaseEventListViewer/999_List/";
+        const string EventPopup = "UI Root/Popups/403_PurchaseEventPopup/";
+
+        /// <summary>
+        /// The events of the stand-in's table are listed; the rank event's milestone the rank
+        /// reaches gives its gems once.
+        /// </summary>
+        [Fact]
+        public void ARankEventMilestoneReachedIsReceivedOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string Row = EventPopup + "999_List/000_PurchaseEventRewardSimpleInfo/";
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.rank = 5;
+                int gem = account.gem;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "12_BtnEvent", "click " + EventList + "001_PurchaseEventSimpleInfo", "screen",
+                    "click " + Row + "10_Button_Receive", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen");
+
+                Assert.Contains(EventPopup + "01_Title = Rank event", screen);
+                Assert.Contains(Row + "01_StandardGemCount = 5", screen);
+                Assert.Contains("button " + Row + "10_Button_Receive\n", screen);
+                Assert.Contains("001_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+                Assert.Equal(gem + 50, account.gem);
+                Assert.Contains("button " + Row + "10_Button_Receive (disabled)", screen.Substring(screen.LastIndexOf(EventPopup + "01_Title")));
+            }
+        }
+
+        /// <summary>
+        /// The use event counts the gems paid this week: its gauge, and only the milestones
+        /// reached can be received.
+        /// </summary>
+        [Fact]
+        public void TheUseEventCountsTheGemsPaidThisWeek()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                run.server.commands.AccountOf(FirstGuest).CountGemsPaid(60);
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "12_BtnEvent", "click " + EventList + "000_PurchaseEventSimpleInfo", "screen");
+
+                Assert.Contains(EventPopup + "11_BaseEventGroup/03_GaugeCount = 60 / 200", screen);
+                Assert.Contains("button " + EventPopup + "999_List/000_PurchaseEventRewardSimpleInfo/10_Button_Receive\n", screen);
+                Assert.Contains(EventPopup + "999_List/001_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+            }
+        }
+
+        const string Special = "UI Root/Popups/300_BonusRoulettePopup/01_SpecialRoulette/";
+
+        /// <summary>
+        /// A spin of the special roulette costs 50 gems and earns the points of its slot; the
+        /// reward wants 100 points.
+        /// </summary>
+        [Fact]
+        public void ASpecialRouletteSpinPaysGemsForPointsWhichAreTooFewForTheReward()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/03_BtnRoulette",
+                    "click UI Root/Popups/300_BonusRoulettePopup/03_SpecialRouletteButton", "screen", "click " + Special + "03_StartButton", "click " + Popup + "03_DoneButton", "frames 600",
+                    "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen", "click " + Special + "08_SpecialReward/03_RewardButton", "screen");
+
+                Assert.Contains(Special + "03_StartButton/01_Cost = x50", screen);
+                Assert.Contains(Special + "08_SpecialReward/00_Point = 0/100P", screen);
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                int points = account.Goods(Creatures.ItemType.SpecialRoulettePoint);
+                Assert.InRange(points, 10, 30);
+                Assert.Contains(Special + "08_SpecialReward/00_Point = " + points + "/100P", screen);
+                Assert.Contains(Popup + "02_Message = Not enough roulette points.", screen);
+            }
+        }
+
+        [Fact]
+        public void TheSpecialRoulettesHundredPointsBuyItsCreature()
+        {
+            using (var run = new GameRun())
+            {
+                run.PlayInLobby();
+                GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
+                account.AddGoods(Creatures.ItemType.SpecialRoulettePoint, 100);
+                int creatures = account.creatures.Count;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/03_BtnRoulette",
+                    "click UI Root/Popups/300_BonusRoulettePopup/03_SpecialRouletteButton", "click " + Special + "08_SpecialReward/03_RewardButton", "screen");
+
+                Assert.Contains(Special + "08_SpecialReward/00_Point = 0/100P", screen);
+                Assert.Contains("020_PortraitSmallPopup/00_PopupTitle = ", screen);
+                Assert.Equal(creatures + 1, account.creatures.Count);
+                Assert.Equal(4, account.creatures[creatures].creature_data_id);
+            }
+        }
+
+        /// <summary>
+        /// The ruby box (none held) leads to the charge shop, where it sells.
+        /// </summary>
+        [Fact]
+        public void TheRubyBoxLeadsToTheChargeShop()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = PlayPastTheTutorial(run, "click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/04_BtnDailyGemReward", "screen",
+                    "click UI Root/Popups/610_RubyBoxPopup/01_BuyButton", "screen");
+
+                Assert.Contains("button UI Root/Popups/610_RubyBoxPopup/01_BuyButton", screen);
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen);
+            }
+        }
     }
 }
