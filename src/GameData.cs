@@ -331,11 +331,11 @@ namespace Creatures
 
 		/// <summary>
 		/// Only a story dungeon goes on from a save (RequestGameInfoProcessor); a battle with its
-		/// result is over.
+		/// result is over. A guild raid runs on the story processor but is not a story dungeon.
 		/// </summary>
 		public void SaveGameData()
 		{
-			if (GSingleton<StorageDungeon>.instance.dungeonProcessorType != DungeonProcessorType.StoryDungeon || combatState == CombatState.Result)
+			if (GSingleton<StorageDungeon>.instance.dungeonProcessorType != DungeonProcessorType.StoryDungeon || combatState == CombatState.Result || regionType == RegionType.Raid)
 			{
 				return;
 			}

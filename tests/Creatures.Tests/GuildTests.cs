@@ -207,7 +207,7 @@ namespace Creatures.Tests
 
                 string screen = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "click " + Raid + "08_BattleStartButton", "frames 100",
                     "click DialogPopup/DialogPopup(Clone)/03_NextButton", "click DialogPopup/DialogPopup(Clone)/03_NextButton",
-                    "click UI Root/DungeonUI/21_AutoButton", "click UI Root/DungeonUI/23_SpeedButton", "frames 1500", "screen", "click UI Root/DungeonUI/116_Popup_Result_Raid/02_ExitButton",
+                    "click UI Root/DungeonUI/21_AutoButton", "click UI Root/DungeonUI/23_SpeedButton", "frames 1500", "screen", "click UI Root/DungeonUI/116_Popup_Result_Raid/02_ExitButton", "frames 100",
                     "click " + Raid + "05_HistoryButton", "screen", "click UI Root/Popups/058_GuildRaidHistoryPopup/99_CancelButton",
                     "click " + Raid + "06_RankingButton", "screen", "click UI Root/Popups/059_GuildRaidRankingPopup/02_CurRaidRankingButton", "screen");
                 const string Ranking = "UI Root/Popups/059_GuildRaidRankingPopup/";
