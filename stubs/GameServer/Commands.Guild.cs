@@ -554,6 +554,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The paid last attack after a lost raid battle, sold only during the player's attempt.
+        /// </summary>
+        [ShopProduct(ItemType.RaidLastAttack)]
+        ErrorCode RaidLastAttack(Session session, Request request, Response response, TableRow product)
+        {
+            Guild guild = session.account.guild;
+            return guild != null && guild.raids.Exists(raid => raid.tryingUserIds.Contains(session.account.userId)) ? ErrorCode.kOk : ErrorCode.kEndRaid;
+        }
+
+        /// <summary>
         /// A finished raid of the raid row the client shows (raid_id), by history index, newest
         /// first.
         /// </summary>
