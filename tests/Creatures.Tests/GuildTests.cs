@@ -171,12 +171,13 @@ namespace Creatures.Tests
         const string Donate = "click " + Raid + "01_Donation/01_DonateButton";
 
         [Fact]
-        public void FiveKeyCreaturesSummonTheRaidBossAPlayerWithNoSpareOneIsOfferedTheGuildShop()
+        public void FiveKeyCreaturesSummonTheRaidBossAPlayerWithNoSpareOneIsOfferedTheGuildShopTheRewardsAreListed()
         {
             using (var run = new GameRun())
             {
                 PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
-                string none = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "screen", Donate, "screen");
+                string none = run.Play(GameRun.GuestLogin, GuildTab, RaidTab, "screen", Donate, "screen", "click UI Root/Popups/001_SystemSmallPopup/99_CancelButton",
+                    "click " + Raid + "07_RewardButton", "click UI Root/Popups/060_GuildRaidRewardPopup/03_RaidRankingButton", "screen");
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 for (int i = 0; i < 5; i++)
                     account.AddCreature(4);
@@ -187,6 +188,7 @@ namespace Creatures.Tests
                 Assert.Contains(Raid + "02_RaidInfo/02_Basic/01_NameAndLevel = [f5d526]LV.1 [ffffff]", none);
                 Assert.Contains(Raid + "08_BattleStartButton (disabled)", none);
                 Assert.Contains("UI Root/Popups/001_SystemSmallPopup/02_Message = You have no key creature outside your decks. Visit the guild shop?", none);
+                Assert.Contains("UI Root/Popups/060_GuildRaidRewardPopup/999_List/001_GuildRaidRewardRankingSimpleInfo/02_Ranking = Top 50%", none);
                 Assert.Contains(Raid + "01_Donation/02_Slot/01_DonationUserName = Guest1001", shots[1]);
                 Assert.Contains(Raid + "03_BattleState/01_BossHp = 1200 / 1200", shots[2]);
                 Assert.DoesNotContain(Raid + "08_BattleStartButton (disabled)", shots[2]);
