@@ -72,6 +72,7 @@ public static class Program
         {
             case DungeonProcessorType.TutorialDungeon: return typeof(DungeonProcessorTutorial);
             case DungeonProcessorType.ArenaDungeon: return typeof(DungeonProcessorPvP);
+            case DungeonProcessorType.ReplayDungeon: return typeof(DungeonProcessorReplay);
             case DungeonProcessorType.ChallengeArenaDungeon: return typeof(DungeonProcessorChallengeArena);
         }
         return typeof(DungeonProcessor);

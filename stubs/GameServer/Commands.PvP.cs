@@ -19,6 +19,10 @@ namespace GameServer
         /// Each player's latest duel, by user id.
         /// </summary>
         readonly Dictionary<int, Duel> _duels = new Dictionary<int, Duel>();
+        /// <summary>
+        /// Each finished duel's snapshot, both sides and the commands it ran, by duel id: its replay.
+        /// </summary>
+        readonly Dictionary<long, Response.DuelSnapshot> _replays = new Dictionary<long, Response.DuelSnapshot>();
         long _lastDuelId;
 
         /// <summary>
@@ -353,6 +357,7 @@ namespace GameServer
             record.reward_ladder_score = account.ladderScore - ladderScoreBefore;
             record.date = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             account.duelRecords.Insert(0, record);
+            _replays[duel.id] = duel.snapshot;
 
             var notify = new Response();
             notify.duel_result = duelResult;
@@ -395,6 +400,19 @@ namespace GameServer
             if (response.error_code != 0) return;
             account.pvpQuests.received.Add(tier.no);
             AddTableReward(account, response, tier.Int("rewardType"), 0, tier.Int("rewardAmount"));
+        }
+
+        /// <summary>
+        /// A finished duel's replay (a shared one, from the guild chat), as the duel ran.
+        /// </summary>
+        [Command(C2S_Command.DOWNLOAD_REPLAY)]
+        void DownloadReplay(Session session, Request request, Response response)
+        {
+            Response.DuelSnapshot snapshot;
+            if (_replays.TryGetValue(request.duel_id, out snapshot))
+                response.replay_data = Response.DuelSnapshot.SerializeToBytes(snapshot);
+            else
+                response.error_code = (int)ErrorCode.kInvalidDuelID;
         }
 
         /// <summary>
