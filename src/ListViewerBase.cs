@@ -25,6 +25,7 @@ namespace Creatures
             GuildQuestSimpleInfo,
             GuildRaidHistorySimpleInfo,
             GuildSimpleInfo,
+            LadderSimpleInfo,
             MailSimpleInfo,
             PurchaseEventSimpleInfo,
             QuestSimpleInfo,

@@ -368,12 +368,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The PvP leaderboard: the players by ladder score.
+        /// The PvP leaderboard: the players by ladder score, all of them (top_ranking) or those of the
+        /// player's league.
         /// </summary>
         [Command(C2S_Command.GET_RANKING_LIST)]
         void GetRankingList(Session session, Request request, Response response)
         {
-            List<Account> ranked = Ranked(account => account.win + account.lose > 0, (a, b) => b.ladderScore.CompareTo(a.ladderScore));
+            List<Account> ranked = Ranked(account => account.win + account.lose > 0 && (request.top_ranking || account.league == session.account.league), (a, b) => b.ladderScore.CompareTo(a.ladderScore));
             response.my_ranking = ranked.IndexOf(session.account) + 1;
             response.ranking_list = ranked.ConvertAll(account =>
             {
