@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Xunit;
@@ -16,6 +18,9 @@ namespace Creatures.Tests
         const string Search = "click " + Home + "15_SearchBattleButton";
         const string Dungeon = "UI Root/DungeonUI/";
         const string Popup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const string Duel = "click UI Root/LayoutRoot/Views/055_PvpSelectDeckView/11_ReadyButton";
+        const string Records = "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/04_Tab";
+        const string Record = "UI Root/LayoutRoot/Views/056_BattleRecordListViewer/999_RecordList/000_BattleRecordSimpleInfo/";
 
         /// <summary>
         /// A new guest's account, raised to the PvP rank.
@@ -115,6 +120,87 @@ namespace Creatures.Tests
                 Assert.Contains(Home + "05_WinAndLose = [9ad5ff]" + account.win + "[ffffff]/[ffa6a6]" + account.lose, screen);
                 Assert.Contains("000_BattleRecordSimpleInfo/05_ResultType = " + (account.win == 1 ? "[9ad5ff]WIN" : "[ffa6a6]LOSE"), screen);
                 Assert.Contains("button UI Root/LayoutRoot/Views/056_BattleRecordListViewer/999_RecordList/000_BattleRecordSimpleInfo/08_ReplayButton\n", screen);
+            }
+        }
+    
+        /// <summary>
+        /// The creatures' health lines of the screen's last battle frame.
+        /// </summary>
+        static string[] HealthAtEnd(string screen)
+        {
+            return screen.Split('\n').Where(line => line.StartsWith("label UI Root/HealthGauge/")).Distinct().OrderBy(line => line).ToArray();
+        }
+
+        /// <summary>
+        /// A record's replay plays the duel's commands again, at four times the speed, to the same
+        /// end, then offers to watch it again; leaving goes back to the records.
+        /// </summary>
+        [Fact]
+        public void ARecordsReplayPlaysTheDuelAgainToTheSameEnd()
+        {
+            using (var run = new GameRun())
+            {
+                NewPlayerAtPvPRank(run);
+                string duel = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 1500", "screen");
+                string replay = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "08_ReplayButton",
+                    "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 1500", "screen",
+                    "click " + Dungeon + "117_Popup_Result_Replay/02_CancelButton", "screen");
+
+                string replayEnd = replay.Substring(0, replay.IndexOf("117_Popup_Result_Replay/02_CancelButton"));
+                Assert.Contains(Dungeon + "23_SpeedButton/Label = [eed4b2]x[ffffff]4", replayEnd);
+                Assert.NotEmpty(HealthAtEnd(duel));
+                Assert.Equal(HealthAtEnd(duel), HealthAtEnd(replayEnd));
+                Assert.Contains("button " + Dungeon + "117_Popup_Result_Replay/01_ConfirmButton", replayEnd);
+                Assert.Contains("button " + Record + "08_ReplayButton\n", replay.Substring(replay.LastIndexOf("02_CancelButton")));
+            }
+        }
+
+        /// <summary>
+        /// Without the duel's replay file on the device, the record can be neither watched nor shared.
+        /// </summary>
+        [Fact]
+        public void ARecordWithoutItsReplayFileCannotBeWatched()
+        {
+            using (var run = new GameRun())
+            {
+                NewPlayerAtPvPRank(run);
+                run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 1500");
+                foreach (string replayFile in Directory.GetFiles(run.saveFolder, "replay_*.rep", SearchOption.AllDirectories))
+                    File.Delete(replayFile);
+                string screen = run.Play(GameRun.GuestLogin, PvPTab, Records, "screen");
+
+                Assert.Contains("button " + Record + "08_ReplayButton (disabled)", screen);
+                Assert.Contains("button " + Record + "09_ShareButton (disabled)", screen);
+            }
+        }
+
+        /// <summary>
+        /// "My league" ranks the players of the player's league who have duelled, "Top 100" those of
+        /// every league, by ladder score.
+        /// </summary>
+        [Fact]
+        public void MyLeagueListsTheLeaguesPlayersAndTopHundredEveryLeagues()
+        {
+            using (var run = new GameRun())
+            using (var other = new GameRun(run))
+            {
+                GameServer.Account player = NewPlayerAtPvPRank(run);
+                GameServer.Account better = NewPlayerAtPvPRank(other);
+                player.win = better.win = 1;
+                player.ladderScore = 40;
+                better.ladderScore = 400;
+                string screen = run.Play(GameRun.GuestLogin, PvPTab, "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/02_Tab", "screen",
+                    "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/03_Tab", "screen");
+
+                string myLeague = "UI Root/LayoutRoot/Views/053_LeagueMyListViewer/999_LadderList/";
+                string top = "UI Root/LayoutRoot/Views/054_LeagueTopListViewer/999_LadderList/";
+                Assert.NotEqual(player.league, better.league);
+                Assert.Contains(myLeague + "000_LadderSimpleInfo/03_UserName = " + player.nickname, screen);
+                Assert.Contains(myLeague + "000_LadderSimpleInfo/07_LadderPoint = 40", screen);
+                Assert.DoesNotContain(myLeague + "001_LadderSimpleInfo", screen);
+                Assert.Contains(top + "000_LadderSimpleInfo/03_UserName = " + better.nickname, screen);
+                Assert.Contains(top + "001_LadderSimpleInfo/02_LadderRanking = 2", screen);
+                Assert.Contains(top + "001_LadderSimpleInfo/03_UserName = " + player.nickname, screen);
             }
         }
     }
