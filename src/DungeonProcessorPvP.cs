@@ -887,6 +887,8 @@ public class DungeonProcessorPvP : DungeonProcessor
 			}	
 		}
 		
+		// A command is played once the enemy's turn waits for it, not in the middle of a turn change.
+		while (GameHandler.data.combatState != CombatState.SelectTileEnemy && GameHandler.data.combatState != CombatState.PrepareTurn) yield return null;
 		// A received command stops the local timer before it waits on any movement or skill.
 		StopBattleTimer();
 

@@ -193,8 +193,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's battle has loaded: NOTIFY_START_DUEL follows, with the opponent not
-        /// connected (see Duel).
+        /// The player's battle has loaded: NOTIFY_START_DUEL follows, with the opponent connected
+        /// (the stand-in plays it, see Duel).
         /// </summary>
         [Command(C2S_Command.LOADING_COMPLETE)]
         void LoadingComplete(Session session, Request request, Response response)
@@ -204,13 +204,14 @@ namespace GameServer
             AfterReply(() =>
             {
                 var notify = new Response();
-                notify.connected_opponent = false;
+                notify.connected_opponent = true;
                 session.Notify(S2C_Command.NOTIFY_START_DUEL, notify);
             });
         }
 
         /// <summary>
-        /// A move, skill or stay of either side, kept in the duel's commands (its replay).
+        /// A move, skill or stay of the player (of either side once the client plays the opponent),
+        /// kept in the duel's commands (its replay); the player's move or stay ends its turn.
         /// </summary>
         [Command(C2S_Command.DUEL_COMMAND)]
         void DuelCommand(Session session, Request request, Response response)
@@ -223,6 +224,10 @@ namespace GameServer
                 return;
             }
             duel.snapshot.commands.Add(request.command);
+            if (request.command.type == Command.CommandType.MOVE && !duel.isOpponentPlayedByClient)
+                duel.playerTiles[request.command.target_creature] = request.command.target_pos;
+            if (request.command.type != Command.CommandType.SKILL)
+                duel.isOpponentsTurn = !duel.isOpponentPlayedByClient;
         }
 
         /// <summary>
@@ -247,6 +252,13 @@ namespace GameServer
             bool isOpponentDown = duel.isPlayerBlue ? isRedDown : isBlueDown;
             if (isPlayerDown || isOpponentDown)
                 AfterReply(() => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
+            else if (duel.isOpponentsTurn)
+            {
+                duel.isOpponentsTurn = false;
+                List<Command> commands = duel.isPlayerBlue ? duel.OpponentTurn(request.sync_check.blue_hp, request.sync_check.red_hp) : duel.OpponentTurn(request.sync_check.red_hp, request.sync_check.blue_hp);
+                duel.snapshot.commands.AddRange(commands);
+                AfterReply(() => commands.ForEach(command => session.Notify(S2C_Command.NOTIFY_DUEL_COMMAND, new Response { command = command })));
+            }
         }
 
         /// <summary>
@@ -258,6 +270,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
+            duel.isOpponentPlayedByClient = true;
             AfterReply(() => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
         }
 

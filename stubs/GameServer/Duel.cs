@@ -8,11 +8,10 @@ namespace GameServer
 {
     /// <summary>
     /// A player matched against an opponent the stand-in plays itself: another account's deck or a
-    /// made-up bot deck. The stand-in has no battle field or battle rules of its own, so at
-    /// START_DUEL it reports the opponent as not connected, which is the protocol's way of having
-    /// the client's battle AI play the opponent's side; the client reports every move of both
-    /// sides (DUEL_COMMAND) and the creatures' health at each turn (SYNC_CHECK), from which the
-    /// arena server decides the result.
+    /// made-up bot deck. The client reports its moves (DUEL_COMMAND) and both sides' health at each
+    /// turn (SYNC_CHECK), from which the arena server decides the result; at the opponent's turn
+    /// the stand-in sends the opponent's commands (OpponentTurn). Once the client has timed the
+    /// opponent out, the client's battle AI plays it and reports its moves too.
     /// </summary>
     public class Duel
     {
@@ -35,6 +34,20 @@ namespace GameServer
         public Session arenaSession;
         public bool isMatched;
         public bool isOver;
+        /// <summary>
+        /// The player's turn ended (a move or a stay): the next turn is the opponent's.
+        /// </summary>
+        public bool isOpponentsTurn;
+        public bool isOpponentPlayedByClient;
+
+        /// <summary>
+        /// The client's battle field (GameData tileXCount, TileYCount): the player's creatures start
+        /// on the bottom row by slot, the opponent's on the top row.
+        /// </summary>
+        const int TileXCount = 5;
+        const int TileYCount = 6;
+        public readonly int[] playerTiles = { 25, 26, 27, 28 };
+        public readonly int[] opponentTiles = { 0, 1, 2, 3 };
 
         public Duel(long id, Account player, Account opponent, Session gameSession, bool isFriendly)
         {
@@ -46,6 +59,52 @@ namespace GameServer
             // The client plays its own side as the blue team, which moves first (GameData.playerTeam).
             isPlayerBlue = true;
             snapshot.commands = new List<Command>();
+        }
+
+        /// <summary>
+        /// The opponent's turn, from its deck's creatures and the board as the stand-in follows it
+        /// (the tiles the moves went to, the health of the turn's SYNC_CHECK, slot by slot): each
+        /// living creature tries its skill (the client casts only a charged one), then the one
+        /// nearest to a free tile next to the player's weakest living creature moves there, or the
+        /// first living one stays on its tile when none is free.
+        /// </summary>
+        public List<Command> OpponentTurn(List<int> playerHp, List<int> opponentHp)
+        {
+            var commands = new List<Command>();
+            var occupied = new List<int>();
+            int weakest = -1;
+            for (int slot = 0; slot < 4; slot++)
+            {
+                if (opponentHp[slot] > 0)
+                {
+                    commands.Add(new Command { type = Command.CommandType.SKILL, target_creature = slot });
+                    occupied.Add(opponentTiles[slot]);
+                }
+                if (playerHp[slot] > 0)
+                {
+                    occupied.Add(playerTiles[slot]);
+                    if (weakest < 0 || playerHp[slot] < playerHp[weakest]) weakest = slot;
+                }
+            }
+            var move = new Command { type = Command.CommandType.MOVE, target_creature = commands[0].target_creature, target_pos = opponentTiles[commands[0].target_creature] };
+            int bestDistance = int.MaxValue;
+            for (int tile = 0; tile < TileXCount * TileYCount; tile++)
+                if (Distance(tile, playerTiles[weakest]) == 1 && !occupied.Contains(tile))
+                    foreach (Command skill in commands.ToArray())
+                        if (skill.type == Command.CommandType.SKILL && Distance(tile, opponentTiles[skill.target_creature]) < bestDistance)
+                        {
+                            bestDistance = Distance(tile, opponentTiles[skill.target_creature]);
+                            move.target_creature = skill.target_creature;
+                            move.target_pos = tile;
+                        }
+            opponentTiles[move.target_creature] = move.target_pos;
+            commands.Add(move);
+            return commands;
+        }
+
+        static int Distance(int tile, int other)
+        {
+            return Math.Max(Math.Abs(tile % TileXCount - other % TileXCount), Math.Abs(tile / TileXCount - other / TileXCount));
         }
 
         public Response.DuelSnapshot.DuelerInfo playerInfo

@@ -108,7 +108,7 @@ namespace Creatures.Tests
                 int battlePoints = account.battlePoint;
                 string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, "screen", "click UI Root/LayoutRoot/Views/055_PvpSelectDeckView/11_ReadyButton",
                     "click " + Dungeon + "34_PvPMacroButton", "screen", "click " + Dungeon + "134_Popup_PvPMacro/01_MacroList/00_Greeting",
-                    "click " + Dungeon + "21_AutoButton", "frames 1500", "screen",
+                    "click " + Dungeon + "21_AutoButton", "frames 3000", "screen",
                     "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen", "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/04_Tab", "screen");
 
                 Assert.Contains("055_PvpSelectDeckView/12_EnemyLadder/05_RankValue = 1", screen);
@@ -141,9 +141,9 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 NewPlayerAtPvPRank(run);
-                string duel = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 1500", "screen");
+                string duel = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen");
                 string replay = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "08_ReplayButton",
-                    "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 1500", "screen",
+                    "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 3000", "screen",
                     "click " + Dungeon + "117_Popup_Result_Replay/02_CancelButton", "screen");
 
                 string replayEnd = replay.Substring(0, replay.IndexOf("117_Popup_Result_Replay/02_CancelButton"));
@@ -164,7 +164,7 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 NewPlayerAtPvPRank(run);
-                run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 1500");
+                run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000");
                 foreach (string replayFile in Directory.GetFiles(run.saveFolder, "replay_*.rep", SearchOption.AllDirectories))
                     File.Delete(replayFile);
                 string screen = run.Play(GameRun.GuestLogin, PvPTab, Records, "screen");
