@@ -45,6 +45,9 @@ namespace GameServer
             info.vip_grade = account.VipGrade();
             info.vip_point = account.vipPoint;
             info.daily_roulette = account.lastDailyRoulette.Date != DateTime.UtcNow.Date;
+            // The monthly ruby box sells for real money only, which the store stand-ins leave
+            // unpaid: no account holds one (-1).
+            info.monthly_item_remain_days = -1;
         }
 
         static void SetShopMarks(Account account, Response response)
@@ -172,10 +175,29 @@ namespace GameServer
         [ShopProduct(ItemType.SpecialRoulettePoint)]
         [ShopProduct(ItemType.Creature)]
         [ShopProduct(ItemType.CreatureItem)]
+        [ShopProduct(ItemType.InventoryExpansion)]
+        [ShopProduct(ItemType.WeaponInventoryExpansion)]
+        [ShopProduct(ItemType.ProtectionInventoryExpansion)]
+        [ShopProduct(ItemType.AccessoryInventoryExpansion)]
+        [ShopProduct(ItemType.RuneInventoryExpansion)]
         ErrorCode GiveGoods(Session session, Request request, Response response, TableRow product)
         {
             response.rewards.AddRange(session.account.GiveReward(product.Int("item"), product.Int("itemIndex"), product.Int("itemValue")));
             return ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// Buys an inventory expansion product (the slots of itemValue), as BUY_SHOP_ITEM buys.
+        /// </summary>
+        [Command(C2S_Command.INVENTORY_EXPANSION)]
+        void InventoryExpansion(Session session, Request request, Response response)
+        {
+            TableRow product = ShopTable.Find(request.buy_item_info == null ? 0 : request.buy_item_info.shop_data_id);
+            int kind = product == null ? 0 : product.Int("item");
+            if (kind < (int)ItemType.InventoryExpansion || kind > (int)ItemType.RuneInventoryExpansion)
+                response.error_code = (int)ErrorCode.kInvalidInventoryExpansionType;
+            else
+                BuyShopItem(session, request, response);
         }
 
         /// <summary>
@@ -401,12 +423,44 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Packages sell for real money only, so none is bought and none has rewards to receive.
+        /// The packages bought, each with its milestone value and the rows received (GET_ACHIEVE_PACKAGE).
+        /// </summary>
+        static void SetAchievePackages(Account account, Response response)
+        {
+            foreach (KeyValuePair<int, List<int>> package in account.achievePackages)
+            {
+                var info = new Response.AchievePackage();
+                info.package_type = package.Key;
+                info.achieve_value = account.AchieveValue(package.Key);
+                info.received_rewards = new List<int>(package.Value);
+                response.buy_package_info.Add(info);
+            }
+        }
+
+        /// <summary>
+        /// The rewards of row achieve_package_index of a bought package whose milestone
+        /// (packageStandardValue) is reached, once.
         /// </summary>
         [Command(C2S_Command.RECEIVE_ACHIEVE_PACKAGE)]
         void ReceiveAchievePackage(Session session, Request request, Response response)
         {
-            response.error_code = (int)ErrorCode.kNoExistReward;
+            Account account = session.account;
+            TableRow row = TableFile.Get("526_AchievePackage").Find(request.achieve_package_index);
+            List<int> received;
+            if (row == null || row.Int("packageType") != request.package_type || !account.achievePackages.TryGetValue(request.package_type, out received))
+                response.error_code = (int)ErrorCode.kNoExistReward;
+            else if (account.AchieveValue(request.package_type) < row.Int("packageStandardValue"))
+                response.error_code = (int)ErrorCode.kNotAchieve;
+            else if (received.Contains(row.no))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else
+            {
+                received.Add(row.no);
+                foreach (string suffix in new[] { "", "2" })
+                    if (row.Int("packageItemType" + suffix) > 0)
+                        response.rewards.AddRange(account.GiveReward(row.Int("packageItemType" + suffix), row.Int("packageItemIndex" + suffix), row.Int("packageItemValue" + suffix)));
+                account.SetGoods(response);
+            }
         }
 
         /// <summary>
@@ -435,48 +489,150 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The stand-in runs no purchase, use, rank, attendance or gacha event: every banner is
-        /// empty, so the client lists none.
+        /// The purchase events the stand-in runs this week, one row a milestone: eventType (a
+        /// PurchaseEventType), rewardCount (what the account must reach), banner (the image the
+        /// client lists), and up to two rewards (itemType, itemValue: an amount, or a creature's
+        /// or item's data id).
+        /// </summary>
+        static List<TableRow> PurchaseEventRows(PurchaseEventType type)
+        {
+            return TableFile.Get("PurchaseEvent").rows.FindAll(row => row.Int("eventType") == (int)type);
+        }
+
+        /// <summary>
+        /// What an event counts of the account this week: gems paid (use) or its rank; the store
+        /// stand-ins credit no purchase, and attendance and event draws are not counted: 0.
+        /// </summary>
+        static int PurchaseEventCount(Account account, PurchaseEventType type)
+        {
+            if (type == PurchaseEventType.RankEvent) return account.rank;
+            if (type != PurchaseEventType.UseGemEvent) return 0;
+            int gems = 0;
+            foreach (KeyValuePair<DateTime, int> day in account.gemsPaidByDay)
+                if (day.Key >= WeekStart()) gems += day.Value;
+            return gems;
+        }
+
+        static string PurchaseEventBanner(PurchaseEventType type)
+        {
+            List<TableRow> rows = PurchaseEventRows(type);
+            return rows.Count == 0 ? null : rows[0].Text("banner");
+        }
+
+        /// <summary>
+        /// A banner for each event of the table.
         /// </summary>
         [Command(C2S_Command.GET_PURCHASE_EVENT_BANNER)]
         void GetPurchaseEventBanner(Session session, Request request, Response response)
         {
             response.purchase_event_banner = new Response.PurchaseEventBanner();
+            response.purchase_event_banner.purchase_event_banner = PurchaseEventBanner(PurchaseEventType.PurchaseGemEvent);
+            response.purchase_event_banner.use_event_banner = PurchaseEventBanner(PurchaseEventType.UseGemEvent);
+            response.purchase_event_banner.user_rank_achieve = PurchaseEventBanner(PurchaseEventType.RankEvent);
+            response.purchase_event_banner.attendance_event = PurchaseEventBanner(PurchaseEventType.AttendanceEvent);
+            response.purchase_event_banner.event_gacha_achieve = PurchaseEventBanner(PurchaseEventType.EventGacha);
+        }
+
+        static ErrorCode NoPurchaseEvent(PurchaseEventType type)
+        {
+            switch (type)
+            {
+                case PurchaseEventType.PurchaseGemEvent: return ErrorCode.kNoExistAccumulatePurchaseEvent;
+                case PurchaseEventType.UseGemEvent: return ErrorCode.kNoExistAccumulateUseEvent;
+                case PurchaseEventType.RankEvent: return ErrorCode.kNoExistUserRankAchieveEvent;
+                case PurchaseEventType.AttendanceEvent: return ErrorCode.kNoExistAttendanceEvent;
+            }
+            return ErrorCode.kNoExistAchieveEvent;
+        }
+
+        /// <summary>
+        /// The milestones of an event with their rewards, whether each can still be received, the
+        /// account's count and the seconds left: purchase and use events as purchase_event_info
+        /// (reward_no the row, reward_count the gems), the others as event_info.
+        /// </summary>
+        void GetPurchaseEventInfo(Session session, Response response, PurchaseEventType type)
+        {
+            List<TableRow> rows = PurchaseEventRows(type);
+            if (rows.Count == 0)
+            {
+                response.error_code = (int)NoPurchaseEvent(type);
+                return;
+            }
+            long start, end, remain;
+            ThisWeek(out start, out end, out remain);
+            foreach (TableRow row in rows)
+            {
+                bool isEnableReceive = !session.account.receivedEventRewards.Contains(row.no);
+                if (type == PurchaseEventType.PurchaseGemEvent || type == PurchaseEventType.UseGemEvent)
+                {
+                    var info = new Response.PurchaseEvent { reward_no = row.no, reward_count = row.Int("rewardCount"), is_enable_receive = isEnableReceive, reward_list = new List<Response.PurchaseEventReward>() };
+                    foreach (string suffix in new[] { "", "2" })
+                        if (row.Int("itemType" + suffix) > 0) info.reward_list.Add(new Response.PurchaseEventReward { item_type = row.Int("itemType" + suffix), item_value = row.Int("itemValue" + suffix) });
+                    response.purchase_event_info.Add(info);
+                }
+                else
+                {
+                    var info = new Response.EventInfo { reward_count = row.Int("rewardCount"), is_enable_receive = isEnableReceive, reward_list = new List<Response.EventReward>() };
+                    foreach (string suffix in new[] { "", "2" })
+                        if (row.Int("itemType" + suffix) > 0) info.reward_list.Add(new Response.EventReward { item_type = row.Int("itemType" + suffix), item_value = row.Int("itemValue" + suffix) });
+                    response.event_info.Add(info);
+                }
+            }
+            response.purchase_event_achieve_count = response.event_achieve_count = PurchaseEventCount(session.account, type);
+            response.remain_purchase_end_date = response.remain_event_end_date = remain;
+        }
+
+        /// <summary>
+        /// The rewards of a milestone the account's count reaches, once: the row purchase_event_reward_no
+        /// of a purchase or use event, the row of reward_count receive_event_reward_count of the others.
+        /// </summary>
+        void ReceivePurchaseEventReward(Session session, Request request, Response response, PurchaseEventType type)
+        {
+            Account account = session.account;
+            bool isPurchase = type == PurchaseEventType.PurchaseGemEvent || type == PurchaseEventType.UseGemEvent;
+            TableRow row = PurchaseEventRows(type).Find(r => isPurchase ? r.no == request.purchase_event_reward_no : r.Int("rewardCount") == request.receive_event_reward_count);
+            if (row == null)
+                response.error_code = (int)NoPurchaseEvent(type);
+            else if (PurchaseEventCount(account, type) < row.Int("rewardCount"))
+                response.error_code = (int)ErrorCode.kNotAchieve;
+            else if (!account.receivedEventRewards.Add(row.no))
+                response.error_code = (int)ErrorCode.kAlreadyReceiveReward;
+            else
+            {
+                foreach (string suffix in new[] { "", "2" })
+                    if (row.Int("itemType" + suffix) > 0) response.rewards.AddRange(account.GiveRewardOfValue((ItemType)row.Int("itemType" + suffix), row.Int("itemValue" + suffix)));
+                account.SetGoods(response);
+            }
         }
 
         [Command(C2S_Command.GET_ACCUMULATE_PURCHASE_EVENT_REWARD_INFO)]
+        void GetAccumulatePurchaseEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.PurchaseGemEvent); }
+
         [Command(C2S_Command.RECEIVE_ACCUMULATE_PURCHASE_EVENT_REWARD)]
-        void AccumulatePurchaseEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAccumulatePurchaseEvent;
-        }
+        void ReceiveAccumulatePurchaseEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.PurchaseGemEvent); }
 
         [Command(C2S_Command.GET_ACCUMULATE_USE_EVENT_REWARD_INFO)]
+        void GetAccumulateUseEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.UseGemEvent); }
+
         [Command(C2S_Command.RECEIVE_ACCUMULATE_USE_EVENT_REWARD)]
-        void AccumulateUseEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAccumulateUseEvent;
-        }
+        void ReceiveAccumulateUseEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.UseGemEvent); }
 
         [Command(C2S_Command.GET_USER_RANK_ACHIEVE_EVENT_REWARD_INFO)]
+        void GetUserRankAchieveEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.RankEvent); }
+
         [Command(C2S_Command.RECEIVE_USER_RANK_ACHIEVE_EVENT_REWARD)]
-        void UserRankAchieveEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistUserRankAchieveEvent;
-        }
+        void ReceiveUserRankAchieveEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.RankEvent); }
 
         [Command(C2S_Command.GET_ATTENDANCE_EVENT_REWARD_INFO)]
+        void GetAttendanceEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.AttendanceEvent); }
+
         [Command(C2S_Command.RECEIVE_ATTENDANCE_EVENT_REWARD)]
-        void AttendanceEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAttendanceEvent;
-        }
+        void ReceiveAttendanceEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.AttendanceEvent); }
 
         [Command(C2S_Command.GET_EVENT_GACHA_REWARD_INFO)]
+        void GetEventGachaEvent(Session session, Request request, Response response) { GetPurchaseEventInfo(session, response, PurchaseEventType.EventGacha); }
+
         [Command(C2S_Command.RECEIVE_EVENT_GACHA_REWARD)]
-        void EventGachaEvent(Session session, Request request, Response response)
-        {
-            response.error_code = (int)ErrorCode.kNoExistAchieveEvent;
-        }
+        void ReceiveEventGachaEvent(Session session, Request request, Response response) { ReceivePurchaseEventReward(session, request, response, PurchaseEventType.EventGacha); }
     }
 }

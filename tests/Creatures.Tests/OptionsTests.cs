@@ -31,6 +31,57 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// VNM shows the log-out button to a guest; logging out clears the device's saved account
+        /// and goes back to the title.
+        /// </summary>
+        [Fact]
+        public void LoggingOutClearsTheSavedAccountAndShowsTheLoginBox()
+        {
+            using (var run = new GameRun())
+            {
+                run.settings = new[] { "--nation", "VNM" };
+                string screen = run.PlayInLobby(OpenMenu, OpenOptions, "click " + Options + "15_Logout", "screen", GameRun.ConfirmPopup, "screen");
+                string after = screen.Substring(screen.LastIndexOf(Popup + "02_Message"));
+
+                Assert.Contains(Popup + "02_Message = Log out of this account?", screen);
+                Assert.Contains("button UI Root/LoginBoxDefault/GuestLogin", after);
+                Assert.DoesNotContain("081_OptionSettingView", after);
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(run.saveFolder, "account.inf")));
+            }
+        }
+
+        /// <summary>
+        /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
+        /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
+        /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.
+        /// Five taps on the title's cheat (the develope server's) skip the tutorials for that start.
+        /// </summary>
+        [Fact]
+        public void TheEnterDungeonTutorialLeadsToTheStoryAndRunsOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string HelpText = "label UI Root/TutorialUI(Clone)/TutorialHelpText/01_HelpTextLabel = Your team is ready: tap Story to enter your first dungeon.";
+                string first = run.PlayInLobby("screen");
+                GameServer.Account account = run.server.commands.AccountOf(1001);
+                account.clearedTutorials.AddRange(new[] { 2, 3, 4, 5 });
+                string pass = "click UI Root/TutorialPass";
+                string passed = run.Play(pass, pass, pass, pass, pass, "screen", GameRun.ConfirmPopup, GameRun.GuestLogin, "screen");
+                string screen = run.Play(GameRun.GuestLogin, "screen", "back", "screen", "click UI Root/TutorialUI(Clone)/Button", "screen");
+                string again = run.Play(GameRun.GuestLogin, "screen");
+
+                Assert.DoesNotContain(HelpText, first);
+                Assert.Contains("01_Title = Cheat Warning", passed);
+                Assert.DoesNotContain(HelpText, passed);
+                Assert.Contains(HelpText, screen);
+                Assert.DoesNotContain("Quit the game?", screen);
+                Assert.Contains("label UI Root/LayoutRoot/ContentsFrame/01_Title/01_Title = World Map", screen);
+                Assert.Equal(new[] { 2, 3, 4, 5, (int)Creatures.TutorialNo.FirstEnterDungeon }, account.clearedTutorials);
+                Assert.DoesNotContain(HelpText, again);
+            }
+        }
+
         [Fact]
         public void AnInfoPageOpensInTheWebView()
         {
