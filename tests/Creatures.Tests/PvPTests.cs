@@ -133,18 +133,25 @@ namespace Creatures.Tests
 
         /// <summary>
         /// A record's replay plays the duel's commands again, at four times the speed, to the same
-        /// end, then offers to watch it again; leaving goes back to the records.
+        /// end, then offers to watch it again; leaving goes back to the records. Shared to the
+        /// guild, the duel's replay kept by the server plays from the guild chat to the same end.
         /// </summary>
         [Fact]
-        public void ARecordsReplayPlaysTheDuelAgainToTheSameEnd()
+        public void ARecordsReplayPlaysTheDuelAgainToTheSameEndAlsoSharedToTheGuild()
         {
             using (var run = new GameRun())
             {
-                NewPlayerAtPvPRank(run);
-                string duel = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen");
+                NewPlayerAtPvPRank(run).rank = 8;
+                string duel = run.Play(GameRun.GuestLogin, "click UI Root/LayoutRoot/ContentsTabView/061_GuildButton", "type UI Root/LayoutRoot/Views/061_GuildMain/11_NewGuildName Dragons",
+                    "click UI Root/LayoutRoot/Views/061_GuildMain/12_CreateGuildButton", "click " + Popup + "03_DoneButton",
+                    PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen");
                 string replay = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "08_ReplayButton",
                     "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 3000", "screen",
                     "click " + Dungeon + "117_Popup_Result_Replay/02_CancelButton", "screen");
+                string chat = "UI Root/LayoutRoot/ChattingView/";
+                string shared = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "09_ShareButton", "click UI Root/Popups/031_InputMiddlePopup/03_DoneButton",
+                    "click " + chat + "OpenChat", "click " + chat + "12_GuildChatButton", "screen",
+                    "click " + chat + "03_GuildChattingList/ChattingSimpleInfo(Clone)/02_ReplayMe/04_ReplayButton", "frames 6000", "screen");
 
                 string replayEnd = replay.Substring(0, replay.IndexOf("117_Popup_Result_Replay/02_CancelButton"));
                 Assert.Contains(Dungeon + "23_SpeedButton/Label = [eed4b2]x[ffffff]4", replayEnd);
@@ -152,6 +159,9 @@ namespace Creatures.Tests
                 Assert.Equal(HealthAtEnd(duel), HealthAtEnd(replayEnd));
                 Assert.Contains("button " + Dungeon + "117_Popup_Result_Replay/01_ConfirmButton", replayEnd);
                 Assert.Contains("button " + Record + "08_ReplayButton\n", replay.Substring(replay.LastIndexOf("02_CancelButton")));
+                Assert.Contains(chat + "03_GuildChattingList/ChattingSimpleInfo(Clone)/00_CommonMe/00_Message = Watch my duel!", shared);
+                Assert.Equal(HealthAtEnd(duel), HealthAtEnd(shared.Substring(shared.IndexOf("02_ReplayMe/04_ReplayButton"))));
+                Assert.Contains("button " + Dungeon + "117_Popup_Result_Replay/01_ConfirmButton", shared);
             }
         }
 
