@@ -887,8 +887,9 @@ public class DungeonProcessorPvP : DungeonProcessor
 			}	
 		}
 		
-		// A command is played once the enemy's turn waits for it, not in the middle of a turn change.
-		while (GameHandler.data.combatState != CombatState.SelectTileEnemy && GameHandler.data.combatState != CombatState.PrepareTurn) yield return null;
+		// A command is played once the enemy's turn waits for it (after a reconnect: the start), not
+		// in the middle of a turn change.
+		while (GameHandler.data.combatState != CombatState.SelectTileEnemy && GameHandler.data.combatState != CombatState.PrepareTurn && GameHandler.data.combatState != CombatState.StartGame) yield return null;
 		// A received command stops the local timer before it waits on any movement or skill.
 		StopBattleTimer();
 
