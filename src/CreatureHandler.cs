@@ -190,6 +190,11 @@ namespace Creatures
 					saved.transcendenceLevel, saved.creatureType, saved.formation, saved.team);
 				creature.SetCreatureHP(saved.hp);
 				creature.GetCreatureskill().skillEnergy = saved.skillEnergy;
+				List<ItemAbilityData> abilities = creature.GetItemAbility().itemOptionDataList;
+				for (int i = 0; i < abilities.Count && i < saved.abilityStates.Count; i++)
+				{
+					abilities[i]._abilityState = (AbilityState)saved.abilityStates[i];
+				}
 			}
 			GameHandler.data.isLoadedArea = true;
 		}

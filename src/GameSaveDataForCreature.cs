@@ -26,6 +26,7 @@ public class GameSaveDataForCreature : GAMEDATA_FILE
         public int transcendenceLevel;
         public int hp;
         public float skillEnergy;
+        public List<int> abilityStates = new List<int>();
     }
 
     public List<SavedCreature> creatureList = new List<SavedCreature>();
@@ -62,6 +63,7 @@ public class GameSaveDataForCreature : GAMEDATA_FILE
                 binWriter.Write(value);
             }
             binWriter.Write(creature.GetCreatureskill().skillEnergy);
+            creature.GetItemAbility().Save(binWriter);
         }
     }
 
@@ -69,7 +71,8 @@ public class GameSaveDataForCreature : GAMEDATA_FILE
     {
         for (int count = binReader.ReadInt32(); count > 0; count--)
         {
-            creatureList.Add(new SavedCreature
+            SavedCreature saved;
+            creatureList.Add(saved = new SavedCreature
             {
                 team = (TeamEnum)binReader.ReadInt32(),
                 creatureType = (CreatureType)binReader.ReadInt32(),
@@ -84,6 +87,10 @@ public class GameSaveDataForCreature : GAMEDATA_FILE
                 hp = binReader.ReadInt32(),
                 skillEnergy = binReader.ReadSingle(),
             });
+            for (int states = binReader.ReadInt32(); states > 0; states--)
+            {
+                saved.abilityStates.Add(binReader.ReadInt32());
+            }
         }
         return true;
     }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 
 using Xunit;
 
@@ -48,17 +49,24 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void TenSummonsWithTooFewGemsAreOnlyExplained()
+        public void ElevenSummonsNeedTheirGemsAndRevealElevenCreatures()
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "999_List/521000102", "screen",
-                    "click " + Popup + "03_DoneButton", "screen");
+                string[] draw = { OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "999_List/521000102" };
+                string screen = run.PlayInLobby(draw[0], draw[1], draw[2], "screen", "click " + Popup + "03_DoneButton", "screen");
 
-                Assert.Contains(Popup + "02_Message = 정령 열을 소환합니다.\\n\\n[ff0000]Not enough ", screen);
+                Assert.Contains(Popup + "02_Message = 정령 열하나를 소환합니다.\\n\\n[ff0000]Not enough ", screen);
                 GameServer.Account account = run.server.commands.AccountOf(FirstGuest);
                 Assert.Equal(StartingCreatures, account.creatures.Count);
                 Assert.DoesNotContain("104_BigGambleDirectionPopup", screen);
+
+                account.gem = 300;
+                screen = run.Play(GameRun.GuestLogin, draw[0], draw[1], draw[2], "click " + Popup + "03_DoneButton", "frames 1000", "screen");
+
+                Assert.Equal(StartingCreatures + 11, account.creatures.Count);
+                Assert.Equal(30, account.gem);
+                Assert.Equal(11, Regex.Matches(screen, @"104_BigGambleDirectionPopup/06_Portrait/\d\d_Slot/00_Position/[^/\n]+\(Clone\)\n").Count);
             }
         }
 
