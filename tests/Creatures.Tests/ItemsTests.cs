@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Xunit;
@@ -16,6 +17,7 @@ namespace Creatures.Tests
         const string Inventory = "click UI Root/LayoutRoot/ContentsTabView/031_InvenButton";
         const string Grid = "01_InventoryPos/05_ItemWeaponInventory/01_Grid/";
         const string Popup = "UI Root/Popups/150_ItemPopup/";
+        const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
         const string Confirm = "click UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton";
 
         static string OpenSword(string portrait)
@@ -55,6 +57,32 @@ namespace Creatures.Tests
                 Assert.Contains(Reveal + "01_GemButton/12_Cost = 20", screens);
                 MatchCollection gems = Regex.Matches(screens, @"TopUserInfoView/09_Gem = (\d+)");
                 Assert.Equal(int.Parse(gems[0].Groups[1].Value) - 20, int.Parse(gems[gems.Count - 1].Groups[1].Value));
+            }
+        }
+
+        [Fact]
+        public void TheElevenItemDrawNeedsItsGemsAndRevealsElevenItems()
+        {
+            using (var run = new GameRun())
+            {
+                const string Draw = "click UI Root/Popups/061_ShopPopup/999_List/521000112";
+                const string Reveal = "UI Root/Popups/154_ItemBigGambleDirectionPopup/";
+                string[] itemShop = { "click UI Root/LayoutRoot/ContentsTabView/041_ShopButton",
+                    "click UI Root/LayoutRoot/Views/041_ShopItemView/01_GambleShopButton", "click UI Root/Popups/061_ShopPopup/06_TabList/02_Tab" };
+                string lacking = run.PlayInLobby("screen", itemShop[0], itemShop[1], itemShop[2], Draw, "screen", Confirm, "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = 장비 열하나를 소환합니다.\\n\\n[ff0000]Not enough ", lacking);
+                GameServer.Account account = run.server.commands.AccountOf(int.Parse(Regex.Match(lacking, @"04_NickName = Guest(\d+)").Groups[1].Value));
+                Assert.Empty(account.items);
+
+                account.gem = 200;
+                string screen = run.Play(GameRun.GuestLogin, itemShop[0], itemShop[1], itemShop[2], Draw, Confirm, "frames 1000", "screen");
+
+                Assert.Equal(11, account.items.Count);
+                Assert.Equal(20, account.gem);
+                Assert.Matches(Regex.Escape(Reveal) + @"03_Direction/ItemBg\(Clone\)/Creature_Obj/Illust/Name = (낡은 검|가죽 갑옷|빛의 반지)", screen);
+                Assert.Equal(11, Regex.Matches(screen, Regex.Escape(Reveal) + @"06_Portrait/\d\d_Slot/00_Position/ItemPortrait\(Clone\)/02_Level = 1").Count);
+                Assert.Contains("button " + Reveal + "04_Done", screen);
             }
         }
 
@@ -161,6 +189,41 @@ namespace Creatures.Tests
                 Assert.Contains(Popup + "11_DefaultLayout/04_UnequipButton/01_Cost/01_CostValue = 10", unequipped);
                 Assert.Contains("TopUserInfoView/09_Gem = 40", unequipped);
                 Assert.Equal(0, account.creatures[0].equip_item_id_weapon);
+            }
+        }
+
+        /// <summary>
+        /// Every creature of the team wears a Ring of Light (20 HP, a health ability of 10) with the
+        /// regeneration option (a tenth of the maximum HP back at the start of each of the team's
+        /// turns); the leader also an Old Sword with the health option (10 HP).
+        /// </summary>
+        [Fact]
+        public void EquippedItemsHealthAndOptionsCountInTheStoryBattle()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = GuestWithSwords(run, 1);
+                account.items[0].option_data_id = 3;
+                account.creatures[0].equip_item_id_weapon = account.items[0].item_id;
+                for (int i = 0; i < 4; i++)
+                {
+                    var ring = account.AddItem(3);
+                    ring.option_data_id = 4;
+                    account.creatures[i].equip_item_id_accessory = ring.item_id;
+                }
+                string[] commands = { GameRun.GuestLogin, "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
+                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
+                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 60", NextLine, NextLine, "screen",
+                    "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine };
+                string battle = run.Play(commands.Concat(Enumerable.Repeat("frames 30\nscreen", 12)).ToArray());
+
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_1_25_HealthGauge/HP = 불꽃 정령 340/340", battle);
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_2_26_HealthGauge/HP = 물의 정령 630/630", battle);
+                // From one screen to the next a wounded creature's gauge rises by a tenth of its maximum, up to the maximum.
+                var gauges = Regex.Matches(battle, @"Creature_BlueTeam_(\d)_\d+_HealthGauge/HP = .* (\d+)/(\d+)")
+                    .GroupBy(gauge => gauge.Groups[1].Value, gauge => (hp: int.Parse(gauge.Groups[2].Value), max: int.Parse(gauge.Groups[3].Value)));
+                Assert.Contains(gauges, creature => creature.Zip(creature.Skip(1))
+                    .Any(pair => pair.First.hp < pair.Second.hp && pair.Second.hp == System.Math.Min(pair.First.hp + pair.First.max / 10, pair.First.max)));
             }
         }
 
