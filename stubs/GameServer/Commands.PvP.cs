@@ -19,6 +19,10 @@ namespace GameServer
         /// Each player's latest duel, by user id.
         /// </summary>
         readonly Dictionary<int, Duel> _duels = new Dictionary<int, Duel>();
+        /// <summary>
+        /// Each finished duel's snapshot, both sides and the commands it ran, by duel id: its replay.
+        /// </summary>
+        readonly Dictionary<long, Response.DuelSnapshot> _replays = new Dictionary<long, Response.DuelSnapshot>();
         long _lastDuelId;
 
         /// <summary>
@@ -189,8 +193,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's battle has loaded: NOTIFY_START_DUEL follows, with the opponent not
-        /// connected (see Duel).
+        /// The player's battle has loaded: NOTIFY_START_DUEL follows, with the opponent connected
+        /// (the stand-in plays it, see Duel).
         /// </summary>
         [Command(C2S_Command.LOADING_COMPLETE)]
         void LoadingComplete(Session session, Request request, Response response)
@@ -200,13 +204,14 @@ namespace GameServer
             AfterReply(() =>
             {
                 var notify = new Response();
-                notify.connected_opponent = false;
+                notify.connected_opponent = true;
                 session.Notify(S2C_Command.NOTIFY_START_DUEL, notify);
             });
         }
 
         /// <summary>
-        /// A move, skill or stay of either side, kept in the duel's commands (its replay).
+        /// A move, skill or stay of the player (of either side once the client plays the opponent),
+        /// kept in the duel's commands (its replay); the player's move or stay ends its turn.
         /// </summary>
         [Command(C2S_Command.DUEL_COMMAND)]
         void DuelCommand(Session session, Request request, Response response)
@@ -219,6 +224,10 @@ namespace GameServer
                 return;
             }
             duel.snapshot.commands.Add(request.command);
+            if (request.command.type == Command.CommandType.MOVE && !duel.isOpponentPlayedByClient)
+                duel.playerTiles[request.command.target_creature] = request.command.target_pos;
+            if (request.command.type != Command.CommandType.SKILL)
+                duel.isOpponentsTurn = !duel.isOpponentPlayedByClient;
         }
 
         /// <summary>
@@ -243,6 +252,13 @@ namespace GameServer
             bool isOpponentDown = duel.isPlayerBlue ? isRedDown : isBlueDown;
             if (isPlayerDown || isOpponentDown)
                 AfterReply(() => EndDuel(duel, isPlayerDown && isOpponentDown ? Response.DuelResult.Result.DRAW : isPlayerDown ? Response.DuelResult.Result.DEFEAT : Response.DuelResult.Result.VICTORY));
+            else if (duel.isOpponentsTurn)
+            {
+                duel.isOpponentsTurn = false;
+                List<Command> commands = duel.isPlayerBlue ? duel.OpponentTurn(request.sync_check.blue_hp, request.sync_check.red_hp) : duel.OpponentTurn(request.sync_check.red_hp, request.sync_check.blue_hp);
+                duel.snapshot.commands.AddRange(commands);
+                AfterReply(() => commands.ForEach(command => session.Notify(S2C_Command.NOTIFY_DUEL_COMMAND, new Response { command = command })));
+            }
         }
 
         /// <summary>
@@ -254,6 +270,7 @@ namespace GameServer
         {
             Duel duel = ArenaDuel(session, response);
             if (duel == null) return;
+            duel.isOpponentPlayedByClient = true;
             AfterReply(() => session.Notify(S2C_Command.NOTIFY_DISCONNECTED_OPPONENT, new Response()));
         }
 
@@ -353,6 +370,7 @@ namespace GameServer
             record.reward_ladder_score = account.ladderScore - ladderScoreBefore;
             record.date = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             account.duelRecords.Insert(0, record);
+            _replays[duel.id] = duel.snapshot;
 
             var notify = new Response();
             notify.duel_result = duelResult;
@@ -395,6 +413,19 @@ namespace GameServer
             if (response.error_code != 0) return;
             account.pvpQuests.received.Add(tier.no);
             AddTableReward(account, response, tier.Int("rewardType"), 0, tier.Int("rewardAmount"));
+        }
+
+        /// <summary>
+        /// A finished duel's replay (a shared one, from the guild chat), as the duel ran.
+        /// </summary>
+        [Command(C2S_Command.DOWNLOAD_REPLAY)]
+        void DownloadReplay(Session session, Request request, Response response)
+        {
+            Response.DuelSnapshot snapshot;
+            if (_replays.TryGetValue(request.duel_id, out snapshot))
+                response.replay_data = Response.DuelSnapshot.SerializeToBytes(snapshot);
+            else
+                response.error_code = (int)ErrorCode.kInvalidDuelID;
         }
 
         /// <summary>
