@@ -178,7 +178,7 @@ namespace Creatures
 
 		/// <summary>
 		/// A game saved in the middle goes on: the saved creatures of both teams with their HP and
-		/// tiles.
+		/// tiles; a big boss appears at once, as in CreateEnemyCreaturesInStoryDungeon.
 		/// </summary>
 		public void CreateSaveCreaturesInGame()
 		{
@@ -189,6 +189,10 @@ namespace Creatures
 				CreatureActivatior creature = CreateCreature(saved.creatureId, saved.tableIndex, saved.tileId, saved.level, saved.skillLevel, saved.plusLevel,
 					saved.transcendenceLevel, saved.creatureType, saved.formation, saved.team);
 				creature.SetCreatureHP(saved.hp);
+				if (saved.creatureType == CreatureType.BigBossNPC)
+				{
+					GameHandler.direction._onCompleteBigBossApeear();
+				}
 				creature.GetCreatureskill().skillEnergy = saved.skillEnergy;
 				List<ItemAbilityData> abilities = creature.GetItemAbility().itemOptionDataList;
 				for (int i = 0; i < abilities.Count && i < saved.abilityStates.Count; i++)

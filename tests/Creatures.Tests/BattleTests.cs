@@ -196,6 +196,43 @@ namespace Creatures.Tests
         }
 
         [Fact]
+        public void AStoryBattleLeftAtItsBigBossIsWonAfterTheNextStart()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = PastTheFirstWorld(run);
+                // 1-1's third area is its big boss: the team reaches it and the game is closed.
+                string left = run.Play(GameRun.GuestLogin,
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click UI Root/Popups/320_StoryModeSelectPopup/00_NormalButton",
+                    "click " + World1 + "00_Region",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton",
+                    "frames 60",
+                    "click " + Hud + "21_AutoButton",
+                    "frames 1000",
+                    "click " + Hud + "21_AutoButton", "click " + Hud + "21_AutoButton", "screen");
+                // The first win's stars are forgotten, so that the resumed win's show.
+                account.dungeonStars.Remove(Dungeon1_1);
+                int gold = account.gold;
+
+                string screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, "frames 100", "screen",
+                    "click " + Hud + "21_AutoButton", "frames 3000", "screen");
+
+                Assert.Contains(Hud + "01_TileInfo/01_AreaCurrent = 3", left);
+                // The boss comes back with its gauge at its saved HP.
+                Assert.Contains("UI Root/HealthGauge/Creature_RedTeam_", left);
+                string resumed = screen.Substring(0, screen.IndexOf("UI Root/DungeonText"));
+                Assert.Equal(Gauges(left), Gauges(resumed));
+                // Won: CLEAR_DUNGEON ends the run and the result shows its gold and stars.
+                Assert.Null(account.playingDungeon);
+                int stars = account.dungeonStars[Dungeon1_1];
+                Assert.Contains(Hud + "112_Popup_Result_Normal/05_AcquireGold = " + (account.gold - gold), screen);
+                Assert.Equal(stars, Lines(screen).Count(line => line.StartsWith("button " + Hud + "112_Popup_Result_Normal/15_ResultStar/")));
+            }
+        }
+
+        [Fact]
         public void ADeclinedOrLostStoryBattleIsNotOfferedAgain()
         {
             using (var run = new GameRun())
