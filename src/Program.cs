@@ -53,14 +53,19 @@ public static class Program
     {
         GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
         foreach (Transform root in scene.transform)
-            UnityEngine.Object.Instantiate(root.gameObject).name = root.name;
+        {
+            GameObject made = UnityEngine.Object.Instantiate(root.gameObject);
+            made.name = root.name;
+            // The battle's processor is in its place in the scene: its Start, which initializes
+            // DungeonUI, runs before the Starts of the UI below it.
+            if (made.name == "DungeonProcessor")
+                made.AddComponent(DungeonProcessorOf(GSingleton<StorageDungeon>.instance.dungeonProcessorType));
+        }
 
         if (name == SceneList.Logo.ToString())
             SceneChanger.ChangeSceneDirect(SceneList.Title);
         else if (name == SceneList.Prologue.ToString())
             LoginManager.ConnectGameServer();
-        if (name == SceneList.Dungeon.ToString())
-            GameObject.Find("DungeonProcessor").AddComponent(DungeonProcessorOf(GSingleton<StorageDungeon>.instance.dungeonProcessorType));
     }
 
     /// <summary>

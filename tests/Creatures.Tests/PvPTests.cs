@@ -132,7 +132,7 @@ namespace Creatures.Tests
         }
 
         /// <summary>
-        /// A record's replay plays the duel's commands again, at four times the speed, to the same
+        /// A record's replay, paused and let go, plays the duel's commands again, at four times the speed, to the same
         /// end, then offers to watch it again; leaving goes back to the records. Shared to the
         /// guild, the duel's replay kept by the server plays from the guild chat to the same end.
         /// </summary>
@@ -146,6 +146,7 @@ namespace Creatures.Tests
                     "click UI Root/LayoutRoot/Views/061_GuildMain/12_CreateGuildButton", "click " + Popup + "03_DoneButton",
                     PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen");
                 string replay = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "08_ReplayButton",
+                    "frames 30", "click " + Dungeon + "24_PauseToggle", "frames 3000", "screen", "click " + Dungeon + "24_PauseToggle",
                     "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 3000", "screen",
                     "click " + Dungeon + "117_Popup_Result_Replay/02_CancelButton", "screen");
                 string chat = "UI Root/LayoutRoot/ChattingView/";
@@ -153,7 +154,11 @@ namespace Creatures.Tests
                     "click " + chat + "OpenChat", "click " + chat + "12_GuildChatButton", "screen",
                     "click " + chat + "03_GuildChattingList/ChattingSimpleInfo(Clone)/02_ReplayMe/04_ReplayButton", "frames 6000", "screen");
 
-                string replayEnd = replay.Substring(0, replay.IndexOf("117_Popup_Result_Replay/02_CancelButton"));
+                // The first tap pauses the replay: it stands still until the second.
+                string paused = replay.Substring(0, replay.IndexOf("\n", replay.IndexOf(Dungeon + "24_PauseToggle")));
+                Assert.EndsWith(Dungeon + "24_PauseToggle = false", paused);
+                Assert.DoesNotContain("117_Popup_Result_Replay", paused);
+                string replayEnd = replay.Substring(paused.Length, replay.IndexOf("117_Popup_Result_Replay/02_CancelButton") - paused.Length);
                 Assert.Contains(Dungeon + "23_SpeedButton/Label = [eed4b2]x[ffffff]4", replayEnd);
                 Assert.NotEmpty(HealthAtEnd(duel));
                 Assert.Equal(HealthAtEnd(duel), HealthAtEnd(replayEnd));
