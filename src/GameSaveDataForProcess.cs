@@ -5,8 +5,9 @@ using Creatures;
 
 /// <summary>
 /// The save file of a story dungeon in progress; while it exists the game offers to continue the
-/// dungeon (StorageDungeon.IsHaveSaveData). It holds the dungeon entered (StorageDungeon) and how far
-/// the battle has come (GameData); loading it makes them the current ones again.
+/// dungeon (StorageDungeon.IsHaveSaveData). It holds the dungeon entered (StorageDungeon, with the buffs
+/// bought for it, which a resumed battle applies again) and how far the battle has come (GameData);
+/// loading it makes them the current ones again.
 /// </summary>
 public class GameSaveDataForProcess : GAMEDATA_FILE
 {
@@ -44,7 +45,7 @@ public class GameSaveDataForProcess : GAMEDATA_FILE
         {
             binWriter.Write(value);
         }
-        foreach (List<int> list in new List<int>[] { storage.currentAreaList, storage.droppedCreatureList, storage.droppedItemList })
+        foreach (List<int> list in new List<int>[] { storage.currentAreaList, storage.droppedCreatureList, storage.droppedItemList, storage.userBuffList })
         {
             binWriter.Write(list.Count);
             list.ForEach(binWriter.Write);
@@ -70,6 +71,7 @@ public class GameSaveDataForProcess : GAMEDATA_FILE
         storage.currentAreaList = ReadList(binReader);
         storage.droppedCreatureList = ReadList(binReader);
         storage.droppedItemList = ReadList(binReader);
+        storage.userBuffList = ReadList(binReader);
         return true;
     }
 

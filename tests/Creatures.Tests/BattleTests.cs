@@ -201,12 +201,14 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 GameServer.Account account = PastTheFirstWorld(run);
-                // 1-1's third area is its big boss: the team reaches it and the game is closed.
+                // With an attack buff bought, 1-1's third area is its big boss: the team reaches
+                // it and the game is closed.
                 string left = run.Play(GameRun.GuestLogin,
                     "click " + Main + "31_StoryDungeonButton",
                     "click UI Root/Popups/320_StoryModeSelectPopup/00_NormalButton",
                     "click " + World1 + "00_Region",
                     "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "05_UserBuffGroup/01_Buff",
                     "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton",
                     "frames 60",
                     "click " + Hud + "21_AutoButton",
