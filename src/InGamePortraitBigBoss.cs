@@ -21,11 +21,15 @@ public class InGamePortraitBigBoss : MonoBehaviour
 	public void UpdateRaidDamageGrade()
 	{
 		int hp = GameHandler.data.redTeamCreatures.Count > 0 ? GameHandler.data.redTeamCreatures[0].GetCreatureHp() : 0;
-		GetComponentInChildren<UILabel>().text = ((_maxHp - hp) * 10 / _maxHp).ToString();
+		GetComponentsInChildren<UILabel>(true)[0].text = ((_maxHp - hp) * 10 / _maxHp).ToString();
 	}
 
+	/// <summary>
+	/// The gauge follows the boss also while the portrait is hidden: a boss appears (and a resumed
+	/// one comes back) before its portrait is shown.
+	/// </summary>
 	public void UpdateBossPortraitGauge(int hp)
 	{
-		GetComponentInChildren<UISlider>().value = (float)hp / _maxHp;
+		GetComponentsInChildren<UISlider>(true)[0].value = (float)hp / _maxHp;
 	}
 }
