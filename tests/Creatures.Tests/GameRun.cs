@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -15,6 +16,8 @@ namespace Creatures.Tests
     {
         public const string GuestLogin = "click UI Root/LoginBoxDefault/GuestLogin";
         public const string ConfirmPopup = "click UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/03_DoneButton";
+        public const string TutorialButton = "click UI Root/TutorialUI(Clone)/Button";
+        public const string MainTab = "click UI Root/LayoutRoot/ContentsTabView/001_MainButton";
 
         public readonly GameServer.Server server = new GameServer.Server(0, "1.17.0");
         /// <summary>
@@ -67,22 +70,23 @@ namespace Creatures.Tests
         }
 
         /// <summary>
-        /// A new guest's first lobby, past the day's attendance and welcome rewards that it opens
-        /// with.
+        /// The day's attendance and welcome rewards that a new guest's first lobby opens with.
+        /// </summary>
+        public static readonly string[] Welcome =
+        {
+            "click UI Root/Popups/070_DailyRewardPopup/03_DoneButton",
+            "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+            "click UI Root/Popups/404_NewUserDailyRewardpopup/99_CancelButton",
+            "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
+        };
+
+        /// <summary>
+        /// A new guest's first lobby, past the welcome and its tutorials: the first (FirstContents)
+        /// leads to the shop, back in the lobby the next (TutorialContinue) leads there again.
         /// </summary>
         public string PlayInLobby(params string[] commands)
         {
-            string[] welcome =
-            {
-                "click UI Root/Popups/070_DailyRewardPopup/03_DoneButton",
-                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
-                "click UI Root/Popups/404_NewUserDailyRewardpopup/99_CancelButton",
-                "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton",
-            };
-            string[] all = new string[welcome.Length + commands.Length];
-            welcome.CopyTo(all, 0);
-            commands.CopyTo(all, welcome.Length);
-            return PlayFromNewGuest(all);
+            return PlayFromNewGuest(Welcome.Concat(new[] { TutorialButton, MainTab, TutorialButton, MainTab }).Concat(commands).ToArray());
         }
 
         public string Play(params string[] commands)

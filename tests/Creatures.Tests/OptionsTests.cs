@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Xunit;
@@ -52,6 +53,29 @@ namespace Creatures.Tests
         }
 
         /// <summary>
+        /// A new guest's first lobby runs the first tutorial (FirstContents): its arrow leads to the
+        /// shop and clears it (CLEAR_TUTORIAL); meanwhile the back key does not quit. The next
+        /// start's lobby runs the one after it (TutorialContinue) instead.
+        /// </summary>
+        [Fact]
+        public void TheFirstLobbyTutorialLeadsToTheShopAndRunsOnce()
+        {
+            using (var run = new GameRun())
+            {
+                const string Begin = "TutorialHelpText/01_HelpTextLabel = Welcome! Tap Shop to draw your first spirits.";
+                string first = run.PlayFromNewGuest(GameRun.Welcome.Concat(new[] { "screen", "back", "screen", GameRun.TutorialButton, "screen" }).ToArray());
+                string again = run.Play(GameRun.GuestLogin, "screen");
+
+                Assert.Contains(Begin, first);
+                Assert.DoesNotContain("Quit the game?", first);
+                Assert.Contains("button UI Root/LayoutRoot/Views/041_ShopItemView/01_GambleShopButton", first);
+                Assert.Equal(new[] { (int)TutorialNo.FirstContents }, run.server.commands.AccountOf(1001).clearedTutorials);
+                Assert.DoesNotContain(Begin, again);
+                Assert.Contains("TutorialHelpText/01_HelpTextLabel = There is more to learn: tap where the arrow points.", again);
+            }
+        }
+
+        /// <summary>
         /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
         /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
         /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.
@@ -65,7 +89,7 @@ namespace Creatures.Tests
                 const string HelpText = "label UI Root/TutorialUI(Clone)/TutorialHelpText/01_HelpTextLabel = Your team is ready: tap Story to enter your first dungeon.";
                 string first = run.PlayInLobby("screen");
                 GameServer.Account account = run.server.commands.AccountOf(1001);
-                account.clearedTutorials.AddRange(new[] { 2, 3, 4, 5 });
+                account.clearedTutorials.AddRange(new[] { 3, 4, 5 });
                 string pass = "click UI Root/TutorialPass";
                 string passed = run.Play(pass, pass, pass, pass, pass, "screen", GameRun.ConfirmPopup, GameRun.GuestLogin, "screen");
                 string screen = run.Play(GameRun.GuestLogin, "screen", "back", "screen", "click UI Root/TutorialUI(Clone)/Button", "screen");
