@@ -1,8 +1,8 @@
 using Creatures;
 
 /// <summary>
-/// Result of a duel: the outcome, the gold, the ladder score and the CP won; its button goes
-/// back to the lobby.
+/// Result of a duel: the outcome, the gold, the ladder score and the CP won; its button leaves
+/// the arena server and goes back to the lobby.
 /// </summary>
 public class DungeonArenaResultPopup : PopupBase
 {
@@ -32,6 +32,6 @@ public class DungeonArenaResultPopup : PopupBase
     void OnClickExit()
     {
         GSingleton<StorageDungeon>.instance.dungeonResultState = DungeonResultState.MainView;
-        GameHandler.dungeonUI.GotoContentsScene();
+        GameHandler.dungeonUI.LeavePvPDungeon();
     }
 }

@@ -5,7 +5,7 @@ namespace Creatures
     /// <summary>
     /// Root of the contents scene's layout: it holds the frame parts that every view shares and,
     /// once the scene has woken, builds the shared-part pool and the view registry, which opens
-    /// view 1.
+    /// view 1, and drops the registry when the scene goes.
     /// </summary>
     public class LayoutRoot : MonoBehaviour
     {
@@ -42,6 +42,15 @@ namespace Creatures
             ContentsViewBase.InitializeAttachUI(attachUIParent);
             ContentsViewBase.InitializeViewBase(this);
             tabView.Initialize();
+        }
+
+        /// <summary>
+        /// The scene goes (a battle, a restart, a log out): the view registry goes with it, so the
+        /// next lobby builds it again.
+        /// </summary>
+        void OnDestroy()
+        {
+            ContentsViewBase.DestroyAllView();
         }
     }
 }

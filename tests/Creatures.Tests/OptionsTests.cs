@@ -34,7 +34,7 @@ namespace Creatures.Tests
 
         /// <summary>
         /// VNM shows the log-out button to a guest; logging out clears the device's saved account
-        /// and goes back to the title.
+        /// and goes back to the title, whose next sign-in brings the lobby back whole.
         /// </summary>
         [Fact]
         public void LoggingOutClearsTheSavedAccountAndShowsTheLoginBox()
@@ -49,6 +49,12 @@ namespace Creatures.Tests
                 Assert.Contains("button UI Root/LoginBoxDefault/GuestLogin", after);
                 Assert.DoesNotContain("081_OptionSettingView", after);
                 Assert.False(System.IO.File.Exists(System.IO.Path.Combine(run.saveFolder, "account.inf")));
+
+                // Signed in again in the same session, the lobby shows its main view alone.
+                screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, OpenMenu, OpenOptions, "click " + Options + "15_Logout", GameRun.ConfirmPopup,
+                    GameRun.GuestLogin, GameRun.ConfirmPopup, "screen");
+                Assert.Contains("UI Root/LayoutRoot/Views/001_MainUIView/04_NickName = Guest", screen);
+                Assert.DoesNotContain("UI Root/LayoutRoot/Views/031_Creature", screen);
             }
         }
 

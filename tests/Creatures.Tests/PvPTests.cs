@@ -124,6 +124,28 @@ namespace Creatures.Tests
         }
     
         /// <summary>
+        /// After a duel's result the next search of the same session reaches its duel too: the
+        /// result's exit has left the arena server, and the next match logs in there again.
+        /// </summary>
+        [Fact]
+        public void ASecondMatchInTheSameSessionReachesItsDuel()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = NewPlayerAtPvPRank(run);
+                int battlePoints = account.battlePoint;
+                // Auto, once on, stays on for the next duel.
+                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton",
+                    Search, Duel, "frames 3000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen");
+
+                Assert.Equal(2, account.win + account.lose);
+                Assert.Equal(battlePoints - 2, account.battlePoint);
+                Assert.Equal(2, Regex.Matches(screen, Dungeon + "115_Popup_Result_PvP/01_Result = ").Count);
+                Assert.Contains(Home + "05_WinAndLose = [9ad5ff]" + account.win + "[ffffff]/[ffa6a6]" + account.lose, screen);
+            }
+        }
+
+        /// <summary>
         /// The creatures' health lines of the screen's last battle frame.
         /// </summary>
         static string[] HealthAtEnd(string screen)
