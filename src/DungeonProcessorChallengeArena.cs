@@ -32,6 +32,8 @@ public class DungeonProcessorChallengeArena : DungeonProcessor
 	protected override System.Collections.IEnumerator LoadingGameCoroutine()
 	{
  		/// PlayerCreature Create.
+		// The run's team is the arena deck.
+		GSingleton<StorageUser>.instance.ChangeToArenaDeck();
  		GameHandler.creature.CreatePlayerCreatureInGame();		
 		yield return new UnityEngine.WaitForSeconds(GameHandler.direction.creatureValue._appearTime);
 

@@ -773,6 +773,19 @@ namespace Creatures
             }
         }
 
+        /// <summary>
+        /// The arena deck (arenaDeckInfoList) becomes the custom deck and the current one: the team
+        /// of an arena run. The next load of the creatures makes the selected deck current again.
+        /// </summary>
+        public void ChangeToArenaDeck()
+        {
+            for (int i = 0; i < 4; ++i)
+            {
+                customFormationDeck.SetFormationDeck(GetCreatureDataAsNo(i < arenaDeckInfoList.Count ? arenaDeckInfoList[i] : 0), (Formation)i);
+            }
+            FormationDeck.ChangeCurrentDeck(customFormationDeck);
+        }
+
         private IEnumerable<Dictionary<int, ItemData>> ItemInventories()
         {
             yield return invenItemWeapon;

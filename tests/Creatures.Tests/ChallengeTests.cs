@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 using Xunit;
 
 namespace Creatures.Tests
@@ -115,9 +117,13 @@ namespace Creatures.Tests
                 string screen = run.Play(GameRun.GuestLogin, "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton",
                     "click " + Arena + "01_DeckButton", inventory + "0_Portrait", slot + "10_Slot", inventory + "1_Portrait", slot + "11_Slot", "screen", GameRun.ConfirmPopup,
                     inventory + "2_Portrait", slot + "11_Slot", "click " + DeckPopup + "02_DoneButton",
-                    "click " + Arena + "04_StartButton", "frames 100", "click UI Root/DungeonUI/21_AutoButton", "frames 12000", "screen",
-                    "click UI Root/DungeonUI/118_Popup_Result_ChallengeArena/08_MainButton", "frames 100", "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton", "screen");
+                    "click " + Arena + "04_StartButton", "frames 100", "screen", "click UI Root/DungeonUI/21_AutoButton", "frames 12000", "screen",
+                    "click UI Root/DungeonUI/118_Popup_Result_ChallengeArena/08_MainButton", "frames 100", "screen", "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton", "screen");
 
+                // The run's team is the arena deck's two creatures; back in the lobby its own four.
+                string battle = screen.Substring(screen.IndexOf("04_StartButton"));
+                Assert.Equal(2, Regex.Matches(battle.Substring(0, battle.IndexOf("21_AutoButton")), @"Creature_BlueTeam_\d+_\d+_HealthGauge/HP").Count);
+                Assert.Contains("UI Root/LayoutRoot/CreatureFormationView/03_Joker/02_Level", screen.Substring(screen.IndexOf("08_MainButton")));
                 Assert.Contains(Popup + "02_Message = The same creature cannot be in the team twice.", screen);
                 string result = "UI Root/DungeonUI/118_Popup_Result_ChallengeArena/";
                 Assert.Contains(result + "01_AcquireGold = 5500", screen);
