@@ -106,6 +106,8 @@ namespace Creatures
             // the real rank.
             SetDataListWithRefresh(ResponsePacketType.RankingSimpleInfo, rankingDataList);
             SetSimpleInfoFunc(RequestUserInfo);
+            // The player's own best run comes with the list, as with the arena's info.
+            GSingleton<StorageUser>.instance.SetChallengeArenaData(msg);
             SetMyRankingInfo(msg.my_ranking);
         }
 

@@ -154,6 +154,7 @@ namespace creatures
 		public const int creature_listFieldID = 132;
 		public const int item_listFieldID = 133;
 		public const int guild_member_listFieldID = 134;
+		public const int received_challenge_wave_rewardsFieldID = 135;
 		/// <summary>
 		/// Field 32 (the changed deck) is sent by the server but read by no part of this client;
 		/// its id is kept so that no other field takes it.
@@ -433,6 +434,12 @@ namespace creatures
 		/// </summary>
 		public List<OneLineUserInfo> guild_member_list { get; set; }
 
+		/// <summary>
+		/// The arena's wave rewards (508_ChallengeWaveReward no) the player has received, with the
+		/// arena info (GET_CHALLENGE_ARENA_INFO, GET_RANKING_CHALLENGE_ARENA).
+		/// </summary>
+		public List<int> received_challenge_wave_rewards { get; set; }
+
 		public Response()
 		{
 			server_notice = new List<ServerNotice>();
@@ -476,6 +483,7 @@ namespace creatures
 			item_list = new List<Item>();
 			guild_list = new List<GuildInfo>();
 			guild_member_list = new List<OneLineUserInfo>();
+			received_challenge_wave_rewards = new List<int>();
 		}
 
 		public static Response Deserialize(Stream stream)
@@ -948,6 +956,9 @@ namespace creatures
 						continue;
 					case guild_member_listFieldID:
 						instance.guild_member_list.Add(OneLineUserInfo.DeserializeLengthDelimited(stream));
+						continue;
+					case received_challenge_wave_rewardsFieldID:
+						instance.received_challenge_wave_rewards.Add((int)ProtocolParser.ReadUInt64(stream));
 						continue;
 
 					default:
@@ -1552,6 +1563,11 @@ namespace creatures
 			{
 				ProtocolParser.WriteKey(stream, new Key(guild_member_listFieldID, Wire.LengthDelimited));
 				OneLineUserInfo.SerializeLengthDelimited(stream, item);
+			}
+			foreach (int item in instance.received_challenge_wave_rewards ?? new List<int>())
+			{
+				ProtocolParser.WriteKey(stream, new Key(received_challenge_wave_rewardsFieldID, Wire.Varint));
+				ProtocolParser.WriteUInt64(stream, (ulong)item);
 			}
 		}
 

@@ -477,8 +477,8 @@ namespace Creatures
 
         /// <summary>
         /// Stores the challenge arena reply: the ranking list, the player's ranking, and the
-        /// player's own best wave, kills and score when the list holds the player; with them the
-        /// arena's region, dungeon and day.
+        /// player's own best wave, kills and score when the list holds the player, and the wave
+        /// rewards received; with them the arena's region, dungeon and day.
         /// </summary>
         public void SetChallengeArenaData(Response msg)
         {
@@ -487,6 +487,8 @@ namespace Creatures
             arenaRegionTableIndex = TableInitData.GetStartChallengeArenaRegionNo(1);
             arenaDungeonNo = TableRegion.GetStartDungeonNo(arenaRegionTableIndex);
             arenaDayOfWeek = (int)System.DateTime.Now.DayOfWeek;
+            arenaRewardIndexList.Clear();
+            arenaRewardIndexList.AddRange(msg.received_challenge_wave_rewards);
             arenaRankingList.Clear();
             foreach (Response.ChallengeArenaRankInfo info in msg.challenge_rank_list)
             {

@@ -162,6 +162,19 @@ namespace Creatures.Tests
                 Assert.Equal(gold + 1000, account.gold);
                 Assert.Contains("button " + row + "0_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
                 Assert.Contains("button " + row + "1_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+
+                // After a restart the leaderboard's arena tab shows the best run before the arena is
+                // opened, and the received reward is still received.
+                string arenaRanking = "UI Root/LayoutRoot/Views/123_RankingArenaListView/20_Arena/";
+                screen = run.Play(GameRun.GuestLogin, "click " + Main + "11_BtnMenu", "click " + Main + "15_MenuBox/01_Cells/07_BtnRanking",
+                    "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/03_Tab", "screen", "click UI Root/LayoutRoot/ContentsTabView/001_MainButton",
+                    "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton", "click " + Arena + "03_RewardButton", "click " + rewards + "03_Btn_WaveReward",
+                    "click " + row + "0_PurchaseEventRewardSimpleInfo/10_Button_Receive", "screen");
+                Assert.Contains(arenaRanking + "00_Score = 900", screen);
+                Assert.Contains(arenaRanking + "02_Wave = 5", screen);
+                Assert.Contains("button " + row + "0_PurchaseEventRewardSimpleInfo/10_Button_Receive (disabled)", screen);
+                Assert.DoesNotContain("kInsufficientCount", screen);
+                Assert.Equal(gold + 1000, account.gold);
             }
         }
 
