@@ -246,5 +246,25 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Main + "16_SpecialBox", reopened);
             }
         }
+
+        /// <summary>
+        /// The recommend button says so below its rank (101_InitData: 3); at it, the recommend
+        /// popup opens with its nickname input and send button.
+        /// </summary>
+        [Fact]
+        public void TheRecommendPopupOpensAtItsRank()
+        {
+            using (var run = new GameRun())
+            {
+                string recommend = "click " + Main + "15_MenuBox/01_Cells/06_BtnRecommend";
+                string locked = run.PlayInLobby("click " + Main + "11_BtnMenu", recommend, "screen");
+                run.server.commands.AccountOf(1001).rank = 3;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "11_BtnMenu", recommend, "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = Recommending opens at a higher rank.", locked);
+                Assert.Contains("input " + Popups + "401_RecommendEventPopup/01_NickNameInput", screen);
+                Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);
+            }
+        }
     }
 }
