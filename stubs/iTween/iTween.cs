@@ -1,4 +1,4 @@
-// Stand-in for the iTween tween library: a tween ends on the first frame after the call, setting its end value, then calling its onupdate and oncomplete methods by name.
+// Stand-in for the iTween tween library: a tween waits its "delay", runs its "time" (in game time, as its callers set them; a ValueTo calls its onupdate method with the value as it goes, linearly), then sets its end value and calls its onupdate and oncomplete methods by name.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,6 +18,7 @@ public class iTween : MonoBehaviour
 
     string _method;
     Hashtable _args;
+    float _elapsed;
 
     /// <summary>Arguments as name, value pairs; names are matched without regard to case.</summary>
     public static Hashtable Hash(params object[] args)
@@ -107,6 +108,18 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
+        _elapsed += Time.deltaTime;
+        float running = _elapsed - Seconds("delay");
+        if (running < 0f)
+            return;
+        float time = Seconds("time");
+        if (running < time)
+        {
+            if (_method == "ValueTo" && _args["onupdate"] is string onUpdating && _args["from"] is float from && _args["to"] is float to)
+                Send(_args["onupdatetarget"] as GameObject ?? gameObject, onUpdating, new object[] { from + (to - from) * running / time });
+            return;
+        }
+
         Destroy(this);
         Transform transform = gameObject.transform;
         bool isLocal = _args["islocal"] is bool local && local;
@@ -121,6 +134,12 @@ public class iTween : MonoBehaviour
             Send(_args["onupdatetarget"] as GameObject ?? gameObject, onUpdate, _method == "ValueTo" ? new object[] { _args["to"] } : new object[0]);
         if (_args["oncomplete"] is string onComplete)
             Send(_args["oncompletetarget"] as GameObject ?? gameObject, onComplete, _args.ContainsKey("oncompleteparams") ? new object[] { _args["oncompleteparams"] } : new object[0]);
+    }
+
+    /// <summary>A time argument in seconds; 0 when the caller set none.</summary>
+    float Seconds(string name)
+    {
+        return _args.ContainsKey(name) ? Convert.ToSingle(_args[name]) : 0f;
     }
 
     static System.Collections.Generic.List<iTween> Tweens(GameObject target)

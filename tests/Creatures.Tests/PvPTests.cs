@@ -107,12 +107,15 @@ namespace Creatures.Tests
                 GameServer.Account account = NewPlayerAtPvPRank(run);
                 int battlePoints = account.battlePoint;
                 string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, "screen", "click UI Root/LayoutRoot/Views/055_PvpSelectDeckView/11_ReadyButton",
-                    "click " + Dungeon + "34_PvPMacroButton", "screen", "click " + Dungeon + "134_Popup_PvPMacro/01_MacroList/00_Greeting",
+                    "click " + Dungeon + "34_PvPMacroButton", "screen", "click " + Dungeon + "134_Popup_PvPMacro/01_MacroList/00_Greeting", "screen",
                     "click " + Dungeon + "21_AutoButton", "frames 3000", "screen",
                     "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen", "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/04_Tab", "screen");
 
                 Assert.Contains("055_PvpSelectDeckView/12_EnemyLadder/05_RankValue = 1", screen);
                 Assert.Contains("134_Popup_PvPMacro/01_MacroList/00_Greeting/00_Label", screen);
+                // The bubble shows, and fades after its two seconds.
+                Assert.Contains(Dungeon + "35_PvPMacroBoxPlayer = ", screen);
+                Assert.DoesNotContain("35_PvPMacroBoxPlayer", screen.Substring(screen.IndexOf("115_Popup_Result_PvP")));
                 string result = account.win == 1 ? "Victory" : "Defeat";
                 Assert.Equal(1, account.win + account.lose);
                 Assert.Equal(battlePoints - 1, account.battlePoint);
