@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: PvP on the game server (matching, records, daily win quest, replays shared to the guild) and the arena server's duel commands.
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 using creatures;
 using Creatures;
@@ -24,6 +25,10 @@ namespace GameServer
         /// </summary>
         readonly Dictionary<long, Response.DuelSnapshot> _replays = new Dictionary<long, Response.DuelSnapshot>();
         long _lastDuelId;
+        /// <summary>
+        /// How long a ranked search waits for its opponent; meanwhile it can be called off.
+        /// </summary>
+        const int MatchWaitMilliseconds = 2000;
 
         /// <summary>
         /// Notifies that follow a command's reply, sent by Session right after the reply.
@@ -50,7 +55,8 @@ namespace GameServer
         /// Matches the player with the stand-in's opponent: for a friendly match the friend's
         /// deck (user_id: a friend, kNoFriend, who is online, kFriendNotConnected), for a tutorial
         /// match a level 1 bot, else the other account with a deck whose ladder score is nearest,
-        /// or a bot at the player's leader's level.
+        /// or a bot at the player's leader's level. Friendly and tutorial matches are made at once, a
+        /// ranked one after MatchWaitMilliseconds, unless CANCEL_MATCHING came first.
         /// </summary>
         [Command(C2S_Command.REQUEST_MATCH)]
         void RequestMatch(Session session, Request request, Response response)
@@ -84,7 +90,7 @@ namespace GameServer
             duel.playerInfo = Dueler(account);
             duel.opponentInfo = opponent != null ? Dueler(opponent) : Duel.BotDueler(request.tutorial_match ? 1 : deckCreatures[0].level, account.league);
             _duels[account.userId] = duel;
-            AfterReply(() =>
+            Action match = () =>
             {
                 if (duel.isOver || _duels[account.userId] != duel) return;
                 duel.isMatched = true;
@@ -92,7 +98,11 @@ namespace GameServer
                 var notify = new Response();
                 notify.arena_server_info = ServerInfo(session);
                 session.Notify(S2C_Command.NOTIFY_SUCCEED_MATCHING, notify);
-            });
+            };
+            if (request.friendly_match || request.tutorial_match)
+                AfterReply(match);
+            else
+                AfterReply(() => Task.Delay(MatchWaitMilliseconds).ContinueWith(_ => { lock (this) match(); }));
         }
 
         /// <summary>

@@ -127,6 +127,31 @@ namespace Creatures.Tests
         }
     
         /// <summary>
+        /// Once the PvP tutorials are done a search is ranked: its popup offers the cancel, and the
+        /// stand-in takes a while to match, so the search is called off (CANCEL_MATCHING) before it,
+        /// with the battle point kept.
+        /// </summary>
+        [Fact]
+        public void ARankedSearchIsCalledOffBeforeItsMatch()
+        {
+            using (var run = new GameRun())
+            {
+                GameServer.Account account = NewPlayerAtPvPRank(run);
+                account.clearedTutorials.AddRange(new[] { (int)TutorialNo.FirstPvP, (int)TutorialNo.FirstPvPEnd });
+                int battlePoints = account.battlePoint;
+                string searchPopup = "UI Root/Popups/002_SearchPopup/";
+                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, "screen", "click " + searchPopup + "99_CancelButton", "frames 150", "screen");
+
+                Assert.Contains("button " + searchPopup + "99_CancelButton\n", screen);
+                Assert.Contains(searchPopup + "02_PopupText = Looking for an opponent of your league...", screen);
+                // Called off, the search popup closes: the second screen has none.
+                Assert.Single(Regex.Matches(screen, "button " + searchPopup + "99_CancelButton"));
+                Assert.DoesNotContain("055_PvpSelectDeckView", screen);
+                Assert.Equal(battlePoints, account.battlePoint);
+            }
+        }
+
+        /// <summary>
         /// After a duel's result the next search of the same session reaches its duel too: the
         /// result's exit has left the arena server, and the next match logs in there again.
         /// </summary>
