@@ -11,8 +11,8 @@ namespace Creatures
 
 		void OnClick() 
 		{
-			// Counts clicks only in the editor or when connected to the develope server.
-			if (Application.isEditor == false && CreaturesConfig._connectTarget != ConnectTarget.develope)
+			// Counts clicks only in the editor or when connected to the local server.
+			if (Application.isEditor == false && CreaturesConfig._connectTarget != ConnectTarget.Local)
 			{
 				return;
 			}

@@ -79,7 +79,6 @@ namespace Creatures.Tests
         /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
         /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
         /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.
-        /// Five taps on the title's cheat (the develope server's) skip the tutorials for that start.
         /// </summary>
         [Fact]
         public void TheEnterDungeonTutorialLeadsToTheStoryAndRunsOnce()
@@ -90,14 +89,10 @@ namespace Creatures.Tests
                 string first = run.PlayInLobby("screen");
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 account.clearedTutorials.AddRange(new[] { 3, 4, 5 });
-                string pass = "click UI Root/TutorialPass";
-                string passed = run.Play(pass, pass, pass, pass, pass, "screen", GameRun.ConfirmPopup, GameRun.GuestLogin, "screen");
                 string screen = run.Play(GameRun.GuestLogin, "screen", "back", "screen", "click UI Root/TutorialUI(Clone)/Button", "screen");
                 string again = run.Play(GameRun.GuestLogin, "screen");
 
                 Assert.DoesNotContain(HelpText, first);
-                Assert.Contains("01_Title = Cheat Warning", passed);
-                Assert.DoesNotContain(HelpText, passed);
                 Assert.Contains(HelpText, screen);
                 Assert.DoesNotContain("Quit the game?", screen);
                 Assert.Contains("label UI Root/LayoutRoot/ContentsFrame/01_Title/01_Title = World Map", screen);
