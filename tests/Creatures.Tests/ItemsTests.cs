@@ -181,7 +181,7 @@ namespace Creatures.Tests
                 const string FirstCreature = "click UI Root/LayoutRoot/Views/031_Creature/01_InventoryPos/01_CreatureInventory/01_Grid/000_Portrait";
                 account.gem = 5;
                 string lacking = run.Play(GameRun.GuestLogin, Inventory, FirstCreature, WornSword, PopupButton("04_UnequipButton"), "screen");
-                Assert.Matches(@"00_SystemSmallPopup\(Clone\)/02_Message = Not enough (rubies|gems)", lacking);
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = Not enough rubies.", lacking);
                 Assert.Equal(account.items[0].item_id, account.creatures[0].equip_item_id_weapon);
 
                 account.gem = 50;

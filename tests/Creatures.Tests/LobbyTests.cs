@@ -96,11 +96,14 @@ namespace Creatures.Tests
             {
                 string screen = run.PlayInLobby(
                     "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
+                    "screen",
                     "back",
                     "screen");
 
-                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen);
-                Assert.DoesNotContain(SystemPopup, screen);
+                int back = screen.LastIndexOf("04_NickName = ");
+                Assert.Contains(Popups + "070_DailyRewardPopup", screen.Substring(0, back));
+                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen.Substring(back));
+                Assert.DoesNotContain(SystemPopup, screen.Substring(back));
             }
         }
 

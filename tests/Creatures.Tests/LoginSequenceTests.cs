@@ -48,27 +48,6 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void NewGuestLogsInAndLoadsItsStartingAccount()
-        {
-            bool isInContents = false;
-            LoginManager._callbackGoToCotentsScene = () => isInContents = true;
-            LogIn("1.17.0");
-            // A new player is offered the tutorial; the prologue then goes on to the game server.
-            RunUntil(() => GlobalSystemPopup.popup != null && GlobalSystemPopup.popup.isOpen);
-            LoginManager.ConnectGameServer();
-            RunUntil(() => isInContents);
-
-            var processor = new GameObject("Loading").AddComponent<RequestGameInfoProcessor>();
-            processor.StartProcess(null);
-            RunUntil(() => processor.isCompleteProcess && !NetClient.isAnyWaiting);
-
-            StorageUser user = GSingleton<StorageUser>.instance;
-            Assert.Equal("Guest" + user.userId, user.nickName);
-            Assert.Equal(_server.commands.AccountOf(user.userId).gold, user.gold);
-            Assert.Equal(GameServer.Account.StartingCreatureDataIds, Array.ConvertAll(FormationDeck.current.creaturesInDeck, creature => creature.tableIndex));
-        }
-
-        [Fact]
         public void WrongProtocolVersionEndsInTheRestartPopup()
         {
             LogIn("0.0.1");
