@@ -178,7 +178,7 @@ public static class Util
 		
 		public static bool ChangeAtlasGrayscale(UISprite baseSprite, string atlasPath, bool isGray = false)
 		{
-			string baseAtlasName = baseSprite.atlas == null ? string.Empty : baseSprite.atlas.name;
+			string baseAtlasName = baseSprite.atlas.name;
 			string[] tempAtlasNameList = baseAtlasName.Split('_');
 			if(string.Equals(tempAtlasNameList[tempAtlasNameList.Length-1], "grayscale", StringComparison.OrdinalIgnoreCase))
 			{

@@ -60,10 +60,6 @@ public class IOSStoreKitResult : Result
     public string ProductIdentifier;
     public InAppPurchaseState State;
 
-    public IOSStoreKitResult()
-    {
-    }
-
     public IOSStoreKitResult(Error error) : base(error)
     {
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Color32: a colour in bytes, convertible to and from Color.
+// Stand-in for Unity's UnityEngine.Color32: a colour in bytes, convertible to Color.
 namespace UnityEngine
 {
     public struct Color32
@@ -19,16 +19,6 @@ namespace UnityEngine
         public static implicit operator Color(Color32 c)
         {
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        static byte ToByte(float value)
-        {
-            return (byte)System.Math.Round(System.Math.Clamp(value, 0f, 1f) * 255f);
         }
     }
 }

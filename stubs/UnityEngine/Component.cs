@@ -45,11 +45,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public Component[] GetComponents(Type type)
         {
             return gameObject.GetComponents(type);

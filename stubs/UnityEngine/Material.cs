@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material, Shader, Texture, Texture2D, Sprite and Mesh: assets that only hold what scripts set on them.
+// Stand-in for Unity's Material, Shader, Texture, Texture2D and Sprite: assets that only hold what scripts set on them.
 namespace UnityEngine
 {
     public class Material : Object
@@ -24,10 +24,6 @@ namespace UnityEngine
     }
 
     public class Sprite : Object
-    {
-    }
-
-    public class Mesh : Object
     {
     }
 }

@@ -69,15 +69,5 @@ namespace UnityEngine
         {
             Player.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.methodName == methodName);
         }
-
-        public bool IsInvoking()
-        {
-            return Player.invokes.Exists(i => ReferenceEquals(i.owner, this));
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Player.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.methodName == methodName);
-        }
     }
 }

@@ -63,12 +63,6 @@ namespace UnityEngine
                 Player.destroyQueue.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if ((object)obj != null)
-                Player.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -86,14 +80,6 @@ namespace UnityEngine
             foreach (Object found in Player.FindAll(type))
                 return found;
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object obj in Player.FindAll(typeof(T)))
-                found.Add((T)obj);
-            return found.ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object

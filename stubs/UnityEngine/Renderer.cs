@@ -4,8 +4,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] _materials;
-
-        public bool enabled = true;
         public string sortingLayerName = "Default";
 
         public Material[] materials

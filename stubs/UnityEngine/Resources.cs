@@ -11,11 +11,6 @@ namespace UnityEngine
         internal static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
         static readonly Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));

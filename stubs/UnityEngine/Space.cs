@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 }

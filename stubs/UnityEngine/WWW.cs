@@ -64,11 +64,6 @@ namespace UnityEngine
             get { return _isDone ? _bytes : new byte[0]; }
         }
 
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); }
-        }
-
         /// <summary>A blank texture: images are not decoded headless.</summary>
         public Texture2D texture
         {

@@ -9,9 +9,6 @@ public class iTween : MonoBehaviour
     {
         easeInQuad,
         easeOutQuad,
-        easeInQuart,
-        easeOutQuart,
-        easeOutBack,
         easeInOutBounce,
         linear,
     }
