@@ -106,7 +106,8 @@ namespace Creatures.Tests
                 Assert.Contains(Upgrade + "11_ExpectExp = 120", screens);
                 Assert.Contains(Upgrade + "02_SimpleInfoPosition/20_ChangeLevelValue = 2/30", screens);
                 Assert.Contains(Upgrade + "02_SimpleInfoPosition/10_LevelValue = 2/30", screens);
-                Assert.Contains(Upgrade + "05_ExpLabel = 20/400", screens);
+                // 20 over level 2's 100, or 80 or 140 where the server rolled a great (x1.5) or super (x2) upgrade.
+                Assert.Matches(Regex.Escape(Upgrade) + "05_ExpLabel = (20|80|140)/400", screens);
                 int[] gold = Gold(screens);
                 Assert.Equal(gold[1] - 100, gold[2]);
             }
