@@ -79,12 +79,24 @@ namespace Creatures
 		}
 
 		/// <summary>
-		/// The borrowed friend creature joins on the first free tile of the player's row.
+		/// The borrowed friend creature joins once, on the first free tile of the player's row, in
+		/// the first deck slot that holds no living creature (an empty or a fallen one): its
+		/// portrait and its result slot. While every slot stands, it waits.
 		/// </summary>
 		public CreatureActivatior CreateFreindCreature()
 		{
 			CreatureData friend = GSingleton<StorageDungeon>.instance.friendCreature;
-			if (null == friend)
+			List<CreatureActivatior> team = GameHandler.data.GetPlayerTeamList();
+			if (null == friend || team.Exists(creature => creature.GetCreatureGameData().creatureType == CreatureType.Friend))
+			{
+				return null;
+			}
+			Formation formation = Formation.Leader;
+			while (formation < Formation.Max && team.Exists(creature => creature.GetCreatureGameData().formation == formation && creature.GetCreatureHp() > 0))
+			{
+				formation++;
+			}
+			if (formation == Formation.Max)
 			{
 				return null;
 			}
@@ -100,7 +112,7 @@ namespace Creatures
 				tileId++;
 			}
 			return CreateCreature(friend.creatureId, friend.tableIndex, tileId, friend.level, friend.skillLevel, friend.upgradePlus, friend.transLevel,
-				CreatureType.Friend, Formation.Max, GameHandler.data.playerTeam);
+				CreatureType.Friend, formation, GameHandler.data.playerTeam);
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ public class InGamePortrait : MonoBehaviour
 	public void SetPortrait(CreatureSkill skill)
 	{
 		creatureSkill = skill;
-		isDead = false;
+		LifeState(false, true);
 		UpdateSkillEnergyUI();
 	}
 

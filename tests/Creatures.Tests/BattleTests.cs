@@ -15,6 +15,7 @@ namespace Creatures.Tests
         const string Continue = Hud + "131_Popup_Continue/";
         const string PurchaseHelp = Hud + "135_Popup_PurchaseHelp/";
         const string SystemPopup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
         const int FirstUserId = 1001;
         const int Dungeon1_1 = 201000001;
         const int Dungeon1_2 = 201000002;
@@ -169,6 +170,31 @@ namespace Creatures.Tests
                 Assert.True(gold < account.gold);
                 Assert.Equal(actionPoints - 2 * 5, account.actionPoint);
                 Assert.NotNull(account.playingDungeon);
+            }
+        }
+
+        [Fact]
+        public void AHelperTakesAFallenCreaturesPlaceAndTheBattleIsWon()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "999_SupporterList/000_SupporterSimpleInfo/04_ButtonBackground",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine,
+                    "click " + Hud + "21_AutoButton",
+                    "frames 100", NextLine, NextLine,
+                    "frames 3000", "screen");
+
+                // The leader (creature 1 on tile 25) falls and the helper (creature 2) joins in
+                // its slot and on its tile; the leader's portrait taps again; the battle is won.
+                Assert.DoesNotContain("HealthGauge/Creature_BlueTeam_1_25_", screen);
+                Assert.Contains("label UI Root/HealthGauge/Creature_BlueTeam_2_25_HealthGauge/HP = ", screen);
+                Assert.Contains("button " + Hud + "06_UserLeader\n", screen);
+                Assert.Contains(Hud + "112_Popup_Result_Normal/05_AcquireGold = 200", screen);
+                Assert.Null(run.server.commands.AccountOf(FirstUserId).playingDungeon);
             }
         }
 
