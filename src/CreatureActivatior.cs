@@ -417,6 +417,12 @@ namespace Creatures
 			tileIds[1] = IsBigBoss() ? tileId + 1 : tileId;
 			tileIds[2] = IsBigBoss() ? tileId + GameHandler.data.tileXCount : tileId;
 			tileIds[3] = IsBigBoss() ? tileId + 1 + GameHandler.data.tileXCount : tileId;
+			// The name ends with the tile, which the creature's gauge shows a player.
+			name = name.Substring(0, name.LastIndexOf('_') + 1) + tileId;
+			if (null != GetCreatureHPGauge().healthGaugeObject)
+			{
+				GetCreatureHPGauge().healthGaugeObject.name = name + "_HealthGauge";
+			}
 		}
 
 		public bool IsMoveableSituation()

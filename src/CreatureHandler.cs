@@ -43,6 +43,9 @@ namespace Creatures
 		{
 			CreatureGameData gameData = creatureObject.GetComponent<CreatureGameData>();
 			gameData.baseTileId = tileId;
+			// The rig's root (Puppet2D's global control, with the sorting of its sprites) under the
+			// jump position, as the creature's prefab holds it.
+			new GameObject("Global_CTRL").transform.parent = creatureObject.transform.FindChild("creature_jump_position");
 			creatureObject.AddComponent<CreatureAbility>();
 			creatureObject.AddComponent<ItemAbility>();
 			CreatureActivatior creature = creatureObject.AddComponent<CreatureActivatior>();

@@ -163,6 +163,9 @@ namespace Creatures
 				GameObject tileObject = new GameObject("Tile_" + i);
 				tileObject.transform.parent = tileRoot.transform;
 				tileObject.transform.position = new Vector3(i % tileXCount, -(i / tileXCount), 0f);
+				// A press finds its tile by a ray (Util.Raycast.RayCastTagObject).
+				tileObject.tag = "Tile";
+				tileObject.AddComponent<BoxCollider>();
 				Tile tile = tileObject.AddComponent<Tile>();
 				tile._tileId = i;
 				_tiles.Add(tile);

@@ -1,4 +1,4 @@
-// NGUI's part of the Unity stand-in's screen and touch panel: the screen, click and type commands of Player's loop.
+// NGUI's part of the Unity stand-in's screen and touch panel: the screen, click and type commands of Player's loop (drag is Player's own).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +16,8 @@ public static class NGUIScreen
     /// Prints the active UI in hierarchy order, one line each: "label PATH = TEXT" (labels with
     /// text; a line break shows as \n), "input PATH = VALUE", "toggle PATH = true|false", and
     /// "button PATH" for an object a tap reaches, "button PATH (disabled)" when its UIButton is
-    /// not enabled.
+    /// not enabled; then "touch PATH" for each object with a collider that no tap reaches (what a
+    /// drag can press on or let go over, e.g. a battle's tiles).
     /// </summary>
     static void ShowScreen(string arguments)
     {
@@ -45,6 +46,9 @@ public static class NGUIScreen
                 if (isButton)
                     Player.Output.WriteLine("button " + PathOf(go) + (IsDisabled(go) ? " (disabled)" : ""));
             }
+            foreach (Collider collider in root.GetComponentsInChildren<Collider>(false))
+                if (collider.enabled && Array.TrueForAll(ComponentsOf<MonoBehaviour>(collider.gameObject), component => FindOnClick(component) == null))
+                    Player.Output.WriteLine("touch " + PathOf(collider.gameObject));
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider and BoxCollider: no physics runs headless.
+// Stand-in for Unity's Collider and BoxCollider: a box that Physics.Raycast hits; no other physics runs headless.
 namespace UnityEngine
 {
     public class Collider : Component

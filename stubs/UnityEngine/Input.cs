@@ -1,9 +1,13 @@
-// Stand-in for Unity's UnityEngine.Input and KeyCode: no touches or mouse; the touch panel's `back` presses Escape for one frame.
+// Stand-in for Unity's UnityEngine.Input and KeyCode: no touches; the touch panel's `back` presses Escape for one frame and its `drag` moves the mouse with the left button held (Player.Drag).
 namespace UnityEngine
 {
     public static class Input
     {
         internal static bool escape;
+        internal static Vector3 mouse;
+        internal static bool mouseHeld;
+        internal static bool mousePressed;
+        internal static bool mouseReleased;
 
         public static bool multiTouchEnabled { get; set; }
 
@@ -14,7 +18,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return mouse; }
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -29,17 +33,17 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && mouseHeld;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && mousePressed;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && mouseReleased;
         }
     }
 

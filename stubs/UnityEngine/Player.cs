@@ -96,6 +96,8 @@ namespace UnityEngine
             pendingLevel = null;
             Application.loadedLevelName = "";
             Input.escape = false;
+            Input.mouse = Vector3.zero;
+            Input.mouseHeld = false;
             QuitRequested = false;
             LastOpenedUrl = null;
         }
@@ -151,6 +153,8 @@ namespace UnityEngine
             if (pendingLevel != null)
                 LoadLevel();
             Input.escape = false;
+            Input.mousePressed = false;
+            Input.mouseReleased = false;
             Time.now += FrameStep * Time.timeScale;
             Time.unscaledNow += FrameStep;
         }
@@ -194,6 +198,8 @@ namespace UnityEngine
                 }
                 if (word == "back")
                     Input.escape = true;
+                else if (word == "drag")
+                    Drag(rest);
                 else if (Commands.TryGetValue(word, out Action<string> command))
                 {
                     try
@@ -216,6 +222,32 @@ namespace UnityEngine
                 if (behaviour.live && !behaviour.destroyed)
                     Call(behaviour, "OnApplicationQuit");
             Output.Flush();
+        }
+
+        /// <summary>
+        /// "drag FROM TO" (two paths, as FindByPath takes them; they may hold spaces): the left
+        /// button presses on FROM's position, holds there a frame, moves over TO's a frame and lets
+        /// go there. Screen points are world positions, as the Camera stand-in maps them.
+        /// </summary>
+        static void Drag(string paths)
+        {
+            for (int space = paths.IndexOf(' '); space >= 0; space = paths.IndexOf(' ', space + 1))
+            {
+                GameObject from = FindByPath(paths.Substring(0, space));
+                GameObject to = FindByPath(paths.Substring(space + 1));
+                if (from == null || to == null)
+                    continue;
+                Input.mouse = from.transform.position;
+                Input.mouseHeld = Input.mousePressed = true;
+                RunFrames(2);
+                Input.mouse = to.transform.position;
+                RunFrames(1);
+                Input.mouseHeld = false;
+                Input.mouseReleased = true;
+                RunFrames(1);
+                return;
+            }
+            Output.WriteLine("no such objects: " + paths);
         }
 
         static void RunUntilIdle()

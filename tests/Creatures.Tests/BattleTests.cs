@@ -199,6 +199,33 @@ namespace Creatures.Tests
         }
 
         [Fact]
+        public void ACreatureDraggedOntoATileMovesAttacksAndTheEnemyTakesItsTurn()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                    "screen",
+                    "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
+                    "frames 300", "screen");
+
+                string before = screen.Substring(0, screen.IndexOf("label UI Root/HealthGauge/", screen.IndexOf("touch TileRoot/")));
+                string after = screen.Substring(before.Length);
+                Assert.Contains("touch TileRoot/Tile_6\n", before);
+                // The fire spirit stands on tile 6 and hit the water spirit on tile 1; the enemy
+                // moved off tile 0 and struck back; the turn is the player's again.
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_1_6_HealthGauge/HP = 불꽃 정령 ", after);
+                Assert.Contains("UI Root/HealthGauge/Creature_RedTeam_2_1_HealthGauge/HP = 물의 정령 599/600", after);
+                Assert.DoesNotContain("Creature_RedTeam_1_0_", after);
+                Assert.DoesNotContain("불꽃 정령 300/300", after.Substring(0, after.IndexOf("RedTeam")));
+                Assert.Contains("UI Root/DungeonText = Your turn", after);
+            }
+        }
+
+        [Fact]
         public void AStoryBattleLeftInTheMiddleGoesOnAtTheNextStart()
         {
             using (var run = new GameRun())
