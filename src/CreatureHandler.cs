@@ -64,6 +64,10 @@ namespace Creatures
 			GameHandler.data.GetTeamList(team).Add(creature);
 			creature.GetItemAbility().Initialize();
 			creature.GetCreatureskill().Initialize();
+			if (team == GameHandler.data.playerTeam)
+			{
+				GameHandler.dungeonUI.SetUserCreaturePortrait();
+			}
 			return creature;
 		}
 

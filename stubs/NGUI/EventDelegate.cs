@@ -58,11 +58,14 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Appends, without checking for one already there, so adding the same handler twice runs it twice.
+    /// Appends the callback unless it is there already, as NGUI does: adding the same handler
+    /// twice runs it once.
     /// </summary>
     public static void Add(List<EventDelegate> list, Callback callback)
     {
-        list.Add(new EventDelegate(callback));
+        EventDelegate del = new EventDelegate(callback);
+        if (!list.Contains(del))
+            list.Add(del);
     }
 
     public static void Add(List<EventDelegate> list, EventDelegate del)

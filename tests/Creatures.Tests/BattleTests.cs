@@ -226,6 +226,33 @@ namespace Creatures.Tests
         }
 
         [Fact]
+        public void APortraitsSkillIsCastFromItsTooltipAndStrikesWithTheNextAttack()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                    "click " + Hud + "06_UserLeader",
+                    "screen",
+                    "click " + Hud + "20_SkillToolTip/03_UseButton",
+                    "click " + Hud + "06_UserLeader",
+                    "screen",
+                    "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
+                    "frames 300", "screen");
+
+                Assert.Contains(Hud + "20_SkillToolTip/01_Name = 불꽃 일격", screen);
+                Assert.Contains("button " + Hud + "20_SkillToolTip/03_UseButton\n", screen);
+                // Cast, the charge skill waits for the attack (its tooltip's use button is off
+                // meanwhile); the fire spirit's attack then hits for 8 rather than 1.
+                Assert.Contains("button " + Hud + "20_SkillToolTip/03_UseButton (disabled)", screen);
+                Assert.Contains("UI Root/HealthGauge/Creature_RedTeam_2_1_HealthGauge/HP = 물의 정령 592/600", screen);
+            }
+        }
+
+        [Fact]
         public void AStoryBattleLeftInTheMiddleGoesOnAtTheNextStart()
         {
             using (var run = new GameRun())
