@@ -2674,8 +2674,8 @@ namespace Creatures
                 {
                     if (actFormaion == _userPortraits[index].formation)
                     {
-                        // The click handler is added again on every call. Calling this more than
-                        // once stacks duplicate OnClickUserPortrait delegates.
+                        // EventDelegate.Add skips a handler already in the list, so a later call
+                        // adds none.
                         EventDelegate.Add(_userPortraits[index].GetComponent<UIButton>().onClick, OnClickUserPortrait);
                         activationForamtionList.Add(actFormaion);
                     }
