@@ -894,6 +894,22 @@ namespace Creatures
             }
         }
 
+        /// <summary>
+        /// A story dungeon's state by its mode's progress, a ruins dungeon's by its open rank (as
+        /// the dungeon list shows them); other dungeons are open.
+        /// </summary>
+        public DungeonState GetRegionDungeonState(int regionNo, int dungeonNo)
+        {
+            switch (TableRegion.GetType(regionNo))
+            {
+                case RegionType.Normal: return GetDungeonState(dungeonNo, lastNormalDungeonNo);
+                case RegionType.Hard: return GetDungeonState(dungeonNo, lastHardDungeonNo);
+                case RegionType.Hell: return GetDungeonState(dungeonNo, lastHellDungeonNo);
+                case RegionType.Ruins: return TableDungeon.GetDungeonOpenRank(dungeonNo) > rank ? DungeonState.Lock : DungeonState.New;
+            }
+            return DungeonState.New;
+        }
+
         private DungeonState GetDungeonState(int dungeonNo, int progressDungeonNo)
         {
             if (dungeonNo < progressDungeonNo)

@@ -148,8 +148,17 @@ public class WorldMaps : MonoBehaviour
         BackkeySetting();
     }
 
+    /// <summary>
+    /// A locked dungeon only shows a caution, as in the dungeon list.
+    /// </summary>
     private void SelectDungeon(int regionNo, int dungeonNo)
     {
+        if (DungeonState.Lock == GSingleton<StorageUser>.instance.GetRegionDungeonState(regionNo, dungeonNo))
+        {
+            GlobalSystemPopup.OpenPopup();
+            GlobalSystemPopup.SetPopup("Title_Caution", "kDungeonOver", false);
+            return;
+        }
         GSingleton<StorageDungeon>.instance.currentRegionNo = regionNo;
         GSingleton<StorageDungeon>.instance.currentDungeonNo = dungeonNo;
         OpenSupporterView();

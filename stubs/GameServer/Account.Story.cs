@@ -104,6 +104,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The furthest dungeon of a story mode open to play (the client's progress index): the
+        /// mode's first, or the one after the last clear.
+        /// </summary>
+        public int OpenProgress(RegionType mode)
+        {
+            int progress = Progress(mode);
+            return progress == 0 ? StartDungeonNo(mode) : progress + 1;
+        }
+
+        /// <summary>
         /// A story dungeon is open once cleared or when it follows the last clear of its mode; other
         /// dungeons are always open. Each needs its dungeonOpenRank.
         /// </summary>

@@ -20,9 +20,9 @@ namespace GameServer
             info.welcome_reward_days = account.WelcomeRewardDay();
             info.clear_tutorial = new List<int>(account.clearedTutorials);
 
-            info.dungeon_progress_index = account.Progress(RegionType.Normal);
-            info.hard_progress_index = account.Progress(RegionType.Hard);
-            info.hell_progress_index = account.Progress(RegionType.Hell);
+            info.dungeon_progress_index = account.OpenProgress(RegionType.Normal);
+            info.hard_progress_index = account.OpenProgress(RegionType.Hard);
+            info.hell_progress_index = account.OpenProgress(RegionType.Hell);
             info.star_progress = account.StarProgress();
             info.star_dungeon_ids = new List<int>(account.dungeonStars.Keys);
             info.star_count = new List<int>(account.dungeonStars.Values);

@@ -16,8 +16,8 @@ public static class NGUIScreen
     /// Prints the active UI in hierarchy order, one line each: "label PATH = TEXT" (labels with
     /// text; a line break shows as \n), "input PATH = VALUE", "toggle PATH = true|false", and
     /// "button PATH" for an object a tap reaches, "button PATH (disabled)" when its UIButton is
-    /// not enabled; then "touch PATH" for each object with a collider that no tap reaches (what a
-    /// drag can press on or let go over, e.g. a battle's tiles).
+    /// not enabled; then "touch PATH" for each object with a tagged collider (what the game's rays
+    /// look for, e.g. a battle's tiles, which a drag presses on and lets go over).
     /// </summary>
     static void ShowScreen(string arguments)
     {
@@ -47,7 +47,7 @@ public static class NGUIScreen
                     Player.Output.WriteLine("button " + PathOf(go) + (IsDisabled(go) ? " (disabled)" : ""));
             }
             foreach (Collider collider in root.GetComponentsInChildren<Collider>(false))
-                if (collider.enabled && Array.TrueForAll(ComponentsOf<MonoBehaviour>(collider.gameObject), component => FindOnClick(component) == null))
+                if (collider.enabled && collider.tag != "Untagged")
                     Player.Output.WriteLine("touch " + PathOf(collider.gameObject));
         }
     }

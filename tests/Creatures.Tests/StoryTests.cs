@@ -264,6 +264,21 @@ namespace Creatures.Tests
             }
         }
 
+        [Fact]
+        public void ADungeonPastTheStoryProgressIsLockedOnTheMap()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/01_Dungeon",
+                    "screen");
+
+                Assert.Contains(SystemPopup + "02_Message = Clear the dungeons before this one first.", screen);
+                Assert.DoesNotContain(Supporter, screen);
+            }
+        }
+
         /// <summary>
         /// The account as after a three-star win of 1-1.
         /// </summary>
