@@ -15,6 +15,7 @@ namespace Creatures.Tests
         const string Continue = Hud + "131_Popup_Continue/";
         const string PurchaseHelp = Hud + "135_Popup_PurchaseHelp/";
         const string SystemPopup = "UI Root/GlobalSystemPopup/00_SystemSmallPopup(Clone)/";
+        const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
         const int FirstUserId = 1001;
         const int Dungeon1_1 = 201000001;
         const int Dungeon1_2 = 201000002;
@@ -169,6 +170,85 @@ namespace Creatures.Tests
                 Assert.True(gold < account.gold);
                 Assert.Equal(actionPoints - 2 * 5, account.actionPoint);
                 Assert.NotNull(account.playingDungeon);
+            }
+        }
+
+        [Fact]
+        public void AHelperTakesAFallenCreaturesPlaceAndTheBattleIsWon()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "999_SupporterList/000_SupporterSimpleInfo/04_ButtonBackground",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine,
+                    "click " + Hud + "21_AutoButton",
+                    "frames 100", NextLine, NextLine,
+                    "frames 3000", "screen");
+
+                // The leader (creature 1 on tile 25) falls and the helper (creature 2) joins in
+                // its slot and on its tile; the leader's portrait taps again; the battle is won.
+                Assert.DoesNotContain("HealthGauge/Creature_BlueTeam_1_25_", screen);
+                Assert.Contains("label UI Root/HealthGauge/Creature_BlueTeam_2_25_HealthGauge/HP = ", screen);
+                Assert.Contains("button " + Hud + "06_UserLeader\n", screen);
+                Assert.Contains(Hud + "112_Popup_Result_Normal/05_AcquireGold = 200", screen);
+                Assert.Null(run.server.commands.AccountOf(FirstUserId).playingDungeon);
+            }
+        }
+
+        [Fact]
+        public void ACreatureDraggedOntoATileMovesAttacksAndTheEnemyTakesItsTurn()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                    "screen",
+                    "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
+                    "frames 300", "screen");
+
+                string before = screen.Substring(0, screen.IndexOf("label UI Root/HealthGauge/", screen.IndexOf("touch TileRoot/")));
+                string after = screen.Substring(before.Length);
+                Assert.Contains("touch TileRoot/Tile_6\n", before);
+                // The fire spirit stands on tile 6 and hit the water spirit on tile 1; the enemy
+                // moved off tile 0 and struck back; the turn is the player's again.
+                Assert.Contains("UI Root/HealthGauge/Creature_BlueTeam_1_6_HealthGauge/HP = 불꽃 정령 ", after);
+                Assert.Contains("UI Root/HealthGauge/Creature_RedTeam_2_1_HealthGauge/HP = 물의 정령 599/600", after);
+                Assert.DoesNotContain("Creature_RedTeam_1_0_", after);
+                Assert.DoesNotContain("불꽃 정령 300/300", after.Substring(0, after.IndexOf("RedTeam")));
+                Assert.Contains("UI Root/DungeonText = Your turn", after);
+            }
+        }
+
+        [Fact]
+        public void APortraitsSkillIsCastFromItsTooltipAndStrikesWithTheNextAttack()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                    "click " + Hud + "06_UserLeader",
+                    "screen",
+                    "click " + Hud + "20_SkillToolTip/03_UseButton",
+                    "click " + Hud + "06_UserLeader",
+                    "screen",
+                    "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
+                    "frames 300", "screen");
+
+                Assert.Contains(Hud + "20_SkillToolTip/01_Name = 불꽃 일격", screen);
+                Assert.Contains("button " + Hud + "20_SkillToolTip/03_UseButton\n", screen);
+                // Cast, the charge skill waits for the attack (its tooltip's use button is off
+                // meanwhile); the fire spirit's attack then hits for 8 rather than 1.
+                Assert.Contains("button " + Hud + "20_SkillToolTip/03_UseButton (disabled)", screen);
+                Assert.Contains("UI Root/HealthGauge/Creature_RedTeam_2_1_HealthGauge/HP = 물의 정령 592/600", screen);
             }
         }
 
