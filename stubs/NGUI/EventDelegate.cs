@@ -39,11 +39,14 @@ public class EventDelegate
         parameters = Array.ConvertAll(_method.GetParameters(), p => new Parameter());
     }
 
+    /// <summary>
+    /// Runs the callback or the method; a delegate made from a null callback does nothing.
+    /// </summary>
     public void Execute()
     {
         if (_callback != null)
             _callback();
-        else
+        else if (_method != null)
             _method.Invoke(_target, Array.ConvertAll(parameters, p => p.value));
     }
 
