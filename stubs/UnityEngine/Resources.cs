@@ -94,21 +94,29 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The references a scene's designer sets in the inspector: "{field=path, ...}" sets a field
-        /// of the object's components to the object at the path below it (an empty path: the object
-        /// itself), or to its component of the field's type.
+        /// The references and values a scene's designer sets in the inspector: "{field=path, ...}"
+        /// sets a field of the object's components to the object at the path below it (an empty
+        /// path: the object itself), or to its component of the field's type; a number field takes
+        /// the number written ("{_moveSpeed=0.5}").
         /// </summary>
         static void Link(GameObject gameObject, string link)
         {
             foreach (string pair in link.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 string[] parts = pair.Split('=', 2);
-                GameObject target = parts[1].Trim().Length == 0 ? gameObject : gameObject.transform.Find(parts[1].Trim()).gameObject;
+                string path = parts[1].Trim();
                 foreach (Component component in gameObject.components)
                 {
                     System.Reflection.FieldInfo field = component.GetType().GetField(parts[0].Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-                    if (field != null)
-                        field.SetValue(component, field.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(field.FieldType));
+                    if (field == null)
+                        continue;
+                    if (field.FieldType.IsPrimitive)
+                    {
+                        field.SetValue(component, Convert.ChangeType(path, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                        continue;
+                    }
+                    GameObject target = path.Length == 0 ? gameObject : gameObject.transform.Find(path).gameObject;
+                    field.SetValue(component, field.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(field.FieldType));
                 }
             }
         }
