@@ -42,6 +42,7 @@ namespace Creatures
 			AccountUserID,
 			LowModeButton,
 			HighModeButton,
+			CreditButton,
 		}
 
 		UIButton _accountButton;
@@ -144,6 +145,8 @@ namespace Creatures
 
 			_generateMigrationCode = GetPart<UIButton>(Parts.GenerateMigration);
 			EventDelegate.Add(_generateMigrationCode.onClick, OpenGenerateMigrationCode);
+
+			EventDelegate.Add(GetPart<UIButton>(Parts.CreditButton).onClick, OnOpenCreditPopup);
 
 			_lowEndToggle = GetPart<UIToggle>( Parts.LowEndToggle );
 			EventDelegate.Add(_lowEndToggle.onChange , LowEndChangeCheckPopup);

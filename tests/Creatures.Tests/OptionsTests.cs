@@ -17,18 +17,35 @@ namespace Creatures.Tests
         const string Migration = "UI Root/LoginBoxDefault/MigrationCodeInputPopup/";
         const string Coupon = "UI Root/Popups/030_InputSmallPopup/";
 
+        /// <summary>
+        /// The On and Off toggles are a group: the Off one turns music off and the On one with it.
+        /// </summary>
         [Fact]
-        public void TheMusicToggleIsKeptForTheNextStart()
+        public void TheMusicOffToggleTurnsMusicOffForTheNextStart()
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "01_BgmToggleOn", "screen");
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "02_BgmToggleOff", "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", screen);
+                Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", screen);
 
                 string again = run.Play(GameRun.GuestLogin, OpenMenu, OpenOptions, "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", again);
                 Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", again);
                 Assert.Contains("toggle " + Options + "03_EffectToggleOn = true", again);
+            }
+        }
+
+        [Fact]
+        public void TheCreditsOpenFromTheOptionsAndClose()
+        {
+            using (var run = new GameRun())
+            {
+                const string Credits = "button UI Root/Popups/200_CreditPopup/01_ButtonSprite";
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "26_CreditButton", "screen", "click UI Root/Popups/200_CreditPopup/01_ButtonSprite", "screen");
+
+                // Shown on the first screen, closed on the second.
+                Assert.Single(Regex.Matches(screen, Credits));
             }
         }
 
