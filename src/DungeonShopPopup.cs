@@ -187,8 +187,8 @@ namespace Creatures
 			ItemType needCostType = Creatures.TableShop.GetBuyCostType( shopItemData._tableNo );
 			
             // False means the player cannot cover the cost, and the body then ends in red
-            // insufficient-goods text. For cost types other than Gem and Gold, the key string
-            // itself is shown.
+            // insufficient-goods text. For cost types other than Gem and Gold, it is the
+            // kInsufficient text of the cost type.
             if (Util.GameContents.LackGoodsCheck(shopItemData._tableNo) == false)
 			{
                 string fixedTypeName = Creatures.TableShop.GetBuyCostType(shopItemData._tableNo).ToString();

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: a text field whose value the screen's type command sets and its label shows; every change runs onChange.
+// Stand-in for NGUI's UIInput: a text field whose value the screen's type command sets and its label shows (the hint while it is empty); every change runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,10 +6,7 @@ public class UIInput : MonoBehaviour
 {
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
-    /// <summary>
-    /// The hint shown while the value is empty.
-    /// </summary>
-    public string defaultText;
+    string _defaultText;
     /// <summary>
     /// The label that shows the value: the input's own or its child's when none is set.
     /// </summary>
@@ -17,6 +14,19 @@ public class UIInput : MonoBehaviour
 
     [SerializeField]
     string _value = string.Empty;
+
+    /// <summary>
+    /// The hint shown while the value is empty.
+    /// </summary>
+    public string defaultText
+    {
+        get { return _defaultText; }
+        set
+        {
+            _defaultText = value;
+            UpdateLabel();
+        }
+    }
 
     public string value
     {
@@ -26,11 +36,16 @@ public class UIInput : MonoBehaviour
             if (_value == value)
                 return;
             _value = value;
-            if (label == null)
-                label = GetComponentInChildren<UILabel>();
-            label.text = value;
+            UpdateLabel();
             EventDelegate.Execute(onChange);
         }
+    }
+
+    void UpdateLabel()
+    {
+        if (label == null)
+            label = GetComponentInChildren<UILabel>();
+        label.text = string.IsNullOrEmpty(_value) ? _defaultText : _value;
     }
 
     /// <summary>
