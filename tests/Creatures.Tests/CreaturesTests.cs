@@ -55,6 +55,26 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// The Flame Sprite drops in 1-1's region and comes from the summon and CP summon shops.
+        /// </summary>
+        [Fact]
+        public void TheGetInfoButtonListsWhereACreatureIsFound()
+        {
+            using (var run = new GameRun())
+            {
+                const string GetInfo = "UI Root/Popups/400_GetInfoCreaturePopup/";
+                string screen = run.PlayFromNewGuest(InventoryTab, OpenCreature("000"), PopupButton("10_GetInfoButton"), "screen", "click " + GetInfo + "05_DoneButton", "screen");
+
+                Assert.Contains(GetInfo + "03_Name = 불꽃 정령", screen);
+                Assert.Contains(GetInfo + "999_List/000_GetInfoSimpleInfo/01_Name = 푸른 들판", screen);
+                Assert.Contains(GetInfo + "999_List/001_GetInfoSimpleInfo/01_Name = Summon Shop", screen);
+                Assert.Contains(GetInfo + "999_List/002_GetInfoSimpleInfo/01_Name = CP summon", screen);
+                // Done closes it: the second screen no longer shows it.
+                Assert.Single(Regex.Matches(screen, GetInfo + "03_Name"));
+            }
+        }
+
         [Fact]
         public void ALockedCreatureIsNoLongerOfferedAsFeedAfterTheNextStart()
         {
