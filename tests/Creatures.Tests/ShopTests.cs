@@ -48,6 +48,24 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// The first CP summon is free; its reveal's Done goes back to the shop.
+        /// </summary>
+        [Fact]
+        public void ACpSummonRevealsTheCreatureAndGoesBackToTheShop()
+        {
+            using (var run = new GameRun())
+            {
+                const string Reveal = "UI Root/Popups/105_RaidGambleDirectionPopup/";
+                string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "click " + Shop + "06_TabList/03_Tab",
+                    "click " + Shop + "999_List/521000121", "click " + Popup + "03_DoneButton", "screen", "click " + Reveal + "03_DoneButton", "screen");
+
+                Assert.Matches(Reveal + @"02_Name = \S", screen);
+                Assert.Equal(StartingCreatures + 1, run.server.commands.AccountOf(FirstGuest).creatures.Count);
+                Assert.Contains(Shop + "999_List/521000121/03_Price = 100", screen.Substring(screen.LastIndexOf(Reveal)));
+            }
+        }
+
         [Fact]
         public void ElevenSummonsNeedTheirGemsAndRevealElevenCreatures()
         {
