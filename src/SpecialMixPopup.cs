@@ -501,6 +501,10 @@ namespace Creatures
 				msg.rewards[0].creature.transcendence_exp
 			);
 
+			GSingleton<StorageUser>.instance.gold = msg.server_gold;
+			ContentsViewBase._topUserInfo.RefreshData(ItemType.Gold);
+			SetText();
+
 			// The selection is cleared so that a repeated response cannot remove the same
 			// creatures twice.
 			_orderIndex = -1;

@@ -265,6 +265,8 @@ namespace Creatures.Tests
                 Assert.Contains("101_GambleDirectionPopup/03_Direction/creaturebg_001/Creature_Obj/Illust/Name = 빛의 수호자", screens);
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 Assert.Equal(Gold(screens)[0] - 3000, account.gold);
+                Assert.Equal(account.gold, Gold(screens)[2]);
+                Assert.Contains(SpecialMix + "03_Gold = " + account.gold.ToString("#,##0"), screens);
                 Assert.Equal(9, account.creatures.Count);
             }
         }
