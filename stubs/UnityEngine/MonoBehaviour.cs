@@ -57,7 +57,7 @@ namespace UnityEngine
         /// <summary>Calls the method after time seconds, then every repeatRate seconds (never again if 0).</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            Player.invokes.Add(new Player.Invocation { owner = this, methodName = methodName, due = Time.now + time, repeatRate = repeatRate });
+            Player.invokes.Add(new Player.Invocation { owner = this, methodName = methodName, due = Time.now + time, repeatRate = repeatRate, madeFrame = Player.frameCount, time = time });
         }
 
         public void CancelInvoke()

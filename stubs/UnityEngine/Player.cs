@@ -44,7 +44,15 @@ namespace UnityEngine
             public string methodName;
             public double due;
             public float repeatRate;
+            /// <summary>The frame count when it was asked for, and its delay.</summary>
+            public int madeFrame;
+            public float time;
         }
+
+        /// <summary>A delay of at least this many seconds is a timer that closes what it showed (a toast, a tooltip).</summary>
+        const float ShowingTimer = 1f;
+        /// <summary>The last command's frames stopped before such a timer ran out.</summary>
+        static bool held;
 
         /// <summary>The active root objects of the scene in the order they were made.</summary>
         public static IEnumerable<GameObject> RootObjects
@@ -97,6 +105,7 @@ namespace UnityEngine
             Application.loadedLevelName = "";
             Input.escape = false;
             QuitRequested = false;
+            held = false;
             LastOpenedUrl = null;
         }
 
@@ -170,7 +179,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The loop of the touch panel: reads one command a line and after each runs frames until the
-        /// game is idle (at most IdleFrameLimit frames after the last wait on something outside).
+        /// game is idle (at most IdleFrameLimit frames after the last wait on something outside, and
+        /// not past a timer that would close what the command showed).
         /// </summary>
         public static void Run(TextReader input, TextWriter output)
         {
@@ -189,9 +199,14 @@ namespace UnityEngine
                     break;
                 if (word == "frames" && int.TryParse(rest, out int count))
                 {
+                    held = false;
                     RunFrames(count);
                     continue;
                 }
+                // What a timer is about to close stays for a screen; any other command first lets
+                // the held frames run.
+                while (held && word != "screen")
+                    RunUntilIdle();
                 if (word == "back")
                     Input.escape = true;
                 else if (Commands.TryGetValue(word, out Action<string> command))
@@ -218,8 +233,15 @@ namespace UnityEngine
             Output.Flush();
         }
 
+        /// <summary>
+        /// Runs frames until the game is idle, at most IdleFrameLimit frames after the last wait on
+        /// something outside, and stops (held) before a timer of ShowingTimer seconds or more, asked
+        /// for during these frames, runs out: the player reads what it shows first.
+        /// </summary>
         static void RunUntilIdle()
         {
+            int since = frameCount;
+            held = false;
             Stopwatch clock = Stopwatch.StartNew();
             for (int quietFrames = 1; !QuitRequested; quietFrames++)
             {
@@ -228,6 +250,11 @@ namespace UnityEngine
                 {
                     Thread.Sleep(1);
                     quietFrames = 0;
+                }
+                if (invokes.Exists(invocation => invocation.madeFrame >= since && invocation.repeatRate == 0f && invocation.time >= ShowingTimer && invocation.due <= Time.now + 1e-6))
+                {
+                    held = true;
+                    break;
                 }
                 Frame();
                 if (waiting ? clock.ElapsedMilliseconds > BusyMilliseconds : quietFrames >= IdleFrameLimit || Idle())

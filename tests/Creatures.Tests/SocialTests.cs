@@ -137,11 +137,12 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 string screen = run.PlayFromNewGuest("click " + Chat + "OpenChat", "type " + Chat + "01_ChattingInput Hello all", "click " + Chat + "05_NormalEnterChat",
-                    "type " + Chat + "01_ChattingInput I am admin", "click " + Chat + "05_NormalEnterChat", "frames 10", "screen", "click " + Chat + "12_GuildChatButton", "screen");
+                    "type " + Chat + "01_ChattingInput I am admin", "click " + Chat + "05_NormalEnterChat", "screen", "frames 10", "screen", "click " + Chat + "12_GuildChatButton", "screen");
 
                 Assert.Contains("00_CommonMe/00_Message = Hello all", screen);
                 Assert.Contains("00_CommonMe/01_NickName = Guest1001", screen);
                 Assert.DoesNotContain("I am admin", screen.Substring(screen.IndexOf("Hello all")));
+                Assert.Contains("InstancePopup(Clone)/01_Message = That message holds a forbidden word.", screen);
                 Assert.Contains(Popup + "01_Title = Guild locked", screen);
             }
         }
