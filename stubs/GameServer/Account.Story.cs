@@ -23,11 +23,12 @@ namespace GameServer
 
         /// <summary>
         /// No table gives these: the chance in percent that an area drops one of its creatures, the
-        /// rank exp per action point spent, the creature exp per dungeon level, and the hard-mode
-        /// tokens, hell-mode crystals and advent points per action point spent.
+        /// rank exp per action point spent (with the 400 exp of each rank in 104_UserRank, a rank
+        /// every four clears of a 5-AP dungeon), the creature exp per dungeon level, and the
+        /// hard-mode tokens, hell-mode crystals and advent points per action point spent.
         /// </summary>
         public const int DropChancePercent = 30;
-        public const int UserExpPerActionPoint = 2;
+        public const int UserExpPerActionPoint = 20;
         public const int CreatureExpPerDungeonLevel = 20;
         public const int ModeGoodsPerActionPoint = 1;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -59,6 +60,31 @@ namespace Creatures.Tests
                 string lobby = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
                 Assert.StartsWith("TopUserInfoView/07_Gold = " + account.gold.ToString("N0"), lobby);
                 Assert.Contains(Main + "31_StoryDungeonButton", lobby);
+            }
+        }
+
+        /// <summary>
+        /// Each rank takes four clears of 1-1 (its 5 AP give 100 exp of the 400 a rank): the fourth
+        /// clear's result and the lobby show rank 2. Auto stays on after the first battle.
+        /// </summary>
+        [Fact]
+        public void FourClearsOfTheFirstDungeonRaiseANewPlayerToTheNextRank()
+        {
+            using (var run = new GameRun())
+            {
+                var commands = new List<string> {
+                    "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 3000",
+                    "click " + Result + "07_ExitButton", "frames 300" };
+                for (int i = 0; i < 3; i++)
+                    commands.AddRange(new[] { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
+                        "click " + Supporter + "01_StartButton", "frames 3000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
+                commands.Add("screen");
+                string screen = run.PlayInLobby(commands.ToArray());
+
+                Assert.EndsWith(Result + "01_RankLabel = 2", Lines(screen).Last(line => line.Contains("01_RankLabel")));
+                Assert.Contains(Main + "05_Rank = 2 RANK", screen.Substring(screen.LastIndexOf("07_ExitButton")));
+                Assert.Equal(2, run.server.commands.AccountOf(FirstUserId).rank);
             }
         }
 
