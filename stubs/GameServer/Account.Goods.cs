@@ -1,4 +1,5 @@
 // Stand-in for the game's servers: a player's goods besides gold, gems and action points, paying with them, and the totals the replies carry.
+using System;
 using System.Collections.Generic;
 
 using creatures;
@@ -20,12 +21,24 @@ namespace GameServer
         /// </summary>
         public static readonly System.Random random = new System.Random();
 
+        /// <summary>
+        /// No table gives the time a point takes to come back: the client counts 5 minutes an
+        /// action or battle point (StorageUser.chargeApTime).
+        /// </summary>
+        public const int PointRegainMinutes = 5;
+
         public int crystal;
         public int token;
         public int adventPoint;
         public int sweepTicket = StartingSweepTicket;
         public int battlePoint = StartingBattlePoint;
         public int creaturePoint;
+        /// <summary>
+        /// Since when the next action and battle point are counted; at the rank's maximum or above
+        /// no point comes back and the count starts again with each command.
+        /// </summary>
+        public DateTime apRegainTime = DateTime.UtcNow;
+        public DateTime bpRegainTime = DateTime.UtcNow;
 
         /// <summary>
         /// Goods with no field of their own, by their ItemType: guild points (Gp), raid points (RP),
@@ -110,6 +123,40 @@ namespace GameServer
                 case ItemType.SweepTicket: return ErrorCode.kInsufficientSweepTicket;
                 default: return ErrorCode.kInsufficientCount;
             }
+        }
+
+        /// <summary>
+        /// Gives back a point for each PointRegainMinutes since the count started, up to the rank's
+        /// maxAp and maxBp (104_UserRank).
+        /// </summary>
+        public void RegainPoints()
+        {
+            TableRow row = TableFile.Get("104_UserRank").Find(rank);
+            if (row == null)
+                return;
+            Regain(ref actionPoint, row.Int("maxAp"), ref apRegainTime);
+            Regain(ref battlePoint, row.Int("maxBp"), ref bpRegainTime);
+        }
+
+        static void Regain(ref int point, int max, ref DateTime since)
+        {
+            DateTime now = DateTime.UtcNow;
+            int regained = (int)((now - since).TotalMinutes / PointRegainMinutes);
+            if (point < max)
+                point = Math.Min(max, point + regained);
+            since = point >= max ? now : since.AddMinutes(regained * PointRegainMinutes);
+        }
+
+        /// <summary>
+        /// Seconds until the next point comes back (my info's action_point_time and
+        /// battle_point_time); 0 at the rank's maximum (maxColumn of 104_UserRank).
+        /// </summary>
+        public long NextPointSeconds(int point, string maxColumn, DateTime since)
+        {
+            TableRow row = TableFile.Get("104_UserRank").Find(rank);
+            if (row == null || point >= row.Int(maxColumn))
+                return 0;
+            return Math.Max(1, (long)Math.Ceiling((since.AddMinutes(PointRegainMinutes) - DateTime.UtcNow).TotalSeconds));
         }
 
         /// <summary>

@@ -62,7 +62,8 @@ namespace GameServer
         /// One command at a time over all sessions. After a protocol-version mismatch every
         /// command fails with kInvalidVersion; a command without a handler fails with
         /// kNotAbleInCurrentState; before LOGIN, CREATE_USER or SERVER_LOGIN bound an account,
-        /// the others but the migration code's two fail with kWrongAuthInfo.
+        /// the others but the migration code's two fail with kWrongAuthInfo. A command of a bound
+        /// account first gives back the points the time has brought (Account.RegainPoints).
         /// </summary>
         /// <summary>
         /// A player's account, as the servers keep it.
@@ -90,7 +91,11 @@ namespace GameServer
                     && command != C2S_Command.VERIFY_GUEST_SERIAL && command != C2S_Command.CHANGE_GUEST)
                     response.error_code = (int)ErrorCode.kWrongAuthInfo;
                 else
+                {
+                    if (session.account != null)
+                        session.account.RegainPoints();
                     handler(session, request, response);
+                }
             }
             return response;
         }
@@ -187,6 +192,8 @@ namespace GameServer
             info.gold = account.gold;
             info.gem = account.gem;
             info.action_point = account.actionPoint;
+            info.action_point_time = account.NextPointSeconds(account.actionPoint, "maxAp", account.apRegainTime);
+            info.battle_point_time = account.NextPointSeconds(account.battlePoint, "maxBp", account.bpRegainTime);
             info.guild_id = account.guild == null ? 0 : account.guild.id;
             info.battle_point = account.battlePoint;
             info.creature_point = account.creaturePoint;

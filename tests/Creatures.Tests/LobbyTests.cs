@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Creatures.Tests
@@ -156,20 +157,30 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// Rank 1 holds 30 action and 5 battle points; below that one comes back every 5 minutes on
+        /// the server, whose count the top bar goes on with. The action points' clock set back 11.5
+        /// minutes is the account's set-up.
+        /// </summary>
         [Fact]
-        public void TheTopBarCountsDownToTheNextActionPointBelowTheMaximum()
+        public void TheTopBarCountsDownToTheNextPointsTheServerGivesBack()
         {
             using (var run = new GameRun())
             {
                 run.PlayInLobby();
-                run.server.commands.AccountOf(FirstUserId).actionPoint = 10;
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                account.actionPoint = 10;
+                account.apRegainTime = DateTime.UtcNow.AddMinutes(-11.5);
+                account.battlePoint = 0;
 
                 string screen = run.Play(GameRun.GuestLogin, "screen");
 
-                // Rank 1 holds 30 action points; one comes back every 5 minutes.
-                Assert.Contains("TopUserInfoView/01_APLabel = 10/30", screen);
-                Assert.Matches("TopUserInfoView/15_APTime = [45]:\\d\\d\\n", screen);
-                Assert.Contains("TopUserInfoView/16_BPTime = MAX", screen);
+                Assert.Contains("TopUserInfoView/01_APLabel = 12/30", screen);
+                Assert.Matches("TopUserInfoView/15_APTime = 3:[23]\\d\\n", screen);
+                Assert.Equal(12, account.actionPoint);
+                // The battle points were full until now: their count starts.
+                Assert.Contains("TopUserInfoView/04_BPLabel = 0/5", screen);
+                Assert.Matches("TopUserInfoView/16_BPTime = [45]:\\d\\d\\n", screen);
             }
         }
         [Fact]
