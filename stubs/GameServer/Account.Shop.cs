@@ -29,6 +29,10 @@ namespace GameServer
         /// VIP shop products bought since the last VIP refresh.
         /// </summary>
         public readonly HashSet<int> soldVipProducts = new HashSet<int>();
+        /// <summary>
+        /// The first-draw products bought (Commands.FirstDrawProducts), each once.
+        /// </summary>
+        public readonly HashSet<int> boughtFirstDraws = new HashSet<int>();
         public DateTime lastDailyRoulette = DateTime.MinValue;
         /// <summary>
         /// Set by a special-roulette slot that grants one free spin more.

@@ -47,8 +47,23 @@ namespace GameServer
         /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
         /// timer has run out, which starts it again), then its kind's handler acts on the rest of
         /// the request; a refusal, or a kind no part sells, gives the price back. A VIP shop
-        /// product sells once until a VIP refresh, to a grade whose vipMarketEnable is set.
+        /// product sells once until a VIP refresh, to a grade whose vipMarketEnable is set; a first
+        /// draw (FirstDrawProducts) once an account.
         /// </summary>
+        /// <summary>
+        /// The first creature and item draws: the products of the tutorial's draw lists
+        /// (522_ShopMain TutorialGamble, TutorialItemGamble) that the shop's own lists (Gamble,
+        /// ItemGamble) do not hold.
+        /// </summary>
+        static List<int> FirstDrawProducts()
+        {
+            TableFile shopMain = TableFile.Get("522_ShopMain");
+            List<int> products = shopMain.Find((int)ShopCategory.TutorialGamble).Ints("productNoList");
+            products.AddRange(shopMain.Find((int)ShopCategory.TutorialItemGamble).Ints("productNoList"));
+            products.RemoveAll(no => shopMain.Find((int)ShopCategory.Gamble).Ints("productNoList").Contains(no) || shopMain.Find((int)ShopCategory.ItemGamble).Ints("productNoList").Contains(no));
+            return products;
+        }
+
         ErrorCode Buy(Session session, Request request, Response response, int no)
         {
             if (_productHandlers == null)
@@ -69,6 +84,10 @@ namespace GameServer
             if (isVipProduct && TableFile.Get("105_VipBenefit").Find(account.VipGrade()).Int("vipMarketEnable") <= 0)
                 return ErrorCode.kLowVipLevel;
 
+            bool isFirstDraw = FirstDrawProducts().Contains(no);
+            if (isFirstDraw && account.boughtFirstDraws.Contains(no))
+                return ErrorCode.kCannotRePurchase;
+
             bool isFree = FreeDrawReady(account, no);
             var costType = (ItemType)product.Int("buyCostType");
             int cost = isFree ? 0 : product.Int("buyCostAmount");
@@ -84,6 +103,8 @@ namespace GameServer
             }
             if (isFree)
                 StartFreeDrawTimer(account, no);
+            if (isFirstDraw)
+                account.boughtFirstDraws.Add(no);
             if (isVipProduct)
             {
                 account.soldVipProducts.Add(no);

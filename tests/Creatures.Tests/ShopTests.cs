@@ -34,16 +34,18 @@ namespace Creatures.Tests
         }
 
         [Fact]
-        public void ANewPlayersFirstSummonIsFreeAndRevealsTheCreature()
+        public void ANewPlayersFirstSummonIsFreeOnceAndRevealsTheCreature()
         {
             using (var run = new GameRun())
             {
                 string screen = run.PlayInLobby(OpenShopView, ShopView + "01_GambleShopButton", "screen",
-                    "click " + Shop + "999_List/521000132", "click " + Popup + "03_DoneButton", "screen");
+                    "click " + Shop + "999_List/521000132", "click " + Popup + "03_DoneButton", "screen",
+                    "click UI Root/Popups/101_GambleDirectionPopup/04_Done", "click " + Shop + "999_List/521000132", "click " + Popup + "03_DoneButton", "screen");
 
                 Assert.Contains(Shop + "01_Title = Summon Shop", screen);
                 Assert.Contains(Shop + "999_List/521000132/03_Price = 0", screen);
                 Assert.Contains("101_GambleDirectionPopup/03_Direction/creaturebg_001/Creature_Obj/Illust/Name = ", screen);
+                Assert.Contains(Popup + "02_Message = You already bought this product.", screen.Substring(screen.LastIndexOf("04_Done")));
                 Assert.Equal(StartingCreatures + 1, run.server.commands.AccountOf(FirstGuest).creatures.Count);
             }
         }
