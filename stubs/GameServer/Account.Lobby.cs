@@ -23,10 +23,20 @@ namespace GameServer
         public readonly List<int> clearedTutorials = new List<int>();
         /// <summary>
         /// The hot times the servers run for the player: daily hours (start_time to end_time) of a
-        /// region's (0: every region's) bonuses, and of PvP's.
+        /// region's (0: every region's) bonuses, and of PvP's; those of the stand-in's table
+        /// HotTime, one row a hot time: eventType 1 a region's (regionIndex), 2 PvP's, from
+        /// startTime to endTime (hours), the bonuses in percent.
         /// </summary>
-        public readonly List<creatures.Response.EventRegion> hotTimeEvents = new List<creatures.Response.EventRegion>();
-        public readonly List<creatures.Response.PvpEvent> pvpHotTimeEvents = new List<creatures.Response.PvpEvent>();
+        public readonly List<creatures.Response.EventRegion> hotTimeEvents = TableFile.Get("HotTime").rows.FindAll(row => row.Int("eventType") == 1).ConvertAll(row => new creatures.Response.EventRegion
+        {
+            region_index = row.Int("regionIndex"), start_time = row.Int("startTime"), end_time = row.Int("endTime"), action_point_bonus = row.Int("actionPointBonus"),
+            exp_bonus = row.Int("expBonus"), gold_bonus = row.Int("goldBonus"), drop_bonus = row.Int("dropBonus"), crystal_bonus = row.Int("crystalBonus"),
+        });
+        public readonly List<creatures.Response.PvpEvent> pvpHotTimeEvents = TableFile.Get("HotTime").rows.FindAll(row => row.Int("eventType") == 2).ConvertAll(row => new creatures.Response.PvpEvent
+        {
+            start_time = row.Int("startTime"), end_time = row.Int("endTime"), ladder_bonus = row.Int("ladderBonus"), gold_bonus = row.Int("goldBonus"),
+            creature_point_bonus = row.Int("creaturePointBonus"), battle_point_bonus = row.Int("battlePointBonus"),
+        });
 
         DateTime _lastLoginDay;
 

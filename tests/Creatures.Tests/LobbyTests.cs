@@ -105,16 +105,16 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// The stand-in's hot times (its table HotTime): a region's, every region's and PvP's.
+        /// </summary>
         [Fact]
         public void HotTimesListTheirHoursAndBonusesAndMoveOpensTheRegionsMap()
         {
             using (var run = new GameRun())
             {
                 run.PlayInLobby();
-                GameServer.Account account = PastTheTutorials(run);
-                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 202000001, exp_bonus = 50, gold_bonus = 20, start_time = 18, end_time = 20 });
-                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 0, action_point_bonus = 30, start_time = 12, end_time = 13 });
-                account.pvpHotTimeEvents.Add(new creatures.Response.PvpEvent { ladder_bonus = 10, start_time = 21, end_time = 23 });
+                PastTheTutorials(run);
 
                 string screen = run.Play(GameRun.GuestLogin,
                     "click " + Main + "21_LeftBtns/01_BtnHotTime",
