@@ -477,8 +477,8 @@ namespace Creatures
 
         /// <summary>
         /// Stores the challenge arena reply: the ranking list, the player's ranking, and the
-        /// player's own best wave, kills and score when the list holds the player; with them the
-        /// arena's region, dungeon and day.
+        /// player's own best wave, kills and score when the list holds the player, and the wave
+        /// rewards received; with them the arena's region, dungeon and day.
         /// </summary>
         public void SetChallengeArenaData(Response msg)
         {
@@ -487,6 +487,8 @@ namespace Creatures
             arenaRegionTableIndex = TableInitData.GetStartChallengeArenaRegionNo(1);
             arenaDungeonNo = TableRegion.GetStartDungeonNo(arenaRegionTableIndex);
             arenaDayOfWeek = (int)System.DateTime.Now.DayOfWeek;
+            arenaRewardIndexList.Clear();
+            arenaRewardIndexList.AddRange(msg.received_challenge_wave_rewards);
             arenaRankingList.Clear();
             foreach (Response.ChallengeArenaRankInfo info in msg.challenge_rank_list)
             {
@@ -771,6 +773,19 @@ namespace Creatures
                     formationDeck.ChangeDefaultDeck();
                 }
             }
+        }
+
+        /// <summary>
+        /// The arena deck (arenaDeckInfoList) becomes the custom deck and the current one: the team
+        /// of an arena run. The next load of the creatures makes the selected deck current again.
+        /// </summary>
+        public void ChangeToArenaDeck()
+        {
+            for (int i = 0; i < 4; ++i)
+            {
+                customFormationDeck.SetFormationDeck(GetCreatureDataAsNo(i < arenaDeckInfoList.Count ? arenaDeckInfoList[i] : 0), (Formation)i);
+            }
+            FormationDeck.ChangeCurrentDeck(customFormationDeck);
         }
 
         private IEnumerable<Dictionary<int, ItemData>> ItemInventories()
