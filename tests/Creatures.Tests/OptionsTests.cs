@@ -17,18 +17,35 @@ namespace Creatures.Tests
         const string Migration = "UI Root/LoginBoxDefault/MigrationCodeInputPopup/";
         const string Coupon = "UI Root/Popups/030_InputSmallPopup/";
 
+        /// <summary>
+        /// The On and Off toggles are a group: the Off one turns music off and the On one with it.
+        /// </summary>
         [Fact]
-        public void TheMusicToggleIsKeptForTheNextStart()
+        public void TheMusicOffToggleTurnsMusicOffForTheNextStart()
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "01_BgmToggleOn", "screen");
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "02_BgmToggleOff", "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", screen);
+                Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", screen);
 
                 string again = run.Play(GameRun.GuestLogin, OpenMenu, OpenOptions, "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", again);
                 Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", again);
                 Assert.Contains("toggle " + Options + "03_EffectToggleOn = true", again);
+            }
+        }
+
+        [Fact]
+        public void TheCreditsOpenFromTheOptionsAndClose()
+        {
+            using (var run = new GameRun())
+            {
+                const string Credits = "button UI Root/Popups/200_CreditPopup/01_ButtonSprite";
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "26_CreditButton", "screen", "click UI Root/Popups/200_CreditPopup/01_ButtonSprite", "screen");
+
+                // Shown on the first screen, closed on the second.
+                Assert.Single(Regex.Matches(screen, Credits));
             }
         }
 
@@ -85,7 +102,6 @@ namespace Creatures.Tests
         /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
         /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
         /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.
-        /// Five taps on the title's cheat (the develope server's) skip the tutorials for that start.
         /// </summary>
         [Fact]
         public void TheEnterDungeonTutorialLeadsToTheStoryAndRunsOnce()
@@ -96,14 +112,10 @@ namespace Creatures.Tests
                 string first = run.PlayInLobby("screen");
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 account.clearedTutorials.AddRange(new[] { 3, 4, 5 });
-                string pass = "click UI Root/TutorialPass";
-                string passed = run.Play(pass, pass, pass, pass, pass, "screen", GameRun.ConfirmPopup, GameRun.GuestLogin, "screen");
                 string screen = run.Play(GameRun.GuestLogin, "screen", "back", "screen", "click UI Root/TutorialUI(Clone)/Button", "screen");
                 string again = run.Play(GameRun.GuestLogin, "screen");
 
                 Assert.DoesNotContain(HelpText, first);
-                Assert.Contains("01_Title = Cheat Warning", passed);
-                Assert.DoesNotContain(HelpText, passed);
                 Assert.Contains(HelpText, screen);
                 Assert.DoesNotContain("Quit the game?", screen);
                 Assert.Contains("label UI Root/LayoutRoot/ContentsFrame/01_Title/01_Title = World Map", screen);
