@@ -163,8 +163,8 @@ namespace Creatures.Tests
                 GameServer.Account account = NewPlayerAtPvPRank(run);
                 int battlePoints = account.battlePoint;
                 // Auto, once on, stays on for the next duel.
-                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 3000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton",
-                    Search, Duel, "frames 3000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen");
+                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 6000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton",
+                    Search, Duel, "frames 6000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen");
 
                 Assert.Equal(2, account.win + account.lose);
                 Assert.Equal(battlePoints - 2, account.battlePoint);
