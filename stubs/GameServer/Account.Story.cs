@@ -19,6 +19,8 @@ namespace GameServer
             public List<int> areas;
             public List<int> droppedCreatures;
             public List<int> droppedItems = new List<int>();
+            /// <summary>The buffs bought for the run (shop products of the dungeon's dungeonBuffList).</summary>
+            public List<int> buffs = new List<int>();
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace GameServer
         /// Enters dungeon_info.dungeon_id of region_id: an open dungeon, its reqAp, a free creature
         /// slot, a helper friend off cooldown (a table helper, friend_user_id 0, costs gold by rank)
         /// and the bought buffs (user_buff_list, shop products of the dungeon's dungeonBuffList).
-        /// Draws the run's areas and drops, kept until the clear.
+        /// Draws the run's areas and drops, kept with the buffs until the clear.
         /// </summary>
         [Command(C2S_Command.ENTER_DUNGEON)]
         void EnterDungeon(Session session, Request request, Response response)
@@ -130,6 +130,7 @@ namespace GameServer
             playing.regionNo = info.region_id;
             playing.areas = Account.ComposeAreas(info.dungeon_id);
             playing.droppedCreatures = Account.DrawDrops(playing.areas);
+            playing.buffs = new List<int>(request.user_buff_list);
             account.playingDungeon = playing;
 
             response.dungeon_info = new Response.DungeonInfo();
@@ -163,7 +164,7 @@ namespace GameServer
 
         /// <summary>
         /// Clears the dungeon entered: stars from dead_creature_count (none dead 3, one 2, more 1),
-        /// the gold of that grade, rank exp, exp for the creatures of read_data, the mode's goods,
+        /// the gold of that grade raised by the ratio of a bought gold buff (its skill), rank exp, exp for the creatures of read_data, the mode's goods,
         /// the drops, the story progress and the stars kept; the clear counts for the daily quests,
         /// the achievements and, in an advent (event) dungeon, the event quests.
         /// </summary>
@@ -182,6 +183,12 @@ namespace GameServer
             TableRow dungeon = Account.DungeonRow(playing.dungeonNo);
             int stars = Math.Max(1, 3 - request.dungeon_info.dead_creature_count);
             response.dungeon_gain_gold = dungeon.Int(stars == 3 ? "goldGradeGold" : stars == 2 ? "silverGradeGold" : "bronzeGradeGold");
+            foreach (int buff in playing.buffs)
+            {
+                TableRow skill = TableFile.Get("111_CreatureSkill").Find(TableFile.Get("521_Shop").Find(buff).Int("itemIndex"));
+                if (skill.Int("secondaryType") == (int)SkillSecondaryType.Gold)
+                    response.dungeon_gain_gold += (int)(response.dungeon_gain_gold * skill.Double("ratio"));
+            }
             response.dungeon_gain_user_exp = dungeon.Int("reqAp") * Account.UserExpPerActionPoint;
             response.dungeon_gain_creature_exp = dungeon.Int("dungeonLevel") * Account.CreatureExpPerDungeonLevel;
             account.gold += response.dungeon_gain_gold;

@@ -30,6 +30,7 @@ namespace Creatures.Tests
                     "screen",
                     "click " + World1 + "00_Region/00_Dungeon",
                     "screen",
+                    "click " + Supporter + "05_UserBuffGroup/00_Buff",
                     "click " + Supporter + "01_StartButton",
                     "frames 60",
                     NextLine, NextLine,
@@ -49,10 +50,11 @@ namespace Creatures.Tests
                 // Not yet won with three stars: no sweep.
                 Assert.Contains("button " + Supporter + "11_OneSweepButton (disabled)", screen);
                 Assert.Contains(Supporter + "999_SupporterList/000_SupporterSimpleInfo/04_ButtonBackground", screen);
-                // The result shows CLEAR_DUNGEON's rank exp and gold and the stars the server kept.
+                // The result shows CLEAR_DUNGEON's rank exp and gold (with the bought gold buff's
+                // 20%) and the stars the server kept.
                 Assert.Contains(Result + "04_AcquireExp = " + 5 * GameServer.Account.UserExpPerActionPoint, screen);
                 int stars = account.dungeonStars[Dungeon1_1];
-                Assert.Contains(Result + "05_AcquireGold = " + (stars == 3 ? 300 : stars == 2 ? 200 : 100), screen);
+                Assert.Contains(Result + "05_AcquireGold = " + (stars == 3 ? 360 : stars == 2 ? 240 : 120), screen);
                 Assert.Equal(stars, Regex.Matches(screen, "button " + Result + "15_ResultStar/\\d+_Star\\d+\\n").Count);
                 Assert.Equal(Dungeon1_1, account.storyProgress[RegionType.Normal]);
                 // Exit leads back to the lobby with the new gold.
