@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Creatures.Tests
@@ -96,24 +97,27 @@ namespace Creatures.Tests
             {
                 string screen = run.PlayInLobby(
                     "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
+                    "screen",
                     "back",
                     "screen");
 
-                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen);
-                Assert.DoesNotContain(SystemPopup, screen);
+                int back = screen.LastIndexOf("04_NickName = ");
+                Assert.Contains(Popups + "070_DailyRewardPopup", screen.Substring(0, back));
+                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen.Substring(back));
+                Assert.DoesNotContain(SystemPopup, screen.Substring(back));
             }
         }
 
+        /// <summary>
+        /// The stand-in's hot times (its table HotTime): a region's, every region's and PvP's.
+        /// </summary>
         [Fact]
         public void HotTimesListTheirHoursAndBonusesAndMoveOpensTheRegionsMap()
         {
             using (var run = new GameRun())
             {
                 run.PlayInLobby();
-                GameServer.Account account = PastTheTutorials(run);
-                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 202000001, exp_bonus = 50, gold_bonus = 20, start_time = 18, end_time = 20 });
-                account.hotTimeEvents.Add(new creatures.Response.EventRegion { region_index = 0, action_point_bonus = 30, start_time = 12, end_time = 13 });
-                account.pvpHotTimeEvents.Add(new creatures.Response.PvpEvent { ladder_bonus = 10, start_time = 21, end_time = 23 });
+                PastTheTutorials(run);
 
                 string screen = run.Play(GameRun.GuestLogin,
                     "click " + Main + "21_LeftBtns/01_BtnHotTime",
@@ -156,20 +160,30 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// Rank 1 holds 30 action and 5 battle points; below that one comes back every 5 minutes on
+        /// the server, whose count the top bar goes on with. The action points' clock set back 11.5
+        /// minutes is the account's set-up.
+        /// </summary>
         [Fact]
-        public void TheTopBarCountsDownToTheNextActionPointBelowTheMaximum()
+        public void TheTopBarCountsDownToTheNextPointsTheServerGivesBack()
         {
             using (var run = new GameRun())
             {
                 run.PlayInLobby();
-                run.server.commands.AccountOf(FirstUserId).actionPoint = 10;
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                account.actionPoint = 10;
+                account.apRegainTime = DateTime.UtcNow.AddMinutes(-11.5);
+                account.battlePoint = 0;
 
                 string screen = run.Play(GameRun.GuestLogin, "screen");
 
-                // Rank 1 holds 30 action points; one comes back every 5 minutes.
-                Assert.Contains("TopUserInfoView/01_APLabel = 10/30", screen);
-                Assert.Matches("TopUserInfoView/15_APTime = [45]:\\d\\d\\n", screen);
-                Assert.Contains("TopUserInfoView/16_BPTime = MAX", screen);
+                Assert.Contains("TopUserInfoView/01_APLabel = 12/30", screen);
+                Assert.Matches("TopUserInfoView/15_APTime = 3:[23]\\d\\n", screen);
+                Assert.Equal(12, account.actionPoint);
+                // The battle points were full until now: their count starts.
+                Assert.Contains("TopUserInfoView/04_BPLabel = 0/5", screen);
+                Assert.Matches("TopUserInfoView/16_BPTime = [45]:\\d\\d\\n", screen);
             }
         }
         [Fact]
@@ -244,6 +258,26 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Main + "16_SpecialBox", closed);
                 Assert.Contains("button " + Main + "15_MenuBox/01_Cells/10_BtnOption", reopened);
                 Assert.DoesNotContain(Main + "16_SpecialBox", reopened);
+            }
+        }
+
+        /// <summary>
+        /// The recommend button says so below its rank (101_InitData: 3); at it, the recommend
+        /// popup opens with its nickname input and send button.
+        /// </summary>
+        [Fact]
+        public void TheRecommendPopupOpensAtItsRank()
+        {
+            using (var run = new GameRun())
+            {
+                string recommend = "click " + Main + "15_MenuBox/01_Cells/06_BtnRecommend";
+                string locked = run.PlayInLobby("click " + Main + "11_BtnMenu", recommend, "screen");
+                run.server.commands.AccountOf(1001).rank = 3;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "11_BtnMenu", recommend, "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = Recommending opens at a higher rank.", locked);
+                Assert.Contains("input " + Popups + "401_RecommendEventPopup/01_NickNameInput", screen);
+                Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);
             }
         }
     }
