@@ -210,11 +210,6 @@ namespace Creatures
 		}
 		public static bool WriteChatData()
 		{
-			if (0 >= StorageUser.instance.guildChatList.Count )
-			{
-				return false;
-			}
-
 			string path							= Application.persistentDataPath + "/chat_" + StorageUser.instance.userId + ".dfd";
 			FileStream saveFileStream			= new FileStream(path, FileMode.Create, FileAccess.Write);
 			if (null == saveFileStream)

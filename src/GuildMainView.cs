@@ -45,7 +45,7 @@ namespace Creatures
             _newGuildNameInput = GetPart<UIInput>(Parts.NewGuildNameInput);
 
             EventDelegate.Add(GetPart<UIButton>(Parts.SetupButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildOptionPopup).OpenPopup(false));
-            EventDelegate.Add(GetPart<UIButton>(Parts.RankingButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildRankingPopup).OpenPopup(false));
+            EventDelegate.Add(GetPart<UIButton>(Parts.RankingButton).onClick, RequestGuildRanking);
             EventDelegate.Add(GetPart<UIButton>(Parts.ActivityLogButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildActivityLogListPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.AttendanceButton).onClick, () => PopupBase.GetPopup(PopupUINo.GuildAttendanceRewardPopup).OpenPopup(false));
             EventDelegate.Add(GetPart<UIButton>(Parts.FindGuildButton).onClick, () => GetView(ViewNo.GuildListViewer).OpenView());
@@ -68,6 +68,9 @@ namespace Creatures
 
             if (false == isMember)
             {
+                // A player who has just left stays on this view, which base.OpenView leaves as it
+                // was: the frame goes back to the title alone, without the member tabs.
+                _contentsFrame.OpenTitleFrame("Mid_" + viewNo.ToString(), (int)viewNo);
                 _noGuild.text = Localization.Get("Cont_NoGuild");
                 return;
             }
@@ -129,6 +132,31 @@ namespace Creatures
                     GSingleton<StorageUser>.instance.guildData.memberType = (GuildMemberLevel)member.guild_member_level;
                 }
             }
+        }
+
+        private void RequestGuildRanking()
+        {
+            creatures.Request request = new creatures.Request();
+            request.serial = 1;
+            SendGameServer(creatures.C2S_Command.GET_GUILD_RANKING, request, ResponseGetGuildRanking, false);
+        }
+
+        /// <summary>
+        /// The guilds in their ranking order (guild_list) and the place of the player's guild
+        /// (my_ranking), which the ranking popup shows.
+        /// </summary>
+        private void ResponseGetGuildRanking(creatures.Response msg)
+        {
+            StorageUser user = GSingleton<StorageUser>.instance;
+            user.guildRankingList.Clear();
+            for (int i = 0; i < msg.guild_list.Count; ++i)
+            {
+                creatures.Response.GuildInfo info = msg.guild_list[i];
+                user.guildRankingList.Add(new GuildRankingData(info.guild_id, i + 1, info.mark, info.level, info.guild_name, info.master_name,
+                    info.auto_joining, info.member_count, info.ability_slot[0], info.ability_slot[1]));
+            }
+            user.guildData.ranking = msg.my_ranking;
+            PopupBase.GetPopup(PopupUINo.GuildRankingPopup).OpenPopup(false);
         }
 
         /// <summary>

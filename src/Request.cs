@@ -77,6 +77,7 @@ namespace creatures
 		public const int guild_nameFieldID = 63;
 		public const int mix_recipe_noFieldID = 64;
 		public const int tutorial_noFieldID = 65;
+		public const int ability_indexFieldID = 66;
 
 		public static Request Deserialize(Stream stream)
 		{
@@ -402,6 +403,10 @@ namespace creatures
 					case 65:
 						instance.tutorial_no = (int)ProtocolParser.ReadUInt64(stream);
 						continue;
+
+					case 66:
+						instance.ability_index = (int)ProtocolParser.ReadUInt64(stream);
+						continue;
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
@@ -673,6 +678,8 @@ namespace creatures
 				ProtocolParser.WriteUInt64(stream, (ulong)instance.mix_recipe_no);
 				stream.WriteByte(136); stream.WriteByte(4);
 				ProtocolParser.WriteUInt64(stream, (ulong)instance.tutorial_no);
+				stream.WriteByte(144); stream.WriteByte(4);
+				ProtocolParser.WriteUInt64(stream, (ulong)instance.ability_index);
 			}
 		}
 
@@ -750,6 +757,7 @@ namespace creatures
 		public string guild_name { get; set; }
 		public int mix_recipe_no { get; set; }
 		public int tutorial_no { get; set; }
+		public int ability_index { get; set; }
 
 		/// <summary>
 		/// The account platform. GUEST is the 0 default; AccountData saves the value as an int.

@@ -8,7 +8,8 @@ namespace creatures
 	public partial class Response
 	{
 		/// <summary>
-		/// A guild: its name, mark, level, members, join conditions and equipped ability slots.
+		/// A guild: its name, mark, level, members, join conditions, equipped ability slots, and the
+		/// abilities it has learned (ability_index, 512_GuildAbility) with their levels (ability_level).
 		/// </summary>
 		[Serializable]
 		public class GuildInfo
@@ -23,6 +24,8 @@ namespace creatures
 			public const int rank_conditionFieldID = 8;
 			public const int ladder_score_conditionFieldID = 9;
 			public const int ability_slotFieldID = 10;
+			public const int ability_indexFieldID = 11;
+			public const int ability_levelFieldID = 12;
 
 			public int guild_id { get; set; }
 
@@ -44,9 +47,15 @@ namespace creatures
 
 			public List<int> ability_slot { get; set; }
 
+			public List<int> ability_index { get; set; }
+
+			public List<int> ability_level { get; set; }
+
 			public GuildInfo()
 			{
 				ability_slot = new List<int>();
+				ability_index = new List<int>();
+				ability_level = new List<int>();
 			}
 
 			public static GuildInfo Deserialize(Stream stream)
@@ -139,6 +148,12 @@ namespace creatures
 						case 80:
 							instance.ability_slot.Add((int)ProtocolParser.ReadUInt64(stream));
 							continue;
+						case 88:
+							instance.ability_index.Add((int)ProtocolParser.ReadUInt64(stream));
+							continue;
+						case 96:
+							instance.ability_level.Add((int)ProtocolParser.ReadUInt64(stream));
+							continue;
 					}
 
 					Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -192,6 +207,22 @@ namespace creatures
 					foreach (int item in instance.ability_slot)
 					{
 						stream.WriteByte(80);
+						ProtocolParser.WriteUInt64(stream, (ulong)item);
+					}
+				}
+				if (instance.ability_index != null)
+				{
+					foreach (int item in instance.ability_index)
+					{
+						stream.WriteByte(88);
+						ProtocolParser.WriteUInt64(stream, (ulong)item);
+					}
+				}
+				if (instance.ability_level != null)
+				{
+					foreach (int item in instance.ability_level)
+					{
+						stream.WriteByte(96);
 						ProtocolParser.WriteUInt64(stream, (ulong)item);
 					}
 				}

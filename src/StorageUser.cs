@@ -459,7 +459,20 @@ namespace Creatures
             guildData.isPublic = info.auto_joining;
             guildData.rankLimit = info.rank_condition;
             guildData.ladderLimit = info.ladder_score_condition;
+            SetGuildAbilities(info);
+        }
+
+        /// <summary>
+        /// The guild's equipped abilities and the levels of those it has learned.
+        /// </summary>
+        public void SetGuildAbilities(Response.GuildInfo info)
+        {
             guildData.equipAbilityList = new List<int>(info.ability_slot);
+            guildData.guildAbilityList.Clear();
+            for (int i = 0; i < info.ability_index.Count; ++i)
+            {
+                guildData.guildAbilityList[info.ability_index[i]] = info.ability_level[i];
+            }
         }
 
         /// <summary>

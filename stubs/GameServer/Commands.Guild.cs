@@ -71,6 +71,18 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Every guild by rank: the highest level and then the most guild exp first; my_ranking is
+        /// the place of the player's guild (0: none).
+        /// </summary>
+        [Command(C2S_Command.GET_GUILD_RANKING)]
+        void GetGuildRanking(Session session, Request request, Response response)
+        {
+            List<Guild> ranked = _guilds.Values.OrderByDescending(guild => guild.level).ThenByDescending(guild => guild.exp).ToList();
+            response.guild_list = ranked.Select(guild => guild.Info(NicknameOf(guild.masterUserId))).ToList();
+            response.my_ranking = ranked.IndexOf(session.account.guild) + 1;
+        }
+
+        /// <summary>
         /// A player in no guild makes one of a new name (the name trimmed, not empty) and becomes
         /// its master.
         /// </summary>
@@ -223,6 +235,71 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The player's guild when its master asks to change an ability (ability_index,
+        /// 512_GuildAbility) open at the guild's level (openAbilityLevel); else null, with the error.
+        /// </summary>
+        Guild GuildOfAbilityChange(Session session, Request request, Response response, out TableRow ability)
+        {
+            Guild guild = MyGuild(session, response, GuildMemberLevel.Master);
+            ability = TableFile.Get("512_GuildAbility").Find(request.ability_index);
+            if (guild == null || (ability != null && ability.Int("openAbilityLevel") <= guild.level)) return guild;
+            response.error_code = (int)ErrorCode.kCannotChangeAbility;
+            return null;
+        }
+
+        /// <summary>
+        /// An ability's change costs the guild gold of the guild's level: guildAbilityChangeGold of
+        /// 511_GuildLevel, the tables' one price of an ability.
+        /// </summary>
+        bool PayAbilityChange(Session session, Guild guild, Response response)
+        {
+            ErrorCode error = session.account.Pay(ItemType.GuildGold, TableFile.Get("511_GuildLevel").Find(guild.level).Int("guildAbilityChangeGold"));
+            response.error_code = (int)error;
+            return error == ErrorCode.kOk;
+        }
+
+        /// <summary>
+        /// An ability one level up, to its skill's maxSkillLevel (111_CreatureSkill; the tables give
+        /// an assist ability none).
+        /// </summary>
+        [Command(C2S_Command.LEVEL_UP_ABILITY)]
+        void LevelUpAbility(Session session, Request request, Response response)
+        {
+            TableRow ability;
+            Guild guild = GuildOfAbilityChange(session, request, response, out ability);
+            if (guild == null) return;
+            int level = guild.abilityLevels.GetValueOrDefault(ability.no);
+            TableRow skill = TableFile.Get("111_CreatureSkill").Find(ability.Int("guildAbilityIndex"));
+            if (skill != null && skill.Int("maxSkillLevel") <= level)
+                response.error_code = (int)ErrorCode.kMaxAbilityLevel;
+            else if (PayAbilityChange(session, guild, response))
+            {
+                guild.abilityLevels[ability.no] = level + 1;
+                response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+            }
+        }
+
+        /// <summary>
+        /// A learned ability becomes the first of the two representative abilities (ability_slot);
+        /// the first moves to second. Both replies carry the guild.
+        /// </summary>
+        [Command(C2S_Command.CHANGE_GUILD_ABILITY)]
+        void ChangeGuildAbility(Session session, Request request, Response response)
+        {
+            TableRow ability;
+            Guild guild = GuildOfAbilityChange(session, request, response, out ability);
+            if (guild == null) return;
+            if (!guild.abilityLevels.ContainsKey(ability.no) || guild.abilitySlot.Contains(ability.no))
+                response.error_code = (int)ErrorCode.kCannotChangeAbility;
+            else if (PayAbilityChange(session, guild, response))
+            {
+                guild.abilitySlot.Insert(0, ability.no);
+                guild.abilitySlot.RemoveAt(guild.abilitySlot.Count - 1);
+                response.my_guild_info = guild.Info(NicknameOf(guild.masterUserId));
+            }
+        }
+
+        /// <summary>
         /// Only the master of a guild of one may break it up.
         /// </summary>
         [Command(C2S_Command.DELETE_GUILD)]
@@ -282,7 +359,8 @@ namespace GameServer
 
         /// <summary>
         /// The master or an officer accepts or rejects (reject) the join request of a chat line;
-        /// the guild's size is capped by 511_GuildLevel.
+        /// the guild's size is capped by 511_GuildLevel. The line becomes the answer
+        /// (AcceptRequest or RejectRequest, by the answerer's nickname) for the members.
         /// </summary>
         [Command(C2S_Command.ACCEPT_GUILD_MEMBER)]
         void AcceptGuildMember(Session session, Request request, Response response)
@@ -312,7 +390,9 @@ namespace GameServer
                 applicant.guild = guild;
                 guild.Log(LogRemainType.GuildLog, MessageParsingType.NewJoinedMember, applicant.nickname);
             }
-            line.deleted = true;
+            line.parsing_type = (int)(request.reject ? MessageParsingType.RejectRequest : MessageParsingType.AcceptRequest);
+            line.parsing_string = session.account.nickname;
+            NotifyGuildLine(session, guild, line);
         }
 
         /// <summary>
@@ -377,7 +457,9 @@ namespace GameServer
             }
             foreach (Creature creature in given) account.creatures.Remove(creature);
             target.receivedSupportCreatures.AddRange(given);
-            guild.chat.Find(line => line.chat_id == support.chat_id).received_creature_count = target.receivedSupportCreatures.Count;
+            Response.ChatMessage line = guild.chat.Find(chat => chat.chat_id == support.chat_id);
+            line.received_creature_count = target.receivedSupportCreatures.Count;
+            NotifyGuildLine(session, guild, line);
         }
 
         [Command(C2S_Command.GET_RECEIVED_SUPPORT_CREATURES)]
@@ -410,7 +492,7 @@ namespace GameServer
             }
             Account.GainCreatureExp(creature, (int)gainExp);
             account.receivedSupportCreatures.Clear();
-            CloseUpgradeRequest(account);
+            CloseUpgradeRequest(session);
             response.upgrade_creature = creature;
             response.upgrade_type = Response.UpgradeType.NORMAL_UPGRADE;
         }
@@ -427,14 +509,22 @@ namespace GameServer
                 response.error_code = (int)ErrorCode.kNotAbleInCurrentState;
                 return;
             }
-            CloseUpgradeRequest(account);
+            CloseUpgradeRequest(session);
         }
 
-        void CloseUpgradeRequest(Account account)
+        /// <summary>
+        /// Ends the player's request; its chat line is deleted for the members.
+        /// </summary>
+        void CloseUpgradeRequest(Session session)
         {
+            Account account = session.account;
             Guild guild = account.guild;
             Response.ChatMessage line = guild == null ? null : guild.chat.Find(chat => chat.chat_id == account.requestedCreatureChatId);
-            if (line != null) line.deleted = true;
+            if (line != null)
+            {
+                line.deleted = true;
+                NotifyGuildLine(session, guild, line);
+            }
             account.requestedCreatureId = 0;
             account.requestedCreatureChatId = 0;
         }

@@ -289,8 +289,18 @@ namespace GameServer
         static void PostGuildLine(Session session, Guild guild, Response.ChatMessage line)
         {
             guild.chat.Add(line);
+            NotifyGuildLine(session, guild, line);
+        }
+
+        /// <summary>
+        /// Sends a guild line, new or changed, to the members online (NOTIFY_CHAT): the client takes
+        /// a changed line in place of the one it holds, and drops it once deleted (an answered
+        /// request).
+        /// </summary>
+        static void NotifyGuildLine(Session session, Guild guild, Response.ChatMessage line)
+        {
             var notify = new Response();
-            notify.guild_log_list.Add(line);
+            notify.guild_log_list = guild.Aged(new List<Response.ChatMessage> { line });
             foreach (Session other in session.server.Sessions())
                 if (other.account != null && other.account.guild == guild)
                     other.Notify(S2C_Command.NOTIFY_CHAT, notify);

@@ -25,9 +25,11 @@ namespace GameServer
         public int ladderScoreCondition;
         public readonly Dictionary<int, GuildMemberLevel> members = new Dictionary<int, GuildMemberLevel>();
         /// <summary>
-        /// The two equipped abilities (512_GuildAbility no; 0: none).
+        /// The two equipped abilities (512_GuildAbility no; 0: none), and the level of each ability
+        /// learned.
         /// </summary>
         public readonly List<int> abilitySlot = new List<int> { 0, 0 };
+        public readonly Dictionary<int, int> abilityLevels = new Dictionary<int, int>();
         /// <summary>
         /// The guild chat lines the server writes (support requests, join requests, shared replays).
         /// </summary>
@@ -77,6 +79,8 @@ namespace GameServer
             info.rank_condition = rankCondition;
             info.ladder_score_condition = ladderScoreCondition;
             info.ability_slot = abilitySlot;
+            info.ability_index = new List<int>(abilityLevels.Keys);
+            info.ability_level = new List<int>(abilityLevels.Values);
             return info;
         }
 

@@ -56,6 +56,8 @@ namespace Creatures.Tests
                 Assert.Contains("000_GuildMemberSimpleInfo/02_NickName = Guest1001", shots[3]);
                 Assert.Contains("001_GuildMemberSimpleInfo/07_LastLogin = Online", shots[3]);
                 Assert.Contains(Main + "09_NoGuild = You are in no guild. Find one to join, or make your own.", shots[4]);
+                // Out of the guild, its tabs are gone.
+                Assert.DoesNotContain("03_TopTab/05_FiveButtonGroup/02_Tab", shots[4]);
                 Assert.Null(run.server.commands.AccountOf(1002).guild);
                 Assert.Single(run.server.commands.AccountOf(1001).guild.members);
             }
@@ -140,6 +142,31 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// GET_GUILD_RANKING: every guild by level and exp, the player's own with its place.
+        /// </summary>
+        [Fact]
+        public void TheGuildRankingListsTheGuildsAndThePlayersPlace()
+        {
+            using (var run = new GameRun())
+            using (var other = new GameRun(run))
+            {
+                PlayInGuildTab(other, 1001, CreateGuild("Wyverns"), "click " + Main + "12_CreateGuildButton");
+                string screen = PlayInGuildTab(run, 1002, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton", ClosePopup, "click " + Main + "06_RankingButton", "screen");
+                const string Ranking = "UI Root/Popups/055_GuildRankingPopup/";
+
+                Assert.Contains(Ranking + "02_MyRankingInfo/00_Ranking = 2", screen);
+                Assert.Contains(Ranking + "999_List/000_GuildRankingSimpleInfo/13_GuildName = Wyverns", screen);
+                Assert.Contains(Ranking + "999_List/000_GuildRankingSimpleInfo/14_MasterName = Guest1001", screen);
+                Assert.Contains(Ranking + "999_List/001_GuildRankingSimpleInfo/10_Ranking = 2", screen);
+                Assert.Contains(Ranking + "999_List/001_GuildRankingSimpleInfo/13_GuildName = Dragons", screen);
+            }
+        }
+
+        /// <summary>
+        /// The answered request becomes the answer for the guild's members (NOTIFY_CHAT): the
+        /// master's next start shows it without its buttons.
+        /// </summary>
         [Fact]
         public void TheMasterAcceptsAJoinRequestInTheGuildChatPromotesTheNewMemberAndTheLogTellsOfIt()
         {
@@ -155,14 +182,19 @@ namespace Creatures.Tests
                     "click " + GuildChat + "13_GuildJoin/00_OkButton", "screen",
                     "click " + GuildChat + "10_Common/30_VisitButton", "click UI Root/LayoutRoot/Views/032_VisitUIView/08_GuildManageParent/02_Promote",
                     "click " + Main + "07_ActivityLogButton", "click UI Root/Popups/056_GuildActivityLogListPopup/00_ActivityLogButton", "screen");
+                string next = run.Play(GameRun.GuestLogin, GuildTab, "click UI Root/LayoutRoot/ChattingView/OpenChat", "click UI Root/LayoutRoot/ChattingView/12_GuildChatButton", "screen");
                 string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView/01_ChattingInput");
                 const string Log = "UI Root/Popups/056_GuildActivityLogListPopup/999_List/";
 
                 Assert.Contains(GuildChat + "10_Common/00_Message = Guest1002님이 길드 가입을 요", shots[1]);
-                Assert.Contains(GuildChat + "13_GuildJoin/02_Message = Guest1001 accepted the request.", shots[2]);
+                Assert.Contains(GuildChat + "13_GuildJoin/02_Message = Guest1001님이 가입 요청을 수락했습니다.", shots[2]);
+                Assert.DoesNotContain("13_GuildJoin/00_OkButton", shots[2]);
                 Assert.Contains(Log + "000_GuildActivityLogSimpleInfo/00_Message = Guest1002님이 부마스터가 되었습니다.", shots[3]);
                 Assert.Contains(Log + "001_GuildActivityLogSimpleInfo/00_Message = Guest1002님이 길드에 가입했습니다.", shots[3]);
                 Assert.Equal(GuildMemberLevel.Officer, run.server.commands.AccountOf(1001).guild.members[1002]);
+                // The next start shows the answer, not the request.
+                Assert.Contains(GuildChat + "13_GuildJoin/02_Message = Guest1001님이 가입 요청을 수락했습니다.", next);
+                Assert.DoesNotContain("13_GuildJoin/00_OkButton", next);
             }
         }
 
@@ -249,7 +281,7 @@ namespace Creatures.Tests
                     "click " + AskPopup + "03_SendButton", "screen");
                 string given = other.Play(GameRun.GuestLogin, GuildTab, RequestTab, "click " + Requests + "999_List/000_RequestSimpleInfo/03_SupportButton",
                     "click " + GivePopup + "00_InventoryPosition/03_CreatureInventoryPopup/01_Grid/000_Portrait", "click " + GivePopup + "05_SendButton", "screen",
-                    "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton");
+                    "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "click UI Root/LayoutRoot/ChattingView/OpenChat", "click UI Root/LayoutRoot/ChattingView/12_GuildChatButton", "screen");
                 creatures.Creature requested = master.FindCreature(master.requestedCreatureId);
                 string received = run.Play(GameRun.GuestLogin, GuildTab, RequestTab, "screen", "click " + Requests + "02_Received/03_LevelUpButton");
 
@@ -257,6 +289,8 @@ namespace Creatures.Tests
                 Assert.Contains(Requests + "999_List/000_RequestSimpleInfo/01_Message = Please help", given);
                 Assert.Contains(GivePopup + "04_RequestUserName = Guest1001", given);
                 Assert.Contains("UI Root/Popups/021_PortraitLargePopup/00_PopupTitle = Give creatures", given);
+                // The request's line, changed for the guild (NOTIFY_CHAT), counts the gift.
+                Assert.Contains(GuildChat + "11_Support/04_SupportCount = 1/3", given);
                 Assert.Contains(Requests + "02_Received/02_Exp = 130/100", received);
                 Assert.Contains(Requests + "02_Received/03_LevelUpButton/00_Label = Level up", received);
                 Assert.Equal(2, requested.level);
@@ -266,7 +300,8 @@ namespace Creatures.Tests
         }
 
         /// <summary>
-        /// A request nobody gave to is withdrawn; the next may be asked only after the hour's cooldown.
+        /// A request nobody gave to is withdrawn and gone from the requests; the next may be asked
+        /// only after the hour's cooldown.
         /// </summary>
         [Fact]
         public void ALevelUpRequestIsCancelledAndTheNextWaitsForTheCooldown()
@@ -278,6 +313,7 @@ namespace Creatures.Tests
                 commands.AddRange(ask);
                 commands.AddRange(new[] { "click " + Requests + "02_Received/03_LevelUpButton", "screen", ClosePopup, "screen" });
                 string screen = PlayInGuildTab(run, 1001, commands.ToArray());
+                string next = run.Play(GameRun.GuestLogin, GuildTab, RequestTab, "screen");
                 string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView");
                 GameServer.Account master = run.server.commands.AccountOf(1001);
 
@@ -286,6 +322,8 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Requests + "01_CreatureSelect/02_SelectButton", shots[2]);
                 Assert.Equal(0, master.requestedCreatureId);
                 Assert.DoesNotContain(master.guild.chat, line => line.parsing_type == (int)MessageParsingType.SupportRequest && !line.deleted);
+                // Its line was deleted for the guild (NOTIFY_CHAT): the next start lists no request.
+                Assert.DoesNotContain(Requests + "999_List/000_RequestSimpleInfo", next);
             }
         }
 
@@ -311,6 +349,37 @@ namespace Creatures.Tests
                 Assert.Contains(Ability + "00_Ability/AbilityLevel = 0", screen);
                 Assert.Contains(Ability + "02_Ability/OpenLevel = LV.2", screen);
                 Assert.Contains("UI Root/Popups/052_GuildAbilityEquipPopup/04_CostInfo = Changing costs 500 gold.", screen);
+            }
+        }
+
+        /// <summary>
+        /// The master learns an ability (LEVEL_UP_ABILITY) and makes it the guild's representative
+        /// one (the equip popup's Done, CHANGE_GUILD_ABILITY), each for 500 guild gold (511_GuildLevel);
+        /// an ability not learned is refused, and so is a change the guild gold does not cover.
+        /// </summary>
+        [Fact]
+        public void TheMasterLearnsAnAbilityAndMakesItRepresentativeForGuildGold()
+        {
+            using (var run = new GameRun())
+            {
+                const string Ability = "UI Root/LayoutRoot/Views/063_GuildAbilityView/";
+                const string Done = "click UI Root/Popups/052_GuildAbilityEquipPopup/03_DoneButton";
+                PlayInGuildTab(run, 1001, CreateGuild("Dragons"), "click " + Main + "12_CreateGuildButton");
+                GameServer.Guild guild = run.server.commands.AccountOf(1001).guild;
+                guild.gold = 1000;
+
+                string screen = run.Play(GameRun.GuestLogin, GuildTab, "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/05_FiveButtonGroup/02_Tab",
+                    "click " + Ability + "00_Ability", Done, "screen", ClosePopup, "click " + Ability + "10_LevelUpButton", "click " + Ability + "00_Ability", "screen",
+                    Done, "click " + Ability + "10_LevelUpButton", "screen");
+                string[] shots = screen.Split("input UI Root/LayoutRoot/ChattingView");
+
+                Assert.Contains(Popup + "02_Message = The guild has not learned that ability.", shots[1]);
+                Assert.Contains(Ability + "00_Ability/AbilityLevel = 1", shots[2]);
+                Assert.Contains("UI Root/Popups/052_GuildAbilityEquipPopup/01_AbilityName = LV.1 ", shots[2]);
+                Assert.Contains(Popup + "02_Message = There is not enough for that.", shots[3]);
+                Assert.Equal(new List<int> { 512000001, 0 }, guild.abilitySlot);
+                Assert.Equal(1, guild.abilityLevels[512000001]);
+                Assert.Equal(0, guild.gold);
             }
         }
     }
