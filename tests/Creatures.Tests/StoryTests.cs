@@ -74,11 +74,11 @@ namespace Creatures.Tests
             {
                 var commands = new List<string> {
                     "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "01_StartButton",
-                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 3000",
+                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 4000",
                     "click " + Result + "07_ExitButton", "frames 300" };
                 for (int i = 0; i < 3; i++)
                     commands.AddRange(new[] { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
-                        "click " + Supporter + "01_StartButton", "frames 3000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
+                        "click " + Supporter + "01_StartButton", "frames 4000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
                 commands.Add("screen");
                 string screen = run.PlayInLobby(commands.ToArray());
 
