@@ -97,11 +97,14 @@ namespace Creatures.Tests
             {
                 string screen = run.PlayInLobby(
                     "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
+                    "screen",
                     "back",
                     "screen");
 
-                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen);
-                Assert.DoesNotContain(SystemPopup, screen);
+                int back = screen.LastIndexOf("04_NickName = ");
+                Assert.Contains(Popups + "070_DailyRewardPopup", screen.Substring(0, back));
+                Assert.DoesNotContain(Popups + "070_DailyRewardPopup", screen.Substring(back));
+                Assert.DoesNotContain(SystemPopup, screen.Substring(back));
             }
         }
 
@@ -255,6 +258,26 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(Main + "16_SpecialBox", closed);
                 Assert.Contains("button " + Main + "15_MenuBox/01_Cells/10_BtnOption", reopened);
                 Assert.DoesNotContain(Main + "16_SpecialBox", reopened);
+            }
+        }
+
+        /// <summary>
+        /// The recommend button says so below its rank (101_InitData: 3); at it, the recommend
+        /// popup opens with its nickname input and send button.
+        /// </summary>
+        [Fact]
+        public void TheRecommendPopupOpensAtItsRank()
+        {
+            using (var run = new GameRun())
+            {
+                string recommend = "click " + Main + "15_MenuBox/01_Cells/06_BtnRecommend";
+                string locked = run.PlayInLobby("click " + Main + "11_BtnMenu", recommend, "screen");
+                run.server.commands.AccountOf(1001).rank = 3;
+                string screen = run.Play(GameRun.GuestLogin, "click " + Main + "11_BtnMenu", recommend, "screen");
+
+                Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = Recommending opens at a higher rank.", locked);
+                Assert.Contains("input " + Popups + "401_RecommendEventPopup/01_NickNameInput", screen);
+                Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);
             }
         }
     }
