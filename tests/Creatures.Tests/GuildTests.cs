@@ -376,7 +376,7 @@ namespace Creatures.Tests
                 Assert.Contains(Popup + "02_Message = The guild has not learned that ability.", shots[1]);
                 Assert.Contains(Ability + "00_Ability/AbilityLevel = 1", shots[2]);
                 Assert.Contains("UI Root/Popups/052_GuildAbilityEquipPopup/01_AbilityName = LV.1 ", shots[2]);
-                Assert.Contains(Popup + "02_Message = There is not enough for that.", shots[3]);
+                Assert.Contains(Popup + "02_Message = There are not enough left for that.", shots[3]);
                 Assert.Equal(new List<int> { 512000001, 0 }, guild.abilitySlot);
                 Assert.Equal(1, guild.abilityLevels[512000001]);
                 Assert.Equal(0, guild.gold);
