@@ -39,6 +39,7 @@ public static class Program
 
         NGUIScreen.Register();
         Player.Busy = () => NorreNor.NetClient.isAnyWaiting;
+        Player.Awaiting = () => NorreNor.NetClient.isAnyWaitingOnArrival;
         Player.SceneLoader = LoadScene;
         LoadScene(SceneList.Title.ToString());
         Player.Run(input, output);

@@ -82,6 +82,14 @@ namespace NorreNor
         }
 
         /// <summary>
+        /// True while a client waits on the server and has received nothing yet to deliver.
+        /// </summary>
+        public static bool isAnyWaitingOnArrival
+        {
+            get { return _clients.Exists(client => (client._connectionState == ConnectionState.kConnecting || client._unansweredCounts.Count > 0) && client.NothingReceived()); }
+        }
+
+        /// <summary>
         /// Drops any earlier connection without a leave event, then connects on a background
         /// thread. The outcome arrives through FrameMove: OnJoinServerComplete, or OnLeaveServer
         /// when the connect fails.
@@ -257,6 +265,13 @@ namespace NorreNor
                 link.Write((int)HostIDType.kHostID_Server, (int)C2SCommand.HEART_BEAT, EncryptionMode.kNone, new byte[0]);
             } catch (Exception e) {
                 AddException(link, e);
+            }
+        }
+
+        bool NothingReceived()
+        {
+            lock (_lock) {
+                return _receivedQueue.Count == 0;
             }
         }
 

@@ -23,6 +23,8 @@ namespace UnityEngine
         public static Action<string> SceneLoader;
         /// <summary>While this answers true the game waits on something outside the loop (e.g. a server reply) and the loop keeps running frames.</summary>
         public static Func<bool> Busy;
+        /// <summary>While this answers true the game waits on something outside that has not arrived yet: the loop waits with it, running no frame, so that the frames a wait takes do not depend on real time.</summary>
+        public static Func<bool> Awaiting;
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static string PersistentDataPath = Path.Combine(Environment.CurrentDirectory, "save");
         public static RuntimePlatform Platform = RuntimePlatform.Android;
@@ -113,8 +115,27 @@ namespace UnityEngine
 
         public static void RunFrames(int count)
         {
+            Stopwatch clock = new Stopwatch();
+            bool patient = true;
             for (int i = 0; i < count && !QuitRequested; i++)
+            {
+                patient = patient && AwaitOutside(clock);
                 Frame();
+            }
+        }
+
+        /// <summary>Sleeps while the game waits on something outside, the time on clock; false once clock has passed BusyMilliseconds.</summary>
+        static bool AwaitOutside(Stopwatch clock)
+        {
+            clock.Start();
+            while (WWW.pending > 0 || (Awaiting != null && Awaiting()))
+            {
+                if (clock.ElapsedMilliseconds > BusyMilliseconds)
+                    break;
+                Thread.Sleep(1);
+            }
+            clock.Stop();
+            return clock.ElapsedMilliseconds <= BusyMilliseconds;
         }
 
         /// <summary>
@@ -274,13 +295,13 @@ namespace UnityEngine
         {
             int since = frameCount;
             held = false;
-            Stopwatch clock = Stopwatch.StartNew();
+            Stopwatch clock = new Stopwatch();
             for (int quietFrames = 1; !QuitRequested; quietFrames++)
             {
                 bool waiting = WWW.pending > 0 || (Busy != null && Busy());
                 if (waiting)
                 {
-                    Thread.Sleep(1);
+                    AwaitOutside(clock);
                     quietFrames = 0;
                 }
                 if (invokes.Exists(invocation => invocation.madeFrame >= since && invocation.repeatRate == 0f && invocation.time >= ShowingTimer && invocation.due <= Time.now + 1e-6))
