@@ -7,7 +7,8 @@ using UnityEngine;
 /// Leader first) over the creature inventory. In deck setting mode a creature picked in the
 /// inventory (SelectCreature) or a slot picked in the team (SelectFormation) is placed by the
 /// next click on a slot or a creature; the done button leaves the mode and sends the team
-/// (CHANGE_FORMATION). Outside it, clicks open the creature's popup.
+/// (CHANGE_FORMATION). Outside it, clicks open the creature's popup. Opening it asks for the
+/// creature tutorials (the team, level up, evolution, skill, item).
 /// </summary>
 public class CreatureContentsView : ContentsViewBase
 {
@@ -57,6 +58,7 @@ public class CreatureContentsView : ContentsViewBase
         _inventory.inventoryType = InventoryType.CreatureInv;
         _isDeckSettingMode = false;
         SetDeckSettingMode(false, true);
+        MonoSingleton<TutorialHandler>.instance.CheckRunTutorial(TutorialUINo.CreatureContentsView);
     }
 
     public void SetDeckSettingMode(bool isSettingMode, bool isInventoryTouchEnable)

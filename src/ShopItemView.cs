@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The shop's front view: one button per shop, each opening ShopPopup on its category. The
-/// new icon tells that the advent shop has new goods.
+/// new icon tells that the advent shop has new goods. Opening it asks for the shop's tutorials
+/// (the first draws).
 /// </summary>
 public class ShopItemView : ContentsViewBase
 {
@@ -41,6 +42,7 @@ public class ShopItemView : ContentsViewBase
     {
         base.OpenView();
         RefreshNewIcon();
+        MonoSingleton<TutorialHandler>.instance.CheckRunTutorial(TutorialUINo.ShopMainView);
     }
 
     public void RefreshNewIcon()

@@ -1501,8 +1501,10 @@ namespace Creatures
 
             if (_originalButton != null)
             {
-                EventDelegate.Execute(_originalButton.onClick);
+                // Cleared before the click runs: the view it opens may point the arrow at its own button.
+                UIButton originalButton = _originalButton;
                 _originalButton = null;
+                EventDelegate.Execute(originalButton.onClick);
             }
         }
 
