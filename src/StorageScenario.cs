@@ -36,7 +36,9 @@ public class StorageScenario : GSingleton<StorageScenario>
     }
 
     /// <summary>
-    /// Keeps the tutorial as completed and tells the game server (CLEAR_TUTORIAL).
+    /// Keeps the tutorial as completed and tells the game server (CLEAR_TUTORIAL). A tutorial with a
+    /// reward (TableTutorialReward), which the server mails, has it told by the direction chain once
+    /// the server has answered.
     /// </summary>
     public void CompleteTutorial(TutorialNo tutorialNo)
     {
@@ -46,7 +48,11 @@ public class StorageScenario : GSingleton<StorageScenario>
         KeepCompletedTutorial(tutorialNo);
         creatures.Request request = new creatures.Request();
         request.tutorial_no = (int)tutorialNo;
-        NetSingleton<GameNetHandler_Clone>.instance.Send(creatures.C2S_Command.CLEAR_TUTORIAL, request, null, false);
+        NetSingleton<GameNetHandler_Clone>.instance.Send(creatures.C2S_Command.CLEAR_TUTORIAL, request, msg =>
+        {
+            if (TableTutorialReward.IsHaveReward((int)tutorialNo))
+                DirectionFlags.instance.AddTutorial((int)tutorialNo);
+        }, false);
     }
 
     /// <summary>

@@ -25,6 +25,9 @@ class TableTutorialReward : GSingleton<TableTutorialReward>
 		}
 	}
 
+	public static bool IsHaveReward(int tableNo)
+	{ return instance._sheet.ContainsKey(tableNo); }
+
 	public static List<int> GetRewardNoList(int tableNo)
 	{ return GetRow(tableNo).rewardNoList; }
 

@@ -1,11 +1,13 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Creatures
 {
     /// <summary>
     /// The UI's small effects: flashes, tweens and banners that only draw, so headless they end at
-    /// once. The level colours are the portrait label's plain white and the max level's yellow.
+    /// once; the tutorial and max-level rewards are told in the portrait popup. The level colours
+    /// are the portrait label's plain white and the max level's yellow.
     /// </summary>
     public static class UIDirectionHandler
     {
@@ -58,14 +60,41 @@ namespace Creatures
             yield break;
         }
 
+        /// <summary>
+        /// The tutorial's reward creatures (210_TutorialReward), which the server sends by mail; its
+        /// Done goes on with the direction chain.
+        /// </summary>
         public static IEnumerator TutoriaRewardDirection(Transform parent, int tutorialNo)
         {
+            List<int> rewards = TableTutorialReward.GetRewardNoList(tutorialNo);
+            PortraitPopup popup = OpenRewardPopup("Title_TutorialReward", "Cont_TutorialReward", string.Empty);
+            for (int i = 0; i < rewards.Count; ++i)
+            {
+                popup.SetPortraitFromTable(rewards[i], i);
+            }
+            popup.RefreshPortrait(rewards.Count);
             yield break;
         }
 
+        /// <summary>
+        /// The creature (its table index) that reached its maximum level for the first time; its
+        /// Done goes on with the direction chain.
+        /// </summary>
         public static IEnumerator MaxLevelRewardDirection(Transform parent, int creatureNo)
         {
+            PortraitPopup popup = OpenRewardPopup("Title_MaxLevelReward", "Cont_MaxLevelReward", TableCreature.GetName(creatureNo));
+            popup.SetPortraitFromTable(creatureNo);
+            popup.RefreshPortrait(1);
             yield break;
+        }
+
+        static PortraitPopup OpenRewardPopup(string title, string message, string from)
+        {
+            PortraitPopup popup = (PortraitPopup)PopupBase.GetPopup(PopupUINo.PortraitSmallPopup);
+            popup.OpenPopup();
+            popup.SetPopupLabel(title, message, from, false);
+            popup.SetCloseAfterFunc(MonoSingleton<UIPopupDirectionHandler>.instance.CheckWithDirection);
+            return popup;
         }
     }
 }

@@ -53,6 +53,10 @@ namespace GameServer
         /// client takes from the table and the text's words (the friend's nickname) from content.
         /// </summary>
         public const int PresentMessageNo = 37;
+        /// <summary>
+        /// A tutorial's reward: message 24 of 181_MessageParser.
+        /// </summary>
+        public const int TutorialRewardMessageNo = 24;
 
         public void AddMail(int messageNo, string words, ItemType itemType, int itemValue)
         {

@@ -1,7 +1,8 @@
-// Stand-in for the game's servers: the account commands of the options screen (coupons, moving a guest account to another device) and the tutorials' completion.
+// Stand-in for the game's servers: the account commands of the options screen (coupons, moving a guest account to another device) and the tutorials' completion and rewards.
 using System;
 using System.Collections.Generic;
 
+using Creatures;
 using creatures;
 
 namespace GameServer
@@ -117,13 +118,19 @@ namespace GameServer
 
         /// <summary>
         /// Records a finished tutorial (tutorial_no, a TutorialNo) in the account, for my info's
-        /// clear_tutorial. The client reads no answer.
+        /// clear_tutorial. Its first clear mails the tutorial's reward creatures (210_TutorialReward),
+        /// one mail each. The client reads no answer.
         /// </summary>
         [Command(C2S_Command.CLEAR_TUTORIAL)]
         void ClearTutorial(Session session, Request request, Response response)
         {
-            if (!session.account.clearedTutorials.Contains(request.tutorial_no))
-                session.account.clearedTutorials.Add(request.tutorial_no);
+            if (session.account.clearedTutorials.Contains(request.tutorial_no))
+                return;
+            session.account.clearedTutorials.Add(request.tutorial_no);
+            TableRow reward = TableFile.Get("210_TutorialReward").Find(request.tutorial_no);
+            if (reward != null)
+                foreach (int creatureDataId in reward.Ints("rewardNoList"))
+                    session.account.AddMail(Account.TutorialRewardMessageNo, string.Empty, ItemType.Creature, creatureDataId);
         }
     }
 }
