@@ -257,7 +257,8 @@ namespace Creatures.Tests
 
         /// <summary>
         /// A new guest whose account has won 1-1 with three stars and cleared 1-2 (2-1 is open),
-        /// whose device has passed the boss and first-move tutorials and 1-1's opening dialogue.
+        /// whose device has passed their battle tutorials, the first-move tutorial and 1-1's opening
+        /// dialogue.
         /// </summary>
         static GameServer.Account PastTheFirstWorld(GameRun run)
         {
@@ -267,7 +268,7 @@ namespace Creatures.Tests
             account.dungeonStars[Dungeon1_1] = 3;
             string prefs = Path.Combine(run.saveFolder, "PlayerPrefs.txt");
             string done = File.ReadAllLines(prefs).Where(line => line.StartsWith("CompletedTutorial\t")).Select(line => line.Split('\t')[2] + ",").LastOrDefault();
-            File.AppendAllText(prefs, "CompletedTutorial\tstring\t" + done + (int)TutorialNo.RevengeBigboss + "," + (int)TutorialNo.FirstMoveRestriction + "\n"
+            File.AppendAllText(prefs, "CompletedTutorial\tstring\t" + done + (int)TutorialNo.CombatShowElemental + "," + (int)TutorialNo.RevengeBigboss + "," + (int)TutorialNo.FirstMoveRestriction + "\n"
                 + "CompletedScenario\tstring\tdialog_pre_1_1\n");
             return account;
         }

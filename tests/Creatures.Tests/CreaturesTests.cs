@@ -205,7 +205,7 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 const string Direction = "UI Root/Popups/106_MixDirectionPopup/";
-                string screens = run.PlayInLobby(InventoryTab, OpenCreature("006"), PopupButton("09_MixButton"),
+                string screens = run.PlayPastTheBeginnerTutorials(InventoryTab, OpenCreature("006"), PopupButton("09_MixButton"),
                     "click " + Views + "035_Mix/03_InventoryPos/" + Feeds + "000_Portrait", "screen",
                     "click " + Views + "035_Mix/05_DoneButton", "screen",
                     "click " + Direction + "06_ReMixButton", "screen", "click " + Direction + "05_DoneButton", "screen");
@@ -220,7 +220,8 @@ namespace Creatures.Tests
                 Assert.Equal(gems[1] - 10, gems[2]);
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 Assert.Equal(account.lastMixResultId, account.creatures[account.creatures.Count - 1].creature_id);
-                Assert.Equal(12, account.creatures.Count);
+                // The starting creatures and the beginner tutorials' two draws, less the two mixed.
+                Assert.Equal(14, account.creatures.Count);
             }
         }
 

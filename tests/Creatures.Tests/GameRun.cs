@@ -81,12 +81,41 @@ namespace Creatures.Tests
         };
 
         /// <summary>
-        /// A new guest's first lobby, past the welcome and its tutorials: the first (FirstContents)
-        /// leads to the shop, back in the lobby the next (TutorialContinue) leads there again.
+        /// A new guest's first lobby, past the welcome and its first tutorial (FirstContents), which
+        /// leads to the shop; back in the lobby, whose next tutorial (TutorialContinue) points there
+        /// again until the first draws are done.
         /// </summary>
         public string PlayInLobby(params string[] commands)
         {
             return PlayFromNewGuest(Welcome.Concat(new[] { TutorialButton, MainTab, TutorialButton, MainTab }).Concat(commands).ToArray());
+        }
+
+        /// <summary>
+        /// The first lobby's tutorials followed by their arrows: the shop's free CP summon and free
+        /// first summon (FirstCpGamble, FirstGemGamble), the team's leader (FirstCreatureDeck), the
+        /// story (FirstEnterDungeon, then TutorialDungeonContinue01), back to the lobby, which does
+        /// not run the last one again.
+        /// </summary>
+        public static readonly string[] BeginnerTutorials =
+        {
+            TutorialButton, TutorialButton,
+            "click UI Root/Popups/061_ShopPopup/06_TabList/03_Tab", "click UI Root/Popups/061_ShopPopup/999_List/521000121", ConfirmPopup,
+            "frames 300", "click UI Root/Popups/105_RaidGambleDirectionPopup/03_Done", "click UI Root/Popups/061_ShopPopup/99_CancelButton", MainTab,
+            TutorialButton, TutorialButton,
+            "click UI Root/Popups/061_ShopPopup/999_List/521000132", ConfirmPopup,
+            "frames 300", "click UI Root/Popups/101_GambleDirectionPopup/04_Done", "click UI Root/Popups/061_ShopPopup/99_CancelButton", MainTab,
+            TutorialButton, TutorialButton, "click UI Root/Popups/100_CreaturePopup/99_CancelButton", MainTab,
+            TutorialButton, MainTab,
+            TutorialButton, MainTab,
+        };
+
+        /// <summary>
+        /// A new guest's lobby past the welcome and the first lobby's tutorials (BeginnerTutorials),
+        /// with the two creatures they drew: no tutorial runs there until the story's first battle.
+        /// </summary>
+        public string PlayPastTheBeginnerTutorials(params string[] commands)
+        {
+            return PlayFromNewGuest(Welcome.Concat(BeginnerTutorials).Concat(commands).ToArray());
         }
 
         public string Play(params string[] commands)

@@ -73,7 +73,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(
+                string screen = run.PlayPastTheBeginnerTutorials(
                     "back",
                     "screen",
                     "click " + SystemPopup + "99_CancelButton",
@@ -94,7 +94,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(
+                string screen = run.PlayPastTheBeginnerTutorials(
                     "click " + Main + "16_SpecialBox/01_Cells/00_BtnDailyReward",
                     "back",
                     "screen");

@@ -76,6 +76,44 @@ namespace Creatures.Tests
         }
 
         /// <summary>
+        /// A new guest follows the tutorials: the first draws, the team and the story; 1-1's first
+        /// win (CombatShowElemental) leads to a level up and an evolution (of the grown Flame Sprite
+        /// marked +1), then 1-2's (the boss tutorial, RevengeBigboss) mails its reward creature,
+        /// shows it and the boss tutorial's end, whose arrow opens the story modes: Hard is locked.
+        /// </summary>
+        [Fact]
+        public void TheTutorialsLeadThroughTheStoryToTheBossTutorialWhichOpensTheStoryModes()
+        {
+            using (var run = new GameRun())
+            {
+                const string Region = "UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/";
+                const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
+                const string Creatures = "UI Root/LayoutRoot/Views/031_Creature/01_InventoryPos/01_CreatureInventory/01_Grid/";
+                string[] battle = { "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", NextLine, NextLine,
+                    "click UI Root/DungeonUI/21_AutoButton", "frames 3000", NextLine, NextLine, "frames 3000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton" };
+                run.PlayPastTheBeginnerTutorials(new[] { "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton", "click " + Region + "00_Dungeon" }
+                    .Concat(battle).Concat(new[] { GameRun.TutorialButton, GameRun.TutorialButton, GameRun.TutorialButton,
+                        "click UI Root/LayoutRoot/Views/033_Upgrade/01_InventoryPos/01_CreatureInventory/01_Grid/002_Portrait", GameRun.TutorialButton }).ToArray());
+                string creatures = run.Play(GameRun.GuestLogin, GameRun.TutorialButton, "screen");
+                string grown = Regex.Match(creatures, @"(\d{3})_Portrait/14_TranscendenceLevel = \+1").Groups[1].Value;
+
+                string screen = run.Play(new[] { GameRun.GuestLogin, GameRun.TutorialButton, "click " + Creatures + grown + "_Portrait",
+                    "click UI Root/Popups/100_CreaturePopup/51_CreatureInfoLayout/02_EvolutionButton", "click UI Root/LayoutRoot/Views/034_Evolution/06_EvolutionButton",
+                    "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "frames 300", GameRun.MainTab,
+                    "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton", "click " + Region + "01_Dungeon" }
+                    .Concat(battle).Concat(new[] { "screen", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen",
+                        GameRun.TutorialButton, "click UI Root/Popups/320_StoryModeSelectPopup/10_HardButton", "screen" }).ToArray());
+
+                Assert.Contains("Popups/020_PortraitSmallPopup/00_PopupTitle = Tutorial reward", screen);
+                Assert.Contains("TutorialHelpText/01_HelpTextLabel = You beat the boss! Hard mode, sweeps, auto-repeat and retries are open: tap Story.", screen);
+                Assert.EndsWith("02_Message = Clear every normal dungeon to open hard mode.", screen.Split('\n').Last(line => line.Contains("02_Message")));
+                GameServer.Account account = run.server.commands.AccountOf(1001);
+                Assert.Equal(new[] { 2, 3, 4, 5, 6, 7, 8, 9, 16 }, account.clearedTutorials.OrderBy(no => no));
+                Assert.Contains(account.mails, sent => sent.mail.type == GameServer.Account.TutorialRewardMessageNo && sent.mail.item_value[0] == 3);
+            }
+        }
+
+        /// <summary>
         /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
         /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
         /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.

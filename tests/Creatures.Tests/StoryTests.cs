@@ -249,7 +249,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(
+                string screen = run.PlayPastTheBeginnerTutorials(
                     "click " + Main + "31_StoryDungeonButton",
                     "click " + World1 + "00_Region",
                     "click " + World1 + "00_Region/00_Dungeon",
