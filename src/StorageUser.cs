@@ -477,8 +477,8 @@ namespace Creatures
 
         /// <summary>
         /// Stores the challenge arena reply: the ranking list, the player's ranking, and the
-        /// player's own best wave, kills and score when the list holds the player; with them the
-        /// arena's region, dungeon and day.
+        /// player's own best wave, kills and score when the list holds the player, and the wave
+        /// rewards received; with them the arena's region, dungeon and day.
         /// </summary>
         public void SetChallengeArenaData(Response msg)
         {
@@ -487,6 +487,8 @@ namespace Creatures
             arenaRegionTableIndex = TableInitData.GetStartChallengeArenaRegionNo(1);
             arenaDungeonNo = TableRegion.GetStartDungeonNo(arenaRegionTableIndex);
             arenaDayOfWeek = (int)System.DateTime.Now.DayOfWeek;
+            arenaRewardIndexList.Clear();
+            arenaRewardIndexList.AddRange(msg.received_challenge_wave_rewards);
             arenaRankingList.Clear();
             foreach (Response.ChallengeArenaRankInfo info in msg.challenge_rank_list)
             {
@@ -773,6 +775,19 @@ namespace Creatures
             }
         }
 
+        /// <summary>
+        /// The arena deck (arenaDeckInfoList) becomes the custom deck and the current one: the team
+        /// of an arena run. The next load of the creatures makes the selected deck current again.
+        /// </summary>
+        public void ChangeToArenaDeck()
+        {
+            for (int i = 0; i < 4; ++i)
+            {
+                customFormationDeck.SetFormationDeck(GetCreatureDataAsNo(i < arenaDeckInfoList.Count ? arenaDeckInfoList[i] : 0), (Formation)i);
+            }
+            FormationDeck.ChangeCurrentDeck(customFormationDeck);
+        }
+
         private IEnumerable<Dictionary<int, ItemData>> ItemInventories()
         {
             yield return invenItemWeapon;
@@ -892,6 +907,22 @@ namespace Creatures
                 if (type == region.type)
                     regionList.Add(new RegionSimpleData(region.no, RegionState.Normal));
             }
+        }
+
+        /// <summary>
+        /// A story dungeon's state by its mode's progress, a ruins dungeon's by its open rank (as
+        /// the dungeon list shows them); other dungeons are open.
+        /// </summary>
+        public DungeonState GetRegionDungeonState(int regionNo, int dungeonNo)
+        {
+            switch (TableRegion.GetType(regionNo))
+            {
+                case RegionType.Normal: return GetDungeonState(dungeonNo, lastNormalDungeonNo);
+                case RegionType.Hard: return GetDungeonState(dungeonNo, lastHardDungeonNo);
+                case RegionType.Hell: return GetDungeonState(dungeonNo, lastHellDungeonNo);
+                case RegionType.Ruins: return TableDungeon.GetDungeonOpenRank(dungeonNo) > rank ? DungeonState.Lock : DungeonState.New;
+            }
+            return DungeonState.New;
         }
 
         private DungeonState GetDungeonState(int dungeonNo, int progressDungeonNo)

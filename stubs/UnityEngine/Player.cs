@@ -44,7 +44,15 @@ namespace UnityEngine
             public string methodName;
             public double due;
             public float repeatRate;
+            /// <summary>The frame count when it was asked for, and its delay.</summary>
+            public int madeFrame;
+            public float time;
         }
+
+        /// <summary>A delay of at least this many seconds is a timer that closes what it showed (a toast, a tooltip).</summary>
+        const float ShowingTimer = 1f;
+        /// <summary>The last command's frames stopped before such a timer ran out.</summary>
+        static bool held;
 
         /// <summary>The active root objects of the scene in the order they were made.</summary>
         public static IEnumerable<GameObject> RootObjects
@@ -96,7 +104,10 @@ namespace UnityEngine
             pendingLevel = null;
             Application.loadedLevelName = "";
             Input.escape = false;
+            Input.mouse = Vector3.zero;
+            Input.mouseHeld = false;
             QuitRequested = false;
+            held = false;
             LastOpenedUrl = null;
         }
 
@@ -151,6 +162,8 @@ namespace UnityEngine
             if (pendingLevel != null)
                 LoadLevel();
             Input.escape = false;
+            Input.mousePressed = false;
+            Input.mouseReleased = false;
             Time.now += FrameStep * Time.timeScale;
             Time.unscaledNow += FrameStep;
         }
@@ -170,7 +183,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The loop of the touch panel: reads one command a line and after each runs frames until the
-        /// game is idle (at most IdleFrameLimit frames after the last wait on something outside).
+        /// game is idle (at most IdleFrameLimit frames after the last wait on something outside, and
+        /// not past a timer that would close what the command showed).
         /// </summary>
         public static void Run(TextReader input, TextWriter output)
         {
@@ -189,11 +203,18 @@ namespace UnityEngine
                     break;
                 if (word == "frames" && int.TryParse(rest, out int count))
                 {
+                    held = false;
                     RunFrames(count);
                     continue;
                 }
+                // What a timer is about to close stays for a screen; any other command first lets
+                // the held frames run.
+                while (held && word != "screen")
+                    RunUntilIdle();
                 if (word == "back")
                     Input.escape = true;
+                else if (word == "drag")
+                    Drag(rest);
                 else if (Commands.TryGetValue(word, out Action<string> command))
                 {
                     try
@@ -218,8 +239,41 @@ namespace UnityEngine
             Output.Flush();
         }
 
+        /// <summary>
+        /// "drag FROM TO" (two paths, as FindByPath takes them; they may hold spaces): the left
+        /// button presses on FROM's position, holds there a frame, moves over TO's a frame and lets
+        /// go there. Screen points are world positions, as the Camera stand-in maps them.
+        /// </summary>
+        static void Drag(string paths)
+        {
+            for (int space = paths.IndexOf(' '); space >= 0; space = paths.IndexOf(' ', space + 1))
+            {
+                GameObject from = FindByPath(paths.Substring(0, space));
+                GameObject to = FindByPath(paths.Substring(space + 1));
+                if (from == null || to == null)
+                    continue;
+                Input.mouse = from.transform.position;
+                Input.mouseHeld = Input.mousePressed = true;
+                RunFrames(2);
+                Input.mouse = to.transform.position;
+                RunFrames(1);
+                Input.mouseHeld = false;
+                Input.mouseReleased = true;
+                RunFrames(1);
+                return;
+            }
+            Output.WriteLine("no such objects: " + paths);
+        }
+
+        /// <summary>
+        /// Runs frames until the game is idle, at most IdleFrameLimit frames after the last wait on
+        /// something outside, and stops (held) before a timer of ShowingTimer seconds or more, asked
+        /// for during these frames, runs out: the player reads what it shows first.
+        /// </summary>
         static void RunUntilIdle()
         {
+            int since = frameCount;
+            held = false;
             Stopwatch clock = Stopwatch.StartNew();
             for (int quietFrames = 1; !QuitRequested; quietFrames++)
             {
@@ -228,6 +282,11 @@ namespace UnityEngine
                 {
                     Thread.Sleep(1);
                     quietFrames = 0;
+                }
+                if (invokes.Exists(invocation => invocation.madeFrame >= since && invocation.repeatRate == 0f && invocation.time >= ShowingTimer && invocation.due <= Time.now + 1e-6))
+                {
+                    held = true;
+                    break;
                 }
                 Frame();
                 if (waiting ? clock.ElapsedMilliseconds > BusyMilliseconds : quietFrames >= IdleFrameLimit || Idle())

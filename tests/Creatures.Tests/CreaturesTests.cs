@@ -55,6 +55,26 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// The Flame Sprite drops in 1-1's region and comes from the summon and CP summon shops.
+        /// </summary>
+        [Fact]
+        public void TheGetInfoButtonListsWhereACreatureIsFound()
+        {
+            using (var run = new GameRun())
+            {
+                const string GetInfo = "UI Root/Popups/400_GetInfoCreaturePopup/";
+                string screen = run.PlayFromNewGuest(InventoryTab, OpenCreature("000"), PopupButton("10_GetInfoButton"), "screen", "click " + GetInfo + "05_DoneButton", "screen");
+
+                Assert.Contains(GetInfo + "03_Name = 불꽃 정령", screen);
+                Assert.Contains(GetInfo + "999_List/000_GetInfoSimpleInfo/01_Name = 푸른 들판", screen);
+                Assert.Contains(GetInfo + "999_List/001_GetInfoSimpleInfo/01_Name = Summon Shop", screen);
+                Assert.Contains(GetInfo + "999_List/002_GetInfoSimpleInfo/01_Name = CP summon", screen);
+                // Done closes it: the second screen no longer shows it.
+                Assert.Single(Regex.Matches(screen, GetInfo + "03_Name"));
+            }
+        }
+
         [Fact]
         public void ALockedCreatureIsNoLongerOfferedAsFeedAfterTheNextStart()
         {
@@ -106,7 +126,8 @@ namespace Creatures.Tests
                 Assert.Contains(Upgrade + "11_ExpectExp = 120", screens);
                 Assert.Contains(Upgrade + "02_SimpleInfoPosition/20_ChangeLevelValue = 2/30", screens);
                 Assert.Contains(Upgrade + "02_SimpleInfoPosition/10_LevelValue = 2/30", screens);
-                Assert.Contains(Upgrade + "05_ExpLabel = 20/400", screens);
+                // 20 over level 2's 100, or 80 or 140 where the server rolled a great (x1.5) or super (x2) upgrade.
+                Assert.Matches(Regex.Escape(Upgrade) + "05_ExpLabel = (20|80|140)/400", screens);
                 int[] gold = Gold(screens);
                 Assert.Equal(gold[1] - 100, gold[2]);
             }
@@ -246,6 +267,8 @@ namespace Creatures.Tests
                 Assert.Contains("101_GambleDirectionPopup/03_Direction/creaturebg_001/Creature_Obj/Illust/Name = 빛의 수호자", screens);
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 Assert.Equal(Gold(screens)[0] - 3000, account.gold);
+                Assert.Equal(account.gold, Gold(screens)[2]);
+                Assert.Contains(SpecialMix + "03_Gold = " + account.gold.ToString("#,##0"), screens);
                 Assert.Equal(9, account.creatures.Count);
             }
         }

@@ -100,7 +100,7 @@ namespace Creatures.Tests
         {
             TutorialButton, TutorialButton,
             "click UI Root/Popups/061_ShopPopup/06_TabList/03_Tab", "click UI Root/Popups/061_ShopPopup/999_List/521000121", ConfirmPopup,
-            "frames 300", "click UI Root/Popups/105_RaidGambleDirectionPopup/03_Done", "click UI Root/Popups/061_ShopPopup/99_CancelButton", MainTab,
+            "frames 300", "click UI Root/Popups/105_RaidGambleDirectionPopup/03_DoneButton", "click UI Root/Popups/061_ShopPopup/99_CancelButton", MainTab,
             TutorialButton, TutorialButton,
             "click UI Root/Popups/061_ShopPopup/999_List/521000132", ConfirmPopup,
             "frames 300", "click UI Root/Popups/101_GambleDirectionPopup/04_Done", "click UI Root/Popups/061_ShopPopup/99_CancelButton", MainTab,

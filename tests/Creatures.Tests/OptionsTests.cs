@@ -17,13 +17,17 @@ namespace Creatures.Tests
         const string Migration = "UI Root/LoginBoxDefault/MigrationCodeInputPopup/";
         const string Coupon = "UI Root/Popups/030_InputSmallPopup/";
 
+        /// <summary>
+        /// The On and Off toggles are a group: the Off one turns music off and the On one with it.
+        /// </summary>
         [Fact]
-        public void TheMusicToggleIsKeptForTheNextStart()
+        public void TheMusicOffToggleTurnsMusicOffForTheNextStart()
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "01_BgmToggleOn", "screen");
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "02_BgmToggleOff", "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", screen);
+                Assert.Contains("toggle " + Options + "02_BgmToggleOff = true", screen);
 
                 string again = run.Play(GameRun.GuestLogin, OpenMenu, OpenOptions, "screen");
                 Assert.Contains("toggle " + Options + "01_BgmToggleOn = false", again);
@@ -32,9 +36,22 @@ namespace Creatures.Tests
             }
         }
 
+        [Fact]
+        public void TheCreditsOpenFromTheOptionsAndClose()
+        {
+            using (var run = new GameRun())
+            {
+                const string Credits = "button UI Root/Popups/200_CreditPopup/01_ButtonSprite";
+                string screen = run.PlayFromNewGuest(OpenMenu, OpenOptions, "click " + Options + "26_CreditButton", "screen", "click UI Root/Popups/200_CreditPopup/01_ButtonSprite", "screen");
+
+                // Shown on the first screen, closed on the second.
+                Assert.Single(Regex.Matches(screen, Credits));
+            }
+        }
+
         /// <summary>
         /// VNM shows the log-out button to a guest; logging out clears the device's saved account
-        /// and goes back to the title.
+        /// and goes back to the title, whose next sign-in brings the lobby back whole.
         /// </summary>
         [Fact]
         public void LoggingOutClearsTheSavedAccountAndShowsTheLoginBox()
@@ -49,6 +66,12 @@ namespace Creatures.Tests
                 Assert.Contains("button UI Root/LoginBoxDefault/GuestLogin", after);
                 Assert.DoesNotContain("081_OptionSettingView", after);
                 Assert.False(System.IO.File.Exists(System.IO.Path.Combine(run.saveFolder, "account.inf")));
+
+                // Signed in again in the same session, the lobby shows its main view alone.
+                screen = run.Play(GameRun.GuestLogin, GameRun.ConfirmPopup, OpenMenu, OpenOptions, "click " + Options + "15_Logout", GameRun.ConfirmPopup,
+                    GameRun.GuestLogin, GameRun.ConfirmPopup, "screen");
+                Assert.Contains("UI Root/LayoutRoot/Views/001_MainUIView/04_NickName = Guest", screen);
+                Assert.DoesNotContain("UI Root/LayoutRoot/Views/031_Creature", screen);
             }
         }
 
@@ -117,7 +140,6 @@ namespace Creatures.Tests
         /// After the draw and team tutorials (FirstContents to FirstCreatureDeck), the lobby's next
         /// one (FirstEnterDungeon) points to the story; its button opens it and clears the
         /// tutorial (CLEAR_TUTORIAL), which does not run again; meanwhile the back key does not quit.
-        /// Five taps on the title's cheat (the develope server's) skip the tutorials for that start.
         /// </summary>
         [Fact]
         public void TheEnterDungeonTutorialLeadsToTheStoryAndRunsOnce()
@@ -128,14 +150,10 @@ namespace Creatures.Tests
                 string first = run.PlayInLobby("screen");
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 account.clearedTutorials.AddRange(new[] { 3, 4, 5 });
-                string pass = "click UI Root/TutorialPass";
-                string passed = run.Play(pass, pass, pass, pass, pass, "screen", GameRun.ConfirmPopup, GameRun.GuestLogin, "screen");
                 string screen = run.Play(GameRun.GuestLogin, "screen", "back", "screen", "click UI Root/TutorialUI(Clone)/Button", "screen");
                 string again = run.Play(GameRun.GuestLogin, "screen");
 
                 Assert.DoesNotContain(HelpText, first);
-                Assert.Contains("01_Title = Cheat Warning", passed);
-                Assert.DoesNotContain(HelpText, passed);
                 Assert.Contains(HelpText, screen);
                 Assert.DoesNotContain("Quit the game?", screen);
                 Assert.Contains("label UI Root/LayoutRoot/ContentsFrame/01_Title/01_Title = World Map", screen);

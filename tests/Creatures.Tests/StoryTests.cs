@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -30,6 +31,7 @@ namespace Creatures.Tests
                     "screen",
                     "click " + World1 + "00_Region/00_Dungeon",
                     "screen",
+                    "click " + Supporter + "05_UserBuffGroup/00_Buff",
                     "click " + Supporter + "01_StartButton",
                     "frames 60",
                     NextLine, NextLine,
@@ -49,16 +51,42 @@ namespace Creatures.Tests
                 // Not yet won with three stars: no sweep.
                 Assert.Contains("button " + Supporter + "11_OneSweepButton (disabled)", screen);
                 Assert.Contains(Supporter + "999_SupporterList/000_SupporterSimpleInfo/04_ButtonBackground", screen);
-                // The result shows CLEAR_DUNGEON's rank exp and gold and the stars the server kept.
+                // The result shows CLEAR_DUNGEON's rank exp and gold (with the bought gold buff's
+                // 20%) and the stars the server kept.
                 Assert.Contains(Result + "04_AcquireExp = " + 5 * GameServer.Account.UserExpPerActionPoint, screen);
                 int stars = account.dungeonStars[Dungeon1_1];
-                Assert.Contains(Result + "05_AcquireGold = " + (stars == 3 ? 300 : stars == 2 ? 200 : 100), screen);
+                Assert.Contains(Result + "05_AcquireGold = " + (stars == 3 ? 360 : stars == 2 ? 240 : 120), screen);
                 Assert.Equal(stars, Regex.Matches(screen, "button " + Result + "15_ResultStar/\\d+_Star\\d+\\n").Count);
                 Assert.Equal(Dungeon1_1, account.storyProgress[RegionType.Normal]);
                 // Exit leads back to the lobby with the new gold.
                 string lobby = screen.Substring(screen.LastIndexOf("TopUserInfoView/07_Gold"));
                 Assert.StartsWith("TopUserInfoView/07_Gold = " + account.gold.ToString("N0"), lobby);
                 Assert.Contains(Main + "31_StoryDungeonButton", lobby);
+            }
+        }
+
+        /// <summary>
+        /// Each rank takes four clears of 1-1 (its 5 AP give 100 exp of the 400 a rank): the fourth
+        /// clear's result and the lobby show rank 2. Auto stays on after the first battle.
+        /// </summary>
+        [Fact]
+        public void FourClearsOfTheFirstDungeonRaiseANewPlayerToTheNextRank()
+        {
+            using (var run = new GameRun())
+            {
+                var commands = new List<string> {
+                    "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 3000",
+                    "click " + Result + "07_ExitButton", "frames 300" };
+                for (int i = 0; i < 3; i++)
+                    commands.AddRange(new[] { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
+                        "click " + Supporter + "01_StartButton", "frames 3000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
+                commands.Add("screen");
+                string screen = run.PlayInLobby(commands.ToArray());
+
+                Assert.EndsWith(Result + "01_RankLabel = 2", Lines(screen).Last(line => line.Contains("01_RankLabel")));
+                Assert.Contains(Main + "05_Rank = 2 RANK", screen.Substring(screen.LastIndexOf("07_ExitButton")));
+                Assert.Equal(2, run.server.commands.AccountOf(FirstUserId).rank);
             }
         }
 
@@ -261,6 +289,21 @@ namespace Creatures.Tests
                 Assert.DoesNotContain(World1 + "00_Region/00_Dungeon", afterBack[1]);
                 Assert.Contains(World1 + "00_Region", afterBack[1]);
                 Assert.Contains(Main + "31_StoryDungeonButton", afterBack[2]);
+            }
+        }
+
+        [Fact]
+        public void ADungeonPastTheStoryProgressIsLockedOnTheMap()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayInLobby(
+                    "click " + Main + "31_StoryDungeonButton",
+                    "click " + World1 + "00_Region/01_Dungeon",
+                    "screen");
+
+                Assert.Contains(SystemPopup + "02_Message = Clear the dungeons before this one first.", screen);
+                Assert.DoesNotContain(Supporter, screen);
             }
         }
 
