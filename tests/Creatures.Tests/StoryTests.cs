@@ -67,7 +67,8 @@ namespace Creatures.Tests
 
         /// <summary>
         /// Each rank takes four clears of 1-1 (its 5 AP give 100 exp of the 400 a rank): the fourth
-        /// clear's result and the lobby show rank 2. Auto stays on after the first battle.
+        /// clear's result and the lobby show rank 2. Auto stays on after the first battle (1-1's
+        /// tutorial), whose next one opens with the first-move dialogue.
         /// </summary>
         [Fact]
         public void FourClearsOfTheFirstDungeonRaiseANewPlayerToTheNextRank()
@@ -80,7 +81,7 @@ namespace Creatures.Tests
                     "click " + Result + "07_ExitButton", "frames 300" };
                 for (int i = 0; i < 3; i++)
                     commands.AddRange(new[] { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
-                        "click " + Supporter + "01_StartButton", "frames 4000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
+                        "click " + Supporter + "01_StartButton", "frames 100", NextLine, NextLine, "frames 4000", "screen", "click " + Result + "07_ExitButton", "frames 300" });
                 commands.Add("screen");
                 string screen = run.PlayInLobby(commands.ToArray());
 
