@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 
 namespace Creatures.Tests
 {
@@ -118,6 +120,16 @@ namespace Creatures.Tests
             return PlayFromNewGuest(Welcome.Concat(BeginnerTutorials).Concat(commands).ToArray());
         }
 
+        /// <summary>
+        /// A line that no command of the game starts with: the game answers it "unknown command".
+        /// </summary>
+        const string WaitMarker = "wait-marker";
+
+        /// <summary>
+        /// One start fed the commands. "wait MS" is none of the game's: as a player waits on the
+        /// server (a ranked search's match), no more is written until the game has run the commands
+        /// before it (it answers the marker line) and MS milliseconds have passed.
+        /// </summary>
         public string Play(params string[] commands)
         {
             var start = new ProcessStartInfo("dotnet")
@@ -135,12 +147,33 @@ namespace Creatures.Tests
             {
                 game.ErrorDataReceived += (sender, line) => { };
                 game.BeginErrorReadLine();
-                game.StandardInput.Write(string.Join("\n", commands) + "\n");
+                var screen = new StringBuilder();
+                var marked = new SemaphoreSlim(0);
+                game.OutputDataReceived += (sender, line) =>
+                {
+                    if (line.Data == null)
+                        return;
+                    lock (screen)
+                        screen.Append(line.Data).Append('\n');
+                    if (line.Data == "unknown command: " + WaitMarker)
+                        marked.Release();
+                };
+                game.BeginOutputReadLine();
+                foreach (string command in commands)
+                {
+                    game.StandardInput.Write((command.StartsWith("wait ") ? WaitMarker : command) + "\n");
+                    if (!command.StartsWith("wait "))
+                        continue;
+                    game.StandardInput.Flush();
+                    marked.Wait(120000);
+                    Thread.Sleep(int.Parse(command.Substring(5)));
+                }
                 game.StandardInput.Close();
-                string screen = game.StandardOutput.ReadToEnd();
                 if (!game.WaitForExit(120000))
                     game.Kill();
-                return screen;
+                game.WaitForExit();
+                lock (screen)
+                    return screen.ToString();
             }
         }
 

@@ -127,45 +127,32 @@ namespace Creatures.Tests
         }
     
         /// <summary>
-        /// Once the PvP tutorials are done a search is ranked: its popup offers the cancel, and the
-        /// stand-in takes a while to match, so the search is called off (CANCEL_MATCHING) before it,
-        /// with the battle point kept.
+        /// A new PvP player's first search is the tutorial's match (FirstPvP); back from its duel,
+        /// the lobby's FirstPvPEnd tutorial leads to the PvP tab again, whose searches are ranked:
+        /// the stand-in takes a while to match, so the first is called off meanwhile
+        /// (CANCEL_MATCHING, the battle point kept), and the next, once matched, reaches its duel in
+        /// the same session (the result's exit left the arena server).
         /// </summary>
         [Fact]
-        public void ARankedSearchIsCalledOffBeforeItsMatch()
+        public void AfterTheFirstDuelARankedSearchIsCalledOffAndTheNextReachesItsDuel()
         {
             using (var run = new GameRun())
             {
                 GameServer.Account account = NewPlayerAtPvPRank(run);
-                account.clearedTutorials.AddRange(new[] { (int)TutorialNo.FirstPvP, (int)TutorialNo.FirstPvPEnd });
+                for (int tutorial = 1; tutorial < (int)TutorialNo.FirstPvP; tutorial++)
+                    if (!account.clearedTutorials.Contains(tutorial))
+                        account.clearedTutorials.Add(tutorial);
                 int battlePoints = account.battlePoint;
                 string searchPopup = "UI Root/Popups/002_SearchPopup/";
-                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, "screen", "click " + searchPopup + "99_CancelButton", "frames 150", "screen");
-
-                Assert.Contains("button " + searchPopup + "99_CancelButton\n", screen);
-                Assert.Contains(searchPopup + "02_PopupText = Looking for an opponent of your league...", screen);
-                // Called off, the search popup closes: the second screen has none.
-                Assert.Single(Regex.Matches(screen, "button " + searchPopup + "99_CancelButton"));
-                Assert.DoesNotContain("055_PvpSelectDeckView", screen);
-                Assert.Equal(battlePoints, account.battlePoint);
-            }
-        }
-
-        /// <summary>
-        /// After a duel's result the next search of the same session reaches its duel too: the
-        /// result's exit has left the arena server, and the next match logs in there again.
-        /// </summary>
-        [Fact]
-        public void ASecondMatchInTheSameSessionReachesItsDuel()
-        {
-            using (var run = new GameRun())
-            {
-                GameServer.Account account = NewPlayerAtPvPRank(run);
-                int battlePoints = account.battlePoint;
+                string exit = "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton";
                 // Auto, once on, stays on for the next duel.
-                string screen = run.Play(GameRun.GuestLogin, PvPTab, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 6000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton",
-                    Search, Duel, "frames 6000", "screen", "click " + Dungeon + "115_Popup_Result_PvP/05_ExitButton", "screen");
+                string screen = run.Play(GameRun.GuestLogin, GameRun.TutorialButton, Search, Duel, "click " + Dungeon + "21_AutoButton", "frames 6000", "screen", exit,
+                    GameRun.TutorialButton, Search, "screen", "click " + searchPopup + "99_CancelButton", "screen",
+                    Search, "wait 3000", "screen", Duel, "frames 6000", "screen", exit, "screen");
 
+                Assert.Contains((int)TutorialNo.FirstPvPEnd, account.clearedTutorials);
+                Assert.Contains("button " + searchPopup + "99_CancelButton\n", screen);
+                Assert.DoesNotContain(searchPopup + "02_PopupText = The search was called off.", screen);
                 Assert.Equal(2, account.win + account.lose);
                 Assert.Equal(battlePoints - 2, account.battlePoint);
                 Assert.Equal(2, Regex.Matches(screen, Dungeon + "115_Popup_Result_PvP/01_Result = ").Count);
