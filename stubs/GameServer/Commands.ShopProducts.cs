@@ -44,13 +44,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
-        /// timer has run out, which starts it again), then its kind's handler acts on the rest of
-        /// the request; a refusal, or a kind no part sells, gives the price back. A VIP shop
-        /// product sells once until a VIP refresh, to a grade whose vipMarketEnable is set; a first
-        /// draw (FirstDrawProducts) once an account.
-        /// </summary>
-        /// <summary>
         /// The first creature and item draws: the products of the tutorial's draw lists
         /// (522_ShopMain TutorialGamble, TutorialItemGamble) that the shop's own lists (Gamble,
         /// ItemGamble) do not hold.
@@ -60,10 +53,19 @@ namespace GameServer
             TableFile shopMain = TableFile.Get("522_ShopMain");
             List<int> products = shopMain.Find((int)ShopCategory.TutorialGamble).Ints("productNoList");
             products.AddRange(shopMain.Find((int)ShopCategory.TutorialItemGamble).Ints("productNoList"));
-            products.RemoveAll(no => shopMain.Find((int)ShopCategory.Gamble).Ints("productNoList").Contains(no) || shopMain.Find((int)ShopCategory.ItemGamble).Ints("productNoList").Contains(no));
+            List<int> shopLists = shopMain.Find((int)ShopCategory.Gamble).Ints("productNoList");
+            shopLists.AddRange(shopMain.Find((int)ShopCategory.ItemGamble).Ints("productNoList"));
+            products.RemoveAll(shopLists.Contains);
             return products;
         }
 
+        /// <summary>
+        /// Pays for product no its buyCostAmount of its buyCostType (nothing for a free draw whose
+        /// timer has run out, which starts it again), then its kind's handler acts on the rest of
+        /// the request; a refusal, or a kind no part sells, gives the price back. A VIP shop
+        /// product sells once until a VIP refresh, to a grade whose vipMarketEnable is set; a first
+        /// draw (FirstDrawProducts) once an account.
+        /// </summary>
         ErrorCode Buy(Session session, Request request, Response response, int no)
         {
             if (_productHandlers == null)
