@@ -41,6 +41,17 @@ namespace Creatures.Tests
             "click " + Hud + "21_AutoButton",
         };
 
+        /// <summary>
+        /// From the lobby into 1-1 with auto off, through its dialogues, to the player's first turn.
+        /// </summary>
+        static readonly string[] IntoTheFirstTurnOf1_1 =
+        {
+            "click " + Main + "31_StoryDungeonButton",
+            "click " + World1 + "00_Region/00_Dungeon",
+            "click " + Supporter + "01_StartButton",
+            "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+        };
+
         [Fact]
         public void GivingUpFromTheBattleMenuAbandonsTheDungeonAndLeadsBackToTheWorldMap()
         {
@@ -203,14 +214,12 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(
-                    "click " + Main + "31_StoryDungeonButton",
-                    "click " + World1 + "00_Region/00_Dungeon",
-                    "click " + Supporter + "01_StartButton",
-                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                string screen = run.PlayInLobby(IntoTheFirstTurnOf1_1.Concat(new[]
+                {
                     "screen",
                     "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
-                    "frames 300", "screen");
+                    "frames 300", "screen",
+                }).ToArray());
 
                 string before = screen.Substring(0, screen.IndexOf("label UI Root/HealthGauge/", screen.IndexOf("touch TileRoot/")));
                 string after = screen.Substring(before.Length);
@@ -230,18 +239,16 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                string screen = run.PlayInLobby(
-                    "click " + Main + "31_StoryDungeonButton",
-                    "click " + World1 + "00_Region/00_Dungeon",
-                    "click " + Supporter + "01_StartButton",
-                    "frames 60", NextLine, NextLine, "frames 100", NextLine, NextLine, "frames 100",
+                string screen = run.PlayInLobby(IntoTheFirstTurnOf1_1.Concat(new[]
+                {
                     "click " + Hud + "06_UserLeader",
                     "screen",
                     "click " + Hud + "20_SkillToolTip/03_UseButton",
                     "click " + Hud + "06_UserLeader",
                     "screen",
                     "drag Creature_BlueTeam_1_25 TileRoot/Tile_6",
-                    "frames 300", "screen");
+                    "frames 300", "screen",
+                }).ToArray());
 
                 Assert.Contains(Hud + "20_SkillToolTip/01_Name = 불꽃 일격", screen);
                 Assert.Contains("button " + Hud + "20_SkillToolTip/03_UseButton\n", screen);
