@@ -6,7 +6,8 @@ namespace Creatures
 {
     /// <summary>
     /// The UI's small effects: flashes, tweens and banners that only draw, so headless they end at
-    /// once; the tutorial and max-level rewards are told in the portrait popup. The level colours
+    /// once (the rank-up, league and achievement banners a frame later, back to the direction
+    /// chain); the tutorial and max-level rewards are told in the portrait popup. The level colours
     /// are the portrait label's plain white and the max level's yellow.
     /// </summary>
     public static class UIDirectionHandler
@@ -47,17 +48,20 @@ namespace Creatures
 
         public static IEnumerator RankUpDirection(Transform parent, int rank)
         {
-            yield break;
+            yield return null;
+            MonoSingleton<UIPopupDirectionHandler>.instance.CheckWithDirection();
         }
 
         public static IEnumerator LeagueUpDirection(Transform parent, int previousLeague, int currentLeague, bool isUp)
         {
-            yield break;
+            yield return null;
+            MonoSingleton<UIPopupDirectionHandler>.instance.CheckWithDirection();
         }
 
         public static IEnumerator AchievementDirection(Transform parent, int achievementNo)
         {
-            yield break;
+            yield return null;
+            MonoSingleton<UIPopupDirectionHandler>.instance.CheckWithDirection();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Creatures.Tests
@@ -277,6 +278,30 @@ namespace Creatures.Tests
 
                 Assert.Contains("00_SystemSmallPopup(Clone)/02_Message = Recommending opens at a higher rank.", locked);
                 Assert.Contains("input " + Popups + "401_RecommendEventPopup/01_NickNameInput", screen);
+                Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);
+            }
+        }
+
+        /// <summary>
+        /// The eighth clear of 1-1 raises a new player to the recommend rank (3): the lobby that
+        /// the result's exit returns to goes on from the rank-up to the recommend popup.
+        /// </summary>
+        [Fact]
+        public void ALobbyGoesOnFromARankUpToWhatFollowsIt()
+        {
+            using (var run = new GameRun())
+            {
+                const string Supporter = "UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/";
+                const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
+                string[] enter = { "click " + Main + "31_StoryDungeonButton",
+                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton", "frames 100", NextLine, NextLine };
+                string[] end = { "frames 4000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton", "frames 300" };
+                // Auto, turned on in the first battle, stays on for the next.
+                string screen = run.PlayPastTheBeginnerTutorials(enter.Concat(new[] { "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine }).Concat(end)
+                    .Concat(Enumerable.Repeat(enter.Concat(end), 7).SelectMany(clear => clear)).Concat(new[] { "screen" }).ToArray());
+
+                Assert.Contains(Main + "05_Rank = 3 RANK", screen);
                 Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);
             }
         }
