@@ -102,7 +102,8 @@ namespace Creatures.Tests
         /// A new guest follows the tutorials: the first draws, the team and the story; 1-1's first
         /// win (CombatShowElemental) leads to a level up and an evolution (of the grown Flame Sprite
         /// marked +1), then 1-2's (the boss tutorial, RevengeBigboss) mails its reward creature,
-        /// shows it and the boss tutorial's end, whose arrow opens the story modes: Hard is locked.
+        /// shows it and the boss tutorial's end, then the region-clear prompt once; the arrow opens
+        /// the story modes: Hard is locked.
         /// </summary>
         [Fact]
         public void TheTutorialsLeadThroughTheStoryToTheBossTutorialWhichOpensTheStoryModes()
@@ -125,10 +126,11 @@ namespace Creatures.Tests
                     "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "frames 300", GameRun.MainTab,
                     "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton", "click " + Region + "01_Dungeon" }
                     .Concat(battle).Concat(new[] { "screen", "click UI Root/Popups/020_PortraitSmallPopup/03_DoneButton", "screen",
-                        GameRun.TutorialButton, "click UI Root/Popups/320_StoryModeSelectPopup/10_HardButton", "screen" }).ToArray());
+                        GameRun.TutorialButton, "screen", NextLine, NextLine, GameRun.TutorialButton, "click UI Root/Popups/320_StoryModeSelectPopup/10_HardButton", "screen" }).ToArray());
 
                 Assert.Contains("Popups/020_PortraitSmallPopup/00_PopupTitle = Tutorial reward", screen);
                 Assert.Contains("TutorialHelpText/01_HelpTextLabel = You beat the boss! Hard mode, sweeps, auto-repeat and retries are open: tap Story.", screen);
+                Assert.Single(Regex.Matches(screen, "DialogPopup/DialogPopup\\(Clone\\)/02_Text = You cleared the first region!"));
                 Assert.EndsWith("02_Message = Clear every normal dungeon to open hard mode.", screen.Split('\n').Last(line => line.Contains("02_Message")));
                 GameServer.Account account = run.server.commands.AccountOf(1001);
                 Assert.Equal(new[] { 2, 3, 4, 5, 6, 7, 8, 9, 16 }, account.clearedTutorials.OrderBy(no => no));
