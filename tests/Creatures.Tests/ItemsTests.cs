@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -57,6 +58,50 @@ namespace Creatures.Tests
                 Assert.Contains(Reveal + "01_GemButton/12_Cost = 20", screens);
                 MatchCollection gems = Regex.Matches(screens, @"TopUserInfoView/09_Gem = (\d+)");
                 Assert.Equal(int.Parse(gems[0].Groups[1].Value) - 20, int.Parse(gems[gems.Count - 1].Groups[1].Value));
+            }
+        }
+
+        /// <summary>
+        /// A new guest past the level-up and evolution tutorials reaches rank 6 by 20 clears of 1-1
+        /// (the action points charged twice in the shop): the lobby's item tutorial
+        /// (ItemGachaBegin) leads to the shop's (ItemTutorial), whose free first item draw completes
+        /// it once; the next start goes on to the next tutorial, and the top bar's charge opens
+        /// the charge shop.
+        /// </summary>
+        [Fact]
+        public void TheFirstItemDrawCompletesTheItemTutorial()
+        {
+            using (var run = new GameRun())
+            {
+                const string Tap = GameRun.TutorialButton;
+                string[] enter = { "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
+                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
+                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 100", NextLine, NextLine };
+                string[] auto = { "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine };
+                string[] end = { "frames 4000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton", "frames 300" };
+                string[] chargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click UI Root/Popups/061_ShopPopup/999_List/521000211", Confirm,
+                    "click UI Root/Popups/061_ShopPopup/99_CancelButton" };
+                IEnumerable<string> Clears(int count) => Enumerable.Repeat(enter.Concat(end), count).SelectMany(clear => clear);
+                run.PlayPastTheBeginnerTutorials(enter.Concat(auto).Concat(end)
+                    .Concat(new[] { Tap, Tap, Tap, "click UI Root/LayoutRoot/Views/033_Upgrade/01_InventoryPos/01_CreatureInventory/01_Grid/002_Portrait", Tap }).ToArray());
+                string grown = Regex.Match(run.Play(GameRun.GuestLogin, Tap, "screen"), @"(\d{3})_Portrait/14_TranscendenceLevel = \+1").Groups[1].Value;
+                // Auto is turned on again in the start's first battle; rank 3's recommend popup is closed.
+                string screen = run.Play(new[] { GameRun.GuestLogin, Tap, "click UI Root/LayoutRoot/Views/031_Creature/01_InventoryPos/01_CreatureInventory/01_Grid/" + grown + "_Portrait",
+                    "click UI Root/Popups/100_CreaturePopup/51_CreatureInfoLayout/02_EvolutionButton", "click UI Root/LayoutRoot/Views/034_Evolution/06_EvolutionButton",
+                    "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "frames 300", GameRun.MainTab }
+                    .Concat(enter).Concat(auto).Concat(end).Concat(Clears(6)).Concat(new[] { "click UI Root/Popups/401_RecommendEventPopup/99_CancelButton" })
+                    .Concat(chargeAP).Concat(Clears(10)).Concat(chargeAP).Concat(Clears(2))
+                    .Concat(new[] { "screen", Tap, Tap, Tap, Tap, "click UI Root/Popups/061_ShopPopup/999_List/521000131", Confirm, "frames 300", "screen",
+                        "click UI Root/Popups/153_ItemGambleDirectionPopup/04_Done" }).ToArray());
+                string next = run.Play(GameRun.GuestLogin, "screen", "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "screen");
+
+                Assert.Contains("001_MainUIView/05_Rank = 6 RANK", screen);
+                Assert.Contains("TutorialHelpText/01_HelpTextLabel = Items are open: tap Shop to draw your first item.", screen);
+                Assert.Contains("153_ItemGambleDirectionPopup/03_Direction/itemgamblebg_001/Creature_Obj/Illust/Name = ", screen);
+                Assert.Single(run.server.commands.AccountOf(1001).clearedTutorials, (int)TutorialNo.ItemTutorial);
+                Assert.DoesNotContain("Items are open", next);
+                Assert.Contains("TutorialHelpText/01_HelpTextLabel = Give your new item to a spirit: tap Spirits.", next);
+                Assert.Contains("061_ShopPopup/01_Title = Charge Shop", next);
             }
         }
 
