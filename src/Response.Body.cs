@@ -155,6 +155,7 @@ namespace creatures
 		public const int item_listFieldID = 133;
 		public const int guild_member_listFieldID = 134;
 		public const int received_challenge_wave_rewardsFieldID = 135;
+		public const int challenge_arena_deckFieldID = 136;
 		/// <summary>
 		/// Field 32 (the changed deck) is sent by the server but read by no part of this client;
 		/// its id is kept so that no other field takes it.
@@ -440,6 +441,12 @@ namespace creatures
 		/// </summary>
 		public List<int> received_challenge_wave_rewards { get; set; }
 
+		/// <summary>
+		/// The arena deck kept by CHANGE_CHALLENGE_ARENA_DECK (a creature id a slot, 0 for an empty
+		/// one), with the arena info.
+		/// </summary>
+		public List<int> challenge_arena_deck { get; set; }
+
 		public Response()
 		{
 			server_notice = new List<ServerNotice>();
@@ -484,6 +491,7 @@ namespace creatures
 			guild_list = new List<GuildInfo>();
 			guild_member_list = new List<OneLineUserInfo>();
 			received_challenge_wave_rewards = new List<int>();
+			challenge_arena_deck = new List<int>();
 		}
 
 		public static Response Deserialize(Stream stream)
@@ -959,6 +967,9 @@ namespace creatures
 						continue;
 					case received_challenge_wave_rewardsFieldID:
 						instance.received_challenge_wave_rewards.Add((int)ProtocolParser.ReadUInt64(stream));
+						continue;
+					case challenge_arena_deckFieldID:
+						instance.challenge_arena_deck.Add((int)ProtocolParser.ReadUInt64(stream));
 						continue;
 
 					default:
@@ -1567,6 +1578,11 @@ namespace creatures
 			foreach (int item in instance.received_challenge_wave_rewards ?? new List<int>())
 			{
 				ProtocolParser.WriteKey(stream, new Key(received_challenge_wave_rewardsFieldID, Wire.Varint));
+				ProtocolParser.WriteUInt64(stream, (ulong)item);
+			}
+			foreach (int item in instance.challenge_arena_deck ?? new List<int>())
+			{
+				ProtocolParser.WriteKey(stream, new Key(challenge_arena_deckFieldID, Wire.Varint));
 				ProtocolParser.WriteUInt64(stream, (ulong)item);
 			}
 		}

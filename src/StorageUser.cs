@@ -490,8 +490,8 @@ namespace Creatures
 
         /// <summary>
         /// Stores the challenge arena reply: the ranking list, the player's ranking, and the
-        /// player's own best wave, kills and score when the list holds the player, and the wave
-        /// rewards received; with them the arena's region, dungeon and day.
+        /// player's own best wave, kills and score when the list holds the player, the wave
+        /// rewards received and the arena deck; with them the arena's region, dungeon and day.
         /// </summary>
         public void SetChallengeArenaData(Response msg)
         {
@@ -502,6 +502,8 @@ namespace Creatures
             arenaDayOfWeek = (int)System.DateTime.Now.DayOfWeek;
             arenaRewardIndexList.Clear();
             arenaRewardIndexList.AddRange(msg.received_challenge_wave_rewards);
+            arenaDeckInfoList.Clear();
+            arenaDeckInfoList.AddRange(msg.challenge_arena_deck);
             arenaRankingList.Clear();
             foreach (Response.ChallengeArenaRankInfo info in msg.challenge_rank_list)
             {

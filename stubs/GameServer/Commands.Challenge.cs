@@ -321,11 +321,12 @@ namespace GameServer
 
         /// <summary>
         /// The players' best arena runs, highest score first; my_ranking is the player's place (0:
-        /// unranked); with them the wave rewards the player has received.
+        /// unranked); with them the wave rewards the player has received and the arena deck.
         /// </summary>
         void ChallengeArenaRanking(Session session, Response response)
         {
             response.received_challenge_wave_rewards = new List<int>(session.account.challengeWaveRewardsReceived);
+            response.challenge_arena_deck = new List<int>(session.account.challengeArenaDeck);
             List<Account> ranked = Ranked(account => account.challengeArenaBestScore > 0, (a, b) => b.challengeArenaBestScore.CompareTo(a.challengeArenaBestScore));
             response.my_ranking = ranked.IndexOf(session.account) + 1;
             response.challenge_rank_list = ranked.ConvertAll(account =>

@@ -103,10 +103,10 @@ namespace Creatures.Tests
         /// <summary>
         /// Two creatures set as the arena deck (the same creature twice is refused) fight the waves
         /// to the last; the run's gold, kills and score show, and the best run ranks the player
-        /// first.
+        /// first. After a restart the arena shows the deck and Start runs with it.
         /// </summary>
         [Fact]
-        public void TheArenaDeckFightsTheWavesToTheEndAndRanksFirst()
+        public void TheArenaDeckFightsTheWavesToTheEndAndRanksFirstAndIsKeptAfterARestart()
         {
             using (var run = new GameRun())
             {
@@ -135,6 +135,12 @@ namespace Creatures.Tests
                 Assert.Equal(gold + 5500 + 2, account.gold);
                 Assert.Contains(Arena + "05_MaxScore = 16500", screen);
                 Assert.Contains(Arena + "06_MyRanking = 1", screen);
+
+                screen = run.Play(GameRun.GuestLogin, "click " + Main + "32_ChallengeModeButton", "click " + Hub + "24_ChallengeArenaButton", "screen",
+                    "click " + Arena + "04_StartButton", "frames 100", "screen");
+                Assert.Contains("button " + Arena + "08_DeckParent/01_Slot/Portrait(Clone)", screen);
+                Assert.DoesNotContain("Set your arena deck first.", screen);
+                Assert.Equal(2, Regex.Matches(screen, @"Creature_BlueTeam_\d+_\d+_HealthGauge/HP").Count);
             }
         }
 
