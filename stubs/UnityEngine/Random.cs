@@ -12,7 +12,12 @@ namespace UnityEngine
             set
             {
                 _seed = value;
-                generator = new System.Random(value);
+                // System.Random's first value moves by a fixed step from one seed to the next: the
+                // seed is mixed first (murmur3's finalizer), so that consecutive seeds roll unrelated.
+                uint mixed = (uint)value;
+                mixed = (mixed ^ (mixed >> 16)) * 0x85ebca6b;
+                mixed = (mixed ^ (mixed >> 13)) * 0xc2b2ae35;
+                generator = new System.Random((int)(mixed ^ (mixed >> 16)));
             }
         }
 
