@@ -218,6 +218,8 @@ namespace Creatures
         private void ResponseLeaveGuild(creatures.Response msg)
         {
             GSingleton<StorageUser>.instance.SetGuildData(null);
+            GSingleton<StorageUser>.instance.guildChatList.Clear();
+            ChatData.RemoveFile();
             OpenView();
         }
 

@@ -483,7 +483,7 @@ namespace Creatures
 
         void ResponseDeleteGuild(Response msg)
         {
-            // Clearing the guild and its logs before reopening GuildMain lets that view render the
+            // Clearing the guild, its logs and chat before reopening GuildMain lets that view render the
             // no-guild state.
             GSingleton<StorageUser>.instance.SetGuildData(null);
 
@@ -491,6 +491,8 @@ namespace Creatures
             GSingleton<StorageUser>.instance.guildRaidLogList.Clear();
             GSingleton<StorageUser>.instance.guildGoldLogList.Clear();
             GSingleton<StorageUser>.instance.guildExpLogList.Clear();
+            GSingleton<StorageUser>.instance.guildChatList.Clear();
+            ChatData.RemoveFile();
 
             this.ClosePopup();
 
