@@ -49,6 +49,11 @@ namespace GameServer
         /// </summary>
         public readonly List<int> openPurchases = new List<int>();
         /// <summary>
+        /// The first-purchase event runs until the account's first real-money purchase, which the
+        /// store stand-ins leave unpaid: no account has made one.
+        /// </summary>
+        public bool isBeforeFirstPurchase = true;
+        /// <summary>
         /// The milestone packages bought (package_type 1 rank-up, 2 adventure) and the
         /// 526_AchievePackage rows received of each. Packages sell for real money only: the store
         /// stand-ins leave them unbought, so only a test puts one here.

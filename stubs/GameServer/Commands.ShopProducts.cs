@@ -31,8 +31,8 @@ namespace GameServer
         Dictionary<ItemType, ProductHandler> _productHandlers;
 
         /// <summary>
-        /// Buys the product buy_item_info.shop_data_id (Buy). The reply carries the goods totals and
-        /// the free-draw timers.
+        /// Buys the product buy_item_info.shop_data_id (Buy). The reply carries the goods totals,
+        /// the free-draw timers and the first-purchase event.
         /// </summary>
         [Command(C2S_Command.BUY_SHOP_ITEM)]
         void BuyShopItem(Session session, Request request, Response response)
@@ -41,6 +41,7 @@ namespace GameServer
             response.error_code = (int)Buy(session, request, response, no);
             session.account.SetGoods(response);
             session.account.SetFreeGachaTimes(response);
+            response.is_first_purchase_event = session.account.isBeforeFirstPurchase;
         }
 
         /// <summary>

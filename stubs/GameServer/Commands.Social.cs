@@ -127,6 +127,19 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The recommend event: the nickname of another player; an unknown one or the player's own
+        /// is refused as a player not found.
+        /// </summary>
+        [Command(C2S_Command.RECOMMEND_USER)]
+        void RecommendUser(Session session, Request request, Response response)
+        {
+            MakeStandInPlayers();
+            foreach (Account other in _accountsByUserId.Values)
+                if (other != session.account && other.nickname == request.search_friend_nickname) return;
+            response.error_code = (int)ErrorCode.kNotExistUser;
+        }
+
+        /// <summary>
         /// A stand-in player accepts at once.
         /// </summary>
         [Command(C2S_Command.REQUEST_FRIEND)]

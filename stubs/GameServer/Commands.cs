@@ -212,6 +212,7 @@ namespace GameServer
             SetPvpInfo(info);
             SetShopInfo(account, info);
             response.my_info = info;
+            response.is_first_purchase_event = account.isBeforeFirstPurchase;
         }
 
         void GetCreatureList(Session session, Request request, Response response)

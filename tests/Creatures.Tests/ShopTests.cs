@@ -355,5 +355,23 @@ namespace Creatures.Tests
                 Assert.Contains(Shop + "01_Title = Charge Shop", screen);
             }
         }
+
+        /// <summary>
+        /// With no real-money purchase made (the store leaves them unpaid), a new player's lobby
+        /// offers the first-purchase event, which leads to the charge shop.
+        /// </summary>
+        [Fact]
+        public void TheFirstPurchaseEventLeadsANewPlayerToTheChargeShop()
+        {
+            using (var run = new GameRun())
+            {
+                string screen = run.PlayPastTheBeginnerTutorials("click " + Main + "13_BtnSpecial", "click " + Main + "16_SpecialBox/01_Cells/05_BtnFirstPurchaseEvent", "screen",
+                    "click UI Root/Popups/306_FirstPurchaseEventPopup/01_BuyButton", "screen");
+
+                Assert.Contains("button " + Main + "16_SpecialBox/01_Cells/05_BtnFirstPurchaseEvent", screen);
+                Assert.Contains("button UI Root/Popups/306_FirstPurchaseEventPopup/01_BuyButton", screen);
+                Assert.Contains(Shop + "01_Title = Charge Shop", screen);
+            }
+        }
     }
 }
