@@ -91,6 +91,50 @@ namespace Creatures.Tests
             }
         }
 
+        /// <summary>
+        /// Rank 4 by play (twelve clears of 1-1, the last four on action points bought for gems)
+        /// opens the advent region: its dungeon won shows 111_Popup_Result_Advent with the exp,
+        /// gold and advent points, whose exit pays the gold in the lobby, and the event quest counts it.
+        /// </summary>
+        [Fact]
+        public void AnAdventDungeonWonShowsItsResultPaysItsGoldAndCountsTheEventQuest()
+        {
+            using (var run = new GameRun())
+            {
+                const string Advent = "UI Root/DungeonUI/111_Popup_Result_Advent/";
+                string region = Map + "00_WorldMapParent/WorldMap_203000005(Clone)/00_Region";
+                string[] clear1_1 = { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
+                    "click " + Supporter + "01_StartButton", "frames 100", NextLine, NextLine, "frames 4000", "click " + Result + "07_ExitButton", "frames 300" };
+                var commands = new List<string> {
+                    "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "01_StartButton",
+                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 4000",
+                    "click " + Result + "07_ExitButton", "frames 300" };
+                for (int i = 1; i < 12; i++)
+                {
+                    if (i == 8)
+                        commands.AddRange(new[] { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click " + Popups + "061_ShopPopup/999_List/521000211",
+                            GameRun.ConfirmPopup, GameRun.ConfirmPopup, "click " + Popups + "061_ShopPopup/99_CancelButton" });
+                    commands.AddRange(clear1_1);
+                }
+                commands.AddRange(new[] { "click " + Main + "33_EventDungeonModeButton", "click UI Root/LayoutRoot/Views/021_EventDungeonModeView/14_AdventDungeonButton",
+                    "click " + region, "click " + region + "/00_Dungeon", "click " + Supporter + "01_StartButton", "frames 4000", "screen",
+                    "click " + Advent + "07_ExitButton", "frames 300", "screen", "click " + Main + "11_BtnMenu", "click " + Main + "15_MenuBox/01_Cells/01_BtnAchievement",
+                    "click UI Root/LayoutRoot/ContentsFrame/03_TopTab/04_FourButtonGroup/04_Tab", "screen" });
+                string screen = run.PlayPastTheBeginnerTutorials(commands.ToArray());
+
+                GameServer.Account account = run.server.commands.AccountOf(FirstUserId);
+                Assert.Contains(Advent + "01_RankLabel = 4", screen);
+                Assert.Contains(Advent + "04_AcquireExp = " + 6 * GameServer.Account.UserExpPerActionPoint, screen);
+                Assert.Contains(Advent + "05_AcquireGold = 300", screen);
+                Assert.Contains(Advent + "16_AcquireToken = " + 6 * GameServer.Account.ModeGoodsPerActionPoint, screen);
+                Assert.Equal(6 * GameServer.Account.ModeGoodsPerActionPoint, account.adventPoint);
+                string lobby = screen.Substring(screen.LastIndexOf(Advent + "07_ExitButton"));
+                Assert.Contains("TopUserInfoView/07_Gold = " + account.gold.ToString("N0"), lobby);
+                Assert.Contains("103_EventQuestView/999_List/000_EventQuestSimpleInfo/03_Progress = 1/1", lobby);
+                Assert.Equal(1, account.eventQuests.Progress(GameServer.Account.EventDungeonClearFunction));
+            }
+        }
+
         [Fact]
         public void ADungeonWonWithThreeStarsIsSweptForATicketUntilTheTicketsRunOut()
         {
