@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The result of a sweep (SWEEP_DUNGEON): it takes the player's goods from the server's reply
-/// into storage, adds the rewards, and shows the gold gained and the rewards' count. Done closes
-/// it.
+/// into storage, adds the rewards and the rank exp (a rank gained goes to the lobby's rank-up
+/// direction, as after a won battle), and shows the gold gained and the rewards' count. Done
+/// closes it.
 /// </summary>
 public class SweepTicketPopup : PopupBase
 {
@@ -36,6 +37,13 @@ public class SweepTicketPopup : PopupBase
         user.gold = msg.server_gold;
         user.actionPoint = msg.server_ap;
         user.sweep_ticket = msg.server_sweep_ticket;
+        user.exp += msg.dungeon_gain_user_exp;
+        for (int nextExp = TableUserRank.GetNextExp(user.rank); 0 < nextExp && nextExp <= user.exp; nextExp = TableUserRank.GetNextExp(user.rank))
+        {
+            user.exp -= nextExp;
+            GSingleton<DirectionFlags>.instance.ChageRankDirectionInfo(++user.rank);
+        }
+        user.maxDeckCost = TableUserRank.GetMaxCost(user.rank);
 
         foreach (creatures.Response.Reward reward in msg.rewards)
         {

@@ -280,11 +280,12 @@ namespace GameServer
             for (int i = 0; i < sweep.sweep_count; i++)
             {
                 response.sweep_dungeon_result.gain_gold += dungeon.Int("goldGradeGold");
-                account.GainUserExp(dungeon.Int("reqAp") * Account.UserExpPerActionPoint);
+                response.dungeon_gain_user_exp += dungeon.Int("reqAp") * Account.UserExpPerActionPoint;
                 GiveModeGoods(account, type, dungeon.Int("reqAp"));
                 response.rewards.AddRange(GiveDrops(account, Account.DrawDrops(Account.ComposeAreas(sweep.dungeon_id)), new List<int>()));
             }
             account.gold += response.sweep_dungeon_result.gain_gold;
+            account.GainUserExp(response.dungeon_gain_user_exp);
             account.SetGoods(response);
         }
 
