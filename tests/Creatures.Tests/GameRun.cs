@@ -121,6 +121,22 @@ namespace Creatures.Tests
         }
 
         /// <summary>
+        /// Commands for COUNT clears of 1-1 by auto from the lobby, each exit back to it. Auto is off
+        /// in a start's first battle and stays on after it: unless autoIsOn, the first clear turns it
+        /// on (in 1-1's tutorial battle, a new player's first, a second dialogue follows).
+        /// </summary>
+        public static string[] ClearsOf1_1(int count, bool autoIsOn = false)
+        {
+            const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
+            string[] enter = { "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
+                "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
+                "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 100", NextLine, NextLine };
+            string[] auto = { "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine };
+            string[] end = { "frames 4000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton", "frames 300" };
+            return Enumerable.Range(0, count).SelectMany(i => i == 0 && !autoIsOn ? enter.Concat(auto).Concat(end) : enter.Concat(end)).ToArray();
+        }
+
+        /// <summary>
         /// A line that no command of the game starts with: the game answers it "unknown command".
         /// </summary>
         const string WaitMarker = "wait-marker";

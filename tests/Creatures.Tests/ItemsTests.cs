@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -74,23 +73,17 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 const string Tap = GameRun.TutorialButton;
-                string[] enter = { "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton",
-                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
-                    "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton", "frames 100", NextLine, NextLine };
-                string[] auto = { "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine };
-                string[] end = { "frames 4000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton", "frames 300" };
                 string[] chargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click UI Root/Popups/061_ShopPopup/999_List/521000211", Confirm,
                     "click UI Root/Popups/061_ShopPopup/99_CancelButton" };
-                IEnumerable<string> Clears(int count) => Enumerable.Repeat(enter.Concat(end), count).SelectMany(clear => clear);
-                run.PlayPastTheBeginnerTutorials(enter.Concat(auto).Concat(end)
+                run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(1)
                     .Concat(new[] { Tap, Tap, Tap, "click UI Root/LayoutRoot/Views/033_Upgrade/01_InventoryPos/01_CreatureInventory/01_Grid/002_Portrait", Tap }).ToArray());
                 string grown = Regex.Match(run.Play(GameRun.GuestLogin, Tap, "screen"), @"(\d{3})_Portrait/14_TranscendenceLevel = \+1").Groups[1].Value;
                 // Auto is turned on again in the start's first battle; rank 3's recommend popup is closed.
                 string screen = run.Play(new[] { GameRun.GuestLogin, Tap, "click UI Root/LayoutRoot/Views/031_Creature/01_InventoryPos/01_CreatureInventory/01_Grid/" + grown + "_Portrait",
                     "click UI Root/Popups/100_CreaturePopup/51_CreatureInfoLayout/02_EvolutionButton", "click UI Root/LayoutRoot/Views/034_Evolution/06_EvolutionButton",
                     "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "frames 300", GameRun.MainTab }
-                    .Concat(enter).Concat(auto).Concat(end).Concat(Clears(6)).Concat(new[] { "click UI Root/Popups/401_RecommendEventPopup/99_CancelButton" })
-                    .Concat(chargeAP).Concat(Clears(10)).Concat(chargeAP).Concat(Clears(2))
+                    .Concat(GameRun.ClearsOf1_1(7)).Concat(new[] { "click UI Root/Popups/401_RecommendEventPopup/99_CancelButton" })
+                    .Concat(chargeAP).Concat(GameRun.ClearsOf1_1(10, true)).Concat(chargeAP).Concat(GameRun.ClearsOf1_1(2, true))
                     .Concat(new[] { "screen", Tap, Tap, Tap, Tap, "click UI Root/Popups/061_ShopPopup/999_List/521000131", Confirm, "frames 300", "screen",
                         "click UI Root/Popups/153_ItemGambleDirectionPopup/04_Done" }).ToArray());
                 string next = run.Play(GameRun.GuestLogin, "screen", "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "screen");

@@ -291,15 +291,7 @@ namespace Creatures.Tests
         {
             using (var run = new GameRun())
             {
-                const string Supporter = "UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/";
-                const string NextLine = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
-                string[] enter = { "click " + Main + "31_StoryDungeonButton",
-                    "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
-                    "click " + Supporter + "01_StartButton", "frames 100", NextLine, NextLine };
-                string[] end = { "frames 4000", "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton", "frames 300" };
-                // Auto, turned on in the first battle, stays on for the next.
-                string screen = run.PlayPastTheBeginnerTutorials(enter.Concat(new[] { "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine }).Concat(end)
-                    .Concat(Enumerable.Repeat(enter.Concat(end), 7).SelectMany(clear => clear)).Concat(new[] { "screen" }).ToArray());
+                string screen = run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(8).Append("screen").ToArray());
 
                 Assert.Contains(Main + "05_Rank = 3 RANK", screen);
                 Assert.Contains("button " + Popups + "401_RecommendEventPopup/02_SendButton", screen);

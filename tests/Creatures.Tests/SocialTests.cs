@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -162,27 +161,6 @@ namespace Creatures.Tests
         }
 
         /// <summary>
-        /// Eight clears of 1-1 from the first lobby: rank 3, where the recommend event opens.
-        /// </summary>
-        static string[] ClearsUpToTheRecommendRank()
-        {
-            const string Start = "click UI Root/LayoutRoot/Views/012_SupporterSelectListViewer/01_StartButton";
-            const string Next = "click DialogPopup/DialogPopup(Clone)/03_NextButton";
-            const string Exit = "click UI Root/DungeonUI/112_Popup_Result_Normal/07_ExitButton";
-            var commands = new List<string>();
-            for (int i = 0; i < 8; i++)
-            {
-                commands.AddRange(new[] { "click UI Root/LayoutRoot/Views/001_MainUIView/31_StoryDungeonButton", "click UI Root/LayoutRoot/Views/011_WorldMapView/00_WorldMapParent/WorldMap_203000001(Clone)/00_Region/00_Dungeon",
-                    Start, "frames 100", Next, Next });
-                // Auto stays on after the first battle, 1-1's tutorial, whose second dialogue follows.
-                if (i == 0)
-                    commands.AddRange(new[] { "click UI Root/DungeonUI/21_AutoButton", "frames 100", Next, Next });
-                commands.AddRange(new[] { "frames 4000", Exit, "frames 300" });
-            }
-            return commands.ToArray();
-        }
-
-        /// <summary>
         /// The recommend event (the menu's button at rank 3) takes another player's nickname; the
         /// player's own or an unknown one is refused with a message, and the game goes on.
         /// </summary>
@@ -194,7 +172,7 @@ namespace Creatures.Tests
             {
                 const string Recommend = "UI Root/Popups/401_RecommendEventPopup/";
                 first.PlayFromNewGuest();
-                string screen = second.PlayInLobby(ClearsUpToTheRecommendRank().Concat(new[] {
+                string screen = second.PlayInLobby(GameRun.ClearsOf1_1(8).Concat(new[] {
                     "click UI Root/LayoutRoot/Views/001_MainUIView/15_MenuBox/01_Cells/06_BtnRecommend",
                     "type " + Recommend + "01_NickNameInput Guest1002", "click " + Recommend + "02_SendButton", "screen", GameRun.ConfirmPopup,
                     "type " + Recommend + "01_NickNameInput Nobody", "click " + Recommend + "02_SendButton", "screen", GameRun.ConfirmPopup,

@@ -103,19 +103,10 @@ namespace Creatures.Tests
             {
                 const string Advent = "UI Root/DungeonUI/111_Popup_Result_Advent/";
                 string region = Map + "00_WorldMapParent/WorldMap_203000005(Clone)/00_Region";
-                string[] clear1_1 = { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon",
-                    "click " + Supporter + "01_StartButton", "frames 100", NextLine, NextLine, "frames 4000", "click " + Result + "07_ExitButton", "frames 300" };
-                var commands = new List<string> {
-                    "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/00_Dungeon", "click " + Supporter + "01_StartButton",
-                    "frames 60", NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 100", NextLine, NextLine, "frames 4000",
-                    "click " + Result + "07_ExitButton", "frames 300" };
-                for (int i = 1; i < 12; i++)
-                {
-                    if (i == 8)
-                        commands.AddRange(new[] { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click " + Popups + "061_ShopPopup/999_List/521000211",
-                            GameRun.ConfirmPopup, GameRun.ConfirmPopup, "click " + Popups + "061_ShopPopup/99_CancelButton" });
-                    commands.AddRange(clear1_1);
-                }
+                var commands = new List<string>(GameRun.ClearsOf1_1(8));
+                commands.AddRange(new[] { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click " + Popups + "061_ShopPopup/999_List/521000211",
+                    GameRun.ConfirmPopup, GameRun.ConfirmPopup, "click " + Popups + "061_ShopPopup/99_CancelButton" });
+                commands.AddRange(GameRun.ClearsOf1_1(4, true));
                 commands.AddRange(new[] { "click " + Main + "33_EventDungeonModeButton", "click UI Root/LayoutRoot/Views/021_EventDungeonModeView/14_AdventDungeonButton",
                     "click " + region, "click " + region + "/00_Dungeon", "click " + Supporter + "01_StartButton", "frames 4000", "screen",
                     "click " + Advent + "07_ExitButton", "frames 300", "screen", "click " + Main + "11_BtnMenu", "click " + Main + "15_MenuBox/01_Cells/01_BtnAchievement",
