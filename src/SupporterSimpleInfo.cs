@@ -208,7 +208,7 @@ namespace Creatures
             {
                 _isCoolTime = false;
                 _costIcon.spriteName = "icon_gold";
-                _costLabel.text = (TableInitCost.GetDummyFriendJoinGold(1) * (GSingleton<StorageUser>.instance.rank * 0.1)).ToString();
+                _costLabel.text = (TableInitCost.GetDummyFriendJoinGold(1) * (GSingleton<StorageUser>.instance.rank * 0.1)).ToString("G15");
             }
             else if (user.rentalTime >= TableInitData.GetFriendAccompanyCooldown(1))
             {
