@@ -344,6 +344,47 @@ namespace Creatures.Tests
         }
 
         /// <summary>
+        /// Hard and hell by play: a new guest past the boss tutorial (1-2) reaches rank 5 by clears
+        /// of 1-1, puts the Abyss Dragon it starts with (level 60) at the head of the team and wins
+        /// 2-1, the last normal dungeon; H1-1 won shows the hard result, and its clears raise the
+        /// guest to rank 8, the last of 104_UserRank, which X1-1 asks: its win shows the hell result.
+        /// </summary>
+        [Fact]
+        public void HardOpensAfterTheNormalDungeonsAndHellsFirstDungeonAtTheLastRank()
+        {
+            using (var run = new GameRun())
+            {
+                const string Creatures = "UI Root/LayoutRoot/Views/031_Creature/";
+                string[] chargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click " + Popups + "061_ShopPopup/999_List/521000211",
+                    "click " + SystemPopup + "03_DoneButton", "click " + Popups + "061_ShopPopup/99_CancelButton" };
+                string[] bossBattle = { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/01_Dungeon", "click " + Supporter + "01_StartButton",
+                    NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 3000", NextLine, NextLine, "frames 3000", "click " + Result + "07_ExitButton",
+                    "click " + Popups + "020_PortraitSmallPopup/03_DoneButton", GameRun.TutorialButton, NextLine, NextLine, GameRun.TutorialButton, GameRun.MainTab };
+                Func<string, string, string, string[]> clear = (mode, region, result) => new[] { "click " + Main + "31_StoryDungeonButton",
+                    "click " + Popups + "320_StoryModeSelectPopup/" + mode, "click " + Map + "00_WorldMapParent/WorldMap_" + region, "click " + Map + "00_WorldMapParent/WorldMap_" + region + "/00_Dungeon",
+                    "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton", "frames 100", NextLine, NextLine, "frames 4000", "screen",
+                    "click UI Root/DungeonUI/" + result + "/07_ExitButton", "frames 300" };
+                string[] clear1_1 = clear("00_NormalButton", "203000001(Clone)/00_Region", "112_Popup_Result_Normal");
+                string creatures = run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(1).Concat(bossBattle).Concat(chargeAP).Concat(chargeAP).Concat(chargeAP)
+                    .Concat(Enumerable.Repeat(clear1_1, 6).SelectMany(lines => lines)).Concat(new[] { "click " + Popups + "401_RecommendEventPopup/99_CancelButton" })
+                    .Concat(Enumerable.Repeat(clear1_1, 8).SelectMany(lines => lines)).Concat(new[] { "click UI Root/LayoutRoot/ContentsTabView/031_InvenButton", "screen" }).ToArray());
+                string dragon = Regex.Matches(creatures, @"(\d{3})_Portrait/02_Level = Max").Last().Groups[1].Value;
+
+                string[] hardClear = clear("10_HardButton", "203000002(Clone)/00_Region", "113_Popup_Result_Hardmode");
+                string screen = run.Play(new[] { GameRun.GuestLogin, "click UI Root/LayoutRoot/ContentsTabView/031_InvenButton",
+                    "click " + Creatures + "01_InventoryPos/01_CreatureInventory/01_Grid/" + dragon + "_Portrait", "click " + Popups + "100_CreaturePopup/51_CreatureInfoLayout/03_EquipButton",
+                    "click " + Creatures + "10_Formation", "click " + Creatures + "02_DoneButton", GameRun.MainTab }
+                    .Concat(clear("00_NormalButton", "203000001(Clone)/01_Region", "112_Popup_Result_Normal")).Concat(Enumerable.Repeat(hardClear, 7).SelectMany(lines => lines))
+                    .Concat(clear("20_HellButton", "203000003(Clone)/00_Region", "114_Popup_Result_Hellmode")).Concat(new[] { "screen" }).ToArray());
+
+                Assert.Contains("UI Root/DungeonUI/113_Popup_Result_Hardmode/04_AcquireExp = 160", screen);
+                Assert.Contains("UI Root/DungeonUI/114_Popup_Result_Hellmode/01_RankLabel = 8", screen);
+                Assert.Contains("UI Root/DungeonUI/114_Popup_Result_Hellmode/05_AcquireGold = 300", screen);
+                Assert.Contains(Main + "05_Rank = 8 RANK", screen);
+            }
+        }
+
+        /// <summary>
         /// The account as after a three-star win of 1-1.
         /// </summary>
         static void WinWithThreeStars(GameServer.Account account)
