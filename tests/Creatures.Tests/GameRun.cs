@@ -121,6 +121,12 @@ namespace Creatures.Tests
         }
 
         /// <summary>
+        /// The top bar's AP charge: 50 action points bought for 5 gems in the charge shop.
+        /// </summary>
+        public static readonly string[] ChargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP",
+            "click UI Root/Popups/061_ShopPopup/999_List/521000211", ConfirmPopup, "click UI Root/Popups/061_ShopPopup/99_CancelButton" };
+
+        /// <summary>
         /// Commands for COUNT clears of 1-1 by auto from the lobby, each exit back to it. Auto is off
         /// in a start's first battle and stays on after it: unless autoIsOn, the first clear turns it
         /// on (in 1-1's tutorial battle, a new player's first, a second dialogue follows).

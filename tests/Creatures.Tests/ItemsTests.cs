@@ -73,8 +73,6 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 const string Tap = GameRun.TutorialButton;
-                string[] chargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click UI Root/Popups/061_ShopPopup/999_List/521000211", Confirm,
-                    "click UI Root/Popups/061_ShopPopup/99_CancelButton" };
                 run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(1)
                     .Concat(new[] { Tap, Tap, Tap, "click UI Root/LayoutRoot/Views/033_Upgrade/01_InventoryPos/01_CreatureInventory/01_Grid/002_Portrait", Tap }).ToArray());
                 string grown = Regex.Match(run.Play(GameRun.GuestLogin, Tap, "screen"), @"(\d{3})_Portrait/14_TranscendenceLevel = \+1").Groups[1].Value;
@@ -83,7 +81,7 @@ namespace Creatures.Tests
                     "click UI Root/Popups/100_CreaturePopup/51_CreatureInfoLayout/02_EvolutionButton", "click UI Root/LayoutRoot/Views/034_Evolution/06_EvolutionButton",
                     "click UI Root/Popups/021_PortraitLargePopup/03_DoneButton", "frames 300", GameRun.MainTab }
                     .Concat(GameRun.ClearsOf1_1(7)).Concat(new[] { "click UI Root/Popups/401_RecommendEventPopup/99_CancelButton" })
-                    .Concat(chargeAP).Concat(GameRun.ClearsOf1_1(10, true)).Concat(chargeAP).Concat(GameRun.ClearsOf1_1(2, true))
+                    .Concat(GameRun.ChargeAP).Concat(GameRun.ClearsOf1_1(10, true)).Concat(GameRun.ChargeAP).Concat(GameRun.ClearsOf1_1(2, true))
                     .Concat(new[] { "screen", Tap, Tap, Tap, Tap, "click UI Root/Popups/061_ShopPopup/999_List/521000131", Confirm, "frames 300", "screen",
                         "click UI Root/Popups/153_ItemGambleDirectionPopup/04_Done" }).ToArray());
                 string next = run.Play(GameRun.GuestLogin, "screen", "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "screen");

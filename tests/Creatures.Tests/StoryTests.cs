@@ -355,8 +355,6 @@ namespace Creatures.Tests
             using (var run = new GameRun())
             {
                 const string Creatures = "UI Root/LayoutRoot/Views/031_Creature/";
-                string[] chargeAP = { "click UI Root/LayoutRoot/TopUserInfoView/03_ChargeAP", "click " + Popups + "061_ShopPopup/999_List/521000211",
-                    "click " + SystemPopup + "03_DoneButton", "click " + Popups + "061_ShopPopup/99_CancelButton" };
                 string[] bossBattle = { "click " + Main + "31_StoryDungeonButton", "click " + World1 + "00_Region/01_Dungeon", "click " + Supporter + "01_StartButton",
                     NextLine, NextLine, "click UI Root/DungeonUI/21_AutoButton", "frames 3000", NextLine, NextLine, "frames 3000", "click " + Result + "07_ExitButton",
                     "click " + Popups + "020_PortraitSmallPopup/03_DoneButton", GameRun.TutorialButton, NextLine, NextLine, GameRun.TutorialButton, GameRun.MainTab };
@@ -365,7 +363,7 @@ namespace Creatures.Tests
                     "click " + Supporter + "30_RepetitionGroup/00_OneBattleButton", "frames 100", NextLine, NextLine, "frames 4000", "screen",
                     "click UI Root/DungeonUI/" + result + "/07_ExitButton", "frames 300" };
                 string[] clear1_1 = clear("00_NormalButton", "203000001(Clone)/00_Region", "112_Popup_Result_Normal");
-                string creatures = run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(1).Concat(bossBattle).Concat(chargeAP).Concat(chargeAP).Concat(chargeAP)
+                string creatures = run.PlayPastTheBeginnerTutorials(GameRun.ClearsOf1_1(1).Concat(bossBattle).Concat(GameRun.ChargeAP).Concat(GameRun.ChargeAP).Concat(GameRun.ChargeAP)
                     .Concat(Enumerable.Repeat(clear1_1, 6).SelectMany(lines => lines)).Concat(new[] { "click " + Popups + "401_RecommendEventPopup/99_CancelButton" })
                     .Concat(Enumerable.Repeat(clear1_1, 8).SelectMany(lines => lines)).Concat(new[] { "click UI Root/LayoutRoot/ContentsTabView/031_InvenButton", "screen" }).ToArray());
                 string dragon = Regex.Matches(creatures, @"(\d{3})_Portrait/02_Level = Max").Last().Groups[1].Value;
