@@ -434,6 +434,8 @@ namespace Creatures
 			{
 				AccountInfo.instance.SetUserAccount("", "" + GoogleLoginManager.instance.GetGoogleID(), Request.SnsType.GOOGLE);
 				AccountManager.LoginSucceed();
+				_onLoginCallBackFunc = null;
+				if (_delCallBackFunc != null) _delCallBackFunc();
 			} 
 		}
 		
@@ -502,6 +504,10 @@ namespace Creatures
 			
 			AccountInfo.instance.SetUserAccount("", "" + GoogleLoginManager.instance.GetGoogleID(), Request.SnsType.GOOGLE);
 			AccountManager.LoginSucceed();
+			
+			OnLoginCallBack callback = _onLoginCallBackFunc;
+			_onLoginCallBackFunc = null;
+			if (callback != null) callback();
 		}
 		
 		/// <summary>
