@@ -85,11 +85,11 @@ namespace Creatures
 					return this;
 			}
 
-			// Recorded before loading, so a failed load is not retried for the same table index.
-			_prevCreatureTableNo = data.tableIndex;
-
 			if(null != _creatureAniObject)
 				RemoveCreature();
+
+			// Recorded before loading, so a failed load is not retried for the same table index.
+			_prevCreatureTableNo = data.tableIndex;
 
 			string name = TableCreature.GetResource(data.tableIndex);
 			_creatureAniObject = ResourceLoader.CreatePrefab(Util.Path.GetCreatureFolder(name), name + ".prefab", _parentObject);
@@ -165,6 +165,7 @@ namespace Creatures
 		{
 			GameObject.Destroy(_creatureAniObject);
 			_creatureAniObject = null;
+			_prevCreatureTableNo = -1;
 		}
 
 		/// <summary>
@@ -181,6 +182,7 @@ namespace Creatures
 
 			_creatureAniObject = null;
 			_arrowObject = null;
+			_prevCreatureTableNo = -1;
 		}
 
 		public void UpdateCreatureSortingLayer(string layerName)
