@@ -124,8 +124,7 @@ namespace Creatures
                     {
                         if (CreaturesConfig.serviceNation == ServiceNations.KOR)
                         {
-                            if(string.IsNullOrEmpty(GSingleton<StorageUser>.instance.closePopupMoreGameURL) &&
-                                string.IsNullOrEmpty(GSingleton<StorageUser>.instance.closePopupWebURL))
+                            if(string.IsNullOrEmpty(GSingleton<StorageUser>.instance.closePopupWebURL))
                             {
                                 GlobalSystemPopup.OpenPopup();
                                 GlobalSystemPopup.SetPopup("Title_CloseGame", "Cont_CloseGame", true);
