@@ -56,7 +56,10 @@ public class BossRepresentation : MonoBehaviour
         StopMainCamShakeTween("shakeposition");
         Initialize();
 
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     /// <summary>
@@ -333,11 +336,16 @@ public class BossRepresentation : MonoBehaviour
 
         yield return StartCoroutine(FallingStep(tileId));
 
+        if (_stoneTrans == null)
+        {
+            yield break;
+        }
+
         // The fade runs alongside the zoom without being awaited. Both use _fadeTime, so they end
         // together.
         StartCoroutine(FadeInOut(1f, _fadeTime));
-        // _stoneTrans is set in FallingStep only after the stone loads. If loading fails here,
-        // this line throws.
+        // _stoneTrans is set in FallingStep only after the stone loads. If loading fails, the
+        // sequence ends above and goes straight to AppearFinished.
         yield return StartCoroutine(ZoomInOut(_stoneTrans.position, _zoomInViewPortSize, _fadeTime));
 
         yield return StartCoroutine(RuneStep());
@@ -413,6 +421,8 @@ public class BossRepresentation : MonoBehaviour
         // one-second fall by default.
         _dh.ProduceShakeCamera(Creatures.CameraShakeType.Managed, _fallShakeX, _fallShakeY, _fallShakeTime);
         
+        _bossTargetPosition = Creatures.GameHandler.data.GetBigBossTilePos(tileId);
+
         // Load Stone Effect
         string imgName = Creatures.TableCreature.GetAppearImgName(_creAct.GetCreatureGameData().tableIndex);
         GameObject stone = Creatures.ResourceLoader.CreatePrefab("DungeonCommon/", imgName+".prefab");
@@ -425,8 +435,6 @@ public class BossRepresentation : MonoBehaviour
         // sorting
         Creatures.ChildSortingLayer csl = stone.AddComponent<Creatures.ChildSortingLayer>();
         csl.UpdateSortingLayer("Boss");
-
-        _bossTargetPosition = Creatures.GameHandler.data.GetBigBossTilePos(tileId);
 
         NgMath.EasingFunction easeFunc = NgMath.GetEasingFunction(_fallingEaseType);
         if(easeFunc == null)
