@@ -52,8 +52,11 @@ namespace Creatures
         public void SetPopup(int dungeonNo)
         {
             // Slot i is filled from buff i, so a dungeon with more than four buffs would index
-            // past _buffList; slots left over from an earlier call keep their old content and stay
-            // visible.
+            // past _buffList; slots left over from an earlier call are hidden first.
+            for(int i = 0; i < _buffList.Count; ++i)
+            {
+                _buffList[i].gameObject.SetActive(false);
+            }
             List<int> dungeonBuffList = TableDungeon.GetDungeonBuffList(dungeonNo);
             for(int i = 0; i < dungeonBuffList.Count; ++i)
             {
