@@ -82,6 +82,7 @@ namespace Creatures{
 				uiItemName	 = UI.GetUIChildList<UILabel>(_rewardItemList[i])[(int)ItemChildParts.Name];
 
 				uiItemName.text = string.Empty;
+				uiItemName.gameObject.SetActive(true);
 				uiStar.gameObject.SetActive(false);
 				uiMaxStar.gameObject.SetActive(false);
 
