@@ -648,7 +648,7 @@ namespace Creatures
 		}
 
 		/// <summary>
-		/// Returns the first row whose floor matches. Returns null when the list is empty.
+		/// Returns the first row whose floor matches, or null when no row shows that floor.
 		/// </summary>
 		public ChallengeTowerSimpleInfo GetChTowerFloorTransform(int floor)
 		{
@@ -665,7 +665,7 @@ namespace Creatures
 				}
 			}
 
-			return simpleInfo;
+			return null != tempTransform ? simpleInfo : null;
 		}
 
 		public UIButton GetChTowerSweepButton()

@@ -2305,6 +2305,13 @@ namespace Creatures
             ChallengeTowerListView view = (ChallengeTowerListView)ContentsViewBase.GetView((ViewNo)viewNo);
 
             ChallengeTowerSimpleInfo simpleInfo = view.GetChTowerFloorTransform(index);
+            if (null == simpleInfo)
+            {
+                Util.LOG.DebugError("Err> TutorialHandler.cs : SetArrowToChTowerListViewTouchCallback() : no row shows floor " + index);
+
+                return;
+            }
+
             SetTutorialButton(simpleInfo.firstRewardButton, gapY, OnClickEmptyButton);
         }
 
