@@ -609,7 +609,7 @@ namespace Creatures
                             // For support, replay and guild rows, a short label adds its whole
                             // height. A tall label adds its height minus one 16-unit line. For
                             // example, a height of 48 gives 150 + 32 = 182.
-                            if (32 <= _chatMessage.height)
+                            if (32 <= _meChatMessage.height)
                                 _chatHeight = _infoChatHeight + (_meChatMessage.height - 16);
                             else
                                 _chatHeight = _infoChatHeight + _meChatMessage.height;
@@ -665,7 +665,7 @@ namespace Creatures
                             if (SceneChanger.curScene != SceneList.Dungeon)
                                 _meReplayButton.isEnabled = true;
 
-                            if (32 <= _chatMessage.height)
+                            if (32 <= _meChatMessage.height)
                                 _chatHeight = _infoChatHeight + (_meChatMessage.height - 16);
                             else
                                 _chatHeight = _infoChatHeight + _meChatMessage.height;
@@ -691,6 +691,8 @@ namespace Creatures
                         _partsGuildJoin.SetActive(true);
                         // Both buttons start disabled and are enabled only for a viewer whose
                         // guild rank is master or sub-master.
+                        _guildOkButton.gameObject.SetActive(true);
+                        _guildCancelButton.gameObject.SetActive(true);
                         _guildOkButton.isEnabled = false;
                         _guildCancelButton.isEnabled = false;
                         _guildFixedMessage.gameObject.SetActive(true);
@@ -708,7 +710,7 @@ namespace Creatures
                         
                         if (isMyMessage)
                         {
-                            if (32 <= _chatMessage.height)
+                            if (32 <= _meChatMessage.height)
                                 _chatHeight = _infoChatHeight + (_meChatMessage.height - 16);
                             else
                                 _chatHeight = _infoChatHeight + _meChatMessage.height;
@@ -736,7 +738,7 @@ namespace Creatures
 
                         if (isMyMessage)
                         {
-                            if (32 <= _chatMessage.height)
+                            if (32 <= _meChatMessage.height)
                                 _chatHeight = _infoChatHeight + (_meChatMessage.height - 16);
                             else
                                 _chatHeight = _infoChatHeight + _meChatMessage.height;
@@ -983,16 +985,7 @@ namespace Creatures
                         isFont = false;
                     }
 
-                    if (_limitLength == Length + fontLength)
-                    {
-                        inputText = inputText.Insert(i, "\n");
-                        Length = 0;
-                        fontLength = 0;
-                    }
-                    else
-                    {
-                        fontLength++;
-                    }
+                    fontLength++;
                 }
                 else
                 {
