@@ -475,12 +475,12 @@ namespace Creatures
 				if(_chatType == ChatType.GuildChat)
 				{
 					// Loads an older row only while more messages exist beyond the topmost index.
-					if(_chatItemList.First.Value.chatIndex < GSingleton<StorageUser>.instance.guildChatList.Count)
+					if(_chatItemList.First.Value.chatIndex < GSingleton<StorageUser>.instance.guildChatList.Count - 1)
 					    TopFinished();
 				}
 				else
 				{
-					if(_chatItemList.First.Value.chatIndex < GSingleton<StorageUser>.instance.allChatList.Count)
+					if(_chatItemList.First.Value.chatIndex < GSingleton<StorageUser>.instance.allChatList.Count - 1)
 					    TopFinished();
 				}
 			}
