@@ -351,7 +351,7 @@ namespace Creatures
 
 		public void StopAlphaControl()
 		{
-			this.StopCoroutine("AlphaCorutine");
+			this.StopAllCoroutines();
 		}
 
 		/// <summary>
@@ -388,6 +388,8 @@ namespace Creatures
 			bool isContinue = true;
 			float applyAlpha = _startAlpha;
 			float addAlpha = 0.0f;
+			float targetAlpha = _endAlpha;
+			bool isFalling = _startAlpha > _endAlpha;
 
 
 			// Equal start and end take this rising branch and stop after one frame.
@@ -490,19 +492,19 @@ namespace Creatures
 
 				// Renderers keep the last applied value, which can pass endAlpha by up to one
 				// step. The clamp below only feeds the completion checks.
-				if (this._startAlpha > this._endAlpha)
+				if (isFalling)
 				{
-					if (applyAlpha <= this._endAlpha)
+					if (applyAlpha <= targetAlpha)
 					{
 						isContinue = false;
-						applyAlpha = this._endAlpha;
+						applyAlpha = targetAlpha;
 					}
 				} else
 				{
-					if (applyAlpha >= this._endAlpha)
+					if (applyAlpha >= targetAlpha)
 					{
 						isContinue = false;
-						applyAlpha = this._endAlpha;
+						applyAlpha = targetAlpha;
 					}
 				}
 			}
@@ -606,18 +608,22 @@ namespace Creatures
 			{
 				for (i = 0; i < this._skindedRenderers.Length; i++)
 				{
-					for (j = 0; j < this._skindedRenderers[i].materials.Length; j++)
+					var skinnedMaterials = this._skindedRenderers[i].materials;
+					for (j = 0; j < skinnedMaterials.Length; j++)
 					{
-						this._skindedRenderers[i].materials[j] = inputMaterial;
+						skinnedMaterials[j] = inputMaterial;
 					}
+					this._skindedRenderers[i].materials = skinnedMaterials;
 				}
 			}
 			for (i = 0; i < this._meshRenderers.Length; i++)
 			{
-				for (j = 0; j < this._meshRenderers[i].materials.Length; j++)
+				var meshMaterials = this._meshRenderers[i].materials;
+				for (j = 0; j < meshMaterials.Length; j++)
 				{
-					this._meshRenderers[i].materials[j] = inputMaterial;
+					meshMaterials[j] = inputMaterial;
 				}
+				this._meshRenderers[i].materials = meshMaterials;
 			}
 		}
 	}
