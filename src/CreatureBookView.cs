@@ -454,9 +454,9 @@ namespace Creatures
 					_portraitList[listIndex].EnableLevel(_bookData.HasCreatureByNo(_indexAndSortIndex[showIndex]));
 					_portraitList[listIndex].EnableMaxLevelIcon(GSingleton<StorageUser>.instance.creatureMaxLevelData.HasCreatureByNo(_indexAndSortIndex[showIndex]));
 					EventDelegate eventDelegate = new EventDelegate(this, "OpenCreaturePopup");
-					// This is the position within the page. OpenCreaturePopup treats it as a pool
-					// index, so the two match only while no rows have been recycled.
-					eventDelegate.parameters[0].value = showIndex % _showCreatureCount;
+					// This is the pool index of the portrait, which OpenCreaturePopup uses to
+					// clear its new icon.
+					eventDelegate.parameters[0].value = listIndex;
 					_portraitList[listIndex].SetSlotCallFunc(eventDelegate);
 					_portraitList[listIndex].EnableNewIcon(false);
 					if (GSingleton<StorageUser>.instance.newBookCreatureList.Contains(creatureNo)) {
