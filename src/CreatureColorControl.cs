@@ -13,6 +13,9 @@ namespace Creatures
         List<Color> _spriteRendererColorList = new List<Color>();
         List<Color> _skindedRendererColorList = new List<Color>();
         List<Color> _meshRenderersColorList = new List<Color>();
+        List<Shader> _spriteRendererShaderList = new List<Shader>();
+        List<Shader> _skindedRendererShaderList = new List<Shader>();
+        List<Shader> _meshRenderersShaderList = new List<Shader>();
 		
 		public SpriteRenderer[] _spriteRenderers;
 		public SkinnedMeshRenderer[] _skindedRenderers;
@@ -164,8 +167,8 @@ namespace Creatures
 				yield return null;
 			}
 			
-			// Runs only after StopFlickering, and resets every material to the default sprite
-			// shader with a white color.
+			// Runs only after StopFlickering, and puts back each material's original shader and
+			// color.
 			ChangeSpriteRendererMaterialToCreatureMaterial();
 		}
 		
@@ -181,6 +184,19 @@ namespace Creatures
 		
 		private void ChangeSpriteRendererMaterialToGrayMaterial()
 		{
+			// Original shaders and colors are kept only when no flickering is already running.
+			bool isKeepOriginal = !_isEnableFlickering;
+			
+			if (isKeepOriginal)
+			{
+				_spriteRendererShaderList.Clear();
+				_spriteRendererColorList.Clear();
+				_skindedRendererShaderList.Clear();
+				_skindedRendererColorList.Clear();
+				_meshRenderersShaderList.Clear();
+				_meshRenderersColorList.Clear();
+			}
+			
 			for(int i =0 ; i < _spriteRenderers.Length; i++)
 	        {
 				SpriteRenderer spriteRenderer = _spriteRenderers[i];
@@ -189,6 +205,11 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
+					if (isKeepOriginal)
+					{
+						_spriteRendererShaderList.Add(materials[j].shader);
+						_spriteRendererColorList.Add(materials[j].color);
+					}
 					materials[j].shader = GameHandler.direction.creatureValue._grayColorShader;
 					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
 				}
@@ -202,6 +223,11 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
+					if (isKeepOriginal)
+					{
+						_skindedRendererShaderList.Add(materials[j].shader);
+						_skindedRendererColorList.Add(materials[j].color);
+					}
 					materials[j].shader = GameHandler.direction.creatureValue._grayColorShader;
 					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
 				}
@@ -215,6 +241,11 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
+					if (isKeepOriginal)
+					{
+						_meshRenderersShaderList.Add(materials[j].shader);
+						_meshRenderersColorList.Add(materials[j].color);
+					}
 					materials[j].shader = GameHandler.direction.creatureValue._grayColorShader;
 					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
 				}
@@ -223,6 +254,8 @@ namespace Creatures
 		
 		private void ChangeSpriteRendererMaterialToCreatureMaterial()
 		{
+			int index = 0;
+			
 			for(int i =0 ; i < _spriteRenderers.Length; i++)
 	        {
 				SpriteRenderer spriteRenderer = _spriteRenderers[i];
@@ -231,10 +264,13 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
-					materials[j].shader = GameHandler.direction.creatureValue._spriteDefaultShader;
-					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
+					materials[j].shader = _spriteRendererShaderList[index];
+					materials[j].color = _spriteRendererColorList[index];
+					index++;
 				}
 	        }
+			
+			index = 0;
 			
 			for(int i =0 ; i < _skindedRenderers.Length; i++)
 	        {
@@ -244,10 +280,13 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
-					materials[j].shader = GameHandler.direction.creatureValue._spriteDefaultShader;
-					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
+					materials[j].shader = _skindedRendererShaderList[index];
+					materials[j].color = _skindedRendererColorList[index];
+					index++;
 				}
 	        }
+			
+			index = 0;
 			
 			for(int i =0 ; i < _meshRenderers.Length; i++)
 	        {
@@ -257,8 +296,9 @@ namespace Creatures
 				
 				for (int j = 0; j < materials.Length; j++)
 				{
-					materials[j].shader = GameHandler.direction.creatureValue._spriteDefaultShader;
-					materials[j].color = new Color(1.0f, 1.0f, 1.0f);
+					materials[j].shader = _meshRenderersShaderList[index];
+					materials[j].color = _meshRenderersColorList[index];
+					index++;
 				}
 	        }
 		}
