@@ -468,7 +468,8 @@ namespace Creatures
 
 	                    // The formation value is used as an index into the list, so the list must
 	                    // have an entry for every formation slot used.
-	                    _creaturedata = new CreatureData(GSingleton<StorageArena>.instance.playerCreatureList[(int)formation]);
+	                    else
+	                        _creaturedata = new CreatureData(GSingleton<StorageArena>.instance.playerCreatureList[(int)formation]);
 	                }
 	                else if (GSingleton<StorageDungeon>.instance.dungeonProcessorType == DungeonProcessorType.ReplayDungeon)
 	                {
@@ -495,7 +496,8 @@ namespace Creatures
 	                    if (GSingleton<StorageArena>.instance.enemyCreatureList.Count == 0)
 	                        _creaturedata = null;
 
-	                    _creaturedata = new CreatureData(GSingleton<StorageArena>.instance.enemyCreatureList[(int)formation]);
+	                    else
+	                        _creaturedata = new CreatureData(GSingleton<StorageArena>.instance.enemyCreatureList[(int)formation]);
 	                }
 	                else if (GSingleton<StorageDungeon>.instance.dungeonProcessorType == DungeonProcessorType.ReplayDungeon)
 	                {
