@@ -141,9 +141,9 @@ namespace Creatures
 	    /// </summary>
 	    public void UpdateHPGauge(int hp)
 	    {
-	        // _uiHealthGauge is filled lazily by GetUIHealthGauge, so this can still be null even
-	        // after the gauge exists.
-	        if (null != _uiHealthGauge)
+	        // _uiHealthGauge is filled lazily by GetUIHealthGauge, so it is resolved here before
+	        // use.
+	        if (null != GetUIHealthGauge())
 	        {
 	            _uiHealthGauge.SetGauge(hp, GetCreatureActivation());
 	        }
@@ -165,7 +165,7 @@ namespace Creatures
 
 	    public void SetHPGaugeToDieAndCallDieFunc()
 	    {
-	        if (_uiHealthGauge != null)
+	        if (GetUIHealthGauge() != null)
 	        {
 	            _uiHealthGauge.SetHPGaugeToDie();
 	        }
@@ -190,7 +190,7 @@ namespace Creatures
 
 	    public void SetHPGaugeToDie()
 	    {
-	        if (_uiHealthGauge != null)
+	        if (GetUIHealthGauge() != null)
 	        {
 	            _uiHealthGauge.SetHPGaugeToDie();
 	        }
