@@ -521,13 +521,13 @@ namespace Creatures
 			for(int i = 0; i < _equipGuildAbilitySkillDataList.Count; i++)
 			{
 				GuildAbilitySkillData guildAbilitySkillData = _equipGuildAbilitySkillDataList[i];
-				GameHandler.skill.ReleaseBuffSkillValueForHPGauge(GetCreatureActivation(), _skillId, -1);
+				GameHandler.skill.ReleaseBuffSkillValueForHPGauge(GetCreatureActivation(), guildAbilitySkillData._skillId, -1);
 			}
 
 			for(int i = 0; i < _nonequipGuildAbilitySkillDataList.Count; i++)
 			{
 				GuildAbilitySkillData guildAbilitySkillData = _nonequipGuildAbilitySkillDataList[i];
-				GameHandler.skill.ReleaseBuffSkillValueForHPGauge(GetCreatureActivation(), _skillId, -1);
+				GameHandler.skill.ReleaseBuffSkillValueForHPGauge(GetCreatureActivation(), guildAbilitySkillData._skillId, -1);
 			}
 		}
 
@@ -811,9 +811,10 @@ namespace Creatures
 	        // One bar is spent per cast, after the guards, so a refused cast costs nothing.
 	        _skillEnergy -= _skillMaxEnergy;
 
-			// When blue-team charging is enabled the gauge is refilled after every cast, whatever
-			// the caster's team.
-			if (GameHandler.rule._isEnableSkillChargingBlueTeam) 
+			// When charging is enabled for the caster's team the gauge is refilled after every
+			// cast.
+			if ((GameHandler.rule._isEnableSkillChargingBlueTeam && GetCreatureGameData().teamSide == TeamEnum.BlueTeam)
+			    || (GameHandler.rule._isEnableSkillChargingRedTeam && GetCreatureGameData().teamSide == TeamEnum.RedTeam)) 
 			{
 				_skillEnergy = _skillMaxEnergy * _skillMaxStackCount;
 			}
@@ -1895,7 +1896,7 @@ namespace Creatures
 			{
 				skillPrimaryType = TableCreatureSkill.GetPrimaryType(_buffSkills[i].skillId);
 				if(_buffSkills[i].skillIdDuel > 0)
-					skillPrimaryType = TableCreatureSkill.GetPrimaryType(_buffSkills[i].skillId);
+					skillPrimaryType = TableCreatureSkill.GetPrimaryType(_buffSkills[i].skillIdDuel);
 				
 				// Cure removes timed debuffs only, with a duration between 1 and 98.
 				if(SkillPrimaryType.Debuff == skillPrimaryType
