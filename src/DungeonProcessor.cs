@@ -2770,10 +2770,10 @@ namespace Creatures
 				return;
 			}
 
-			// The tower clock freezes when the result is Defeat, Giveup or None, and keeps the
+			// The tower clock freezes when the result is Defeat or Giveup, and keeps the
 			// elapsed time in continueTime; a later start adds it back so a continued run keeps
 			// its total.
-			if(GameHandler.data.resultState == ResultState.Defeat || GameHandler.data.resultState == ResultState.Giveup || GameHandler.data.resultState == ResultState.None)
+			if(GameHandler.data.resultState == ResultState.Defeat || GameHandler.data.resultState == ResultState.Giveup)
 			{
 				_isStartTimer = false;
 				GameHandler.data.continueTime = GameHandler.data.gameProcessTime;
