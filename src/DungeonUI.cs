@@ -1538,9 +1538,9 @@ namespace Creatures
         public void SendRaidResult()
         {
             GameHandler.dungeonUI._isSendGiveUp = true;
-            // Index 0 is read before the Count check below. An empty red team fails here, before
-            // the zero-count branch can run.
-            CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures[0];
+            // Index 0 is read only when the red team is not empty. The zero-count branch below
+            // handles an empty team.
+            CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures.Count > 0 ? GameHandler.data.redTeamCreatures[0] : null;
 
             _raidDamage = 0;
 
@@ -1641,7 +1641,7 @@ namespace Creatures
             }
             else if (GameHandler.data.regionType == RegionType.Raid)
             {
-                CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures[0];
+                CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures.Count > 0 ? GameHandler.data.redTeamCreatures[0] : null;
                 _raidDamage = 0;
                 float curHP = StorageDungeon.instance.raidBossHp;
 
@@ -1718,7 +1718,7 @@ namespace Creatures
             }
             else if (GameHandler.data.regionType == RegionType.Raid)
             {
-                CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures[0];
+                CreatureActivatior bossCreature = GameHandler.data.redTeamCreatures.Count > 0 ? GameHandler.data.redTeamCreatures[0] : null;
                 _raidDamage = 0;
                 float curHP = StorageDungeon.instance.raidBossHp;
 
@@ -2451,10 +2451,10 @@ namespace Creatures
 
         public void GotoContentsScene()
         {
-            // Speed above 1 is dropped back to 1 before leaving. A timeScale of 0 stays 0, but
+            // Speed above 1, or a paused timeScale of 0, is set back to 1 before leaving.
             // WaitForSeconds is scaled by timeScale, so a paused game would never reach the scene
             // change in the coroutine.
-            if (Time.timeScale > 1.0f)
+            if (Time.timeScale > 1.0f || Time.timeScale <= 0.0f)
             {
                 Time.timeScale = 1.0f;
             }
