@@ -48,6 +48,7 @@ namespace Creatures
 		protected override void OnSetSimpleInfo (DataStructBase data)
 		{
 			InviteSNSFriendsSimpleInfoData profileData = data as InviteSNSFriendsSimpleInfoData;
+			_labelUserName.text = profileData._friendName;
 
 			// The texture is read right after the request is created, before any download has
 			// finished.
