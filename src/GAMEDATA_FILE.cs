@@ -70,7 +70,14 @@ namespace Creatures
 						// in-memory version is restored to current so the next save writes the new
 						// version.
 						fileStream.Close();
-						DeleteFile();
+						try
+						{
+							File.Delete(fileFullPath);
+						}
+						catch (Exception exception)
+						{
+							Util.LOG.DebugError(exception.Message);
+						}
 						FileVersion.SetVersion(_dataType, ref _version);
 						result = false;
 					}
