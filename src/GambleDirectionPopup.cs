@@ -208,6 +208,8 @@ namespace Creatures
 
                 if(_gambleType == GambleType.EventGamble)
                     _gemCost.text = retryPrice.ToString();
+                else
+                    _gemCost.text = continueGemGambleData.buyCostAmount.ToString();
             }
 
             if (MonoSingleton<TutorialHandler>.instance.isOpenGambleDirection == true)
