@@ -188,10 +188,11 @@ namespace Creatures
 				this.SaveTestId ();
 			}
 
-			// An empty ID leaves the popup hidden and login unfinished, with no callback to
-			// AccountManager.
+			// An empty ID opens the popup again, after the done button has closed it, so that
+			// another ID can be entered.
 			if (string.IsNullOrEmpty (_testIdString) == true)
 			{
+				_testIDInputPopup.SetCloseAfterFunc (this.OpenTestIDInputPopup);
 				return;
 			}
 
