@@ -177,7 +177,7 @@ public class GuildActivityLogListPopup : ListPopupBase
         else
             request.chat_id = _logList[0]._chatId;
 
-        SendGameServer(creatures.C2S_Command.GET_ACTIVITY_LOG, request, ResponseGuildLogList, false);
+        SendGameServer(creatures.C2S_Command.GET_ACTIVITY_LOG, request, ResponseGuildLogList);
     }
 
     private void ResponseGuildLogList(creatures.Response msg)
@@ -188,8 +188,8 @@ public class GuildActivityLogListPopup : ListPopupBase
         {            
             ChatData chatData = new ChatData(msg.guild_log_list[i], true);
             GuildActivityLogData logData = new GuildActivityLogData(chatData.chatId, chatData.parsingMessage, chatData.writeTime);            
-            // _logType is read when the response arrives, so switching tabs before it returns
-            // files the entries under the new tab.
+            // The wait box blocks the tabs until the response arrives, so _logType is still the
+            // requested tab here.
             switch (_logType)
             {
                 case LogRemainType.GuildLog:
