@@ -277,6 +277,10 @@ namespace Creatures
 				else
 				{
 					_isCoolTime = false;
+					_descObj.gameObject			.SetActive(true);	
+					_coolTime.gameObject		.SetActive(false);	
+					_selectButton.enabled		= true;
+					_selectButton.GetComponent<UISprite>().spriteName = _selectButton.normalSprite;
 					break;
 				}
 				
