@@ -197,9 +197,9 @@ namespace Creatures
 					GSingleton<StorageUser>.instance.AddReward(msg.rewards[i]);
 					ContentsViewBase._topUserInfo.RefreshData();
 
-					// A gacha ticket reward plays its draw animation and returns, so later rewards
-					// in the same response are not added and the reward popup is not shown.
-					return;
+					// A gacha ticket reward plays its draw animation, then the loop moves on to the
+					// remaining rewards in the same response.
+					continue;
 				}
 				else if(type == ItemType.ItemGachaTicket)
 				{
@@ -211,7 +211,7 @@ namespace Creatures
 					GSingleton<StorageUser>.instance.AddReward(msg.rewards[i]);
 					ContentsViewBase._topUserInfo.RefreshData();
 					
-					return;
+					continue;
 				}
 				else
 				{

@@ -167,9 +167,8 @@ namespace Creatures
                 // 가챠 티켓
                 else if (rewardType == ItemType.GachaTicket)
                 {
-                    // A gacha ticket opens the draw animation and returns at once. Any rewards
-                    // after it in msg.rewards, plus the guild exp update and the done popup, are
-                    // not applied.
+                    // A gacha ticket opens the draw animation, then the loop moves on to the
+                    // remaining rewards in msg.rewards.
                     CreatureData data = new CreatureData(
                         msg.rewards[i].creature.creature_id,
                         msg.rewards[i].creature.creature_data_id,
@@ -185,7 +184,7 @@ namespace Creatures
 
                     GSingleton<StorageUser>.instance.AddReward(msg.rewards[i]);
                     _topUserInfo.RefreshData();
-                    return;
+                    continue;
                 }
                 // 아이템 가챠 티켓
                 else if (rewardType == ItemType.ItemGachaTicket)
@@ -198,7 +197,7 @@ namespace Creatures
 
                     GSingleton<StorageUser>.instance.AddReward(msg.rewards[i]);
                     _topUserInfo.RefreshData();
-                    return;
+                    continue;
                 }
                 else
                 {
