@@ -210,6 +210,7 @@ namespace Creatures
             // This reduces guild_mark to a slot number within a page, e.g. 11 becomes 3.
             // SelectGuildEmblem then adds the current page back on.
             int emblemOrder = (_settingData.guild_mark - 1) % _emblemCountOfPage + 1;
+            SetEmblemPage((_settingData.guild_mark - 1) / _emblemCountOfPage);
             _settingData.guild_mark = emblemOrder;
             _selectedEmblemOrder = emblemOrder;
             this.SelectGuildEmblem(_selectedEmblemOrder);
@@ -270,6 +271,7 @@ namespace Creatures
             // guild_mark is reduced to its slot number here as well, so the stored emblem is
             // rebuilt from the page that is shown.
             int emblemOrder = (_settingData.guild_mark - 1) % _emblemCountOfPage + 1;
+            SetEmblemPage((_settingData.guild_mark - 1) / _emblemCountOfPage);
 
             _settingData.guild_mark = emblemOrder;
             _selectedEmblemOrder = emblemOrder;
