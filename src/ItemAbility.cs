@@ -240,7 +240,6 @@ namespace Creatures
 				if (optiontype == data._optionType)
 				{
 					data._abilityState = AbilityState.Disable;
-					break;
 				}
 			}
 		}
@@ -276,10 +275,10 @@ namespace Creatures
 			if (attackDamage.CalcDamageWeakPointCounter() > 0)//弱点カウンターあるかどうか
 			{
 				NormalDamage attackDamageWeakPoint = new NormalDamage(GetCreatureActivation(), target, null, attackDir, true, attackDamage.damageID);
-				attackDamage.ApplyCounterDamageWeakPoint(false);//計算実行
+				attackDamageWeakPoint.ApplyCounterDamageWeakPoint(false);//計算実行
 				// Keyed by the damage id of the stored counter damage, which the gauge phase looks
 				// up again.
-				_weakPointCounterDamageDic.Add(attackDamage.damageID, attackDamage);//嫌なハッシュキー
+				_weakPointCounterDamageDic.Add(attackDamage.damageID, attackDamageWeakPoint);//嫌なハッシュキー
 			}
 		}
 
