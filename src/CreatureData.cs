@@ -306,10 +306,9 @@ namespace Creatures
 		/// </summary>
 		public int PostCalculateUpgrade(ref int outlevel, int curLevelExp, int gainExp)
 		{
-			// Zero or negative gain returns the gain itself, not the current experience, so a
-			// caller that assigns the result overwrites stored experience.
+			// Zero or negative gain leaves level and experience unchanged.
 			if (gainExp <= 0)
-				return gainExp;
+				return curLevelExp;
 
 			gainExp += curLevelExp;
 

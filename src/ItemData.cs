@@ -152,7 +152,7 @@ namespace Creatures
 		{
 			// 경험치가 0 이하면 레벨, 경험치 변화는 없음.
 			if (0 >= gainExp)
-				return gainExp;
+				return curLevelExp;
 
 			// 획득 경험치에 현재 레벨 경험치 더함.
 			gainExp += curLevelExp;
