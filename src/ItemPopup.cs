@@ -323,6 +323,8 @@ namespace Creatures
                     _infoLayout.SetActive(false);
                     _bookLayoutBgSprite.spriteName = string.Format("img_creaturepopup_{0:D2}", UI.ToInt(TableCreatureItem.GetItemGradeType(_itemData.tableIndex)));
                     _bookDescLabel.text = TableCreatureItem.GetSimpleItemDescription(data.tableIndex);
+                    _bookLayoutLevelButton.gameObject.SetActive(true);
+                    _bookLayoutMaxLevelSprite.gameObject.SetActive(false);
                     break;
                 case ItemPopupStyle.INFO:
                 case ItemPopupStyle.INFO_NOGETINFO:
