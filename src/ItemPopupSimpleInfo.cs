@@ -270,15 +270,14 @@ namespace Creatures
                     List<int> optionList = TableItemAbilityRate.GetCreatureItemOptionList(randomAbilityTableIndex);
                     for (int i = 0; i < _weaponRandOptIconList.Count; i++)
                     {
-                        // The first slot past the option count is hidden and the loop stops. For
-                        // example, 2 options hide slot index 2; slots after the first extra one
-                        // are not touched.
-                        if (i == optionList.Count)
+                        // Every slot past the option count is hidden. For example, 2 options
+                        // hide slot index 2 and every slot after it.
+                        if (i >= optionList.Count)
                         {
                             _weaponRandOptIconList[i].gameObject.SetActive(false);
                             _weaponRandOptionButtonList[i].enabled = false;
                             _weaponRandOptGradeLabelList[i].enabled = false;
-                            break;
+                            continue;
                         }
 
                         // Sprite
@@ -348,12 +347,12 @@ namespace Creatures
                     List<int> optionList = TableItemAbilityRate.GetCreatureItemOptionList(randomAbilityTableIndex);
                     for (int i = 0; i < _weaponRandOptIconList.Count; i++)
                     {
-                        if (i == optionList.Count)
+                        if (i >= optionList.Count)
                         {
                             _weaponRandOptIconList[i].gameObject.SetActive(false);
                             _weaponRandOptionButtonList[i].enabled = false;
                             _weaponRandOptGradeLabelList[i].enabled = false;
-                            break;
+                            continue;
                         }
 
                         // Sprite
