@@ -41,6 +41,12 @@ namespace Creatures {
             _basicPosition = _label.transform.localPosition;
         }
 
+        private void OnDisable() {
+            // Deactivation stops all coroutines, so the scroll and tip loops are no longer running.
+            _isMoveCoroutine = false;
+            _isAddTipCoroutine = false;
+        }
+
         #region 이벤트용 전광판(알림전광판)
         public void StartMoveNotice() {
             // Only one scrolling coroutine may run; a second would move the label twice per tick
