@@ -18,9 +18,11 @@ namespace Creatures
 		private State _state;
 		
 		// エフェクトオブジェクト
+		[SerializeField]
 		private UISprite _growEffect;
 		
 		// テキストオブジェクト
+		[SerializeField]
 		private UISprite _levelupText;
 		
 		// 初回アニメーション時間
