@@ -19,7 +19,7 @@ namespace Creatures
         MailData _selectedMailData;
 
 		/// <summary>
-		/// Index of the next reward to show; it always equals the total already added to storage,
+		/// Index of the next reward to show; it always moves past every reward already handled,
 		/// so each reward is added once.
 		/// </summary>
 		int _rewardCount = 0;
@@ -297,9 +297,11 @@ namespace Creatures
 
             _rewardCount = 0;
 			ItemType itemType = ItemType.None;
+			int nextIndex = 0;
             foreach (creatures.Response.Reward reward in msg.rewards)
             {
-				// Rewards of type None are skipped and not counted, so they use up no slot on this
+				nextIndex++;
+				// Rewards of type None are skipped, so they use up no slot on this
 				// first page.
 				itemType = (ItemType)reward.type;
 				if (ItemType.None == itemType)
@@ -329,7 +331,7 @@ namespace Creatures
 				// button keeps saying Confirm.
 				if (_limitRewardCount == _rewardCount)
 				{
-					if (_rewardCount == msg.rewards.Count)
+					if (nextIndex == msg.rewards.Count)
 					{
 						break;
 					}
@@ -339,6 +341,8 @@ namespace Creatures
 					break;
 				}
 			}
+
+			_rewardCount = nextIndex;
 
 			// The mail list is cleared and reloaded from order zero here, while the popup is still
 			// showing the first page. Later pages come from _rewards and do not depend on the mail
