@@ -69,7 +69,7 @@ namespace Creatures
 			// The cast matches the prefab created by MakeSpriteSlot. Reusing a slot number with a
 			// different setter recreates the slot first.
 			SlotSprite slotPortrait = (SlotSprite)_slots[slotNumber];
-			slotPortrait.SetSpriteSlot(spriteName, value, null);		
+			slotPortrait.SetSpriteSlot(spriteName, value, atlasName);		
 		}
 
 		public void SetPortraitFromMyCreature(int creatureNo, int slotNumber)

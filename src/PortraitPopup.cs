@@ -231,7 +231,7 @@ namespace Creatures
 
             SlotSprite slotSprite = (SlotSprite)(_slots[slotNumber]);
 
-            slotSprite.SetSpriteSlot(spriteName, value);
+            slotSprite.SetSpriteSlot(spriteName, value, atlasName);
 
             slotSprite.SetSlotCallFunc(_runPortraitFunc);
              
