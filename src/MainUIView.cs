@@ -1715,6 +1715,8 @@ namespace Creatures
                                 // set to the current world and region.
                                 if (nextDungeonNo == GSingleton<StorageDungeon>.instance.currentDungeonNo)
                                 {
+                                    nextWorldNo = GSingleton<StorageDungeon>.instance.currentWorldNo;
+                                    nextRegionNo = GSingleton<StorageDungeon>.instance.currentRegionNo;
                                     worldView.SetWorldMap(GSingleton<StorageDungeon>.instance.currentWorldNo, GSingleton<StorageDungeon>.instance.currentRegionNo, -1, true);
                                 }
                                 else
