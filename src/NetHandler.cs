@@ -242,6 +242,7 @@ namespace Creatures {
         /// </summary>
         public void OnLeaveServer(string error_info) {
             if (_isServerLogin == false) {
+                _isConnecting = false;
                 if (_isProcessReconnecting == false) {
                     OnReconnectServer();
                     InstancePopup.OpenAndSetPopup("Cont_CloseServer01", true, 3f);
@@ -402,8 +403,9 @@ namespace Creatures {
                     }
                     
 
-                    _sendCallbackPool[rmiId](msg);
+                    ResponseDelegate pendingCallback = _sendCallbackPool[rmiId];
                     _sendCallbackPool.Remove(rmiId);
+                    pendingCallback(msg);
                     return true;
                 }
 
