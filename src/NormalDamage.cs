@@ -278,13 +278,13 @@ namespace Creatures
             damage *= _elementalRate; //속성 데미지 보정
 
             //스킬 데미지 감쇠: BUFF DAMAGE REDUCE
-            GameHandler.skillFunc.SKILLDAMAGE_FORMULA_BuffDamageReduce(_target, ref damage);
+            GameHandler.skillFunc.SKILLDAMAGE_FORMULA_BuffDamageReduce(_pierceTarget, ref damage);
 
             //크리쳐 어빌리티8392 //타입에 대한 결과값 곱치기 (공격)
             resultDamageInt = _attacker.GetCreatureAbility().UseCreatureAbilityByAttack(_pierceTarget.GetCreatureGameData().raceType, damage);
 
             //아이템 어빌리티 (특정 종족 대한 데미지 증가)
-            resultDamageInt = _attacker.GetItemAbility().UseItemAbilityIncreaseDamageByTarget(_target.GetCreatureGameData().raceType, resultDamageInt);
+            resultDamageInt = _attacker.GetItemAbility().UseItemAbilityIncreaseDamageByTarget(_pierceTarget.GetCreatureGameData().raceType, resultDamageInt);
 
             //아이템 능력치 결과 데미지로 뿌리기
             resultDamageInt = _attacker.GetItemAbility().UseItemAbilityDamageValue(resultDamageInt);
