@@ -49,6 +49,8 @@ namespace Creatures
 		private ContentsType	_infoType;
 
 		private ItemType		_rewardItemType;
+
+		private GameObject		_portraitObject;
 		
 		/// <summary>
 		/// Full bar width captured at init. Progress widths are scaled against it, so it must be
@@ -108,23 +110,32 @@ namespace Creatures
 
 			_rewardButton.gameObject.SetActive(true);
 			_rewardItemType = tableData.rewardType;
+
+			if (_portraitObject != null)
+			{
+				Object.Destroy(_portraitObject);
+				_portraitObject = null;
+			}
 			
 			if (_rewardItemType == ItemType.Creature)
 			{
 				_completeLabel.gameObject.SetActive(false);
-				// A new portrait prefab is instantiated under the Portrait part on every set.
+				// A new portrait prefab is instantiated under the Portrait part; the previous one is destroyed above.
 				IconPortrait iconPortrait =  ResourceLoader.CreatePrefab("UI/", "Portrait.prefab", GetPart<GameObject>(Parts.Portrait).transform).GetComponent<IconPortrait>();
 				iconPortrait.SetPortraitFromTableIndex(tableData.rewardNo);
+				_portraitObject = iconPortrait.gameObject;
 			}
 			else if (_rewardItemType == ItemType.CreatureItem)
 			{
 				_completeLabel.gameObject.SetActive(false);
 				ItemPortrait itemPortrait = ResourceLoader.CreatePrefab("UI/", "ItemPortrait.prefab", GetPart<GameObject>(Parts.Portrait).transform).GetComponent<ItemPortrait>();
 				itemPortrait.SetPortraitFromTableIndex(tableData.rewardNo);
+				_portraitObject = itemPortrait.gameObject;
 			}
 			else if(_rewardItemType == ItemType.GachaTicket || _rewardItemType == ItemType.ItemGachaTicket)
 			{
 				_rewardIcon.spriteName = TableShop.GetProductImage(tableData.rewardNo);
+				_completeLabel.gameObject.SetActive(false);
 			}
 			else
 			{			
