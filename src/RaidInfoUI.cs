@@ -470,10 +470,13 @@ namespace Creatures
 				case RaidState.CalculatingReward:
 				{
 					// The portrait prefab is created only once, when the parent has no children.
-					// Later opens reuse it even if the raid's creature changes.
+					// Later opens reuse it and set it to the current raid's creature.
 					if (_animationPortraitParent.childCount == 0)
 					{
 						_animationPortrait = ResourceLoader.CreatePrefab("UI/", "AnimationPortrait.prefab", _animationPortraitParent).GetComponent<AnimationPortrait>();
+					}
+					if (_animationPortrait != null)
+					{
 						// A creature built only to drive the portrait: id -1, the raid boss's
 						// table id and level, and the other fields fixed.
 						CreatureData pioneerData = new CreatureData(-1, _raidview.curRaidData.creatureTableID, _raidview.curRaidData.creatureLevel, 1, 0,0,0,false,0,0,0,0,0);
