@@ -63,13 +63,15 @@ namespace Creatures
 				{
 					string stonePath = TableRaidList.GetRaidStonePrefabName(_raidview.curRaidData.raidTableID);
 					// A new prefab is created only when the name changes. The previous instance
-					// stays under this transform, and only the newest is tracked.
+					// is destroyed once the new one is created.
 					if(!_defaultStoneName.Equals(stonePath))
 					{
 						_defaultStoneName = stonePath;
 						GameObject raidStoneObj = ResourceLoader.CreatePrefab("RaidUI/", _defaultStoneName + ".prefab", transform);
 						if(raidStoneObj != null)
 						{
+							if(_raidStonUI != null)
+								Destroy(_raidStonUI.gameObject);
 							_raidStonUI = raidStoneObj.AddComponent<RaidStoneUI>();
 						}
 					}
@@ -81,6 +83,8 @@ namespace Creatures
 						GameObject raidBgObj = ResourceLoader.CreatePrefab("RaidUI/", _defaultBgName + ".prefab", transform);
 						if(raidBgObj != null)
 						{
+							if(_raidBgUI != null)
+								Destroy(_raidBgUI.gameObject);
 							_raidBgUI = raidBgObj.AddComponent<RaidBackgroundUI>();
 						}
 					}
@@ -99,6 +103,8 @@ namespace Creatures
 							GameObject raidBgObj = ResourceLoader.CreatePrefab("RaidUI/", _defaultBgName + ".prefab", transform);
 							if(raidBgObj != null)
 							{
+								if(_raidBgUI != null)
+									Destroy(_raidBgUI.gameObject);
 								_raidBgUI = raidBgObj.AddComponent<RaidBackgroundUI>();
 							}
 						}
@@ -135,6 +141,8 @@ namespace Creatures
 				GameObject raidBgObj = ResourceLoader.CreatePrefab("RaidUI/", _defaultBgName + ".prefab", transform);
 				if(raidBgObj != null)
 				{
+					if(_raidBgUI != null)
+						Destroy(_raidBgUI.gameObject);
 					_raidBgUI = raidBgObj.AddComponent<RaidBackgroundUI>();
 				}
 			}
