@@ -286,6 +286,7 @@ namespace Creatures
             MainUIView mainView = (MainUIView)GetView(ViewNo.MainUIView);
             if (curRaidData == null)
             {
+                RefreshUIGroup();
                 GSingleton<StorageUser>.instance.isRaidOpen = false;
                 mainView.RefreshRaidOpenButton(false);
             }
@@ -398,6 +399,12 @@ namespace Creatures
                 GlobalSystemPopup.OpenPopup();
                 GlobalSystemPopup.SetPopup("Title_OverInven", "Cont_OverInven", true);
                 GlobalSystemPopup.SetConfirmationFunc(EnterCreatureInven);
+                _isStartBattle = false;
+                return;
+            }
+
+            if (curRaidData == null)
+            {
                 _isStartBattle = false;
                 return;
             }
