@@ -89,6 +89,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 		}
 
 		_creaturePortrait = transform.FindChild("Portrait").GetComponent<UISprite>();
+		_creaturePortrait.color = Color.white;
 		_levelGauge = transform.FindChild("Progress").GetComponent<UISprite>();
 		_levelLabel = transform.FindChild("LevelLabel").GetComponent<UILabel>();
 		_acquireCreatureExpLabel = transform.FindChild("AcquireExp").GetComponent<UILabel>();
