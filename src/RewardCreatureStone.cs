@@ -184,6 +184,7 @@ public class RewardCreatureStone : MonoBehaviour
 		}
 		
 		_portraitCreature = null;
+		_portraitItem = null;
 		_isOpenPortrait = false;
 	}
 	
