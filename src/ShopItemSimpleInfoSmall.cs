@@ -377,6 +377,9 @@ namespace Creatures
 			
 			this._soldout.gameObject.SetActive(info._isSoldOut);
 
+			StopCoroutine("UpdateLeftTime");
+			StopCoroutine("UpdateBonus02LeftTime");
+
 			if (info._isTimeLimitItem)
 			{
 				this._leftTime.gameObject.SetActive(true);
@@ -384,7 +387,7 @@ namespace Creatures
 				// Entries flagged _isPopUpOut show the time label but start no countdown.
 				if(!isPopUp._isPopUpOut)
 				{
-				StartCoroutine(UpdateLeftTime());
+				StartCoroutine("UpdateLeftTime");
 				}
 			}
 			else
@@ -410,11 +413,16 @@ namespace Creatures
 						this._leftTime.gameObject.SetActive(true);
 						// Shares _leftTime with UpdateLeftTime; if both run, the later write each
 						// tick wins.
-						StartCoroutine(UpdateBonus02LeftTime());
+						StartCoroutine("UpdateBonus02LeftTime");
 					}		
 				}
 			}
 			
+			if (null != this._portrait)
+			{
+				this._portrait.gameObject.SetActive(false);
+			}
+
 			if (ItemType.Creature == tableData.item)
 			{
 				this._questionButton.gameObject.SetActive(true);
@@ -425,7 +433,7 @@ namespace Creatures
 
 				if (info._isSoldOut)
 				{
-					this._questionButton.onClick = null;
+					this._questionButton.onClick.Clear();
 					this._questionButton.gameObject.SetActive(false);
 					if (null != this._portrait)
 					{
@@ -453,6 +461,7 @@ namespace Creatures
 						this._portrait.collider.enabled = false;
 					}
 
+					this._portrait.gameObject.SetActive(true);
 					this._portrait.transform.localScale = new Vector3(0.8f, 0.8f);
 					this._portrait.SetPortraitFromTableIndex(tableData.itemIndex);
 				}
@@ -541,7 +550,7 @@ namespace Creatures
 						this._leftTime.gameObject.SetActive(true);
 						// Each call starts another countdown coroutine without stopping earlier
 						// ones.
-						StartCoroutine(UpdateBonus02LeftTime());
+						StartCoroutine("UpdateBonus02LeftTime");
 					}		
 				}
 			}
