@@ -2114,7 +2114,7 @@ namespace Creatures
             {
                 if (itemList.Count > 0)
                 {
-                    ItemGambleDirectionPopup result = (ItemGambleDirectionPopup)PopupBase.GetPopup(PopupUINo.GambleDirectionPopup);
+                    ItemGambleDirectionPopup result = (ItemGambleDirectionPopup)PopupBase.GetPopup(PopupUINo.ItemGambleDirectionPopup);
                     result.OpenDirection(GambleType.EventGamble, itemList[0], shopItemData._tableNo);
                     result.SetCloseAfterFunc(OpenPopup);
                 }
