@@ -1493,13 +1493,14 @@ namespace Creatures
 				skillDamageIncrease = TableCreatureSkill.GetMulti (skillId);
 				skillDamageIncrease += (skillLevel - 1) * TableCreatureSkill.GetIncreaseMulti (skillId);
 				skillDamageIncrease += skillUpgradeLevel * TableCreatureSkill.GetUpgradeMulti (skillId);
-				skillActiveCombo = TableCreatureSkill.GetActiveCombo (skillId);
+				skillActiveCombo = 0;
 				break;
 			}
 
 			// The same "above 1 becomes a bonus" rule as on apply, so the release amount matches
 			// what was added.
 			if (skillDamageIncrease > 1) skillDamageIncrease--;
+			if (resultSkillDamageIncreaseMulti > 1) resultSkillDamageIncreaseMulti--;
 			if (skillCriticalDamageMulti > 1) skillCriticalDamageMulti--;
 
 			if (primaryType == SkillPrimaryType.Buff)
@@ -1563,7 +1564,7 @@ namespace Creatures
 						{
 							targetGameData.buffDataGuild._skillDamageIncreaseMulti = 0;
 						}
-						targetGameData.buffDataGuild._resultCriticalDamageMulti -= skillCriticalDamageMulti;
+						targetGameData.buffDataGuild._resultCriticalDamageMulti -= skillCriticalDamageMulti * 2.0f;
 						if (targetGameData.buffDataGuild._resultCriticalDamageMulti < 1)
 						{
 							targetGameData.buffDataGuild._resultCriticalDamageMulti = 1;
@@ -1594,7 +1595,7 @@ namespace Creatures
 						}
 					}
 
-					target.GetCreatureskill().activeComboByGuildAbility = skillActiveCombo;
+					target.GetCreatureskill().activeComboByGuildAbility = 0;
 				}
 				else
 				{
@@ -1631,6 +1632,7 @@ namespace Creatures
 				targetGameData.buffData._addMaxHp += Mathf.FloorToInt(skillMaxHp);
 				targetGameData.buffData._damageIncreaseCombo += skillDamageIncrease;
 				targetGameData.buffData._damageReduceRatio += skillDamageReduce;
+				targetGameData.buffData._skillDamageIncreaseMulti += resultSkillDamageIncreaseMulti;
 				targetGameData.buffData._healInterruptRatio -= skillHelValue;
 			}
 			// After stats are removed, HP is synced to the possibly lower max HP.
@@ -1746,10 +1748,9 @@ namespace Creatures
 			case SkillSecondaryType.HotRatio:
 			case SkillSecondaryType.HealRatioAndHotValueByTarget:
 				resultHp += TableCreatureSkill.GetResultHealRatio (skillId, targetGameData.baseMaxHp);
-				// The level term here adds the raw increase ratio and not a share of max HP, so it
-				// is far smaller than the same term on apply.
-				resultHp += (skillLevel - 1) * TableCreatureSkill.GetIncreaseRatio (skillId);
-				resultHp += skillUpgradeLevel * TableCreatureSkill.GetUpgradeValue (skillId);
+				// The level term here adds a share of max HP, matching the same term on apply.
+				resultHp += targetGameData.baseMaxHp * ((skillLevel - 1) * TableCreatureSkill.GetIncreaseRatio (skillId));
+				resultHp += skillUpgradeLevel * TableCreatureSkill.GetUpgradeRatio (skillId);
 
 				if (TableCreatureSkill.GetActivePoint(skillId) == ActiveType.GuildBuff
 				    && target.GetCreatureskill().IsEquipGuildAbilitySkill(skillId) == true)
