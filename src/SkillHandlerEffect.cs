@@ -216,14 +216,14 @@ namespace Creatures
 			///////////////////////////////////////////////////////////////////
 			Transform t = null;
 
-			// This prefab is created without a parent and then reparented below. The local
-			// position, rotation and scale are read from the same transform and written back to
-			// it, so after reparenting they keep the values they had before.
+			// This prefab is created without a parent and then reparented below with its local
+			// position, rotation and scale kept, so after reparenting they keep the values they
+			// had before.
 			_playerSkillCuntIn = ResourceLoader.CreatePrefab(Util.Path.GetEffectNGUIPath(), Util.Path.GetEffectNGUIPrefabName("ui_player_skillaction_01"));
 			
 			t = _playerSkillCuntIn.transform;
 			
-			_playerSkillCuntIn.transform.parent = _skillCutInRoot;
+			_playerSkillCuntIn.transform.SetParent(_skillCutInRoot, false);
 			_playerSkillCuntIn.transform.localPosition = t.localPosition;
 			_playerSkillCuntIn.transform.localRotation = t.localRotation;
 			_playerSkillCuntIn.transform.localScale = t.localScale;
@@ -241,7 +241,7 @@ namespace Creatures
 		
 			t = _enemySkillCuntIn.transform;
 			
-			_enemySkillCuntIn.transform.parent = _skillCutInRoot;
+			_enemySkillCuntIn.transform.SetParent(_skillCutInRoot, false);
 			_enemySkillCuntIn.transform.localPosition = t.localPosition;
 			_enemySkillCuntIn.transform.localRotation = t.localRotation;
 			_enemySkillCuntIn.transform.localScale = t.localScale;
