@@ -86,17 +86,17 @@ namespace Creatures
             {
                 string timeLabel = String.Empty;
                 DateTime date = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                // Shown value is the full cooldown minus the remaining count.
+                // Shown value is the full cooldown minus the seconds since the hire: the time left.
                 int time = TableInitData.GetFriendAccompanyCooldown(1) - _coolTime;
                 if (time >= 3600)
                 {
                     // The seconds go through a 1970 epoch date so Hour or Minute can be read off.
-                    // ToLocalTime shifts that by the device's time zone offset.
-                    timeLabel = Util.Localize.GetLocalizeText("HoursLeft", date.AddSeconds(time).ToLocalTime().Hour);
+                    // The date is read as is, without any time zone conversion.
+                    timeLabel = Util.Localize.GetLocalizeText("HoursLeft", date.AddSeconds(time).Hour);
                 }
                 else
                 {
-                    timeLabel = Util.Localize.GetLocalizeText("MinsLeft", date.AddSeconds(time).ToLocalTime().Minute);
+                    timeLabel = Util.Localize.GetLocalizeText("MinsLeft", date.AddSeconds(time).Minute);
                 }
                 string str = Util.Text.StringFormat(new string[] { "Cont_ImmediatelyWithFriends", "\n", timeLabel });
                 GlobalSystemPopup.OpenPopup();
@@ -170,7 +170,7 @@ namespace Creatures
             {
                 SelectedSimpleInfo(false);
             }
-            else if (user.userID == selectFriend.userID)
+            else if (user != null && user.userID == selectFriend.userID)
             {
                 SelectedSimpleInfo(true);
             }
@@ -230,19 +230,20 @@ namespace Creatures
 
 
         /// <summary>
-        /// Counts down once per second and keeps _coolTime current for the popup text. The final
-        /// value stays at 1, not 0.
+        /// Counts the seconds since the hire up once per second and keeps _coolTime current for the
+        /// popup text. When they reach the cooldown, the friend can be selected again.
         /// </summary>
         IEnumerator FriendCoolTime(int coolTime)
         {
             WaitForSeconds wfs = new WaitForSeconds(1f);
-            while (coolTime > 0)
+            while (coolTime < TableInitData.GetFriendAccompanyCooldown(1))
             {
                 _coolTime = coolTime;
                 TimeSpan ts = TimeSpan.FromSeconds(coolTime);
                 yield return wfs;
-                coolTime--;
+                coolTime++;
             }
+            _isCoolTime = false;
         }
 
         public IEnumerator UpdateHireLeftTime()
@@ -257,7 +258,7 @@ namespace Creatures
 
                 TimeSpan ts = _endTime.Subtract(DateTime.Now);
 
-                if (ts.Seconds <= 0)
+                if (ts.TotalSeconds <= 0)
                 {
                     _buttonLabel.text = Localization.Get("Ready");
                     break;
@@ -266,13 +267,18 @@ namespace Creatures
                 {
                     if (ts.Days > 0)
                     {
-                        hoursAgo += ts.Days* 24;
+                        hoursAgo = ts.Days* 24 + ts.Hours;
                     }
                     else if (ts.Hours > 0)
                     {
-                        hoursAgo += ts.Hours;
+                        hoursAgo = ts.Hours;
                     }
-                    else if (hoursAgo > 999)
+                    else
+                    {
+                        hoursAgo = 0;
+                    }
+
+                    if (hoursAgo > 999)
                     {
                         hoursAgo = 999;
                     }
