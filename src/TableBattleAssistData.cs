@@ -18,14 +18,14 @@ public class TableBattleAssistData
 	public TableBattleAssistData(string[] splitData)
 	{
 		_no = Convert.ToInt32(splitData[0]);
-		_vsFire = Convert.ToSingle(splitData[1]);
-		_vsWater = Convert.ToSingle(splitData[2]);
-		_vsForest = Convert.ToSingle(splitData[3]);
-		_vsLight = Convert.ToSingle(splitData[4]);
-		_vsDark = Convert.ToSingle(splitData[5]);
-		_vsNeutral = Convert.ToSingle(splitData[6]);
-		_comboRate = Convert.ToSingle(splitData[7]);
-		_comboEnergyCharge = Convert.ToSingle(splitData[8]);
+		_vsFire = Convert.ToSingle(splitData[1], System.Globalization.CultureInfo.InvariantCulture);
+		_vsWater = Convert.ToSingle(splitData[2], System.Globalization.CultureInfo.InvariantCulture);
+		_vsForest = Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
+		_vsLight = Convert.ToSingle(splitData[4], System.Globalization.CultureInfo.InvariantCulture);
+		_vsDark = Convert.ToSingle(splitData[5], System.Globalization.CultureInfo.InvariantCulture);
+		_vsNeutral = Convert.ToSingle(splitData[6], System.Globalization.CultureInfo.InvariantCulture);
+		_comboRate = Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture);
+		_comboEnergyCharge = Convert.ToSingle(splitData[8], System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public int no { get { return _no; } }

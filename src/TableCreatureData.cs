@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Creatures
 {
@@ -165,9 +166,9 @@ namespace Creatures
 		/// </summary>
 		public TableCreatureData(string[] splitData)
 		{
-			// Convert.ToInt32 and Convert.ToSingle parse with the current culture. Under a locale
-			// that uses a comma decimal separator, a float column such as "1.5" can throw or parse
-			// differently. An empty cell throws FormatException rather than giving 0, because
+			// Convert.ToInt32 parses with the current culture, while Convert.ToSingle uses the
+			// invariant culture, so a float column such as "1.5" parses the same under any
+			// locale. An empty cell throws FormatException rather than giving 0, because
 			// Convert maps only null to 0.
 			_no = Convert.ToInt32(splitData[0]);
 			_iD = splitData[1];
@@ -194,25 +195,25 @@ namespace Creatures
 			// Hp, Atk and Def for base, increase, upgrade and transcend are parsed as floats, but
 			// every Crt column is parsed as an int. A Crt cell with a fraction such as "2.5"
 			// throws FormatException.
-			_baseHp = Convert.ToSingle(splitData[16]); 
-			_baseAtk = Convert.ToSingle(splitData[17]); 
-			_baseDef = Convert.ToSingle(splitData[18]);
+			_baseHp = Convert.ToSingle(splitData[16], CultureInfo.InvariantCulture); 
+			_baseAtk = Convert.ToSingle(splitData[17], CultureInfo.InvariantCulture); 
+			_baseDef = Convert.ToSingle(splitData[18], CultureInfo.InvariantCulture);
 
 			_baseCrt = Convert.ToInt32(splitData[19]); 
 
-			_increaseHp = Convert.ToSingle(splitData[20]); 
-			_increaseAtk = Convert.ToSingle(splitData[21]);
-			_increaseDef = Convert.ToSingle(splitData[22]);
+			_increaseHp = Convert.ToSingle(splitData[20], CultureInfo.InvariantCulture); 
+			_increaseAtk = Convert.ToSingle(splitData[21], CultureInfo.InvariantCulture);
+			_increaseDef = Convert.ToSingle(splitData[22], CultureInfo.InvariantCulture);
 			_increaseCrt = Convert.ToInt32(splitData[23]); 
 
-			_upgradeHp = Convert.ToSingle(splitData[24]); 
-			_upgradeAtk = Convert.ToSingle(splitData[25]);
-			_upgradeDef = Convert.ToSingle(splitData[26]);
+			_upgradeHp = Convert.ToSingle(splitData[24], CultureInfo.InvariantCulture); 
+			_upgradeAtk = Convert.ToSingle(splitData[25], CultureInfo.InvariantCulture);
+			_upgradeDef = Convert.ToSingle(splitData[26], CultureInfo.InvariantCulture);
 			_upgradeCrt = Convert.ToInt32(splitData[27]); 
 
-			_trancendHp = Convert.ToSingle(splitData[28]);
-			_trancendAtk = Convert.ToSingle(splitData[29]);
-			_trancendDef =  Convert.ToSingle(splitData[30]);
+			_trancendHp = Convert.ToSingle(splitData[28], CultureInfo.InvariantCulture);
+			_trancendAtk = Convert.ToSingle(splitData[29], CultureInfo.InvariantCulture);
+			_trancendDef =  Convert.ToSingle(splitData[30], CultureInfo.InvariantCulture);
 			_trancendCrt = Convert.ToInt32(splitData[31]);
 			
 			_trancendExpTable = Convert.ToInt32(splitData[32]);

@@ -84,34 +84,34 @@ namespace Creatures
 			_maxSkillLevel = System.Convert.ToInt32(splitData[10]);
 			_duration = System.Convert.ToInt32(splitData[11]);
 			_value = System.Convert.ToInt32(splitData[12]);
-			// Convert.ToSingle parses with the current culture, so a decimal point in the file can
-			// be read differently where the locale uses a comma separator.
-			_multi = System.Convert.ToSingle(splitData[13]);
-			_ratio = System.Convert.ToSingle(splitData[14]);
+			// Float columns are read with the invariant culture, so the file's decimal point is
+			// read the same whatever the device culture.
+			_multi = System.Convert.ToSingle(splitData[13], System.Globalization.CultureInfo.InvariantCulture);
+			_ratio = System.Convert.ToSingle(splitData[14], System.Globalization.CultureInfo.InvariantCulture);
 			_increaseValue = System.Convert.ToInt32(splitData[15]);
-			_increaseMulti = System.Convert.ToSingle(splitData[16]);
-			_increaseRatio = System.Convert.ToSingle(splitData[17]);
+			_increaseMulti = System.Convert.ToSingle(splitData[16], System.Globalization.CultureInfo.InvariantCulture);
+			_increaseRatio = System.Convert.ToSingle(splitData[17], System.Globalization.CultureInfo.InvariantCulture);
 			_upgradeValue = System.Convert.ToInt32(splitData[18]);
-			_upgradeMulti = System.Convert.ToSingle(splitData[19]);
-			_upgradeRatio = System.Convert.ToSingle(splitData[20]);
+			_upgradeMulti = System.Convert.ToSingle(splitData[19], System.Globalization.CultureInfo.InvariantCulture);
+			_upgradeRatio = System.Convert.ToSingle(splitData[20], System.Globalization.CultureInfo.InvariantCulture);
 			// Text columns are stored exactly as read, so an empty cell becomes an empty string,
 			// never null.
 			_description = splitData[21];
 			_castingEffect = splitData[22];
 			_activeEffectTarget = (EffectTargetType) System.Convert.ToInt32(splitData[23]);
 			_activeEffectAction = (EffectActionType) System.Convert.ToInt32(splitData[24]);
-			_activeEffectTime = System.Convert.ToSingle(splitData[25]);
-			_activeEffectDestroyTime = System.Convert.ToSingle(splitData[26]);
+			_activeEffectTime = System.Convert.ToSingle(splitData[25], System.Globalization.CultureInfo.InvariantCulture);
+			_activeEffectDestroyTime = System.Convert.ToSingle(splitData[26], System.Globalization.CultureInfo.InvariantCulture);
 			_activeEffectSpray = (EffectSprayType) System.Convert.ToInt32(splitData[27]);
 			_activeEffect = splitData[28];
 			_afterEffectTarget = (EffectTargetType) System.Convert.ToInt32(splitData[29]);
-			_afterEffectTime = System.Convert.ToSingle(splitData[30]);
-			_afterEffectDestroyTime = System.Convert.ToSingle(splitData[31]);
+			_afterEffectTime = System.Convert.ToSingle(splitData[30], System.Globalization.CultureInfo.InvariantCulture);
+			_afterEffectDestroyTime = System.Convert.ToSingle(splitData[31], System.Globalization.CultureInfo.InvariantCulture);
 			_afterEffect = splitData[32];
 			_durationEffect = splitData[33];
 			_preturnEffect = splitData[34];
 			_durationIconName = splitData[35];
-			_addEffectTime = System.Convert.ToSingle(splitData[36]);
+			_addEffectTime = System.Convert.ToSingle(splitData[36], System.Globalization.CultureInfo.InvariantCulture);
 			_addEffectName = splitData[37];
 			_deactiveEffect = splitData[38];
 			_sound = splitData[39];
@@ -125,8 +125,8 @@ namespace Creatures
 			_targetElemental = (ElementalType) System.Convert.ToInt32(splitData[47]);
 			_activeCombo = System.Convert.ToInt32(splitData[48]);
 			_interval = System.Convert.ToInt32(splitData[49]);
-			_targetHpRatioAbove = System.Convert.ToSingle(splitData[50]);
-			_targetHpRatioBelow = System.Convert.ToSingle(splitData[51]);
+			_targetHpRatioAbove = System.Convert.ToSingle(splitData[50], System.Globalization.CultureInfo.InvariantCulture);
+			_targetHpRatioBelow = System.Convert.ToSingle(splitData[51], System.Globalization.CultureInfo.InvariantCulture);
 			// Column 52 is read last, so it must be the final column the row relies on; anything
 			// after it is ignored.
 			_creatureAbilityGrade = (GradeType) System.Convert.ToInt32(splitData[52]);

@@ -73,9 +73,9 @@ public class TableInitDataData
 	public TableInitDataData(string[] splitData)
 	{
 		_no = Convert.ToInt32(splitData[0]);
-		_battleReadyTime = Convert.ToSingle(splitData[1]);
+		_battleReadyTime = Convert.ToSingle(splitData[1], System.Globalization.CultureInfo.InvariantCulture);
 		_chTwTryCount = Convert.ToInt32(splitData[2]);
-		_challengeArenaLimitTime = Convert.ToSingle(splitData[3]);
+		_challengeArenaLimitTime = Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
 		_challengeArenaMaxWaveCount = Convert.ToInt32(splitData[4]);
 		_comeBackRewardNo = Convert.ToInt32(splitData[5]);
 		for (int i = 6; i < 9; ++i)
@@ -88,8 +88,8 @@ public class TableInitDataData
 		{
 			if (splitData[i] != "-1") { _dealingForGradeList.Add(Convert.ToInt32(splitData[i])); }
 		}
-		_defaultCriticalRate = Convert.ToSingle(splitData[15]);
-		_defaultEnergyChargeAmount = Convert.ToSingle(splitData[16]);
+		_defaultCriticalRate = Convert.ToSingle(splitData[15], System.Globalization.CultureInfo.InvariantCulture);
+		_defaultEnergyChargeAmount = Convert.ToSingle(splitData[16], System.Globalization.CultureInfo.InvariantCulture);
 		_endDungeonNo = Convert.ToInt32(splitData[17]);
 		_endHardDungeonNo = Convert.ToInt32(splitData[18]);
 		_enforceRateTableNo = Convert.ToInt32(splitData[19]);
@@ -100,7 +100,7 @@ public class TableInitDataData
 		_friendAccompanyCooldown = Convert.ToInt32(splitData[24]);
 		_friendPresentResetTime = Convert.ToInt32(splitData[25]);
 		_gameTipRenewalTime = Convert.ToInt32(splitData[26]);
-		_guildEnforceRequestCooldown = Convert.ToDouble(splitData[27]);
+		_guildEnforceRequestCooldown = Convert.ToDouble(splitData[27], System.Globalization.CultureInfo.InvariantCulture);
 		_guildEnforceRequestMaxCount = Convert.ToInt32(splitData[28]);
 		_guildEnforceSupportMaxCount = Convert.ToInt32(splitData[29]);
 		_guildMaxMember = Convert.ToInt32(splitData[30]);
@@ -115,7 +115,7 @@ public class TableInitDataData
 		_openRecommandUserRank = Convert.ToInt32(splitData[39]);
 		_openRuinsRank = Convert.ToInt32(splitData[40]);
 		_pvpEnergyChargeMulti = Convert.ToInt32(splitData[41]);
-		_pvpSeasonTermSec = Convert.ToDouble(splitData[42]);
+		_pvpSeasonTermSec = Convert.ToDouble(splitData[42], System.Globalization.CultureInfo.InvariantCulture);
 		_raidKeyBronze = Convert.ToInt32(splitData[43]);
 		_runeUnlockTranscendenceCount = Convert.ToInt32(splitData[44]);
 		_startAdventWorldNo = Convert.ToInt32(splitData[45]);
@@ -134,7 +134,7 @@ public class TableInitDataData
 		_startTutorialWorldNo = Convert.ToInt32(splitData[58]);
 		_startUserRewardNo = Convert.ToInt32(splitData[59]);
 		_startWorldNo = Convert.ToInt32(splitData[60]);
-		_trancendElementalBonusExpMulti = Convert.ToSingle(splitData[61]);
+		_trancendElementalBonusExpMulti = Convert.ToSingle(splitData[61], System.Globalization.CultureInfo.InvariantCulture);
 		_turnLimitTime = Convert.ToInt32(splitData[62]);
 		_tutorialDefaultRegionNo = Convert.ToInt32(splitData[63]);
 		_tutorialMixNo = Convert.ToInt32(splitData[64]);

@@ -24,9 +24,9 @@ public class TableVipBenefitData
 	public TableVipBenefitData(string[] splitData)
 	{
 		_no = Convert.ToInt32(splitData[0]);
-		_vipRequirePoint = Convert.ToSingle(splitData[1]);
-		_vipDungeonGoldBonus = Convert.ToSingle(splitData[2]);
-		_vipAutoSpeedRate = Convert.ToSingle(splitData[3]);
+		_vipRequirePoint = Convert.ToSingle(splitData[1], System.Globalization.CultureInfo.InvariantCulture);
+		_vipDungeonGoldBonus = Convert.ToSingle(splitData[2], System.Globalization.CultureInfo.InvariantCulture);
+		_vipAutoSpeedRate = Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture);
 		_vipSpeedDisplay = splitData[4];
 		_vipGemAttackChance = Convert.ToInt32(splitData[5]);
 		_vipAttendDoubleBonus = Convert.ToInt32(splitData[6]);
