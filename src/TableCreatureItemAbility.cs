@@ -67,14 +67,14 @@ namespace Creatures
 			_statusType = (CreatureItemStatusType)System.Convert.ToInt32(splitData[3]);
 			_optionType = (ItemOptionType)System.Convert.ToInt32(splitData[4]);
 			_itemBaseValue = System.Convert.ToInt32(splitData[5]);
-			// Convert.ToSingle uses the current culture, so a decimal point in the file is read
-			// differently where the culture uses a comma separator.
-			_itemBaseMulti = System.Convert.ToSingle(splitData[6]);
-			_itemBaseRatio = System.Convert.ToSingle(splitData[7]);
+			// Float columns are read with the invariant culture, so the file's decimal point is
+			// read the same whatever the device culture.
+			_itemBaseMulti = System.Convert.ToSingle(splitData[6], System.Globalization.CultureInfo.InvariantCulture);
+			_itemBaseRatio = System.Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture);
 			_description = splitData[8];
 			_activeEffectTarget = (EffectTargetType)System.Convert.ToInt32(splitData[9]);
 			_activeEffectAction = (EffectActionType)System.Convert.ToInt32(splitData[10]);
-			_activeEffectTime = System.Convert.ToSingle(splitData[11]);
+			_activeEffectTime = System.Convert.ToSingle(splitData[11], System.Globalization.CultureInfo.InvariantCulture);
 			_activeEffectSpray = (EffectSprayType)System.Convert.ToInt32(splitData[12]);
 			_activeEffect = splitData[13];
 			_preturnEffect = splitData[14];
