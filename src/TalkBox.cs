@@ -94,6 +94,7 @@ namespace Creatures
                         _bgSprite.spriteName = "img_talkbox_ability_large";
                         spriteScale = 0.65f;
                     }
+                    _bgSprite.MakePixelPerfect();
 
                     if (isFlip)
                     {
@@ -165,6 +166,10 @@ namespace Creatures
 
         public void HideTalkBox()
         {
+            CancelInvoke("CloseBox");
+            iTween.Stop(gameObject);
+            _type = TalkBoxType.None;
+            _state = TaklBoxState.CloseEnd;
             gameObject.SetActive(false);
         }
 
