@@ -230,6 +230,11 @@ namespace Creatures
 			{
 				_apTime.text = Localization.Get("MAX ");
 				GSingleton<StorageUser>.instance.ResetApEndTime();
+				
+				if(_oldActionPoint != _storageUser.actionPoint)
+				{
+					UpdateActionPoint();
+				}
 			}
 			else
 			{
@@ -258,6 +263,11 @@ namespace Creatures
 			{
 				_bpTime.text = Localization.Get("MAX ");
 				GSingleton<StorageUser>.instance.ResetBpEndTime();
+				
+				if(_oldBattlePoint != _storageUser.battlePoint)
+				{
+					UpdateBattlePoint();
+				}
 			}
 			else
 			{
