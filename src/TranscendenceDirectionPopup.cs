@@ -192,7 +192,7 @@ namespace Creatures
 					exp.text = string.Format("{0}/{1}", (int)curExp, (int)nextExp);
 				}
 
-				if(curGatherExp < 0)
+				if(curGatherExp < 1)
 				{
 					break;
 				}
