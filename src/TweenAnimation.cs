@@ -20,6 +20,7 @@ public class TweenAnimation : MonoBehaviour
 	
 	public void MoveTo(Vector3 vector, float time)
 	{
+		StopRunning("move");
 		iTween.MoveTo(
 		this.gameObject,
 		iTween.Hash(
@@ -38,6 +39,7 @@ public class TweenAnimation : MonoBehaviour
 	
 	public void MoveFrom(Vector3 vector, float time)
 	{
+		StopRunning("move");
 		iTween.MoveFrom(
 		this.gameObject,
 		iTween.Hash(
@@ -56,6 +58,7 @@ public class TweenAnimation : MonoBehaviour
 	
 	public void ScaleAnimation(Vector3 scale, float time)
 	{
+		StopRunning("scale");
 		iTween.ScaleTo(
 		this.gameObject,
 		iTween.Hash(
@@ -92,5 +95,11 @@ public class TweenAnimation : MonoBehaviour
 	private void CompleteAnimation()
 	{
 		_animationCount --;
+	}
+	
+	private void StopRunning(string type)
+	{
+		_animationCount -= iTween.Count(this.gameObject, type);
+		iTween.Stop(this.gameObject, type);
 	}
 }

@@ -66,10 +66,16 @@ public class iTween : MonoBehaviour
         StopWhere(target, tween => true);
     }
 
-    /// <summary>Stops the tweens of one kind, named by the method that made them ("shakeposition").</summary>
+    /// <summary>Stops the tweens of one kind, named by the start of the method that made them ("shakeposition", "move").</summary>
     public static void Stop(GameObject target, string type)
     {
-        StopWhere(target, tween => string.Equals(tween._method, type, StringComparison.OrdinalIgnoreCase));
+        StopWhere(target, tween => tween.IsOfType(type));
+    }
+
+    /// <summary>Counts the running tweens of one kind, named as for Stop.</summary>
+    public static int Count(GameObject target, string type)
+    {
+        return Tweens(target).FindAll(tween => tween.IsOfType(type)).Count;
     }
 
     public static void StopByName(GameObject target, string name)
@@ -94,6 +100,11 @@ public class iTween : MonoBehaviour
         iTween tween = target.AddComponent<iTween>();
         tween._method = method;
         tween._args = args;
+    }
+
+    bool IsOfType(string type)
+    {
+        return _method.StartsWith(type, StringComparison.OrdinalIgnoreCase);
     }
 
     static void StopWhere(GameObject target, Predicate<iTween> match)
