@@ -778,10 +778,11 @@ namespace Creatures
         void NewUserWelcomeDirection()
         {
             NewUserDailyRewardPopup newUserDailyRewardPopup = (NewUserDailyRewardPopup)PopupBase.GetPopup(PopupUINo.NewUserDailyRewardpopup);
-            if (newUserDailyRewardPopup != null)
+            if (newUserDailyRewardPopup == null)
             {
-                newUserDailyRewardPopup.OpenPopup();
+                return;
             }
+            newUserDailyRewardPopup.OpenPopup();
             // On the first login of the day, closing this popup checks tutorials before continuing
             // the chain. isNewUserWelcomePopup is never cleared here, so this branch keeps
             // priority over the ones below it.
