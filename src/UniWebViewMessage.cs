@@ -13,7 +13,7 @@ public struct UniWebViewMessage {
 			scheme = messageSplit[0];
 			string path = string.Empty;
 			for (int i = 1; i < messageSplit.Length; i ++) {
-				path += messageSplit[i];
+				path += (i > 1 ? "://" : "") + messageSplit[i];
 			}
 			
 			string[] pathSplit = path.Split("?"[0]);
