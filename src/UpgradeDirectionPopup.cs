@@ -200,25 +200,25 @@ namespace Creatures
 					exp.text = string.Format("{0}/{1}", (int)curExp, (int)nextExp);
 				}
 
-				if(curGatherExp < 0)
+				if(curGatherExp <= 0)
 				{
 					break;
 				}
 
 				// Half the total gain is added per second, so a full fill lasts about 2 seconds.
 				// The tick is at least 1 per frame, so small gains finish sooner.
-				int expTick = (int)(Time.deltaTime * (_gainExp * 0.5f));
+				float expTick = (int)(Time.deltaTime * (_gainExp * 0.5f));
 
 				if(expTick < 1)
 				{
 					expTick = 1;
 				}
 
-				// Clamps the final tick to the remaining gain. The int cast drops any fractional
+				// Clamps the final tick to the remaining gain, including any fractional
 				// part.
 				if((curGatherExp - expTick) < 0)
 				{
-					expTick = (int)curGatherExp;
+					expTick = curGatherExp;
 				}
 
 				curExp = curExp + expTick;
