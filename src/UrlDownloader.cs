@@ -27,6 +27,12 @@ public class UrlDownloader : MonoSingleton<UrlDownloader>
 
 		WWW www = new WWW(loadUrl);
 		yield return www;
+
+		if (string.IsNullOrEmpty(www.error) == false)
+		{
+			Debug.LogError(" Err> LoadCachedOrUrl () : " + www.error);
+			yield break;
+		}
 		
 		tex.mainTexture = www.texture;
 		
