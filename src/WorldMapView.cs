@@ -253,9 +253,9 @@ namespace Creatures
 				// Children are detached from the parent before Destroy because Destroy only takes
 				// effect at the end of the frame; reparenting makes the next GetChild(0) return a
 				// different child and keeps the old map out of the parent while the new prefab is
-				// added. The loop re-reads childCount on every pass, so each detach shrinks the
-				// bound, and only about half the children are removed in a single call.
-				for (int i=0 ; i < _worldMapParent.transform.childCount; ++i)
+				// added. The loop counts down from the starting childCount, so every child is
+				// removed even though each detach shrinks the live count.
+				for (int i = _worldMapParent.transform.childCount; i > 0; --i)
 				{
 					var go = _worldMapParent.transform.GetChild(0);
 					go.parent = _worldMapParent.transform.parent;
@@ -721,9 +721,12 @@ namespace Creatures
 					nextDungeonNo = TableDungeon.GetLinkedDungeonNo(nextDungeonNo);
 				}
 				
-				// Only creatures is sorted, and types is not, so after sorting types[i] may no
-				// longer match creatures[i].
-				creatures.Sort();
+				// Creatures and types are sorted together, so types[i] still matches creatures[i].
+				int[] creatureArr = creatures.ToArray();
+				int[] typeArr = types.ToArray();
+				Array.Sort(creatureArr, typeArr);
+				creatures = new List<int>(creatureArr);
+				types = new List<int>(typeArr);
 				
 				for (int i = 0; i < creatures.Count; ++i)
 				{
