@@ -170,7 +170,7 @@ namespace Creatures.Tests
 
         /// <summary>
         /// A record's replay, paused and let go, plays the duel's commands again, at four times the speed, to the same
-        /// end, then offers to watch it again; leaving goes back to the records. Shared to the
+        /// end, then offers to watch it again; leaving, also while paused, goes back to the records. Shared to the
         /// guild, the duel's replay kept by the server plays from the guild chat to the same end.
         /// </summary>
         [Fact]
@@ -186,6 +186,8 @@ namespace Creatures.Tests
                     "frames 30", "click " + Dungeon + "24_PauseToggle", "frames 3000", "screen", "click " + Dungeon + "24_PauseToggle",
                     "click " + Dungeon + "23_SpeedButton", "click " + Dungeon + "23_SpeedButton", "frames 3000", "screen",
                     "click " + Dungeon + "117_Popup_Result_Replay/02_CancelButton", "screen");
+                string left = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "08_ReplayButton", "frames 30",
+                    "click " + Dungeon + "24_PauseToggle", "click " + Dungeon + "25_LeaveButton", "click " + Popup + "03_DoneButton", "frames 300", "screen");
                 string chat = "UI Root/LayoutRoot/ChattingView/";
                 string shared = run.Play(GameRun.GuestLogin, PvPTab, Records, "click " + Record + "09_ShareButton", "click UI Root/Popups/031_InputMiddlePopup/03_DoneButton",
                     "click " + chat + "OpenChat", "click " + chat + "12_GuildChatButton", "screen",
@@ -201,6 +203,8 @@ namespace Creatures.Tests
                 Assert.Equal(HealthAtEnd(duel), HealthAtEnd(replayEnd));
                 Assert.Contains("button " + Dungeon + "117_Popup_Result_Replay/01_ConfirmButton", replayEnd);
                 Assert.Contains("button " + Record + "08_ReplayButton\n", replay.Substring(replay.LastIndexOf("02_CancelButton")));
+                // Left while paused, the replay still goes back to the records.
+                Assert.Contains("button " + Record + "08_ReplayButton\n", left);
                 Assert.Contains(chat + "03_GuildChattingList/ChattingSimpleInfo(Clone)/00_CommonMe/00_Message = Watch my duel!", shared);
                 Assert.Equal(HealthAtEnd(duel), HealthAtEnd(shared.Substring(shared.IndexOf("02_ReplayMe/04_ReplayButton"))));
                 Assert.Contains("button " + Dungeon + "117_Popup_Result_Replay/01_ConfirmButton", shared);
