@@ -123,7 +123,10 @@ namespace Creatures.Tests
                 string member = PlayInGuildTab(other, 1002, "click " + Main + "10_FindGuildButton", Join, ClosePopup,
                     "click " + Main + "05_SetupButton", "click " + Setup + "60_SaveButton", "screen");
                 string saved = run.Play(GameRun.GuestLogin, GuildTab, "click " + Main + "05_SetupButton", "click " + Setup + "21_StateRightButton",
-                    "click " + Setup + "32_RankLimitUpButton", "click " + Setup + "60_SaveButton", "screen", ClosePopup, "click " + Main + "06_RankingButton", "screen");
+                    "click " + Setup + "32_RankLimitUpButton", "click " + Setup + "14_NextEmblemButton", "click " + Setup + "11_EmblemList/03_Emblem",
+                    "click " + Setup + "60_SaveButton", "screen", ClosePopup, "click " + Main + "06_RankingButton", "screen");
+                // The next start shows the emblem's page, so saving again keeps emblem 11.
+                run.Play(GameRun.GuestLogin, GuildTab, "click " + Main + "05_SetupButton", "click " + Setup + "60_SaveButton");
                 string poor = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
                 run.server.commands.AccountOf(1001).gem = 500;
                 string renamed = run.Play(new[] { GameRun.GuestLogin, GuildTab }.Concat(RenameTo("Wyverns")).ToArray());
@@ -135,6 +138,7 @@ namespace Creatures.Tests
                 Assert.Contains("UI Root/Popups/055_GuildRankingPopup/02_MyRankingInfo/06_Member = 2/20", saved);
                 Assert.False(guild.autoJoining);
                 Assert.Equal(20, guild.rankCondition);
+                Assert.Equal(11, guild.mark);
                 Assert.Contains(Popup + "02_Message = Not enough rubies.", poor);
                 Assert.Contains(Popup + "02_Message = The guild has its new name.", renamed);
                 Assert.Contains(Main + "01_GuildName = Wyverns", renamed);
