@@ -8,7 +8,7 @@ namespace creatures
 	/// <summary>
 	/// The body of every server answer and notify: each handler reads the fields of its command.
 	/// Field ids above 15 take two-byte keys; ids 16 to 64 that the nested messages of
-	/// Response.2.cs use as key bytes are fixed by those lines.
+	/// Response.NoticesAndOptions.cs use as key bytes are fixed by those lines.
 	/// </summary>
 	public partial class Response
 	{

@@ -9,7 +9,7 @@ namespace creatures
 	{
 		/// <summary>
 		/// The rest of a package popup's product: field ids, the creating overloads and the
-		/// unbounded reader are in Response.4.cs.
+		/// unbounded reader are in Response.ContentsAndEvents.cs.
 		/// </summary>
 		public partial class PopupReward
 		{

@@ -8,7 +8,7 @@ namespace creatures
 	public partial class Response
 	{
 		/// <summary>
-		/// The reading part of a server notice; its properties and writing are in Response.2.cs.
+		/// The reading part of a server notice; its properties and writing are in Response.NoticesAndOptions.cs.
 		/// </summary>
 		public partial class ServerNotice
 		{

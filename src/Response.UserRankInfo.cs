@@ -8,7 +8,7 @@ namespace creatures
 	public partial class Response
 	{
 		/// <summary>
-		/// The wire part of a user-rank ranking row; the other properties are in Response.3.cs.
+		/// The wire part of a user-rank ranking row; the other properties are in Response.NewMarkAndFriendInfo.cs.
 		/// </summary>
 		[Serializable]
 		public partial class UserRankInfo
