@@ -37,18 +37,18 @@ public partial class Response
 			// The length prefix counts bytes after itself, so the end offset is the position after
 			// the prefix plus that count. Example: prefix 12 read at position 4 ends at 5 + 12 =
 			// 17.
-			long num = ProtocolParser.ReadUInt32(stream);
-			num += stream.Position;
+			long limit = ProtocolParser.ReadUInt32(stream);
+			limit += stream.Position;
 			// Reading stops at the computed end, not at end of stream, so bytes that follow belong
 			// to the caller and are left unread.
-			while (stream.Position < num)
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.advent = ProtocolParser.ReadBool(stream);
@@ -71,7 +71,7 @@ public partial class Response
 				}
 				// Any tag not handled above is decoded as a full key so that fields unknown to
 				// this class can be skipped by wire type instead of failing.
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				// Field number 0 is never valid in the protobuf encoding; seeing it means the
 				// stream is misaligned or corrupt.
@@ -83,7 +83,7 @@ public partial class Response
 			}
 			// A skipped or nested value can run past the declared length; ending anywhere but
 			// exactly on the boundary is treated as an error.
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -102,15 +102,15 @@ public partial class Response
 			instance.challenge_arena = true;
 			instance.hard_mode = true;
 			instance.hell_mode = true;
-			long num = stream.Position + length;
-			while (stream.Position < num)
+			long limit = stream.Position + length;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.advent = ProtocolParser.ReadBool(stream);
@@ -131,7 +131,7 @@ public partial class Response
 					instance.hell_mode = ProtocolParser.ReadBool(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -139,7 +139,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -251,12 +251,12 @@ public partial class Response
 		{
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 8:
 					// The varint is cast down to int; negative values written below round-trip
@@ -271,7 +271,7 @@ public partial class Response
 					break;
 				default:
 				{
-					Key key = ProtocolParser.ReadKey((byte)num, stream);
+					Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 					{
@@ -287,16 +287,16 @@ public partial class Response
 
 		public static EventReward DeserializeLengthDelimited(Stream stream, EventReward instance)
 		{
-			long num = ProtocolParser.ReadUInt32(stream);
-			num += stream.Position;
-			while (stream.Position < num)
+			long limit = ProtocolParser.ReadUInt32(stream);
+			limit += stream.Position;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.item_type = (int)ProtocolParser.ReadUInt64(stream);
@@ -308,7 +308,7 @@ public partial class Response
 					instance.item_sub_value = (int)ProtocolParser.ReadUInt64(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -316,7 +316,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -325,15 +325,15 @@ public partial class Response
 
 		public static EventReward DeserializeLength(Stream stream, int length, EventReward instance)
 		{
-			long num = stream.Position + length;
-			while (stream.Position < num)
+			long limit = stream.Position + length;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.item_type = (int)ProtocolParser.ReadUInt64(stream);
@@ -345,7 +345,7 @@ public partial class Response
 					instance.item_sub_value = (int)ProtocolParser.ReadUInt64(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -353,7 +353,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -462,12 +462,12 @@ public partial class Response
 			instance.is_enable_receive = false;
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 8:
 					instance.reward_count = (int)ProtocolParser.ReadUInt64(stream);
@@ -482,7 +482,7 @@ public partial class Response
 					break;
 				default:
 				{
-					Key key = ProtocolParser.ReadKey((byte)num, stream);
+					Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 					{
@@ -503,16 +503,16 @@ public partial class Response
 				instance.reward_list = new List<EventReward>();
 			}
 			instance.is_enable_receive = false;
-			long num = ProtocolParser.ReadUInt32(stream);
-			num += stream.Position;
-			while (stream.Position < num)
+			long limit = ProtocolParser.ReadUInt32(stream);
+			limit += stream.Position;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.reward_count = (int)ProtocolParser.ReadUInt64(stream);
@@ -524,7 +524,7 @@ public partial class Response
 					instance.is_enable_receive = ProtocolParser.ReadBool(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -532,7 +532,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -546,15 +546,15 @@ public partial class Response
 				instance.reward_list = new List<EventReward>();
 			}
 			instance.is_enable_receive = false;
-			long num = stream.Position + length;
-			while (stream.Position < num)
+			long limit = stream.Position + length;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.reward_count = (int)ProtocolParser.ReadUInt64(stream);
@@ -566,7 +566,7 @@ public partial class Response
 					instance.is_enable_receive = ProtocolParser.ReadBool(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -574,7 +574,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -699,12 +699,12 @@ public partial class Response
 			}
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 8:
 					// Each tag 8 adds one tier; the order in the stream is the order in the list.
@@ -718,7 +718,7 @@ public partial class Response
 					break;
 				default:
 				{
-					Key key = ProtocolParser.ReadKey((byte)num, stream);
+					Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 					{
@@ -742,16 +742,16 @@ public partial class Response
 			{
 				instance.receive_reward = new List<bool>();
 			}
-			long num = ProtocolParser.ReadUInt32(stream);
-			num += stream.Position;
-			while (stream.Position < num)
+			long limit = ProtocolParser.ReadUInt32(stream);
+			limit += stream.Position;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.tier.Add((int)ProtocolParser.ReadUInt64(stream));
@@ -763,7 +763,7 @@ public partial class Response
 					instance.quest_count = (int)ProtocolParser.ReadUInt64(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -771,7 +771,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -788,15 +788,15 @@ public partial class Response
 			{
 				instance.receive_reward = new List<bool>();
 			}
-			long num = stream.Position + length;
-			while (stream.Position < num)
+			long limit = stream.Position + length;
+			while (stream.Position < limit)
 			{
-				int num2 = stream.ReadByte();
-				if (num2 == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					throw new EndOfStreamException();
 				}
-				switch (num2)
+				switch (keyByte)
 				{
 				case 8:
 					instance.tier.Add((int)ProtocolParser.ReadUInt64(stream));
@@ -808,7 +808,7 @@ public partial class Response
 					instance.quest_count = (int)ProtocolParser.ReadUInt64(stream);
 					continue;
 				}
-				Key key = ProtocolParser.ReadKey((byte)num2, stream);
+				Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 				uint field = key.Field;
 				if (field == 0)
 				{
@@ -816,7 +816,7 @@ public partial class Response
 				}
 				ProtocolParser.SkipKey(stream, key);
 			}
-			if (stream.Position != num)
+			if (stream.Position != limit)
 			{
 				throw new InvalidOperationException("Read past max limit");
 			}
@@ -929,12 +929,12 @@ public partial class Response
 			}
 			while (true)
 			{
-				int num = stream.ReadByte();
-				if (num == -1)
+				int keyByte = stream.ReadByte();
+				if (keyByte == -1)
 				{
 					break;
 				}
-				switch (num)
+				switch (keyByte)
 				{
 				case 8:
 					// seq is a 64-bit field, read through the unsigned varint and cast to long.
@@ -951,7 +951,7 @@ public partial class Response
 					break;
 				default:
 				{
-					Key key = ProtocolParser.ReadKey((byte)num, stream);
+					Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
 					uint field = key.Field;
 					if (field == 0)
 					{
