@@ -58,10 +58,10 @@ namespace Creatures
         // 길드 퀘스트 리스트 응답
         private void ResponseGetQuestsProgress(Response msg)
         {
-            // list1 holds claimable and in-progress quests, list2 holds quests with value -1,
-            // which are appended after everything else.
-            List<GuildQuestData> list1 = new List<GuildQuestData>();
-            List<GuildQuestData> list2 = new List<GuildQuestData>();
+            // questList holds claimable and in-progress quests, lastQuestList holds quests with
+            // value -1, which are appended after everything else.
+            List<GuildQuestData> questList = new List<GuildQuestData>();
+            List<GuildQuestData> lastQuestList = new List<GuildQuestData>();
 
             //길드 퀘스트 보상 개수 카운팅
             GSingleton<StorageUser>.instance.guildQuestRewardCount = 0;
@@ -81,7 +81,7 @@ namespace Creatures
                 //value =-1 이면 항상 리스트 맨 뒤에 놓기. 
                 if (guildQuest.value == -1)
                 {
-                    list2.Add(guildQuest);
+                    lastQuestList.Add(guildQuest);
                     continue;
                 }
 
@@ -93,24 +93,24 @@ namespace Creatures
                 if (compValue <= guildQuest.value)
                 {
                     // 100%는 앞에 추가.
-                    list1.Insert(0, guildQuest);
+                    questList.Insert(0, guildQuest);
                     GSingleton<StorageUser>.instance.guildQuestRewardCount = 1;
                     continue;
                 }
 
-                list1.Add(guildQuest);
+                questList.Add(guildQuest);
             }
 
-            if (0 < list2.Count)
+            if (0 < lastQuestList.Count)
             {
-                for (int j = 0; j < list2.Count; ++j)
+                for (int j = 0; j < lastQuestList.Count; ++j)
                 {
-                    list1.Add(list2[j]);
+                    questList.Add(lastQuestList[j]);
                 }
             }
-            list2.Clear();
+            lastQuestList.Clear();
 
-            SetDataListWithRefresh<GuildQuestData>(ResponsePacketType.GuildQuestSimpleInfo, list1);
+            SetDataListWithRefresh<GuildQuestData>(ResponsePacketType.GuildQuestSimpleInfo, questList);
 
             // Reward buttons are bound after the list is rebuilt, because SetDataListWithRefresh
             // recreates the entries in _simpleInfoList.
