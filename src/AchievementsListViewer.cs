@@ -106,7 +106,7 @@ namespace Creatures
 				return;
 				
 			creatures.Request request = new creatures.Request();
-			request.achieve_func = (int)((AchievementsData)AchievementsSimpleInfo.current.infoData).funcNo;
+			request.achieve_func = ((AchievementsData)AchievementsSimpleInfo.current.infoData).funcNo;
 					
 			SendGameServer(creatures.C2S_Command.RECEIVE_ACHIEVEMENT_REWARD, request, ResponseRecieveAchievementReward, false);
 		}

@@ -22,7 +22,7 @@ namespace Creatures
 			leaderDataID = record.leader_data_id;
 			resultType = record.victory_of_defeat;
 			rewardLadderScore = record.reward_ladder_score;
-			date = (long)record.date;
+			date = record.date;
 		}
 	}
 	

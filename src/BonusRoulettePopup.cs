@@ -625,7 +625,7 @@ namespace Creatures
             _specialRouletteIndex = msg.special_roulette_index;
             TableSpecialRouletteRewardData tableData = TableSpecialRouletteReward.GetData(_specialRouletteIndex);
 
-            switch ((ItemType)tableData.rewardItem)
+            switch (tableData.rewardItem)
             {
                 case ItemType.Creature:
                     {
@@ -654,7 +654,7 @@ namespace Creatures
             // is a quarter of its original width. At 100% or more, the bar is capped at full width
             // and the claim effect and highlighted background are shown. A buyPoint of zero would
             // make the ratio infinite or NaN.
-            float pointRatio = (float)_specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
+            float pointRatio = _specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
             if (100.0f <= pointRatio)
             {
                 _specialRewardPointProgressBar.width = _pointProgressBarMaxSize;
@@ -784,7 +784,7 @@ namespace Creatures
             _specialRewardPointProgressBar.enabled = true;
             _specialRewardGetEffect.SetActive(false);
             _specialRewardButtonBackground.GetComponent<UISprite>().spriteName = "WorldMap_bg_01";
-            float pointRatio = (float)_specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
+            float pointRatio = _specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
             if (100.0f <= pointRatio)
             {
                 _specialRewardPointProgressBar.width = _pointProgressBarMaxSize;
@@ -1153,7 +1153,7 @@ namespace Creatures
             _specialRewardPointProgressBar.enabled = true;
             _specialRewardGetEffect.SetActive(false);
             _specialRewardButtonBackground.GetComponent<UISprite>().spriteName = "WorldMap_bg_01";
-            float pointRatio = (float)_specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
+            float pointRatio = _specialRoulettePoint / (float)tableData.buyPoint * 100.0f;
             if (100.0f <= pointRatio)
             {
                 _specialRewardPointProgressBar.width = _pointProgressBarMaxSize;
@@ -1202,7 +1202,7 @@ namespace Creatures
 
             TableSpecialRouletteRewardData tableData = TableSpecialRouletteReward.GetData(_specialRouletteIndex);
 
-            switch ((ItemType)tableData.rewardItem)
+            switch (tableData.rewardItem)
             {
                 case ItemType.Creature:
                     {

@@ -60,7 +60,7 @@ namespace Creatures{
 				
 			}
 			else if(data.type == RakingType.Cumulate){
-                _ranking.text = Util.Localize.GetLocalizeText("RankPercentage", (float)data.rank * 0.01f);
+                _ranking.text = Util.Localize.GetLocalizeText("RankPercentage", data.rank * 0.01f);
 			}
 			else if (data.simpleInfoType == ArenaRewardData.SimpleInfoRewardType.GuildAttendeanceReward)
 			{

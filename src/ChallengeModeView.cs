@@ -133,9 +133,9 @@ namespace Creatures
 			GSingleton<StorageUser>.instance.isNewAttendanceEvent = msg.new_mark_info.enable_attendance_event;
 			GSingleton<StorageUser>.instance.isGetRewardAttendanceEvent = msg.new_mark_info.has_receive_attendance_event_reward;
 			GSingleton<StorageUser>.instance.isGetRewardVip = msg.new_mark_info.has_receive_vip_creature;
-			GSingleton<StorageUser>.instance.freeGemGachaTime = (int)msg.gem_free_gacha_remain_time;
-			GSingleton<StorageUser>.instance.freeGemItemGachaTime = (int)msg.gem_free_item_gacha_remain_time;
-			GSingleton<StorageUser>.instance.freeCpGachaTime = (int)msg.cp_free_gacha_remain_time;
+			GSingleton<StorageUser>.instance.freeGemGachaTime = msg.gem_free_gacha_remain_time;
+			GSingleton<StorageUser>.instance.freeGemItemGachaTime = msg.gem_free_item_gacha_remain_time;
+			GSingleton<StorageUser>.instance.freeCpGachaTime = msg.cp_free_gacha_remain_time;
 			GSingleton<StorageUser>.instance.isHardShop			= msg.new_mark_info.enable_hard_mode_shop;
 			// Any nonzero remaining count, including a negative one, sets the flag.
 			GSingleton<StorageUser>.instance.IsGetLuckyRubyCount = msg.new_mark_info.remain_lucky_ruby_count == 0 ? false : true;

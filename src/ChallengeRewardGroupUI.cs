@@ -46,7 +46,7 @@ namespace Creatures
             for (int rewardIndex = 0; rewardIndex < getDailyDungeonList.Count; ++rewardIndex)
             {
                 // background
-                UISprite bgSprite = getDailyDungeonList[rewardIndex].transform.FindChild("Background").FindChild("Img_Background_01").GetComponent<UISprite>() as UISprite;
+                UISprite bgSprite = getDailyDungeonList[rewardIndex].transform.FindChild("Background").FindChild("Img_Background_01").GetComponent<UISprite>();
                 bgSprite.spriteName = GetDailyDungeonBg(rewardIndex + 2);
 
                 // - reward day

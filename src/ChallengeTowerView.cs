@@ -237,7 +237,7 @@ namespace Creatures{
 				// Clear grade is 1-based: grade 1 lights RankBg01, 3 lights RankBg03. Zero means
 				// not cleared and lights nothing; a grade above 3 would index past the three
 				// backgrounds.
-				_rankBgList[(int)enterCTInfo.challenge_tower_clear_grade - 1].SetActive(true);
+				_rankBgList[enterCTInfo.challenge_tower_clear_grade - 1].SetActive(true);
 			}
 
 			//獲得ゴールドを表示する

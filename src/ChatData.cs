@@ -221,7 +221,7 @@ namespace Creatures
 			
 			SortedDictionary<long, ChatData> sortedDictionary	= StorageUser.instance.guildChatList;
 			BinaryWriter binaryWriter			= new BinaryWriter(saveFileStream);
-			binaryWriter.Write((int)sortedDictionary.Count);
+			binaryWriter.Write(sortedDictionary.Count);
 			foreach (ChatData chatData in sortedDictionary.Values)
 			{
 				BinaryFormatter bf				= new BinaryFormatter();
@@ -230,7 +230,7 @@ namespace Creatures
 
 				bf.Serialize(binaryWriter.BaseStream, chatData._date);
 			}
-			binaryWriter.Write((long)ChatData.guildChatLastOrder);
+			binaryWriter.Write(ChatData.guildChatLastOrder);
 			
 			binaryWriter.Close();
 			saveFileStream.Close();

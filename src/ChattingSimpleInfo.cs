@@ -283,7 +283,7 @@ namespace Creatures
 
             // This is captured here, before InitChatSimpleInfo changes any gauge width. Reading it
             // later would take a shrunken width as the full size.
-            _ageSize = (int)_meSupportGauge.width;
+            _ageSize = _meSupportGauge.width;
 
             _boxCollider = GetComponent<BoxCollider>();
             // Inside the dungeon, these buttons are disabled and no click handlers are attached at
@@ -595,7 +595,7 @@ namespace Creatures
                             // For example, 3 received out of 10 gives 30%, so the width is 0.3 of
                             // _ageSize. Counts at or above the maximum are clamped to the full
                             // width.
-                            float guageRate = ((float)_chatData.receivedCount / (float)TableInitData.GetGuildEnforceRequestMaxCount(1)) * 100.0f;
+                            float guageRate = (_chatData.receivedCount / (float)TableInitData.GetGuildEnforceRequestMaxCount(1)) * 100.0f;
                             if (guageRate >= 100.0f)
                                 _meSupportGauge.width = _ageSize;
                             else
@@ -625,7 +625,7 @@ namespace Creatures
                             _supportCount.text = string.Format("{0}/{1}", _chatData.receivedCount, TableInitData.GetGuildEnforceRequestMaxCount(1));
 
                             _supportGauge.gameObject.SetActive(true);
-                            float guageRate = ((float)_chatData.receivedCount / (float)TableInitData.GetGuildEnforceRequestMaxCount(1)) * 100.0f;
+                            float guageRate = (_chatData.receivedCount / (float)TableInitData.GetGuildEnforceRequestMaxCount(1)) * 100.0f;
                             if (guageRate >= 100.0f)
                                 _supportGauge.width = _ageSize;
                             else

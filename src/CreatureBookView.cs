@@ -661,7 +661,7 @@ namespace Creatures
 					continue;
 				}
 				// A value of 0 in any filter means "no filter" for that category.
-				if (0 != (int)_firstSortType) {
+				if (0 != _firstSortType) {
 					if (TableCollectionList.GetSortFilterElemental(_sortIndexAndIndex[item.Key]) != _firstSortType) {
 						continue;
 					}
@@ -671,12 +671,12 @@ namespace Creatures
 						continue;
 					}
 				}
-				if (0 != (int)_thirdSortType) {
+				if (0 != _thirdSortType) {
 					if (TableCollectionList.GetSortFilterGrade(_sortIndexAndIndex[item.Key]) != _thirdSortType) {
 						continue;
 					}
 				}
-				if (0 != (int)_fourthSortType) {
+				if (0 != _fourthSortType) {
 					if (TableCollectionList.GetSortFilterRace(_sortIndexAndIndex[item.Key]) != _fourthSortType) {
 						continue;
 					}
@@ -689,7 +689,7 @@ namespace Creatures
 				if (1 != TableCollectionList.GetCollectionOnFunction(item.Value)) {
 					continue;
 				}
-				if (0 != (int)_firstSortType) {
+				if (0 != _firstSortType) {
 					if (TableCollectionList.GetSortFilterElemental(item.Value) != _firstSortType) {
 						continue;
 					}
@@ -699,12 +699,12 @@ namespace Creatures
 						continue;
 					}
 				}
-				if (0 != (int)_thirdSortType) {
+				if (0 != _thirdSortType) {
 					if (TableCollectionList.GetSortFilterGrade(item.Value) != _thirdSortType) {
 						continue;
 					}
 				}
-				if (0 != (int)_fourthSortType) {
+				if (0 != _fourthSortType) {
 					if (TableCollectionList.GetSortFilterRace(item.Value) != _fourthSortType) {
 						continue;
 					}

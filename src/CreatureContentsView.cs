@@ -68,7 +68,7 @@ public class CreatureContentsView : ContentsViewBase
         _doneButton.gameObject.SetActive(isSettingMode);
 
         _inventory.SetInvenType(isSettingMode, new int[0]);
-        _inventory.SetPortraitFunc(isSettingMode ? (EventDelegate.Callback)OnClickInventory : null);
+        _inventory.SetPortraitFunc(isSettingMode ? OnClickInventory : null);
         _inventory.isTouchEnable = isInventoryTouchEnable;
         ResetFormationSelection();
         _inventory.SetSellButton();

@@ -554,11 +554,11 @@ namespace Creatures
 	                // A split unit gets a tenth of the saved boss HP as both its current and max
 	                // HP. For example 50000 gives 5000. That value is saved so the recombined boss
 	                // can subtract it later.
-	                _hp = _baseMaxHp = Mathf.FloorToInt((float)GameHandler.data.bigBossDivideSaveData._hp * 0.1f);
+	                _hp = _baseMaxHp = Mathf.FloorToInt(GameHandler.data.bigBossDivideSaveData._hp * 0.1f);
 	                GameHandler.data.bigBossDivideSaveData._divideCreatureHp = _hp;
 	                break;
 	            case CreatureType.BigBossCombineNPC:
-	                _hp = Mathf.FloorToInt((float)GameHandler.data.bigBossDivideSaveData._hp);
+	                _hp = Mathf.FloorToInt(GameHandler.data.bigBossDivideSaveData._hp);
 	                // The recombined boss starts at the saved HP minus four split shares. For
 	                // example 50000 - 4 * 5000 = 30000.
 	                _hp -= GameHandler.data.bigBossDivideSaveData._divideCreatureHp * 4;

@@ -987,11 +987,11 @@ namespace Creatures
             // A negative experience requirement from the table means the creature is at its level
             // cap. The gauge then moves to transcendence experience, and a negative value there
             // means that cap is reached too.
-            double currenLevelNextNeedExp = (double)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
+            double currenLevelNextNeedExp = TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
 
             if (currenLevelNextNeedExp < 0)
             {
-                double currenTransNextNeedExp = (double)TableCreature.GetTransExpFromTransExpTable(_creatureData.tableIndex, _creatureData.transLevel);
+                double currenTransNextNeedExp = TableCreature.GetTransExpFromTransExpTable(_creatureData.tableIndex, _creatureData.transLevel);
 
                 if (currenTransNextNeedExp < 0)
                 {
@@ -1017,7 +1017,7 @@ namespace Creatures
                     // a full normal bar with "Max".
                     if (_creatureData.curTransLevelExp > 0 || _creatureData.transLevel > 0)
                     {
-                        float curTransLevelExp = (float)_creatureData.curTransLevelExp;
+                        float curTransLevelExp = _creatureData.curTransLevelExp;
                         float currentSrcTransNextNeedExp = (float)currenTransNextNeedExp;
                         // The ratio is current over required. For example, 30 of 120 gives 0.25. A
                         // requirement of 0 would give infinity or NaN.
@@ -1039,7 +1039,7 @@ namespace Creatures
             }
             else
             {
-                float currenLevelExp = (float)_creatureData.curLevelExp;
+                float currenLevelExp = _creatureData.curLevelExp;
                 float currentSrcLevelNextNeedExp = (float)currenLevelNextNeedExp;
                 float gaugeValue = currenLevelExp / currentSrcLevelNextNeedExp;
 
@@ -1217,7 +1217,7 @@ namespace Creatures
             int skillLevelup = TableCreature.GetSkillLevelupCostGold(_creatureData.tableIndex) * (_creatureData.skillLevel + 1) * (_creatureData.skillUpgradeLevel + 1);
             // Crystal cost grows by half the base for each upgrade already taken. For example,
             // base 40 at upgrade level 2 gives 40 × 2.0 = 80. The result is truncated to int.
-            int skillUpgradeLevelup = (int)(TableCreature.GetSkillUpgradeCostDC(_creatureData.tableIndex) * ((float)_creatureData.skillUpgradeLevel * 0.5f + 1f));
+            int skillUpgradeLevelup = (int)(TableCreature.GetSkillUpgradeCostDC(_creatureData.tableIndex) * (_creatureData.skillUpgradeLevel * 0.5f + 1f));
 
             string currentValueTitle = Util.Text.StringFormat(TableCreatureSkill.GetName(skillIndex), " Lv", _creatureData.skillLevel.ToString());
 
@@ -1295,7 +1295,7 @@ namespace Creatures
         {
             // 골드 체크
             int skillLevelup = TableCreature.GetSkillLevelupCostGold(_creatureData.tableIndex) * (_creatureData.skillLevel + 1) * (_creatureData.skillUpgradeLevel + 1);
-            int skillUpgradeLevelup = (int)(TableCreature.GetSkillUpgradeCostDC(_creatureData.tableIndex) * ((float)_creatureData.skillUpgradeLevel * 0.5f + 1f));
+            int skillUpgradeLevelup = (int)(TableCreature.GetSkillUpgradeCostDC(_creatureData.tableIndex) * (_creatureData.skillUpgradeLevel * 0.5f + 1f));
 
             // 크리스탈 체크
             if (skillUpgradeLevelup > StorageUser.instance.crystal)

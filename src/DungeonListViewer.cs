@@ -57,7 +57,7 @@ namespace Creatures
 			// last region has data; on a first open nothing is selected.
 			if (null != _regionSimpleInfo.infoData && null != GSingleton<StorageDungeon>.instance.lastRegionSimpleInfo.infoData)
 			{
-				_worldMap.SelectDungeon(((RegionSimpleData)GSingleton<StorageDungeon>.instance.lastRegionSimpleInfo.infoData).regionData.no);
+				_worldMap.SelectDungeon(GSingleton<StorageDungeon>.instance.lastRegionSimpleInfo.infoData.regionData.no);
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace Creatures
 		public void SetDungeonView(RegionSimpleInfo info)
 		{
 			_regionSimpleInfo.SetSimpleInfo(info.infoData);
-			RegionSimpleData regionSimpleData = ((RegionSimpleData)info.infoData);
+			RegionSimpleData regionSimpleData = info.infoData;
 			_dungeonDataList.Clear();
 			GSingleton<StorageDungeon>.instance.lastRegionSimpleInfo = info;
 			// Dungeons are not listed by index: each one names the next through

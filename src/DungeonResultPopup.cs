@@ -497,7 +497,7 @@ namespace Creatures
             // Exp moved per animation step. For example, 1000 exp × 0.02 s fixed step ÷ 2 s
             // animation time gives 10 per step. A result below 1 (a whole step of 0) becomes 1 so
             // the animation still advances.
-            _loopCalcValue = ((double)_acquireUserExp * (double)Time.fixedDeltaTime) / GameHandler.direction.uiValue._resultPointAnimationTime;
+            _loopCalcValue = (_acquireUserExp * (double)Time.fixedDeltaTime) / GameHandler.direction.uiValue._resultPointAnimationTime;
             if (_loopCalcValue < 1)
             {
                 _loopCalcValue = 1;
@@ -605,7 +605,7 @@ namespace Creatures
             }
             else
             {
-                _rankGague.fillAmount = (float)_currentRankExp / (float)nextExp;
+                _rankGague.fillAmount = _currentRankExp / (float)nextExp;
             }
             #endregion
 
@@ -809,7 +809,7 @@ namespace Creatures
                 }
                 else
                 {
-                    expRate = (float)tempCurrentRankExp / (float)TableUserRank.GetNextExp(tempCurrentRank);
+                    expRate = tempCurrentRankExp / (float)TableUserRank.GetNextExp(tempCurrentRank);
                     // A rate of 1 or more is shown as an empty gauge.
                     if (expRate >= 1f)
                     {
@@ -864,7 +864,7 @@ namespace Creatures
                 }
             }
 
-            float completeExpRate = (float)currentRankExp / (float)TableUserRank.GetNextExp(currentRank);
+            float completeExpRate = currentRankExp / (float)TableUserRank.GetNextExp(currentRank);
             if (completeExpRate >= 1f)
             {
                 completeExpRate = 0.0f;

@@ -2289,7 +2289,7 @@ namespace Creatures
             DisableUserBuffIcon(GameHandler.data.userBuffSkillIdList);
             GameHandler.data.isEnableBuyingUserBuff = false;
 
-            int baseCost = (int)TableInitCost.GetContinuePlayGem(1);
+            int baseCost = TableInitCost.GetContinuePlayGem(1);
             int amount = TableShop.GetBuyCostAmount(baseCost);
 
             baseCost = TableInitCost.GetContinuePlayGem(1);
@@ -2428,7 +2428,7 @@ namespace Creatures
                 }
                 else
                 {
-                    if (TableShop.GetBuyCostAmount((int)TableInitCost.GetContinuePlayGem(1)) > GSingleton<StorageUser>.instance.gem)
+                    if (TableShop.GetBuyCostAmount(TableInitCost.GetContinuePlayGem(1)) > GSingleton<StorageUser>.instance.gem)
                     {
                         GlobalSystemPopup.OpenPopup();
                         GlobalSystemPopup.SetPopup("Title_ContinueFailByGem", "Cont_ContinueFailByGem", false);

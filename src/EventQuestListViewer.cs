@@ -30,7 +30,7 @@ namespace Creatures
 
 		private void OpenGuildMain()
 		{
-			Creatures.GuildMainView guildMainView = (Creatures.GuildMainView)ContentsViewBase.GetView<Creatures.GuildMainView>(Creatures.ViewNo.GuildMain);
+			Creatures.GuildMainView guildMainView = ContentsViewBase.GetView<Creatures.GuildMainView>(Creatures.ViewNo.GuildMain);
 			guildMainView.OpenView();
 		}
 

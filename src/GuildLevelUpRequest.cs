@@ -347,7 +347,7 @@ namespace Creatures
 				
 		private void ResponseGetReceivedSupportCreatures(Response msg)
 		{
-			_receivedCount = (msg as Response).received_creatures.Count;
+			_receivedCount = msg.received_creatures.Count;
 
 			// The button caption follows the same zero test that LevelUpButton uses to pick cancel
 			// or level-up.
@@ -364,7 +364,7 @@ namespace Creatures
 
 			for(int i = 0; i < _receivedCount; ++i)
 			{
-				CreatureData creatureData = new CreatureData((msg as Response).received_creatures[i]);
+				CreatureData creatureData = new CreatureData(msg.received_creatures[i]);
 				_supportList.Add(creatureData);
 			}
 
@@ -376,9 +376,9 @@ namespace Creatures
 				GameObject slot = UI.GetUIChildList<GameObject>(_receivedSlotList)[i + 1];
 				if(i < _receivedCount)
 				{
-					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.CraetureIcon]	, TableCreature.GetPotraitAtlasName((msg as Response).received_creatures[i].creature_data_id), TableCreature.GetPortraitName((msg as Response).received_creatures[i].creature_data_id));
-					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.Rarity]		, "PortraitAtlas_01", Util.GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType( (msg as Response).received_creatures[i].creature_data_id), TableCreature.GetRarity(       (msg as Response).received_creatures[i].creature_data_id) ));
-					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.MaxRarity]	, "PortraitAtlas_01", string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreature.GetMaxRarity((msg as Response).received_creatures[i].creature_data_id)));
+					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.CraetureIcon]	, TableCreature.GetPotraitAtlasName(msg.received_creatures[i].creature_data_id), TableCreature.GetPortraitName(msg.received_creatures[i].creature_data_id));
+					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.Rarity]		, "PortraitAtlas_01", Util.GameContents.GetFixedStarImgNameForPortrait(TableCreature.GetGradeType( msg.received_creatures[i].creature_data_id), TableCreature.GetRarity(       msg.received_creatures[i].creature_data_id) ));
+					Util.ATLAS.ChangeAtlasWithSprite(UI.GetUIChildList<UISprite>(slot)[(int)SlotParts.MaxRarity]	, "PortraitAtlas_01", string.Format("img_contents_portrait_maxraritystar_{0:D2}", TableCreature.GetMaxRarity(msg.received_creatures[i].creature_data_id)));
 					UI.GetUIChildList<GameObject>(slot)[(int)SlotParts.CraetureIcon].SetActive(true);
 					UI.GetUIChildList<GameObject>(slot)[(int)SlotParts.MaxRarity]	.SetActive(true);
 					UI.GetUIChildList<GameObject>(slot)[(int)SlotParts.Rarity]		.SetActive(true);
@@ -503,7 +503,7 @@ namespace Creatures
 			
 			// -1 marks "no active request", so SetViewState(int) later takes the no-creature path.
 			StorageUser.instance.requestedCreatureId = -1;
-			SetViewState((CreatureData)null);
+			SetViewState(null);
 		}
 
 		private void SendRequestCancel()
@@ -520,7 +520,7 @@ namespace Creatures
 		{			
 			// A request that has already received support cannot be cancelled. Confirming the
 			// popup reloads the list so the button switches to level-up.
-			if(0 < (msg as Response).received_creatures.Count)
+			if(0 < msg.received_creatures.Count)
 			{
 				GlobalSystemPopup.OpenPopup();
 				GlobalSystemPopup.SetPopup("Title_UnableRequestCancel", "Cont_UnableRequestCancel", false);
@@ -542,7 +542,7 @@ namespace Creatures
 			// it once more to decide whether the timer starts.
 			_coolTimeTimer						= StorageUser.instance.requestUpgradeCoolTime;
 			StorageUser.instance.requestedCreatureId= -1;
-			SetViewState((CreatureData)null);
+			SetViewState(null);
 		}
 	}
 }

@@ -161,7 +161,7 @@ namespace Creatures
 					
 					// Width is proportional and capped at full, e.g. 300 of 1000 on a 200-wide bar
 					// gives width 60.
-					float pct = ((float)data.value / (float)tableData.functionValue) * 100;
+					float pct = (data.value / (float)tableData.functionValue) * 100;
 					if( pct >= 100 )	this._progressBar.width = this._progressSizeX;
 					else				this._progressBar.width = (int)( this._progressSizeX * ( pct / 100 ) );
 					
@@ -176,7 +176,7 @@ namespace Creatures
 				// 進捗バー更新.
 				this._progressBar.gameObject.SetActive(true);
 				
-				float pct = ((float)data.value / (float)tableData.functionValue) * 100;
+				float pct = (data.value / (float)tableData.functionValue) * 100;
 				if( pct >= 100 )	this._progressBar.width = this._progressSizeX;
 				else				this._progressBar.width = (int)( this._progressSizeX * ( pct / 100 ) );
 

@@ -106,7 +106,7 @@ namespace Creatures
             _hpGaugeValue.text = Util.Text.StringFormat(data.bossCurrentHP.ToString(), " / ", maxHp.ToString());
             // maxHp comes from the creature table at this level with no bonuses; a zero value
             // would make the fill NaN or infinite.
-            _hpGaugeProgress.fillAmount = (float)data.bossCurrentHP / (float)maxHp;
+            _hpGaugeProgress.fillAmount = data.bossCurrentHP / (float)maxHp;
 
             string atlas = TableCreature.GetIllustAtlasName(data.creatureTableID);
             string spriteNo = TableCreature.GetIllustName(data.creatureTableID);

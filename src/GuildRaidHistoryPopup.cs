@@ -124,7 +124,7 @@ public class GuildRaidHistoryPopup : ListPopupBase
         _raidHp.text = Util.Text.StringFormat(data.bossCurrentHP.ToString(), " / ", maxBossHp.ToString());
         // Fill is current over maximum HP, e.g. 2500 / 10000 = 0.25; a zero maximum would give an
         // invalid fill.
-        _raidHpGage.fillAmount = (float)data.bossCurrentHP / (float)maxBossHp;
+        _raidHpGage.fillAmount = data.bossCurrentHP / (float)maxBossHp;
         string atlasName = TableCreature.GetIllustAtlasName(data.creatureTableID);
         string portraitName = TableCreature.GetIllustName(data.creatureTableID);        
 

@@ -161,7 +161,7 @@ namespace Creatures
 				if (GSingleton<StorageUser>.instance.nickName.Equals(msg.user_raid_rank_list[i].nickname))
 				{
 					isMyUserRank = true;
-					_myContributionRankingGroupUI.SetMyRaidRankingData(msg.user_raid_rank_list[i], ((int)_tabType == (int)TABTYPE.CUR_CONTRIBUTE) ? true : false);					
+					_myContributionRankingGroupUI.SetMyRaidRankingData(msg.user_raid_rank_list[i], (_tabType == (int)TABTYPE.CUR_CONTRIBUTE) ? true : false);					
 				}
 
 				listData.Add(new GuildRaidRankingContributionData(msg.user_raid_rank_list[i]));
@@ -171,7 +171,7 @@ namespace Creatures
 			// deck data.
 			if (isMyUserRank == false)
 			{
-				_myContributionRankingGroupUI.SetDefaultMyRaidRankingData(((int)_tabType == (int)TABTYPE.CUR_CONTRIBUTE) ? true : false);
+				_myContributionRankingGroupUI.SetDefaultMyRaidRankingData((_tabType == (int)TABTYPE.CUR_CONTRIBUTE) ? true : false);
 			}
 
 			// The server order is not relied on, so rows are ordered by ascending ranking, with 1

@@ -434,13 +434,13 @@ namespace Creatures
 		{
 			for (int i = 0; i < GameHandler.data.blueTeamCreatures.Count; i++)
 			{
-				CreatureActivatior target = GameHandler.data.blueTeamCreatures[i] as CreatureActivatior;
+				CreatureActivatior target = GameHandler.data.blueTeamCreatures[i];
 				target.GetItemAbility().ActiveItemOption_Fighter();
 			}
 
 			for (int i = 0; i < GameHandler.data.redTeamCreatures.Count; i++)
 			{
-				CreatureActivatior target = GameHandler.data.redTeamCreatures[i] as CreatureActivatior;
+				CreatureActivatior target = GameHandler.data.redTeamCreatures[i];
 				target.GetItemAbility().ActiveItemOption_Fighter();
 			}
 		}

@@ -186,7 +186,7 @@ namespace Creatures
                 int stonegrade = (int)TableCreatureItem.GetItemGradeType(this._itemList[i].tableIndex);
                 sbIcon.Append("icon_drop_itembox_");
                 // Grade 3, for example, gives "icon_drop_itembox_03".
-                sbIcon.AppendFormat("{0:D2}", (object)stonegrade);
+                sbIcon.AppendFormat("{0:D2}", stonegrade);
                 stones[i].spriteName = sbIcon.ToString();
                 // The builder is cleared so that it can be reused for the next stone.
                 sbIcon.Remove(0, sbIcon.Length);
@@ -213,8 +213,8 @@ namespace Creatures
                 // The illustration is swapped while the white flash covers the screen.
                 Util.ATLAS.ChangeAtlasWithSprite(illust.transform.GetComponent<UISprite>(), TableCreatureItem.GetItemIllustAtlasName(this._itemList[index].tableIndex), TableCreatureItem.GetItemIllustName(this._itemList[index].tableIndex));
                 yield return new WaitForSeconds(0.3f);
-                if ((UnityEngine.Object)effLower == (UnityEngine.Object)null)
-                    yield return (object)null;
+                if (effLower == null)
+                    yield return null;
                 CreatureItemGrade itemGradeType = TableCreatureItem.GetItemGradeType(this._itemList[index].tableIndex);
                 string prefab;
                 if (itemGradeType == CreatureItemGrade.GradeNormal)
@@ -272,7 +272,7 @@ namespace Creatures
                         stars[starIndex].SetActive(false);
                     // This removes the grade effect made for this item, so only one
                     // "_gacha_eff_02" exists at a time.
-                    UnityEngine.Object.Destroy((UnityEngine.Object)effLower.transform.FindChild("_gacha_eff_02").gameObject);
+                    UnityEngine.Object.Destroy(effLower.transform.FindChild("_gacha_eff_02").gameObject);
                     illust.transform.GetChild(8).gameObject.SetActive(false);
                     illust.transform.GetChild(9).gameObject.SetActive(false);
                 }
@@ -302,8 +302,8 @@ namespace Creatures
                 component.SetItemPortrait(this._itemList[index]);
                 // "OpenItemPopup" is resolved by name, and its single parameter is bound to this
                 // slot's item.
-                EventDelegate eventDelegate = new EventDelegate((MonoBehaviour)this, "OpenItemPopup");
-                eventDelegate.parameters[0].value = (object)this._itemList[index];
+                EventDelegate eventDelegate = new EventDelegate(this, "OpenItemPopup");
+                eventDelegate.parameters[0].value = this._itemList[index];
                 component.SetSlotCallFunc(eventDelegate);
             }
         }
@@ -335,7 +335,7 @@ namespace Creatures
             if (effLower.transform.childCount > 0)
             {
                 GameObject lowerEffect = effLower.transform.FindChild("_gacha_eff_02").gameObject;
-                UnityEngine.Object.Destroy((UnityEngine.Object)lowerEffect);
+                UnityEngine.Object.Destroy(lowerEffect);
             }
             System.Collections.Generic.List<GameObject> stars = new System.Collections.Generic.List<GameObject>();
             // All stars are reset, because the interrupted item may have lit one.
@@ -449,7 +449,7 @@ namespace Creatures
             audioSource.volume = 0.5f;
             // Destroying the instanced background also removes the effects parented under it.
             // OpenDirection creates a fresh one each time.
-            UnityEngine.Object.Destroy((UnityEngine.Object)this._creaturebg_01);
+            UnityEngine.Object.Destroy(this._creaturebg_01);
             yield return new WaitForSeconds(0.5f);
             this.ClosePopup();
         }

@@ -248,7 +248,7 @@ namespace Creatures
 			//bgm
 			AudioSource bgm_01 = GameObject.Find("BGM").gameObject.transform.GetComponent<AudioSource>();
 			bgm_01.volume = 0f;
-			AudioSource p_audio = (AudioSource)transform.GetComponent<AudioSource>();
+			AudioSource p_audio = transform.GetComponent<AudioSource>();
 
 			GameObject creaturebg_01;
 			creaturebg_01 = NGUITools.AddChild(_directionParent, _itemBg);
@@ -468,7 +468,7 @@ namespace Creatures
 			_done.gameObject.SetActive(false);
 			_portrait.SetActive(false);
 
-			AudioSource p_audio = (AudioSource)transform.GetComponent<AudioSource>();
+			AudioSource p_audio = transform.GetComponent<AudioSource>();
 			Util.SOUND.PlaySound(p_audio, _gacha_summon_01, true);
 
 			// The previous background is removed so that ResultGambleDirection, which takes child
@@ -654,7 +654,7 @@ namespace Creatures
 
 			AudioSource bgm_01 = GameObject.Find("BGM").gameObject.transform.GetComponent<AudioSource>();
 
-			AudioSource p_audio = (AudioSource)transform.GetComponent<AudioSource>();
+			AudioSource p_audio = transform.GetComponent<AudioSource>();
 
 			// The active background is expected to be the only child, which holds because
 			// RunSecond clears the parent before adding a new one.

@@ -488,7 +488,7 @@ namespace Creatures
 				// The gauge fill is the current count divided by the table maximum, for example
 				// 3/5 gives 0.6. A table maximum of 0 would make the float division produce
 				// infinity or NaN.
-				_donationGage.value=(float)data._requestCount/(float)maxRequestCount;
+				_donationGage.value=data._requestCount/(float)maxRequestCount;
 				
 			
 			/***** MyCharacter *****/

@@ -48,7 +48,7 @@ namespace Creatures
             }
             // The server date is an age in seconds, so the received time is now minus that age.
             // For example, 3600 gives a time one hour ago.
-            this.date = DateTime.Now.AddSeconds((double)-data.date);
+            this.date = DateTime.Now.AddSeconds(-data.date);
             // Copies the reward lists into arrays. The two arrays are read by matching index.
             this.itemTypes = data.item_type.ToArray();
             this.itemValues = data.item_value.ToArray();

@@ -1441,7 +1441,7 @@ namespace Creatures
             {
                 // Fill is exp / nextExp as a percentage, capped at 100. For example, exp 250 of
                 // 1000 gives 25, and a 200 px bar becomes 50 px wide.
-                float rate = ((float)GSingleton<StorageUser>.instance.exp / (float)TableUserRank.GetNextExp(GSingleton<StorageUser>.instance.rank)) * 100.0f;
+                float rate = (GSingleton<StorageUser>.instance.exp / (float)TableUserRank.GetNextExp(GSingleton<StorageUser>.instance.rank)) * 100.0f;
                 if (rate >= 100.0f)
                 {
                     _userExpLabel.width = _expProgressMaxSize;

@@ -530,7 +530,7 @@ namespace Creatures
 					// by the two rarities (material rarity minus one as the order index) divided
 					// by 100, then scaled by the multiplier for the current plus level. The outer
 					// (int) cast drops any fraction left after the multiply.
-					successRate = (int)(((TableCreatureUpgrade.GetUpgradeRateByOrder(TableCreature.GetRarity(_baseCreatureData.tableIndex), TableCreature.GetRarity(_sacrificePortraitData.tableIndex) - 1) / 100) * TableFomulaReference.GetUpgradeMulti(_baseCreatureData.upgradePlus)));
+					successRate = ((TableCreatureUpgrade.GetUpgradeRateByOrder(TableCreature.GetRarity(_baseCreatureData.tableIndex), TableCreature.GetRarity(_sacrificePortraitData.tableIndex) - 1) / 100) * TableFomulaReference.GetUpgradeMulti(_baseCreatureData.upgradePlus));
 				}
 				else
 				{

@@ -394,7 +394,7 @@ namespace Creatures {
                 // These error codes count as normal replies and go to the caller's callback, which
                 // must check error_code itself. Any other error removes the callback without
                 // calling it, and the generic popup is shown.
-                if ((int)code == 0 || code == ErrorCode.kReadData || code == ErrorCode.kCannotLoginFacebook ||code == ErrorCode.kExistSnsAccount||code ==ErrorCode.kNeedFacebookLogin || code == ErrorCode.kEndRaid || code == ErrorCode.kNotExistRaid ||code == ErrorCode.kCannotJoinGuild) {
+                if (code == 0 || code == ErrorCode.kReadData || code == ErrorCode.kCannotLoginFacebook ||code == ErrorCode.kExistSnsAccount||code ==ErrorCode.kNeedFacebookLogin || code == ErrorCode.kEndRaid || code == ErrorCode.kNotExistRaid ||code == ErrorCode.kCannotJoinGuild) {
                     // The SNS hook fires once and is cleared, so it must be set again before each
                     // request that needs it.
                     if (code == ErrorCode.kExistSnsAccount && _callExistSnsAccount != null) {
@@ -414,7 +414,7 @@ namespace Creatures {
 
             // This block runs for non-zero codes whether or not a callback existed, including the
             // codes passed through above. For those, the callback runs and returns first.
-            if ((int)code != 0)
+            if (code != 0)
             {
                 Debug.Log("-------------------------------------------> errorCode : " + code);
                 GlobalSystemPopup.OpenPopup();

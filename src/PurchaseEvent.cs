@@ -207,7 +207,7 @@ namespace creatures
                 instance.is_enable_receive = false;
                 // The prefix bounds the whole event. Each nested reward then applies its own,
                 // shorter bound inside it.
-                long length = (long)global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
+                long length = global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
                 long endPosition = length + stream.Position;
                 while(true)
                 {

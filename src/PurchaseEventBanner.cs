@@ -213,7 +213,7 @@ namespace creatures
             {
                 // The uint32 varint prefix gives the body length. Reading stops at Position +
                 // length, which requires a stream that supports Position.
-                long length = (long)global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
+                long length = global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
                 // For example, a prefix of 12 read while Position is 100 sets endPosition to 112.
                 long endPosition = length + stream.Position;
                 while(true)

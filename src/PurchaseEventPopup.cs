@@ -341,7 +341,7 @@ namespace Creatures
                     _gauge.enabled = true;
                     // Fill is proportional: 3 of 10 on a 300-wide gauge gives 90, capped at full
                     // width when progress passes the total.
-                    _gauge.width = (int)(((float)_achieveCount / (float)_totalCount) * _gaugeWidth);
+                    _gauge.width = (int)((_achieveCount / (float)_totalCount) * _gaugeWidth);
                     if (_gauge.width > _gaugeWidth) 
                     {
                         _gauge.width = _gaugeWidth;
@@ -480,7 +480,7 @@ namespace Creatures
         {
             if (_eventType != PurchaseEventType.RankEvent)
             {
-                _gauge.width = (int)(((float)_achieveCount / (float)_totalCount) * _gaugeWidth);
+                _gauge.width = (int)((_achieveCount / (float)_totalCount) * _gaugeWidth);
                 if (_gauge.width > _gaugeWidth)
                 {
                     _gauge.width = _gaugeWidth;

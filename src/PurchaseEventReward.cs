@@ -122,7 +122,7 @@ namespace creatures
             {
                 // The prefix is the byte length of the reward body. PurchaseEvent reads each entry
                 // of reward_list through this method.
-                long length = (long)global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
+                long length = global::SilentOrbit.ProtocolBuffers.ProtocolParser.ReadUInt32(stream);
                 long endPosition = length + stream.Position;
                 while(true)
                 {

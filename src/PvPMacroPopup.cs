@@ -81,7 +81,7 @@ namespace Creatures
                 macroLabel.text = TablePvpChatMacro.GetChatMacroInfo((int)macroIndex);
 
                 onPressDelegate = new EventDelegate(this, "SendChatMacro");
-                onPressDelegate.parameters[0].value = (PvpMacroChatType)macroIndex; // 매크로 인덱스
+                onPressDelegate.parameters[0].value = macroIndex; // 매크로 인덱스
                 EventDelegate.Add(macroButton.onClick, onPressDelegate);
 
                 macroIndex = macroIndex + 1;
@@ -121,7 +121,7 @@ namespace Creatures
                 }
 
                 onPressDelegate = new EventDelegate(this, "SendChatMacro");
-                onPressDelegate.parameters[0].value = (PvpMacroChatType)macroIndex; // 매크로 인덱스
+                onPressDelegate.parameters[0].value = macroIndex; // 매크로 인덱스
                 EventDelegate.Add(spriteButton.onClick, onPressDelegate);
 
                 macroIndex = macroIndex + 1;

@@ -242,14 +242,14 @@ namespace Creatures{
 				
 			_battleCost.text = Util.Text.StringFormat("x", TableInitCost.GetBattleCostBp(1).ToString());
 
-			int battleFieldNo = TableBattleFieldList.GetBattleFieldNo((int)GSingleton<StorageUser>.instance.pvpMapNo);
+			int battleFieldNo = TableBattleFieldList.GetBattleFieldNo(GSingleton<StorageUser>.instance.pvpMapNo);
 			_mapSprite.spriteName = TableDungeon.GetFieldIllustImg(battleFieldNo);
 			_mapElemental.spriteName = Util.Text.StringFormat("icon_elemental_", TableDungeon.GetElemental(battleFieldNo).ToString().ToLower());
 			_mapName.text = TableDungeon.GetDungeonName(battleFieldNo);
             _mapBgIllust.spriteName = TableDungeon.GetFieldIllustImg(battleFieldNo);
 
-            long exp = (long)GSingleton<StorageUser>.instance.exp;
-            int nextExp = TableUserRank.GetNextExp((int)GSingleton<StorageUser>.instance.rank);
+            long exp = GSingleton<StorageUser>.instance.exp;
+            int nextExp = TableUserRank.GetNextExp(GSingleton<StorageUser>.instance.rank);
             // A zero next-exp value (no next rank) would divide by zero, so the bar is shown as
             // empty.
             if (nextExp == 0)
@@ -258,7 +258,7 @@ namespace Creatures{
             }
             else
             {
-                _userRankExpSlider.value = (float)exp / (float)nextExp;
+                _userRankExpSlider.value = exp / (float)nextExp;
             }
 			
 			int leaderTableNo = FormationDeck.current.GetCreatureData(Formation.Leader).tableIndex;

@@ -351,7 +351,7 @@ namespace Creatures
 			}
 
 			// The gauge is completed count over the largest milestone value, so 4 of 8 gives 0.5.
-			_achievementsGauge.value = (float)(_completeCount) / (float)(_max);
+			_achievementsGauge.value = _completeCount / (float)(_max);
 		}
 
 		void SetReward(UIButton obj, TableDailyQuestData data, RewardType rewardType)

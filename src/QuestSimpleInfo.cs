@@ -151,7 +151,7 @@ namespace Creatures
 			_progressBar.gameObject.SetActive(true);
 			// Progress as a percent, for example value 3 of functionValue 4 gives 75, so the bar
 			// width is 0.75 of the full width.
-			float progress = (((float)data.value) / ((float)tableData.functionValue)) * 100f;
+			float progress = (data.value / ((float)tableData.functionValue)) * 100f;
 
 			if(progress >= 100f)
 			{

@@ -652,7 +652,7 @@ namespace Creatures
 						_labelHP.text = Util.Text.StringFormat(_raidview.curRaidData.bossCurrentHP.ToString(), " / ", hp.ToString());
 						// The fraction of the boss's HP left. The maximum comes from the table for
 						// this level, with both extra arguments 0.
-						_sliderHP.value = ((float)_raidview.curRaidData.bossCurrentHP) / ((float)hp);
+						_sliderHP.value = _raidview.curRaidData.bossCurrentHP / ((float)hp);
                         System.DateTime limitStartTime = startTime.AddSeconds(_raidview.curRaidData._raidInfo.limited_start_time).ToLocalTime();
                         System.DateTime limitEndTime = startTime.AddSeconds(_raidview.curRaidData._raidInfo.limited_end_time).ToLocalTime();
                         _labelRaidLeftTime.text = string.Format("{0}. {1}. {2} ~ {3}. {4}. {5}", limitStartTime.Year, limitStartTime.Month, limitStartTime.Day, limitEndTime.Year, limitEndTime.Month, limitEndTime.Day);

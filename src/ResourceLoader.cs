@@ -56,7 +56,7 @@ namespace Creatures
         public static GameObject CreatePrefab(string path, Transform parent)
         {
             GameObject prefab = (GameObject)LoadResource(path, typeof(GameObject));
-            GameObject copy = (GameObject)Object.Instantiate(prefab);
+            GameObject copy = Object.Instantiate(prefab);
 
             if (null != parent)
             {

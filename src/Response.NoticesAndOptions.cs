@@ -44,27 +44,27 @@ namespace creatures
         {
           // Tag 8 is field 1 as a varint. The enum is written by its numeric value, so the numbers
           // in NoticeType are part of the wire format and must not change.
-          stream.WriteByte((System.Byte)8);
+          stream.WriteByte(8);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.notice_type);
           if(instance.title != null)
           {
-            stream.WriteByte((System.Byte)try_raid_infoFieldID);
+            stream.WriteByte(try_raid_infoFieldID);
           ProtocolParser.WriteBytes(stream, System.Text.Encoding.UTF8.GetBytes(instance.title));
           }
           if(instance.content != null)
           {
-            stream.WriteByte((System.Byte)event_dungeon_listFieldID);
+            stream.WriteByte(event_dungeon_listFieldID);
           ProtocolParser.WriteBytes(stream, System.Text.Encoding.UTF8.GetBytes(instance.content));
           }
           if(instance.url != null)
           {
-            stream.WriteByte((System.Byte)commandFieldID);
+            stream.WriteByte(commandFieldID);
           ProtocolParser.WriteBytes(stream, System.Text.Encoding.UTF8.GetBytes(instance.url));
           }
           // Tag 40 is field 5 as a varint and 48 is field 6 as a varint.
-          stream.WriteByte((System.Byte)40);
+          stream.WriteByte(40);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.remain_time);
-          stream.WriteByte((System.Byte)48);
+          stream.WriteByte(48);
           // The bool is always written, so false is sent explicitly rather than left out.
           ProtocolParser.WriteBool(stream, instance.active);
         }
@@ -396,25 +396,25 @@ namespace creatures
       {
         using (MemoryStream ms = new MemoryStream())
         {
-          stream.WriteByte((System.Byte)8);
+          stream.WriteByte(8);
           // A negative value cast to UInt64 becomes a ten-byte varint. Example: -1 writes as ten
           // bytes, not one.
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.region_index);
-          stream.WriteByte((System.Byte)guild_listFieldID);
+          stream.WriteByte(guild_listFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.action_point_bonus);
-          stream.WriteByte((System.Byte)dungeon_infoFieldID);
+          stream.WriteByte(dungeon_infoFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.exp_bonus);
-          stream.WriteByte((System.Byte)changed_deck_infoFieldID);
+          stream.WriteByte(changed_deck_infoFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.gold_bonus);
-          stream.WriteByte((System.Byte)40);
+          stream.WriteByte(40);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.drop_bonus);
-          stream.WriteByte((System.Byte)48);
+          stream.WriteByte(48);
           // The long timestamps keep their sign through the cast and are read back with a long
           // cast.
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.start_time);
-          stream.WriteByte((System.Byte)server_raid_pointFieldID);
+          stream.WriteByte(server_raid_pointFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.end_time);
-          stream.WriteByte((System.Byte)duel_recordsFieldID);
+          stream.WriteByte(duel_recordsFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.crystal_bonus);
         }
       }
@@ -681,17 +681,17 @@ namespace creatures
       {
         using (MemoryStream ms = new MemoryStream())
         {
-          stream.WriteByte((System.Byte)8);
+          stream.WriteByte(8);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.option_view);
-          stream.WriteByte((System.Byte)guild_listFieldID);
+          stream.WriteByte(guild_listFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.info_view);
-          stream.WriteByte((System.Byte)dungeon_infoFieldID);
+          stream.WriteByte(dungeon_infoFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.provision_view);
-          stream.WriteByte((System.Byte)changed_deck_infoFieldID);
+          stream.WriteByte(changed_deck_infoFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.popup_view);
-          stream.WriteByte((System.Byte)40);
+          stream.WriteByte(40);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.sms_purchase_view);
-          stream.WriteByte((System.Byte)48);
+          stream.WriteByte(48);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.sns_friend_view);
         }
       }
@@ -967,24 +967,24 @@ namespace creatures
       {
         using (MemoryStream ms = new MemoryStream())
         {
-          stream.WriteByte((System.Byte)8);
+          stream.WriteByte(8);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.seq);
-          stream.WriteByte((System.Byte)guild_listFieldID);
+          stream.WriteByte(guild_listFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.shop_index);
-          stream.WriteByte((System.Byte)dungeon_infoFieldID);
+          stream.WriteByte(dungeon_infoFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.popup_type);
           // A null url is left out, so the reader sees it as absent. An empty url is still
           // written.
           if(instance.url != null)
           {
-            stream.WriteByte((System.Byte)commandFieldID);
+            stream.WriteByte(commandFieldID);
           ProtocolParser.WriteBytes(stream, System.Text.Encoding.UTF8.GetBytes(instance.url));
           }
-          stream.WriteByte((System.Byte)40);
+          stream.WriteByte(40);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.first_period);
-          stream.WriteByte((System.Byte)48);
+          stream.WriteByte(48);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.second_period);
-          stream.WriteByte((System.Byte)server_raid_pointFieldID);
+          stream.WriteByte(server_raid_pointFieldID);
           ProtocolParser.WriteUInt64(stream, (System.UInt64)instance.last_purchased_time);
         }
       }

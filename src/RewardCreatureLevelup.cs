@@ -59,7 +59,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 		// reuses the same object.
 		if(_levelUpEffect == null)
 		{
-			_levelUpEffect = (GameObject)ResourceLoader.CreatePrefab("EffectNGUI/Common/", "ui_result_levelup", transform.parent);
+			_levelUpEffect = ResourceLoader.CreatePrefab("EffectNGUI/Common/", "ui_result_levelup", transform.parent);
 			_levelUpEffect.transform.position = this.transform.position;
 			_levelUpEffect.SetActive(false);
 		}
@@ -130,12 +130,12 @@ public class RewardCreatureLevelup : MonoBehaviour
 		{
 			// Gauge is exp in the current level over that level's requirement, e.g. 30 of 120
 			// gives 0.25.
-			_levelGauge.fillAmount = (float)_creatureData.curLevelExp / (float)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
+			_levelGauge.fillAmount = _creatureData.curLevelExp / (float)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
 		}
 
 		if(_levelUpEffect == null)
 		{
-			_levelUpEffect = (GameObject)ResourceLoader.CreatePrefab("EffectNGUI/Common/", "ui_result_levelup", transform.parent);
+			_levelUpEffect = ResourceLoader.CreatePrefab("EffectNGUI/Common/", "ui_result_levelup", transform.parent);
 			_levelUpEffect.transform.position = this.transform.position;
 			_levelUpEffect.SetActive(false);
 		}
@@ -157,7 +157,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 		}
 		else
 		{
-			_loopCalcValue = (double)acquireCreatureExp * (double)Time.fixedDeltaTime / 0.5;
+			_loopCalcValue = acquireCreatureExp * (double)Time.fixedDeltaTime / 0.5;
 			if(_loopCalcValue <=0){
 				_loopCalcValue = 1;
 			}
@@ -179,7 +179,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 		}
 		else
 		{
-			_levelGauge.fillAmount = (float)_creatureData.curLevelExp / (float)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
+			_levelGauge.fillAmount = _creatureData.curLevelExp / (float)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level);
 			sb.Append("+");
 			sb.Append(_acquireCreatureExp);	
 			sb.Append(" [79ceff]EXP");
@@ -217,7 +217,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 			
 			if(i == _resultCreature.level)
 			{
-				expStep = (long)_resultCreature.exp;
+				expStep = _resultCreature.exp;
 			}
 			
 			_levelStepExps.Add(expStep);
@@ -254,7 +254,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 			
 			if(i == _resultCreature.level)
 			{
-				expStep = (long)_resultCreature.exp;
+				expStep = _resultCreature.exp;
 			}
 			
 			_levelStepExps.Add(expStep);
@@ -297,13 +297,13 @@ public class RewardCreatureLevelup : MonoBehaviour
 			// 크리쳐 레벨업 게이지
 			if(!isCompleteExpGauge)
 			{
-				if(expGauge >= (double)_levelStepExps[expArrayIndex])
+				if(expGauge >= _levelStepExps[expArrayIndex])
 				{
 					expArrayIndex++;
 					
 					if(expArrayIndex == _levelStepExps.Count)
 					{
-						expGauge = (double)_levelStepExps[_levelStepExps.Count-1];
+						expGauge = _levelStepExps[_levelStepExps.Count-1];
 						isCompleteExpGauge = true;
 					}
 					else
@@ -339,7 +339,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 			}
 			else
 			{
-				_levelGauge.fillAmount = (float)(expGauge / (double)TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level));
+				_levelGauge.fillAmount = (float)(expGauge / TableCreature.GetExpFromExpTable(_creatureData.tableIndex, _creatureData.level));
 				sb.Append("+");
 				sb.Append((int)_acquireCreatureExp);
 				sb.Append(" [79ceff]EXP");
@@ -386,7 +386,7 @@ public class RewardCreatureLevelup : MonoBehaviour
 		}
 		else
 		{
-			_levelGauge.fillAmount = (float)((double)_resultCreature.exp / (double)TableCreature.GetExpFromExpTable(_resultCreature.creature_data_id, _resultCreature.level));
+			_levelGauge.fillAmount = (float)(_resultCreature.exp / (double)TableCreature.GetExpFromExpTable(_resultCreature.creature_data_id, _resultCreature.level));
 			sb.Append("+");
 			sb.Append((int)_acquireCreatureExp);	
 			sb.Append(" [79ceff]EXP");

@@ -110,7 +110,7 @@ namespace Creatures
         {
             base.OnInitialize();
 
-            _homeButton = GetPart<UIButton>((System.Enum)Parts.HomeButton);
+            _homeButton = GetPart<UIButton>(Parts.HomeButton);
 
             // The home button is wired only in the Contents scene and hidden in the Dungeon scene.
             if (SceneChanger.curScene == SceneList.Contents)
@@ -119,15 +119,15 @@ namespace Creatures
                 if (SceneChanger.curScene == SceneList.Dungeon)
                 _homeButton.gameObject.SetActive(false);
 
-            _titleLabel = GetPart<UILabel>((System.Enum)Parts.TitleLabel);
+            _titleLabel = GetPart<UILabel>(Parts.TitleLabel);
             // The title icon is the first sprite under the title label.
             _titleIcon = UI.GetUIChildList<UISprite>(_titleLabel.gameObject)[0];
 
-            _shopInfo = GetPart<GameObject>((System.Enum)Parts.ShopInfo);
-            _value_1 = GetPart<UILabel>((System.Enum)Parts.Value_1);
-            _value_2 = GetPart<UILabel>((System.Enum)Parts.Value_2);
+            _shopInfo = GetPart<GameObject>(Parts.ShopInfo);
+            _value_1 = GetPart<UILabel>(Parts.Value_1);
+            _value_2 = GetPart<UILabel>(Parts.Value_2);
 
-            _tabGrid = GetPart<UIGrid>((System.Enum)Parts.TabList);
+            _tabGrid = GetPart<UIGrid>(Parts.TabList);
 
             _tabButtonList = UI.GetUIChildList<UIButton>(_tabGrid.gameObject);
 
@@ -1666,7 +1666,7 @@ namespace Creatures
                     // When the player lacks the cost: with no linked shop the popup is
                     // informational only. With a linked shop, confirming calls SendBuyItem, whose
                     // failed ProductBuy then opens that linked shop.
-                    if ((int)TableShop.GetLinkedShop(shopItemData._tableNo) == 0)
+                    if (TableShop.GetLinkedShop(shopItemData._tableNo) == 0)
                     {
                         GlobalSystemPopup.SetPopup(TableShop.GetProductName(shopItemData._tableNo), description);
                     }
@@ -1777,7 +1777,7 @@ namespace Creatures
                 string warning = Util.Text.StringFormat("\n\n", "[ff0000]", lackMent);
                 description = Util.Text.StringFormat(description, warning);
 
-                if ((int)TableShop.GetLinkedShop(shopItemData._tableNo) == 0)
+                if (TableShop.GetLinkedShop(shopItemData._tableNo) == 0)
                 {
                     GlobalSystemPopup.SetPopup(TableShop.GetProductName(shopItemData._tableNo), description);
                 }
@@ -2274,9 +2274,9 @@ namespace Creatures
             // copies all three timers from the response.
             if (data.buyCostType != ItemType.Cash)
             {
-                StorageUser.instance.freeCpGachaTime = (int)msg.cp_free_gacha_remain_time;
-                StorageUser.instance.freeGemGachaTime = (int)msg.gem_free_gacha_remain_time;
-                StorageUser.instance.freeGemItemGachaTime = (int)msg.gem_free_item_gacha_remain_time;
+                StorageUser.instance.freeCpGachaTime = msg.cp_free_gacha_remain_time;
+                StorageUser.instance.freeGemGachaTime = msg.gem_free_gacha_remain_time;
+                StorageUser.instance.freeGemItemGachaTime = msg.gem_free_item_gacha_remain_time;
                 ContentsViewBase._tabView.MenuIconRefresh();
             }
             ContentsViewBase._topUserInfo.RefreshData();

@@ -1564,7 +1564,7 @@ namespace Creatures
 			
 			// With no parent, the mark goes under _skillMarkRoot and is tracked in _skillRangeList
 			// so it can be faded out later.
-			if( null == (Object)parent )			
+			if( null == parent )			
 				p = _skillMarkRoot;		
 			
 			markObj = ResourceLoader.CreatePrefab("EffectUI/", "ui_mark_skilltarget.prefab", p);
@@ -1585,7 +1585,7 @@ namespace Creatures
 			SkillRangeMark mark = null;
 			Transform p = parent;
 			
-			if( null == (Object)parent )			
+			if( null == parent )			
 				p = _skillMarkRoot;		
 			
 			
@@ -1594,7 +1594,7 @@ namespace Creatures
 			
 			mark = markObj.AddComponent<SkillRangeMark>();
 			
-			if( null == (Object)parent )
+			if( null == parent )
 			{
 				_skillRangeList.Add(mark);
 			}

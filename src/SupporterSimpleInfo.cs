@@ -145,7 +145,7 @@ namespace Creatures
             user.rentalTime = TableInitData.GetFriendAccompanyCooldown(1);
             
 
-            GSingleton<StorageUser>.instance.gem = (int)msg.server_gem;
+            GSingleton<StorageUser>.instance.gem = msg.server_gem;
             ContentsViewBase._topUserInfo.RefreshData();
         }
 

@@ -717,7 +717,7 @@ namespace Creatures
 
 				for (int column = 1; column < splitData.Length; column++)
 				{
-					data.Add((string)(splitData[(int)column]));
+					data.Add(splitData[column]);
 				}
 				// Add throws on a duplicate key, so each row number may appear only once in a
 				// localized file.

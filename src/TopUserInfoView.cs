@@ -297,7 +297,7 @@ namespace Creatures
 			
 			_actionPoint.text = builder.ToString();
 			// Example: 30 of 60 gives a fill of 0.5. A max of 0 gives a non-finite fill.
-			_actionPointGauge.fillAmount = (float)_storageUser.actionPoint / (float)max;
+			_actionPointGauge.fillAmount = _storageUser.actionPoint / (float)max;
 		}
 		
 		private void UpdateBattlePoint()
@@ -312,7 +312,7 @@ namespace Creatures
 			builder.Append(max.ToString());
 			
 			_battlePoint.text = builder.ToString();
-			_battlePointGauge.fillAmount = (float)_storageUser.battlePoint / (float)max;
+			_battlePointGauge.fillAmount = _storageUser.battlePoint / (float)max;
 		}
 		
 		/// <summary>

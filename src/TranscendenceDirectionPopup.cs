@@ -92,7 +92,7 @@ namespace Creatures
 
 			// Gain multiplier per upgrade type: 1 for normal, 1.5 for great, 2 for super. For
 			// example, 40 gained at a great upgrade animates as 60.
-			float gainRate = (float)1;
+			float gainRate = 1;
 
             if (type == UpgradeType.GREAT_UPGRADE)
             {
@@ -119,17 +119,17 @@ namespace Creatures
             _p_audio = transform.GetComponent<AudioSource>();
             // Child indices follow the hierarchy of the _transcendenceBg prefab. Reordering its
             // children breaks these lookups.
-            Transform _trans = _transcendencebg_01.transform.GetChild((int)2).transform;
-            _upGrade = _trans.GetChild((int)4).gameObject;
-            _illust_01 = _trans.Find("Creature_Obj").gameObject.transform.GetChild((int)0).gameObject;
-			_illust_02 = _trans.Find("Creature_Obj").gameObject.transform.GetChild((int)1).gameObject;
+            Transform _trans = _transcendencebg_01.transform.GetChild(2).transform;
+            _upGrade = _trans.GetChild(4).gameObject;
+            _illust_01 = _trans.Find("Creature_Obj").gameObject.transform.GetChild(0).gameObject;
+			_illust_02 = _trans.Find("Creature_Obj").gameObject.transform.GetChild(1).gameObject;
 
 			Transform _upgragecontrol = _upGrade.transform;
 
-			_upgrade_gague = _upgragecontrol.GetChild((int)1).gameObject;
-			_upgrade_gague_level = _upgrade_gague.transform.GetChild((int)1).gameObject;
-			_upgrade_gague_level_shadow = _upgrade_gague_level.transform.GetChild((int)0).gameObject;
-			_upgrade_gague_exp = _upgrade_gague.transform.GetChild((int)2).gameObject;
+			_upgrade_gague = _upgragecontrol.GetChild(1).gameObject;
+			_upgrade_gague_level = _upgrade_gague.transform.GetChild(1).gameObject;
+			_upgrade_gague_level_shadow = _upgrade_gague_level.transform.GetChild(0).gameObject;
+			_upgrade_gague_exp = _upgrade_gague.transform.GetChild(2).gameObject;
 
 			// Both coroutines are started by name, because StopCoroutine(string) in
 			// StartEndDirection can only stop coroutines that were started by name.
@@ -183,7 +183,7 @@ namespace Creatures
 				if(maxLevel <= curLevel)
 				{
 					curGatherExp = -1;
-					gage.fillAmount = (float)1;
+					gage.fillAmount = 1;
 					exp.text = string.Format("MAX");
 				}
 				else
@@ -259,11 +259,11 @@ namespace Creatures
             Color colTo = new Color(1.0F, 1.0F, 1.0F, 0.0F);
 
             // Plays the background animation on the same child as _trans in OpenDirection.
-            _transcendencebg_01.transform.GetChild((int)2).transform.GetComponent<Animator>().Play("ani_Transcendence_Bg_01");
+            _transcendencebg_01.transform.GetChild(2).transform.GetComponent<Animator>().Play("ani_Transcendence_Bg_01");
 
             Util.SOUND.PlaySound(_p_audio, _trans_enter, true);
 
-            yield return new WaitForSeconds((float)1);
+            yield return new WaitForSeconds(1);
 
             Util.SOUND.PlaySound(_p_audio, _gacha_levelup, true);
 

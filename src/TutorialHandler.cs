@@ -356,8 +356,8 @@ namespace Creatures
             _backCollider = _tutorialUI.transform.FindChild("BackCollider").gameObject;
 
             _tutorialHelpText = _tutorialUI.transform.FindChild("TutorialHelpText").gameObject;
-            _tutorialHelpTextLabel = (UILabel)_tutorialHelpText.transform.FindChild("01_HelpTextLabel").GetComponent<UILabel>();
-            _tutorialHelpTextBg = (UISprite)_tutorialHelpText.transform.FindChild("02_HelpTextBg").GetComponent<UISprite>();
+            _tutorialHelpTextLabel = _tutorialHelpText.transform.FindChild("01_HelpTextLabel").GetComponent<UILabel>();
+            _tutorialHelpTextBg = _tutorialHelpText.transform.FindChild("02_HelpTextBg").GetComponent<UISprite>();
 
             _focusUI = _tutorialUI.transform.FindChild("FocusUI").gameObject;
 
@@ -387,7 +387,7 @@ namespace Creatures
             }
 
             //TutorialNo.None으로 호출한 경우 넘어감
-            if ((int)tutorialno != 0)
+            if (tutorialno != 0)
             {
                 if (_currentTutorialNo == tutorialno)
                 {

@@ -75,7 +75,7 @@ public class UIHealthGauge : MonoBehaviour
 		
 		// Width is 1000 times the HP ratio plus 30, e.g. 250 of 1000 HP gives 280. The extra 30
 		// keeps a sliver visible until `SetHPGaugeToDie` sets 0.
-		float scale = (float)_currentHP / (float)_maxHP;
+		float scale = _currentHP / (float)_maxHP;
 		
 		_damageBarSprite.width = (int)((_maxGaugeWidth * scale) + _addGaugeWidth);
 		_healthBarSprite.width = (int)((_maxGaugeWidth * scale) + _addGaugeWidth);
@@ -143,9 +143,9 @@ public class UIHealthGauge : MonoBehaviour
 			_isPlus = false;
 		}
 		
-		float fromWidth = _maxGaugeWidth * ((float)_currentHP / (float)_maxHP) + _addGaugeWidth;
+		float fromWidth = _maxGaugeWidth * (_currentHP / (float)_maxHP) + _addGaugeWidth;
 		
-		float toWidth = _maxGaugeWidth * ((float)nextHp / (float)_maxHP) + _addGaugeWidth;
+		float toWidth = _maxGaugeWidth * (nextHp / (float)_maxHP) + _addGaugeWidth;
 		
 		// Current HP is set before the tween runs, so a later call starts from the new value, not
 		// from the width on screen.

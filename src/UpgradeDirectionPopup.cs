@@ -95,7 +95,7 @@ namespace Creatures
 
 			int rate = TableInitData.GetEnforceRateTableNo(1);
 
-			float gainRate = (float)1;
+			float gainRate = 1;
 
             // Gain multiplier: 1 for normal, 1.5 for great, 2 for super. For example, 100 gained
             // at a super upgrade animates as 200.
@@ -125,21 +125,21 @@ namespace Creatures
 			_p_audio = transform.GetComponent<AudioSource>();
 			// The indices depend on the child order of the _upgradeBg prefab. Changing that order
 			// breaks these references.
-			Transform _trans = _upgradebg_01.transform.GetChild((int)3).transform;
-			_upGrade = _trans.GetChild((int)0).gameObject;
-			_effLower = _upgradebg_01.transform.GetChild((int)1).gameObject;
-			_illust = _upgradebg_01.transform.Find("Creature_Obj").gameObject.transform.GetChild((int)0).gameObject;
+			Transform _trans = _upgradebg_01.transform.GetChild(3).transform;
+			_upGrade = _trans.GetChild(0).gameObject;
+			_effLower = _upgradebg_01.transform.GetChild(1).gameObject;
+			_illust = _upgradebg_01.transform.Find("Creature_Obj").gameObject.transform.GetChild(0).gameObject;
 			
 			Transform _upgragecontrol = _upGrade.transform;
 
-			_upgrade_text = _upgragecontrol.GetChild((int)0).transform.GetComponent<UILocalize>();
-			_upgrade_text_bg = _upgrade_text.transform.GetChild((int)0).transform.GetComponent<UILocalize>();
+			_upgrade_text = _upgragecontrol.GetChild(0).transform.GetComponent<UILocalize>();
+			_upgrade_text_bg = _upgrade_text.transform.GetChild(0).transform.GetComponent<UILocalize>();
 
-			_upgrade_gague = _upgragecontrol.GetChild((int)1).gameObject;
-			_upgrade_gague_bg = _upgrade_gague.transform.GetChild((int)0).gameObject;
-			_upgrade_gague_level = _upgrade_gague.transform.GetChild((int)1).gameObject;
-			_upgrade_gague_level_shadow = _upgrade_gague_level.transform.GetChild((int)0).gameObject;
-			_upgrade_gague_exp = _upgrade_gague.transform.GetChild((int)2).gameObject;
+			_upgrade_gague = _upgragecontrol.GetChild(1).gameObject;
+			_upgrade_gague_bg = _upgrade_gague.transform.GetChild(0).gameObject;
+			_upgrade_gague_level = _upgrade_gague.transform.GetChild(1).gameObject;
+			_upgrade_gague_level_shadow = _upgrade_gague_level.transform.GetChild(0).gameObject;
+			_upgrade_gague_exp = _upgrade_gague.transform.GetChild(2).gameObject;
 
 			// Started by name so StartEndDirection can stop them with StopCoroutine(string).
 			StartCoroutine("RunAni");
@@ -191,7 +191,7 @@ namespace Creatures
 				if(maxLevel <= curLevel)
 				{
 					curGatherExp = -1;
-					gage.fillAmount = (float)1;
+					gage.fillAmount = 1;
 					exp.text = string.Format("MAX");
 				}
 				else
@@ -272,14 +272,14 @@ namespace Creatures
 			// 0.5 seconds.
 			if (_upgradeType == UpgradeType.GREAT_UPGRADE)
 			{
-				_upgradebg_01.transform.GetChild((int)3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_02");
+				_upgradebg_01.transform.GetChild(3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_02");
 
 				_upgrade_text.value = "GREAT";
 				_upgrade_text_bg.value = "GREAT";
 				_upgrade_gague.transform.GetComponent<UISprite>().spriteName = "img_gague_great";
 				_upgrade_gague_bg.transform.GetComponent<UISprite>().spriteName = "img_gague_great_bg";
 
-				yield return new WaitForSeconds((float)1);
+				yield return new WaitForSeconds(1);
 
 				// This name is what ResultGambleDirection searches for to remove the effect, so
 				// each branch must use it.
@@ -309,14 +309,14 @@ namespace Creatures
             }
             else if (_upgradeType == UpgradeType.SUPER_UPGRADE)
             {
-                _upgradebg_01.transform.GetChild((int)3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_03");
+                _upgradebg_01.transform.GetChild(3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_03");
 
 				_upgrade_text.value = "SUPER";
 				_upgrade_text_bg.value = "SUPER";
 				_upgrade_gague.transform.GetComponent<UISprite>().spriteName = "img_gague_super";
 				_upgrade_gague_bg.transform.GetComponent<UISprite>().spriteName = "img_gague_super_bg";
 
-				yield return new WaitForSeconds((float)1);
+				yield return new WaitForSeconds(1);
 
 				GameObject creature_eff_01 = ResourceLoader.CreatePrefab ("EffectCombat/", "eff_creature_powerup_01.prefab", _upgradebg_01.transform);
 				creature_eff_01.name = "_gacha_eff_01";
@@ -342,7 +342,7 @@ namespace Creatures
             }
             else
             {
-                _upgradebg_01.transform.GetChild((int)3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_01");
+                _upgradebg_01.transform.GetChild(3).transform.GetComponent<Animator>().Play("ani_Upgrade_Bg_01");
 
                 _upgrade_text.value = "NORMAL";
 				_upgrade_text_bg.value = "NORMAL";
@@ -350,7 +350,7 @@ namespace Creatures
 				// only its background.
 				_upgrade_gague_bg.transform.GetComponent<UISprite>().spriteName = "img_gague_normal_bg";
 				
-				yield return new WaitForSeconds((float)1);
+				yield return new WaitForSeconds(1);
 
 				GameObject creature_eff_01 = ResourceLoader.CreatePrefab ("EffectCombat/", "eff_creature_powerup_01.prefab", _upgradebg_01.transform);
 				creature_eff_01.name = "_gacha_eff_01";

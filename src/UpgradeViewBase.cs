@@ -154,9 +154,9 @@ namespace Creatures
 			{
 				// Bonus is the per-plus stat times upgradePlus, floored. Example: 12.5 per plus at
 				// +3 gives 37.
-				int upHp	= (int)Mathf.FloorToInt(TableCreature.GetUpgradeHp(_creatureData.tableIndex) * _creatureData.upgradePlus);
-				int upAtk	= (int)Mathf.FloorToInt(TableCreature.GetUpgradeAtk(_creatureData.tableIndex) * _creatureData.upgradePlus);
-				int upDef	= (int)Mathf.FloorToInt(TableCreature.GetUpgradeDef(_creatureData.tableIndex) * _creatureData.upgradePlus);
+				int upHp	= Mathf.FloorToInt(TableCreature.GetUpgradeHp(_creatureData.tableIndex) * _creatureData.upgradePlus);
+				int upAtk	= Mathf.FloorToInt(TableCreature.GetUpgradeAtk(_creatureData.tableIndex) * _creatureData.upgradePlus);
+				int upDef	= Mathf.FloorToInt(TableCreature.GetUpgradeDef(_creatureData.tableIndex) * _creatureData.upgradePlus);
 
 				hpText.Append("[bbae94](+");
 				hpText.Append(upHp.ToString());

@@ -331,7 +331,7 @@ public class GuildRaidRewardRankingSimpleInfo : SimpleInfoBase
             _labelRanking.enabled = true;
             // Cumulate values are stored times 100. For example, 150 displays as 1.5 through the
             // "RankPercentage" format.
-            _labelRanking.text = Util.Localize.GetLocalizeText("RankPercentage", (float)dataStorage._ranking * 0.01f);
+            _labelRanking.text = Util.Localize.GetLocalizeText("RankPercentage", dataStorage._ranking * 0.01f);
         }
 
         // Slots beyond the reward list count are never touched, so they keep their state from an

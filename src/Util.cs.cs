@@ -694,8 +694,8 @@ public static class Util
 		//해상도에 맞춰서 카메라의 Size값을 변경해준다.
 		public static void UpdateResolutionToCamera( Camera cam, float nPerWidth, float nPerHeight )
 		{
-			float fDistribute = (float)Screen.width / nPerWidth;
-			float fNDistribute = (float)Screen.height / nPerHeight;
+			float fDistribute = Screen.width / nPerWidth;
+			float fNDistribute = Screen.height / nPerHeight;
 
 			if (fDistribute < fNDistribute && null == cam.targetTexture)
 			{				
@@ -1454,7 +1454,7 @@ public static class Util
 			StringBuilder folderPath = new StringBuilder();
 			folderPath.Append ("EffectNGUI/");
 
-			if ((int)CreaturesConfig._language == 0)
+			if (CreaturesConfig._language == 0)
 			{
 				folderPath.Append( Language.Korean.ToString() );
 			}
@@ -1469,7 +1469,7 @@ public static class Util
 		public static string GetEffectNGUIPrefabName(string textEffectName)
 		{
 			StringBuilder folderPath = new StringBuilder();
-			if ((int)CreaturesConfig._language == 0)
+			if (CreaturesConfig._language == 0)
 			{
 				folderPath.Append( Language.Korean.ToString() );
 			}

@@ -558,7 +558,7 @@ namespace Creatures
 			// If starTotalCount is 0, the float division gives NaN, or Infinity when stars were
 			// gained. NaN fails the >= 100 test, and the casts that follow then give an undefined
 			// width.
-			float gaugeRatio = (float)starGetCount / (float)starTotalCount * 100f;
+			float gaugeRatio = starGetCount / (float)starTotalCount * 100f;
 
 		 	if (gaugeRatio >= 100f)
 			{

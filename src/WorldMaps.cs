@@ -118,7 +118,7 @@ public class WorldMaps : MonoBehaviour
         }
 
         backController.isNotBackKey = _isZoomIn;
-        backController.SetBackDelegate(_isZoomIn ? ZoomOut : (EventDelegate.Callback)null);
+        backController.SetBackDelegate(_isZoomIn ? ZoomOut : null);
     }
 
     /// <summary>
