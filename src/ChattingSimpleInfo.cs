@@ -960,7 +960,7 @@ namespace Creatures
 
         /// <summary>
         /// Inserts a newline every _limitLength visible characters. Text inside NGUI [..] tags is
-        /// counted separately from visible text. A '[' starts a tag only if a ']' appears somewhere
+        /// not counted. A '[' starts a tag only if a ']' appears somewhere
         /// after it. For example, 45 plain characters get newlines after the 20th and the 40th.
         /// </summary>
         private string ChangeLine(string inputText)
@@ -968,7 +968,6 @@ namespace Creatures
             int Length = 0;
             int Forlength = inputText.Length;
             bool isFont = false;
-            int fontLength = 0;
 
             // Colour codes are converted first, so their brackets count as tags and not as visible
             // characters.
@@ -984,8 +983,6 @@ namespace Creatures
                     {
                         isFont = false;
                     }
-
-                    fontLength++;
                 }
                 else
                 {
