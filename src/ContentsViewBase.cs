@@ -233,8 +233,8 @@ namespace Creatures
             {
                 _currentView.CloseView();
                 _previousView = _currentView;
-                _currentView = this;
             }
+            _currentView = this;
 
             if (null != _tabView && viewNo != ViewNo.None)
             {
