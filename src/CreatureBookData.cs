@@ -18,7 +18,7 @@ namespace Creatures
 
         public CreatureBookData()
         {
-
+            _bitArray = new BitArray(0);
         }
 
         public CreatureBookData(List<uint> list)
@@ -68,6 +68,7 @@ namespace Creatures
             // int, lowest bit first. For example, the list {5, 1} gives bits 0, 2 and 32 set, with
             // Length 64. A null list throws.
             _bitArray = new BitArray(tempList.ToArray());
+            RefreshTrueBitCount();
         }
 
 
@@ -85,7 +86,7 @@ namespace Creatures
         /// <returns></returns>
         public bool IsOpenedCreature(int creatureNo)
         {
-            // Unlike HasCreatureByNo, this throws when no data has been set, and also when the
+            // An empty book reads as not collected. Unlike HasCreatureByNo, this throws when the
             // mapped index is out of range.
             if (_bitArray.Count == 0)
             {
@@ -104,10 +105,10 @@ namespace Creatures
         /// <param name="creatureNo"></param>
         public void SetChangeBookData(int creatureNo)
         {
-            // Indices are mapped through TableCreature.GetCreatureNo. Setting a bit does not
-            // update _trueBitCount, so the cached count can fall behind until RefreshTrueBitCount
-            // runs.
+            // Indices are mapped through TableCreature.GetCreatureNo. The cached count is counted
+            // again, so it keeps up with the new bit.
             _bitArray.Set(TableCreature.GetCreatureNo(creatureNo), true);
+            RefreshTrueBitCount();
         }
 
         //#########################################################################################
@@ -121,7 +122,8 @@ namespace Creatures
         public int GetTrueBitCount()
         {
             // A count of zero is treated as not computed, so an empty collection is recounted on
-            // every call. A positive count is returned from the cache even if it is out of date.
+            // every call. A positive count is returned from the cache, which both setters keep
+            // current.
             if (_trueBitCount <= 0)
             {
                 RefreshTrueBitCount();
@@ -159,9 +161,9 @@ namespace Creatures
         public CreatureBookData Clone()
         {
             CreatureBookData data = new CreatureBookData();
-            // The bit array is shared by reference, so calling SetChangeBookData on the clone also
-            // changes the original.
-            data._bitArray      = this._bitArray;
+            // The clone gets its own copy of the bits, so SetChangeBookData on it leaves the
+            // original as it was.
+            data._bitArray      = new BitArray(this._bitArray);
             data._trueBitCount  = this._trueBitCount;
             return data;
         }
