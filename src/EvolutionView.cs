@@ -109,9 +109,9 @@ namespace Creatures
 
 
 		/// <summary>
-		/// The result stays false when the creature is in no deck. With several decks holding it,
-		/// only the last one checked sets the total. For example, a deck total of 40 that swaps
-		/// cost 8 for 11 gives 43, which is then compared with maxDeckCost.
+		/// The result stays false when the creature is in no deck. Each deck holding it is checked.
+		/// For example, a deck total of 40 that swaps cost 8 for 11 gives 43, which is then
+		/// compared with maxDeckCost.
 		/// </summary>
 		public bool IsPostEvolutionCostOver(CreatureData creatureData)   // デッキコスト上限を超えて進化できないかどうか
 		{
@@ -127,10 +127,10 @@ namespace Creatures
 				int nextTebleIndex = TableCreature.GetEvolution(creatureData.tableIndex);
 				sumDeckCreaturePostCost -= TableCreature.GetCost(creatureData.tableIndex);
 				sumDeckCreaturePostCost += TableCreature.GetCost(nextTebleIndex);
-			}
-			if (sumDeckCreaturePostCost > GSingleton<StorageUser>.instance.maxDeckCost)
-			{
-				isCostOver = true;
+				if (sumDeckCreaturePostCost > GSingleton<StorageUser>.instance.maxDeckCost)
+				{
+					isCostOver = true;
+				}
 			}
 			return isCostOver;
 		}
