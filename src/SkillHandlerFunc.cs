@@ -1262,7 +1262,7 @@ namespace Creatures
                     case AttackDir.TopLeft:
                         for (int range = 1; range <= dir.Value; ++range)
                         {
-                            targetTileIndex = objectTileId - ((GameHandler.data.tileXCount * range) - range);
+                            targetTileIndex = objectTileId - ((GameHandler.data.tileXCount * range) + range);
                             if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
@@ -1275,7 +1275,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId - (GameHandler.data.tileXCount * range);
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.Top, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1286,8 +1286,8 @@ namespace Creatures
                     case AttackDir.TopRight:
                         for (int range = 1; range <= dir.Value; ++range)
                         {
-                            targetTileIndex = objectTileId - ((GameHandler.data.tileXCount * range) + range);
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            targetTileIndex = objectTileId - ((GameHandler.data.tileXCount * range) - range);
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopRight, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1299,7 +1299,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId - range;
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.Left, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1311,7 +1311,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId + range;
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.Right, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1323,7 +1323,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId + ((GameHandler.data.tileXCount * range) - range);
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.BottomLeft, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1335,7 +1335,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId + (GameHandler.data.tileXCount * range);
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.Bottom, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1347,7 +1347,7 @@ namespace Creatures
                         for (int range = 1; range <= dir.Value; ++range)
                         {
                             targetTileIndex = objectTileId + ((GameHandler.data.tileXCount * range) + range);
-                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.TopLeft, objectTileId, targetTileIndex)
+                            if (true == TileHandler.VerifySkillTargetTileId(AttackDir.BottomRight, objectTileId, targetTileIndex)
                                 && targetTileIndex == target.GetCreatureGameData().tileIndexArray[0])
                             {
                                 return dir.Key;
@@ -1829,7 +1829,7 @@ namespace Creatures
                 calcHeal += target.GetCreatureGameData().maxHP * ((skillLevel - 1) * TableCreatureSkill.GetIncreaseRatio(skillId));
 
                 //초월(초각성) 증가 타입
-                calcHeal += skillUpgradeLevel * TableCreatureSkill.GetUpgradeRatio(skillId);
+                calcHeal += target.GetCreatureGameData().maxHP * (skillUpgradeLevel * TableCreatureSkill.GetUpgradeRatio(skillId));
             }
 
             //회복 방해
