@@ -30,8 +30,8 @@ namespace Creatures
             while (true)
             {
                 int random = Random.Range(1, _tipCount + 1);
-                // Rerolls so the same tip never shows twice in a row.
-                if(_randomNum == random)
+                // Rerolls so the same tip never shows twice in a row, unless it is the only tip.
+                if(_randomNum == random && _tipCount > 1)
                 {
                     continue;
                 }
