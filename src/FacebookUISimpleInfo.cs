@@ -50,9 +50,14 @@ namespace Creatures
 			InviteSNSFriendsSimpleInfoData profileData = data as InviteSNSFriendsSimpleInfoData;
 			_labelUserName.text = profileData._friendName;
 
-			// The texture is read right after the request is created, before any download has
-			// finished.
+			// The texture is set once the download has finished.
 			WWW www = new WWW(profileData._thumbNailPath);
+			StartCoroutine(SetThumbnail(www));
+		}
+
+		private System.Collections.IEnumerator SetThumbnail(WWW www)
+		{
+			yield return www;
 			_uiTexThumbnail.mainTexture = www.texture;
 		}
 
